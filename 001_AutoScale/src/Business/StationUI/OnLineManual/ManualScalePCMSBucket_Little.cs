@@ -1,0 +1,56 @@
+using AutoScale.Business.Common.Handler;
+using AutoScale.Business.Common.SystemClass;
+using AutoScale.Business.StationUI.Interface;
+using Common;
+using DeviceService;
+using DeviceService.NetWork;
+using DeviceService.NetWork.ReceiveEvent;
+using System;
+using System.Windows;
+using System.Windows.Media.Animation;
+
+
+namespace AutoScale.Business.StationUI.OnLineManual
+{
+    public class ManualScalePCMSBucket_Little : ManualScalePCMSBucket
+    {
+        public ManualScalePCMSBucket_Little() : base()
+        {
+
+        }
+
+        public ManualScalePCMSBucket_Little(string stationName) : base(stationName)
+        {
+
+        }
+
+        /// <summary>
+        /// Every frame is parsed by GetScaleWeightData with no length check, and the result is used
+        /// as the weight.
+        /// </summary>
+        protected override void netGetWeight_DataReceived(object sender, string data)
+        {
+            try
+            {
+                ScaleOffLineTime = 0;
+                decimal weight = GetScaleWeightData(data);
+
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    CurrentWorkOrder.CurrentState.ScaleState = true;
+                    CurrentWorkOrder.CurrentState.RealWeight = weight;
+                    CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
+                }), null);
+                // Evaluated before the BeginInvoke update has run, so the stable flag may reflect
+                // the previous weight.
+                stWeighingTimes.stableTimesModel.StableTimesFlag = CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
+
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Fatal);
+                MessageBox.Show(ex.Message);
+            }
+        }
+    }
+}

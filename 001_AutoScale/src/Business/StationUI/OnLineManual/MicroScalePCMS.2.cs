@@ -1,0 +1,868 @@
+using AutoScale.BarcodePrint;
+using AutoScale.Business.Common.SystemClass;
+using AutoScale.Business.PropertyUI;
+using AutoScale.Business.StationUI.ScaleParameter;
+using AutoScale.Email;
+using AutoScale.Model;
+using Common;
+using DataBackupRestore;
+using DBDataClear;
+using DeviceService;
+using EncryptDogCancel;
+using ManualScale;
+using Microsoft.Reporting.WinForms;
+using ModbusInterface;
+using ModbusInterface.parameter.requestDTO;
+using OPC.MicroScale;
+using PCManualScale.Class;
+using RedisService.config;
+using RS4In4Out.Class;
+using RS4In4Out.Common;
+using RS4In4Out.controlStation;
+using RS4In4Out.WindowUI.model;
+using RS4In4Out.WindowUI.StationUI.HVManualScale;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Windows.Threading;
+using ThreadingTimer = System.Threading.Timer;
+
+namespace AutoScale.Business.StationUI.OnLineManual
+{
+	public partial class MicroScalePCMS : UserControl, IComponentConnector
+	{
+		/// <summary>
+		/// Handles one completed upload from the controller: reads the per-scale point values,
+		/// finishes the batch at the head of the schedule queue, then decides the next metering
+		/// step and requeues a fresh empty schedule entry.
+		/// </summary>
+		private void FpUpLoad_ReadMixedDataComplete(object sender, Dictionary<string, string> pointValue)
+		{
+			try
+			{
+				// Raw readings are integers scaled by the meter precision. With MeterDigits of 3 a
+				// reading is used as is, otherwise it is divided by 10, so a raw 1234 becomes
+				// 123.4.
+				int num = ((global::Common.Mtd.MeterDigits == 3) ? 1 : 10);
+				this.isWeighingData = true;
+				// The log buffer is rebuilt on every call, so each upload writes its own block to
+				// the log.
+				this.arrLog = new ArrayList();
+				foreach (string key in pointValue.Keys)
+				{
+					decimal ks_value = default(decimal);
+					string text;
+					if ((text = key) != null)
+					{
+						// Each pair of points maps to one scale. DD02300 and DD02302 are both read
+						// from ScaleIndex[0], DD02304 and DD02306 from ScaleIndex[1], and so on up
+						// to DD02336 and DD02338 on ScaleIndex[9]. The first number passed is the
+						// position from 1 to 20.
+						if (!(text == "DD02300"))
+						{
+							if (!(text == "DD02302"))
+							{
+								if (!(text == "DD02304"))
+								{
+									if (!(text == "DD02306"))
+									{
+										if (!(text == "DD02308"))
+										{
+											if (!(text == "DD02310"))
+											{
+												if (!(text == "DD02312"))
+												{
+													if (!(text == "DD02314"))
+													{
+														if (!(text == "DD02316"))
+														{
+															if (!(text == "DD02318"))
+															{
+																if (!(text == "DD02320"))
+																{
+																	if (!(text == "DD02322"))
+																	{
+																		if (!(text == "DD02324"))
+																		{
+																			if (!(text == "DD02326"))
+																			{
+																				if (!(text == "DD02328"))
+																				{
+																					if (!(text == "DD02330"))
+																					{
+																						if (!(text == "DD02332"))
+																						{
+																							if (!(text == "DD02334"))
+																							{
+																								if (!(text == "DD02336"))
+																								{
+																									if (text == "DD02338")
+																									{
+																										// The count guard skips a point when fewer scales
+																										// are configured than its pair needs, so ScaleIndex
+																										// is never indexed out of range. Keys not listed
+																										// here are ignored.
+																										if (Enumerable.Count<int>(this.ScaleIndex) > 9)
+																										{
+																											// The point value arrives as a hex string and is
+																											// turned into a decimal integer before scaling.
+																											int value2 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																											ks_value = decimal.Parse(value2.ToString()) / (decimal)((double)num);
+																											this.GetWeighingValue(20, this.ScaleIndex[9], "NO.20", ks_value);
+																										}
+																									}
+																								}
+																								else if (Enumerable.Count<int>(this.ScaleIndex) > 9)
+																								{
+																									int value = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																									ks_value = decimal.Parse(value.ToString()) / (decimal)((double)num);
+																									this.GetWeighingValue(19, this.ScaleIndex[9], "NO.19", ks_value);
+																								}
+																							}
+																							else if (Enumerable.Count<int>(this.ScaleIndex) > 8)
+																							{
+																								int value3 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																								ks_value = decimal.Parse(value3.ToString()) / (decimal)((double)num);
+																								this.GetWeighingValue(18, this.ScaleIndex[8], "NO.18", ks_value);
+																							}
+																						}
+																						else if (Enumerable.Count<int>(this.ScaleIndex) > 8)
+																						{
+																							int value4 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																							ks_value = decimal.Parse(value4.ToString()) / (decimal)((double)num);
+																							this.GetWeighingValue(17, this.ScaleIndex[8], "NO.17", ks_value);
+																						}
+																					}
+																					else if (Enumerable.Count<int>(this.ScaleIndex) > 7)
+																					{
+																						int value5 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																						ks_value = decimal.Parse(value5.ToString()) / (decimal)((double)num);
+																						this.GetWeighingValue(16, this.ScaleIndex[7], "NO.16", ks_value);
+																					}
+																				}
+																				else if (Enumerable.Count<int>(this.ScaleIndex) > 7)
+																				{
+																					int value6 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																					ks_value = decimal.Parse(value6.ToString()) / (decimal)((double)num);
+																					this.GetWeighingValue(15, this.ScaleIndex[7], "NO.15", ks_value);
+																				}
+																			}
+																			else if (Enumerable.Count<int>(this.ScaleIndex) > 6)
+																			{
+																				int value7 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																				ks_value = decimal.Parse(value7.ToString()) / (decimal)((double)num);
+																				this.GetWeighingValue(14, this.ScaleIndex[6], "NO.14", ks_value);
+																			}
+																		}
+																		else if (Enumerable.Count<int>(this.ScaleIndex) > 6)
+																		{
+																			int value8 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																			ks_value = decimal.Parse(value8.ToString()) / (decimal)((double)num);
+																			this.GetWeighingValue(13, this.ScaleIndex[6], "NO.13", ks_value);
+																		}
+																	}
+																	else if (Enumerable.Count<int>(this.ScaleIndex) > 5)
+																	{
+																		int value9 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																		ks_value = decimal.Parse(value9.ToString()) / (decimal)((double)num);
+																		this.GetWeighingValue(12, this.ScaleIndex[5], "NO.12", ks_value);
+																	}
+																}
+																else if (Enumerable.Count<int>(this.ScaleIndex) > 5)
+																{
+																	int value10 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																	ks_value = decimal.Parse(value10.ToString()) / (decimal)((double)num);
+																	this.GetWeighingValue(11, this.ScaleIndex[5], "NO.11", ks_value);
+																}
+															}
+															else if (Enumerable.Count<int>(this.ScaleIndex) > 4)
+															{
+																int value11 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																ks_value = decimal.Parse(value11.ToString()) / (decimal)((double)num);
+																this.GetWeighingValue(10, this.ScaleIndex[4], "NO.10", ks_value);
+															}
+														}
+														else if (Enumerable.Count<int>(this.ScaleIndex) > 4)
+														{
+															int value12 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+															ks_value = decimal.Parse(value12.ToString()) / (decimal)((double)num);
+															this.GetWeighingValue(9, this.ScaleIndex[4], "NO.09", ks_value);
+														}
+													}
+													else if (Enumerable.Count<int>(this.ScaleIndex) > 3)
+													{
+														int value13 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+														ks_value = decimal.Parse(value13.ToString()) / (decimal)((double)num);
+														this.GetWeighingValue(8, this.ScaleIndex[3], "NO.08", ks_value);
+													}
+												}
+												else if (Enumerable.Count<int>(this.ScaleIndex) > 3)
+												{
+													int value14 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+													ks_value = decimal.Parse(value14.ToString()) / (decimal)((double)num);
+													this.GetWeighingValue(7, this.ScaleIndex[3], "NO.07", ks_value);
+												}
+											}
+											else if (Enumerable.Count<int>(this.ScaleIndex) > 2)
+											{
+												int value15 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+												ks_value = decimal.Parse(value15.ToString()) / (decimal)((double)num);
+												this.GetWeighingValue(6, this.ScaleIndex[2], "NO.06", ks_value);
+											}
+										}
+										else if (Enumerable.Count<int>(this.ScaleIndex) > 2)
+										{
+											int value16 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+											ks_value = decimal.Parse(value16.ToString()) / (decimal)((double)num);
+											this.GetWeighingValue(5, this.ScaleIndex[2], "NO.05", ks_value);
+										}
+									}
+									else if (Enumerable.Count<int>(this.ScaleIndex) > 1)
+									{
+										int value17 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+										ks_value = decimal.Parse(value17.ToString()) / (decimal)((double)num);
+										this.GetWeighingValue(4, this.ScaleIndex[1], "NO.04", ks_value);
+									}
+								}
+								else if (Enumerable.Count<int>(this.ScaleIndex) > 1)
+								{
+									int value18 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+									ks_value = decimal.Parse(value18.ToString()) / (decimal)((double)num);
+									this.GetWeighingValue(3, this.ScaleIndex[1], "NO.03", ks_value);
+								}
+							}
+							else if (Enumerable.Count<int>(this.ScaleIndex) > 0)
+							{
+								int value19 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+								ks_value = decimal.Parse(value19.ToString()) / (decimal)((double)num);
+								this.GetWeighingValue(2, this.ScaleIndex[0], "NO.02", ks_value);
+							}
+						}
+						else if (Enumerable.Count<int>(this.ScaleIndex) > 0)
+						{
+							int value20 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+							ks_value = decimal.Parse(value20.ToString()) / (decimal)((double)num);
+							this.GetWeighingValue(1, this.ScaleIndex[0], "NO.01", ks_value);
+						}
+					}
+				}
+				// The queue count is logged before the dequeue, so it includes the entry being
+				// finished.
+				this.arrLog.Add(StationName + "队列总数：" + this.qScaleSchedulingModels.Count);
+				this.arrLog.Add(StationName + "*************************** ");
+				// This assumes the queue always holds an entry when an upload completes. Each call
+				// enqueues a fresh entry further down so the next upload finds one. On an empty
+				// queue Dequeue throws, and the outer catch logs the error without running the
+				// rest of the method.
+				ScaleSchedulingNotify scaleSchedulingNotify = this.qScaleSchedulingModels.Dequeue();
+				// An entry that is not weighing stands for an empty barrel or a placeholder. It
+				// writes no record and resets the error label history.
+				if (scaleSchedulingNotify.isWeighing)
+				{
+					this.arrLog.Add("WorkCommandID     " + scaleSchedulingNotify.WorkOrderNo);
+					this.arrLog.Add("Batch     " + scaleSchedulingNotify.CurrentBatch);
+					if (scaleSchedulingNotify.listFormulaModels != null)
+					{
+						foreach (FormulaModel item in scaleSchedulingNotify.listFormulaModels)
+						{
+							this.arrLog.Add(item.ChannelNo + "   " + item.WeighingValue);
+						}
+					}
+					// A blank work order means nothing real was weighed, so no barcode or record
+					// is produced.
+					if (scaleSchedulingNotify.WorkOrderNo != "")
+					{
+						try
+						{
+							// Sets isOutsideWeighing, which later decides whether the plain
+							// barcode is printed and how the batch is completed.
+							this.IsOutsideWeighing(scaleSchedulingNotify);
+							WorkOrderCompletionBarcodeModel workOrderCompletionBarcodeModel = new WorkOrderCompletionBarcodeModel();
+							workOrderCompletionBarcodeModel.listWeighingRecordModels = new List<WeighingRecordModel>();
+							workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels = new List<WeighingRecordModel>();
+							workOrderCompletionBarcodeModel.ProductNo = scaleSchedulingNotify.ProductNo;
+							workOrderCompletionBarcodeModel.WorkOrderNo = scaleSchedulingNotify.WorkOrderNo;
+							workOrderCompletionBarcodeModel.Batch = scaleSchedulingNotify.CurrentBatch;
+							workOrderCompletionBarcodeModel.FinishBatch = scaleSchedulingNotify.Batch;
+							workOrderCompletionBarcodeModel.OperatorID = global::UserAuthority.Common.Mtd.UserName;
+							// With MES on, the local barcode is only a fallback. If fetching the
+							// barcode from the database throws, the local barcode of work order +
+							// machine + four-digit batch is kept. For example, batch 7 gives the
+							// suffix 0007.
+							if (SysteSetting.MESExist)
+							{
+								workOrderCompletionBarcodeModel.Barcode = scaleSchedulingNotify.WorkOrderNo + SysteSetting.MachineID + scaleSchedulingNotify.CurrentBatch.ToString("0000");
+								try
+								{
+									workOrderCompletionBarcodeModel.Barcode = this.b_WeighingRecord.GetBarcode(SysteSetting.BU_Code + SysteSetting.MachineID, "AWS_" + SysteSetting.MachineID);
+								}
+								catch (Exception ex)
+								{
+									global::Common.Log.GetIns().WriteErrorLog(ex, (global::Common.Log.LogType)20);
+								}
+							}
+							else
+							{
+								workOrderCompletionBarcodeModel.Barcode = scaleSchedulingNotify.WorkOrderNo + SysteSetting.MachineID + scaleSchedulingNotify.CurrentBatch.ToString("0000");
+							}
+							// Outside-weighed materials are recorded only for scale types up to
+							// VirtualManualScale. Their weighed value is taken as the set value,
+							// because no scale reading exists for them.
+							if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) <= (int)MicroScalePCMS.OnLineManualScaleType.VirtualManualScale)
+							{
+								if (scaleSchedulingNotify.listOutsideFormulaModels != null && scaleSchedulingNotify.listOutsideFormulaModels.Count > 0)
+								{
+									WeighingRecordModel item = new WeighingRecordModel();
+									foreach (FormulaModel item2 in scaleSchedulingNotify.listOutsideFormulaModels)
+									{
+										item = new WeighingRecordModel();
+										item.Batch = scaleSchedulingNotify.CurrentBatch;
+										item.MaterialNo = item2.MaterialNo;
+										item.MaterialName = item2.MaterialName;
+										item.ChannelNo = item2.ChannelNo;
+										item.SetValue = item2.SetValue;
+										item.WeighingValue = item2.SetValue;
+										item.IsError = 0;
+										item.ChannelNo_Sort = item2.ChannelNo_Sort;
+										workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Add(item);
+									}
+								}
+							}
+							double num2 = 0d;
+							if (scaleSchedulingNotify.listFormulaModels != null)
+							{
+								WeighingRecordModel item = new WeighingRecordModel();
+								// No alarms means a normal batch. Only channels that actually
+								// weighed something are recorded. Values are divided by 1000, so
+								// grams are stored as kilograms, and 2500 becomes 2.5.
+								if (scaleSchedulingNotify.listAlarmInformationModels == null || scaleSchedulingNotify.listAlarmInformationModels.Count == 0)
+								{
+									workOrderCompletionBarcodeModel.AlarmType = 0;
+									foreach (FormulaModel item3 in scaleSchedulingNotify.listFormulaModels)
+									{
+										if (item3.WeighingValue > 0m)
+										{
+											item = new WeighingRecordModel();
+											item.Batch = scaleSchedulingNotify.CurrentBatch;
+											item.MaterialNo = item3.MaterialNo;
+											item.MaterialName = item3.MaterialName;
+											item.ChannelNo = item3.ChannelNo;
+											item.SetValue = item3.SetValue;
+											item.WeighingValue = item3.WeighingValue / 1000m;
+											item.IsError = 0;
+											item.ChannelNo_Sort = item3.ChannelNo_Sort;
+											workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+										}
+									}
+									RealTimeValueMS.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
+									// The label weight is in grams. It adds the measured kilograms
+									// times 1000 and the outside set values times 1000. For
+									// example, 2.5 kg measured plus 0.3 outside gives 2800.
+									num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+									// During outside weighing the plain barcode is not printed
+									// here.
+									if (!this.isOutsideWeighing && this.barcodePrinter != null)
+									{
+										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+									}
+								}
+								else if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2 || at.AlarmType == 3 || at.AlarmType == 5).Count() > 0)
+								{
+									int num3 = 0;
+									if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2).Count() > 0)
+									{
+										workOrderCompletionBarcodeModel.AlarmType = 1;
+										// FirstOrDefault cannot return null here, because the
+										// enclosing test already found a type 2 alarm.
+										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2).FirstOrDefault()
+											.ChannelNo_Sort;
+										if (scaleSchedulingNotify.listFormulaModels != null)
+										{
+											foreach (FormulaModel item4 in scaleSchedulingNotify.listFormulaModels)
+											{
+												if (item4.SetValue > 0m)
+												{
+													item = new WeighingRecordModel();
+													item.Batch = scaleSchedulingNotify.CurrentBatch;
+													item.MaterialNo = item4.MaterialNo;
+													item.MaterialName = item4.MaterialName;
+													item.ChannelNo = item4.ChannelNo;
+													item.ChannelNo_Sort = item4.ChannelNo_Sort;
+													item.SetValue = item4.SetValue;
+													// For a type 2 alarm, the position is compared
+													// directly with the alarm channel. Channels after it
+													// were not weighed and take the set value with error
+													// 2. The alarm channel itself is marked 1. Earlier
+													// channels are fine and marked 0.
+													if (item4.ChannelNo_Sort > num3)
+													{
+														item.WeighingValue = item4.SetValue;
+														item.IsError = 2;
+														item.PrintError = 2;
+													}
+													else if (item4.ChannelNo_Sort == num3)
+													{
+														item.WeighingValue = item4.WeighingValue / 1000m;
+														item.IsError = 1;
+														item.PrintError = 1;
+													}
+													else
+													{
+														item.WeighingValue = item4.WeighingValue / 1000m;
+														item.IsError = 0;
+														item.PrintError = 0;
+													}
+													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+												}
+											}
+										}
+										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
+										{
+											foreach (FormulaModel item5 in scaleSchedulingNotify.listOutsideFormulaModels)
+											{
+												if (item5.SetValue > 0m)
+												{
+													item = new WeighingRecordModel();
+													item.Batch = scaleSchedulingNotify.CurrentBatch;
+													item.MaterialNo = item5.MaterialNo;
+													item.MaterialName = item5.MaterialName;
+													item.ChannelNo = item5.ChannelNo;
+													item.ChannelNo_Sort = item5.ChannelNo_Sort;
+													item.SetValue = item5.SetValue;
+													item.WeighingValue = item5.SetValue;
+													item.IsError = 2;
+													item.PrintError = 2;
+													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+												}
+											}
+										}
+										// Only the last three error barcodes are kept. The oldest
+										// is dropped before the new one is added.
+										if (RealTimeValueMS.listWeighingErrorNotifys.Count >= 3)
+										{
+											RealTimeValueMS.listWeighingErrorNotifys.RemoveAt(0);
+										}
+										RealTimeValueMS.listWeighingErrorNotifys.Add(new WeighingErrorNotify
+										{
+											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
+											Batch = workOrderCompletionBarcodeModel.Batch
+										});
+										// Error batches label the total of set values, not the
+										// measured total. Measured values on the good channels are
+										// ignored for the label weight.
+										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										// AlarmStation starts as the alarm position in brackets.
+										// For example, a position of 4 gives [4].
+										workOrderCompletionBarcodeModel.AlarmStation = $"[{num3}]";
+										if (this.barcodePrinter != null)
+										{
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
+										}
+									}
+									else if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 3).Count() > 0)
+									{
+										workOrderCompletionBarcodeModel.AlarmType = 2;
+										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 3).FirstOrDefault()
+											.ChannelNo_Sort;
+										// For a type 3 alarm, channels are walked from the highest
+										// position down. This order matters, because the check on
+										// records already marked 1 depends on the higher channels
+										// being processed first.
+										foreach (FormulaModel item6 in scaleSchedulingNotify.listFormulaModels.OrderByDescending((FormulaModel cns) => cns.ChannelNo_Sort))
+										{
+											if (item6.SetValue > 0m)
+											{
+												item = new WeighingRecordModel();
+												item.Batch = scaleSchedulingNotify.CurrentBatch;
+												item.MaterialNo = item6.MaterialNo;
+												item.MaterialName = item6.MaterialName;
+												item.ChannelNo = item6.ChannelNo;
+												item.ChannelNo_Sort = item6.ChannelNo_Sort;
+												item.SetValue = item6.SetValue;
+												// Type 3 positions are compared against 2*n, where n
+												// is the alarm's ChannelNo_Sort, as if each alarm
+												// position covered two channels. For example, with n
+												// = 3, positions above 4 take the set value with
+												// error 2, and positions 2 and below are fine.
+												// Position 4 is marked 1. Position 3 is marked 1
+												// only if no channel was already marked 1.
+												if (item6.ChannelNo_Sort > 2 * num3 - 2)
+												{
+													item.WeighingValue = item6.SetValue;
+													item.IsError = 2;
+													item.PrintError = 2;
+												}
+												else if (item6.ChannelNo_Sort <= 2 * num3 - 4)
+												{
+													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.IsError = 0;
+													item.PrintError = 0;
+												}
+												else if (item6.ChannelNo_Sort == 2 * num3 - 2)
+												{
+													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.IsError = 1;
+													item.PrintError = 1;
+													// This appends the bracketed pair of positions that
+													// the error covers. For example, position 4 adds
+													// [3][4].
+													workOrderCompletionBarcodeModel.AlarmStation += $"[{item6.ChannelNo_Sort - 1}][{item6.ChannelNo_Sort}]";
+												}
+												else if (workOrderCompletionBarcodeModel.listWeighingRecordModels.Where((WeighingRecordModel pe) => pe.PrintError == 1).Count() > 0)
+												{
+													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.IsError = 0;
+													item.PrintError = 0;
+												}
+												else
+												{
+													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.IsError = 1;
+													item.PrintError = 1;
+													workOrderCompletionBarcodeModel.AlarmStation += $"[{item6.ChannelNo_Sort}][{item6.ChannelNo_Sort + 1}]";
+												}
+												workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+											}
+										}
+										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
+										{
+											foreach (FormulaModel item7 in scaleSchedulingNotify.listOutsideFormulaModels)
+											{
+												if (item7.SetValue > 0m)
+												{
+													item = new WeighingRecordModel();
+													item.Batch = scaleSchedulingNotify.CurrentBatch;
+													item.MaterialNo = item7.MaterialNo;
+													item.MaterialName = item7.MaterialName;
+													item.ChannelNo = item7.ChannelNo;
+													item.ChannelNo_Sort = item7.ChannelNo_Sort;
+													item.SetValue = item7.SetValue;
+													item.WeighingValue = item7.SetValue;
+													item.IsError = 2;
+													item.PrintError = 2;
+													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+												}
+											}
+										}
+										if (RealTimeValueMS.listWeighingErrorNotifys.Count >= 3)
+										{
+											RealTimeValueMS.listWeighingErrorNotifys.RemoveAt(0);
+										}
+										RealTimeValueMS.listWeighingErrorNotifys.Add(new WeighingErrorNotify
+										{
+											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
+											Batch = workOrderCompletionBarcodeModel.Batch
+										});
+										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										if (this.barcodePrinter != null)
+										{
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
+										}
+									}
+									else
+									{
+										workOrderCompletionBarcodeModel.AlarmType = 0;
+										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 5).FirstOrDefault()
+											.ChannelNo_Sort;
+										foreach (FormulaModel item8 in scaleSchedulingNotify.listFormulaModels)
+										{
+											if (item8.SetValue > 0m)
+											{
+												item = new WeighingRecordModel();
+												item.Batch = scaleSchedulingNotify.CurrentBatch;
+												item.MaterialNo = item8.MaterialNo;
+												item.MaterialName = item8.MaterialName;
+												item.ChannelNo = item8.ChannelNo;
+												item.ChannelNo_Sort = item8.ChannelNo_Sort;
+												item.SetValue = item8.SetValue;
+												// For a type 5 alarm, positions at 2*n-1 and above
+												// are treated as not weighed, and everything below
+												// keeps its measured value. AlarmType stays 0.
+												if (item8.ChannelNo_Sort >= 2 * num3 - 1)
+												{
+													item.WeighingValue = item8.SetValue;
+													item.IsError = 2;
+													item.PrintError = 2;
+												}
+												else
+												{
+													item.WeighingValue = item8.WeighingValue / 1000m;
+													item.IsError = 0;
+													item.PrintError = 0;
+												}
+												workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+											}
+										}
+										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
+										{
+											foreach (FormulaModel item9 in scaleSchedulingNotify.listOutsideFormulaModels)
+											{
+												if (item9.SetValue > 0m)
+												{
+													item = new WeighingRecordModel();
+													item.Batch = scaleSchedulingNotify.CurrentBatch;
+													item.MaterialNo = item9.MaterialNo;
+													item.MaterialName = item9.MaterialName;
+													item.ChannelNo = item9.ChannelNo;
+													item.ChannelNo_Sort = item9.ChannelNo_Sort;
+													item.SetValue = item9.SetValue;
+													item.WeighingValue = item9.SetValue;
+													item.IsError = 2;
+													item.PrintError = 2;
+													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+												}
+											}
+										}
+										if (RealTimeValueMS.listWeighingErrorNotifys.Count >= 3)
+										{
+											RealTimeValueMS.listWeighingErrorNotifys.RemoveAt(0);
+										}
+										RealTimeValueMS.listWeighingErrorNotifys.Add(new WeighingErrorNotify
+										{
+											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
+											Batch = workOrderCompletionBarcodeModel.Batch
+										});
+										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										if (this.barcodePrinter != null)
+										{
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
+										}
+									}
+									// After an alarm batch, the last correct barcode is cleared so
+									// it cannot be shown as valid.
+									RealTimeValueMS.RealTimeWeighing.CorrectBarcode = "";
+								}
+								else
+								{
+									// This branch covers alarms of types other than 2, 3 and 5.
+									// They are recorded like a normal batch.
+									workOrderCompletionBarcodeModel.AlarmType = 0;
+									foreach (FormulaModel item10 in scaleSchedulingNotify.listFormulaModels)
+									{
+										if (item10.WeighingValue > 0m)
+										{
+											item = new WeighingRecordModel();
+											item.Batch = scaleSchedulingNotify.CurrentBatch;
+											item.MaterialNo = item10.MaterialNo;
+											item.MaterialName = item10.MaterialName;
+											item.ChannelNo = item10.ChannelNo;
+											item.SetValue = item10.SetValue;
+											item.WeighingValue = item10.WeighingValue / 1000m;
+											item.IsError = 0;
+											item.ChannelNo_Sort = item10.ChannelNo_Sort;
+											workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
+										}
+									}
+									RealTimeValueMS.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
+									num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+									if (!this.isOutsideWeighing && this.barcodePrinter != null)
+									{
+										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+									}
+								}
+							}
+							workOrderCompletionBarcodeModel.isComplete = scaleSchedulingNotify.isComplete;
+							// During outside weighing, an alarm batch is only recorded, while a
+							// clean batch goes through batch completion. Outside of that, the
+							// record is always saved directly.
+							if (this.isOutsideWeighing)
+							{
+								if (scaleSchedulingNotify.listAlarmInformationModels == null || scaleSchedulingNotify.listAlarmInformationModels.Count == 0)
+								{
+									this.AutoSacleBatchComplete(scaleSchedulingNotify, workOrderCompletionBarcodeModel);
+								}
+								else if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2 || at.AlarmType == 3 || at.AlarmType == 5).Count() > 0)
+								{
+									this.AddWeighingRecord(workOrderCompletionBarcodeModel);
+								}
+								else
+								{
+									this.AutoSacleBatchComplete(scaleSchedulingNotify, workOrderCompletionBarcodeModel);
+								}
+							}
+							else
+							{
+								this.AddWeighingRecord(workOrderCompletionBarcodeModel);
+							}
+						}
+						catch (Exception ex2)
+						{
+							global::Common.Log.GetIns().WriteErrorLog(ex2, (global::Common.Log.LogType)20);
+						}
+					}
+					else
+					{
+						RealTimeValueMS.listWeighingErrorNotifys.Clear();
+					}
+				}
+				this.arrLog.Add(StationName + "*************************** ");
+				this.arrLog.Add(StationName + "刷新");
+				this.UpdateQueue();
+				// A fresh non-weighing entry is queued for the next upload. The metering decision
+				// below may mark it as an empty barrel.
+				this.ScaleModel = new ScaleSchedulingNotify();
+				this.ScaleModel.isWeighing = false;
+				this.ScaleModel.listFormulaModels = new List<FormulaModel>();
+				this.ScaleModel.listOutsideFormulaModels = new List<FormulaModel>();
+				this.qScaleSchedulingModels.Enqueue(this.ScaleModel);
+				this.UpdateEndEmptyQueue();
+				if (this.listWorkCommandModels != null && this.listWorkCommandModels.Count != 0)
+				{
+					// An active work order with batches left moves to the next batch. If the
+					// formula changed and reloads, the next step is a new recipe. If it fails to
+					// reload, an empty barrel is sent instead.
+					if (this.listWorkCommandModels[0].CurrentBatch < this.listWorkCommandModels[0].Batch)
+					{
+						this.listWorkCommandModels[0].CurrentBatch++;
+						if (this.listWorkCommandModels[0].UpdateFormula)
+						{
+							if (this.UpdateFormulaDetail(this.listWorkCommandModels[0].WorkOrderNo))
+							{
+								this.UpdateEndQueue();
+								this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+								this.AddMSScaleSchedulingModelsIn();
+							}
+							else
+							{
+								this.meteringControl = MeteringControl.EmptyBarrel;
+								this.ScaleModel.isEmptyBarrel = true;
+							}
+						}
+						else if (this.listWorkCommandModels[0].ISFailureBarrel && this.meteringControl == MeteringControl.DifferentMeasurementInBarrel)
+						{
+							this.arrLog.Add("进桶失败重新进桶");
+							this.UpdateEndQueue();
+							this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+							this.AddMSScaleSchedulingModelsIn();
+						}
+						else
+						{
+							this.UpdateEndQueue();
+							this.meteringControl = MeteringControl.SameMeasurementInBarrel;
+							this.AddMSScaleSchedulingModelsIn();
+						}
+						// The failure flag only affects one transition, so it is cleared after the
+						// decision.
+						this.listWorkCommandModels[0].ISFailureBarrel = false;
+					}
+					else if (this.listWorkCommandModels[0].CurrentBatch >= this.listWorkCommandModels[0].Batch)
+					{
+						this.meteringControl = MeteringControl.EmptyBarrel;
+						this.ScaleModel.isEmptyBarrel = true;
+						this.listWorkCommandModels.Clear();
+					}
+					else
+					{
+						this.meteringControl = MeteringControl.EmptyBarrel;
+						this.ScaleModel.isEmptyBarrel = true;
+						this.listWorkCommandModels.Clear();
+					}
+				}
+				else if (this.meteringControl == MeteringControl.EmptyBarrel || this.meteringControl == MeteringControl.SameMeasurement)
+				{
+					bool flag = false;
+					if (SysteSetting.ContinuousProduction)
+					{
+						flag = this.GetFormulaDetail();
+					}
+					if (flag)
+					{
+						// For a jump order that is already queued, or that was just finished, it
+						// is dropped to avoid loading the same order twice.
+						if (this.listWorkCommandModels[0].IsJump)
+						{
+							if (Enumerable.Count<ScaleSchedulingNotify>(this.qScaleSchedulingModels.Where((ScaleSchedulingNotify won) => won.WorkOrderNo == this.listWorkCommandModels[0].WorkOrderNo)) > 0)
+							{
+								this.listWorkCommandModels.Clear();
+								this.meteringControl = MeteringControl.SameMeasurement;
+							}
+							else if (scaleSchedulingNotify.WorkOrderNo == this.listWorkCommandModels[0].WorkOrderNo)
+							{
+								this.listWorkCommandModels.Clear();
+								this.meteringControl = MeteringControl.SameMeasurement;
+							}
+							else
+							{
+								this.UpdateEndQueue();
+								this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+								this.AddMSScaleSchedulingModelsIn();
+							}
+						}
+						else
+						{
+							this.UpdateEndQueue();
+							this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+							this.AddMSScaleSchedulingModelsIn();
+						}
+					}
+					else if (Enumerable.Count<ScaleSchedulingNotify>(this.qScaleSchedulingModels.Where((ScaleSchedulingNotify w) => w.isWeighing || w.isEmptyBarrel)) == 0)
+					{
+						this.WriteSysteReady("0");
+						btnStart.Dispatcher.Invoke((Action)delegate
+						{
+							MState = StateMachine.IDLE;
+						});
+						this.meteringControl = MeteringControl.MeasurementEnd;
+					}
+					else
+					{
+						this.meteringControl = MeteringControl.SameMeasurement;
+					}
+				}
+				else
+				{
+					this.meteringControl = MeteringControl.EmptyBarrel;
+					this.ScaleModel.isEmptyBarrel = true;
+				}
+				string text2 = "下次称量状态:";
+				switch (this.meteringControl)
+				{
+				case MeteringControl.MeteringDefault:
+					text2 += "初始状态";
+					break;
+				case MeteringControl.SameMeasurementInBarrel:
+					text2 += "相同配方进桶";
+					break;
+				case MeteringControl.DifferentMeasurementInBarrel:
+					text2 += "不同配方进桶";
+					break;
+				case MeteringControl.EmptyBarrel:
+					text2 += "进空桶";
+					break;
+				case MeteringControl.SameMeasurement:
+					text2 += "相同配方不进桶";
+					break;
+				case MeteringControl.MeasurementEnd:
+					text2 += "计量结束";
+					break;
+				}
+				this.arrLog.Add(text2);
+				this.arrLog.Add("配方个数" + this.listWorkCommandModels.Count);
+				this.arrLog.Add(StationName + "刷新");
+				this.UpdateQueue();
+				// The batch log is flushed under type 30 before the short completion note is
+				// written under type 50.
+				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, (global::Common.Log.LogType)30);
+				this.arrLog = new ArrayList();
+				this.arrLog.Add("获取上传资料完成");
+				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, (global::Common.Log.LogType)50);
+				// The device is restarted only after the queue and the next metering state are
+				// set.
+				this.UploadDeviceRun();
+			}
+			catch (Exception ex3)
+			{
+				global::Common.Log.GetIns().WriteErrorLog(ex3, (global::Common.Log.LogType)10);
+			}
+		}
+	}
+}

@@ -1,0 +1,46 @@
+namespace AutoScale.Forms.ReportsForms
+{
+    partial class frm_Rpt_RdlcOperationLog
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.reportViewer1 = new Microsoft.Reporting.WinForms.ReportViewer();
+            this.SuspendLayout();
+            // 
+            // reportViewer1
+            // 
+            this.reportViewer1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.reportViewer1.Location = new System.Drawing.Point(0, 0);
+            this.reportViewer1.Name = "reportViewer1";
+            this.reportViewer1.Size = new System.Drawing.Size(858, 558);
+            this.reportViewer1.TabIndex = 0;
+            // 
+            // frm_Rpt_RdlcOperationLog
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(858, 558);
+            this.Controls.Add(this.reportViewer1);
+            this.Name = "frm_Rpt_RdlcOperationLog";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "操作日志查询";
+            this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+            this.Load += new System.EventHandler(this.frm_Rpt_RdlcOperationLog_Load);
+            this.ResumeLayout(false);
+
+        }
+
+        private Microsoft.Reporting.WinForms.ReportViewer reportViewer1;
+    }
+}
