@@ -34,9 +34,8 @@ namespace MIMETIA.Interface
         string Address { get; set; }//设备地址
         System.TypeCode DataType { get; set; }//数据类型
         /// <summary>
-        /// Being a ushort limits node ids to 0–65535.
         /// </summary>
-        ushort NodeId { get; set; }//设备节点Id
+        uint NodeId { get; set; }//设备节点Id
         object Value { get; set; }//设备值
         object WriteValue { get; set; }//写入的值
         bool Read { get; set; }//成功读取标记

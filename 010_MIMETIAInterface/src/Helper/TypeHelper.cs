@@ -7,7 +7,7 @@ namespace MIMETIA.Interface.Helper
     /// <summary>
     /// 类型 [枚举] 类
     /// </summary>
-    public class TypeHelper
+    public static class TypeHelper
     {
         /// <summary>
         ///  根据  泛型枚举 获取 valueKind 的  Description 
@@ -15,7 +15,7 @@ namespace MIMETIA.Interface.Helper
         /// <typeparam name="T">枚举类型</typeparam>
         /// <param name="en">枚举类型值</param>
         /// <returns></returns>
-        public static string GetDescription<T>(T en)
+        public static string GetDescription<T>(this T en)
         {
             // This returns the DescriptionAttribute text, else the enum member name, and "" if
             // anything throws.

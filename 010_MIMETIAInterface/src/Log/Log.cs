@@ -122,6 +122,14 @@ namespace MIMETIA.Interface.Log
         }
 
         /// <summary>
+        /// 记录日志 (Error 类型)
+        /// </summary>
+        public void WriteErrorLog(Exception ex)
+        {
+            WriteErrorLog(ex, LogType.Error);
+        }
+
+        /// <summary>
         /// 记录日志
         /// </summary>
         /// <param name="ex">捕获到的异常</param>
@@ -254,7 +262,14 @@ namespace MIMETIA.Interface.Log
         /// Only the switch in WriteLog maps these values to folders. The name is also printed on
         /// the "Ect" line of error entries.
         /// </summary>
-        public enum LogType { System, Error = 10, DataChange = 20, Handshake = 30 }
+        public enum LogType
+        {
+            System, Error = 10, DataChange = 20, Handshake = 30,
+            // The driver parts log under these names; WriteLog gives them no type folder.
+            normal, Trace, 操作通信, 通信异常, E_Fatal, E_IMPORTANT, Input, Modbus, CommnunicationLog, ExceptionLog,
+            Commun, Dispose, TxRx, ComConnectionLog, SystemRunningLog, 日常, 重要, IndDevice, IndDeviceError,
+            COMM, INFO, WARN, INFOR, Device, Run, Debug, ERROR
+        }
         private static Log _instance = new Log();
         #endregion
     }

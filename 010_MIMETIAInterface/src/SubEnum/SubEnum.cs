@@ -28,6 +28,12 @@ namespace MIMETIA.Interface.SubEnum
         /// </summary>
         Receive = 100,
         /// <summary>
+        /// 接收 (drivers test for a reply under these names)
+        /// </summary>
+        TRUE = Receive,
+        正常返回 = Receive,
+        STATUS_SUCCEED = Receive,
+        /// <summary>
         /// 超时
         /// </summary>
         TimeOut = 202,
@@ -54,5 +60,16 @@ namespace MIMETIA.Interface.SubEnum
         /// 超时
         /// </summary>
         TimeOut = 20,
+    }
+
+    /// <summary>
+    /// 系统节点号
+    /// </summary>
+    public enum DevNodeIDEnum : uint
+    {
+        /// <summary>
+        /// 通讯时间戳
+        /// </summary>
+        Timestamp = 65501,
     }
 }

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using MIMETIA.Interface.Helper;
+using MIMETIA.Interface.NetWork;
+using MIMETIA.Interface.SubEnum;
+using Xunit;
+
+namespace MIMETIA.Interface.Tests
+{
+    public class INIHelperTests
+    {
+        [Fact]
+        public void WriteThenReadBack_AndMissingKeyIsEmpty()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+            INIHelper.Write("DeviceOperationFlag", "3", "1,0,0,0,0,0,0,0,0,0", path);
+            INIHelper.Write("DeviceOperationFlag", "4", "0,1", path);
+            INIHelper.Write("DeviceOperationFlag", "3", "0,0", path);
+            Assert.Equal("0,0", INIHelper.Read("DeviceOperationFlag", "3", path));
+            Assert.Equal("0,1", INIHelper.Read("DeviceOperationFlag", "4", path));
+            Assert.Equal("", INIHelper.Read("DeviceOperationFlag", "5", path));
+            Assert.Equal("", INIHelper.Read("Other", "3", path));
+            Assert.Equal("", INIHelper.Read("DeviceOperationFlag", "3", path + ".none"));
+            File.Delete(path);
+        }
+    }
+
+    public class SynNetTCPClientTests
+    {
+        [Fact]
+        public void SendReturnsTheListenersReply()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task.Run(() =>
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    var buf = new byte[16];
+                    int n = s.Read(buf, 0, buf.Length);
+                    s.Write(new byte[] { 0xAA, (byte)n, buf[0] }, 0, 3);
+                    Thread.Sleep(500);
+                }
+            });
+            var client = new SynNetTCPClient<int>(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
+            client.ConnectServer();
+            for (int i = 0; i < 100 && !(client.tcpClient?.TcpClient?.Connected ?? false); i++) Thread.Sleep(20);
+            Thread.Sleep(100);
+            var reply = client.Send(new byte[] { 0x05, 0x06 });
+            Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
+            Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
+            client.Dispose();
+            listener.Stop();
+        }
+
+        [Fact]
+        public void SendWithNothingListeningReportsError()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var client = new SynNetTCPClient<int>(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 500 });
+            client.ConnectServer();
+            Thread.Sleep(300);
+            Assert.Equal(RetrunCode.Error, client.Send(new byte[] { 1 }).RetrunCode);
+            client.Dispose();
+        }
+    }
+}
