@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ProjectErrorHelper;
 using RedisService.DeviceItem;
 using StackExchange.Redis;
 
@@ -410,7 +409,7 @@ namespace RedisService.Redis
             return null;
         }
 
-        public RedisGroup CreateGroup(Group group, object TransactionID)
+        public RedisGroup CreateGroup(Group group, object TransactionID = null)
         {
             if (group != null)
             {

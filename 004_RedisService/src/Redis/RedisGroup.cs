@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Timers;
 using System.Xml.Serialization;
-using ProjectErrorHelper;
 using RedisService.DeviceItem;
 
 namespace RedisService.Redis

@@ -1,5 +1,4 @@
 using System;
-using ProjectErrorHelper;
 using StackExchange.Redis;
 
 namespace RedisService.Redis

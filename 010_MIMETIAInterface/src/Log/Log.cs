@@ -268,7 +268,7 @@ namespace MIMETIA.Interface.Log
             // The driver parts log under these names; WriteLog gives them no type folder.
             normal, Trace, 操作通信, 通信异常, E_Fatal, E_IMPORTANT, Input, Modbus, CommnunicationLog, ExceptionLog,
             Commun, Dispose, TxRx, ComConnectionLog, SystemRunningLog, 日常, 重要, IndDevice, IndDeviceError,
-            COMM, INFO, WARN, INFOR, Device, Run, Debug, ERROR
+            COMM, INFO, WARN, INFOR, Device, Run, Debug, ERROR, DEBUG, Hide, Custom
         }
         private static Log _instance = new Log();
         #endregion
