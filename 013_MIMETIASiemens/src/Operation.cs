@@ -7,11 +7,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using MIMETIA.Interface;
-using MIMETIA.Interface.Printer;
 using MIMETIA.Interface.NetWork;
 using MIMETIA.Interface.Log;
-using MIMETIA.Interface.EIPLib;
-using MIMETIA.Interface.Tool;
  
 namespace MIMETIA.Siemens
 {
@@ -453,9 +450,9 @@ namespace MIMETIA.Siemens
             try
             {
                 
-                // Only items not yet read in this sweep and of the same area type are taken. The
-                // DB number is not filtered, so the frame is read from StartItem's DB.
-                List<Node> readitems = Items.Where(o => o.OperationFlag == RFlag && o.NodeType == StartItem.NodeType).ToList();
+                // Only items not yet read in this sweep, of the same area type and in StartItem's DB
+                // are taken, since the frame is read from StartItem's DB.
+                List<Node> readitems = Items.Where(o => o.OperationFlag == RFlag && o.NodeType == StartItem.NodeType && o.DBNumber == StartItem.DBNumber).ToList();
                   NetCallback<Node> netCallBack = new NetCallback<Node>();
                   // ComCodes and buffer are filled in, but nothing in this class reads them. The
                   // S7.Net calls below build the actual request.
@@ -1180,6 +1177,7 @@ namespace MIMETIA.Siemens
                                     preitem.ByteAddress = item.ByteAddress;
                                     preitem.BitAddress = item.BitAddress;
                                     preitem.NodeId = item.NodeId;
+                                    preitem.WriteValue = item.WriteValue;
 
                                     switch (item.DataType)
                                     {
@@ -1287,6 +1285,7 @@ namespace MIMETIA.Siemens
                         pNode.ByteAddress = item.ByteAddress;
                         pNode.BitAddress = item.BitAddress;
                         pNode.NodeId = item.NodeId;
+                        pNode.WriteValue = item.WriteValue;
 
                         dataitem = new S7.Net.Types.DataItem();
                         // Each entry writes a single value at the item's byte and bit address.
@@ -1546,8 +1545,8 @@ namespace MIMETIA.Siemens
         #region IDisposable
       
         /// <summary>
-        /// Dispose only stops the collection thread, and only if it is in the Running state at that
-        /// moment. The PLC connection is not closed here.
+        /// Dispose stops the collection thread, only if it is in the Running state at that moment,
+        /// and closes the PLC connection.
         /// </summary>
         public void Dispose()
         {
@@ -1560,6 +1559,7 @@ namespace MIMETIA.Siemens
                     threadRW.Abort();
 
                 }
+                DisConeect();
             }
             catch (Exception ex)
             {

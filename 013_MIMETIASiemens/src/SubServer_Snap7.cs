@@ -34,7 +34,8 @@ namespace MIMETIA.Siemens
         bool LogRun = true;
         public void Dispose()
         {
-
+            LogRun = false;
+            if (operationS7 != null) operationS7.Dispose();
         }
         #endregion
         int IntLogRun = 0;
@@ -58,8 +59,8 @@ namespace MIMETIA.Siemens
         {
             try
             {
-                // LogRun starts true and nothing shown clears it, so this loop runs until an
-                // exception escapes the inner handler.
+                // LogRun starts true and Dispose clears it, so this loop runs until the server is
+                // disposed or an exception escapes the inner handler.
                 while (this.LogRun)
                 {
                     try
