@@ -10,6 +10,7 @@ using MIMETIA.Interface.Log;
 using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
+using SubEnum = MIMETIA.Interface.SubEnum;
 
 namespace MIMETIA.Mitsubishi.SLMP
 {
@@ -316,8 +317,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                 }
                 else if (StartItem.SoftElement == Soft_3E_Enum.M)
                 {
-                    // M is handled as two ranges: 0..8191 and 9000..9215. A start between 8192 and
-                    // 8999 gets length 0.
+                    // M is handled as two ranges: 0..8191 and 8192..9215.
                     if (StartItem.QAddressNumber <= 8191)
                     {
                         if ((StartItem.QAddressNumber + 1792) >= 8191)
@@ -329,7 +329,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                             StartItem.OperationLength = 1792;
                         }
                     }
-                    else if (StartItem.QAddressNumber >= 9000 && StartItem.QAddressNumber <= 9215)
+                    else if (StartItem.QAddressNumber >= 8192 && StartItem.QAddressNumber <= 9215)
                     {
                         if ((StartItem.QAddressNumber + 1792) >= 9215)
                         {
@@ -572,7 +572,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                     if (StartItem.QAddressNumber <= 8191)
                     {
                         // Word reads of D are capped at 900 words in 0..8191 and at 460 words from
-                        // 9000. A start between 8192 and 8999 gets length 0.
+                        // 8192.
                         if ((StartItem.QAddressNumber + 900) >= 8191)
                         {
                             StartItem.OperationLength = 8192 - StartItem.QAddressNumber;
@@ -582,7 +582,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                             StartItem.OperationLength = 900;
                         }
                     }
-                    else if (StartItem.QAddressNumber >= 9000)
+                    else if (StartItem.QAddressNumber >= 8192)
                     {
                         // Example: start 9100 gives 9100+460 >= 9255, so the length becomes
                         // 9256-9100 = 156 words.
@@ -600,7 +600,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                         StartItem.OperationLength = 0;
                     }
                 }
-                else if (StartItem.SoftElement == Soft_3E_Enum.R)//R File Register
+                else if (StartItem.SoftElement == Soft_3E_Enum.R || StartItem.SoftElement == Soft_3E_Enum.W)//R File Register|W Link Register
                 {
                     if ((StartItem.QAddressNumber + 900) >= 8191)
                     {
@@ -1054,7 +1054,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                                     // request.
                                     vu.OperationFlag = !WFlag;
                                     vu.WritePriority = 0;
-                                    vu.Value = item.WriteValue;
+                                    vu.Value = item.WriteValue.ToString() == "1";
                                     vu.Write = false;
                                 });
                             }
