@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Collections;
+using MIMETIA.Interface.Log;
 
 namespace LogEx
 {
@@ -31,6 +32,10 @@ namespace LogEx
             /// 握手指令文件
             /// </summary>
             Handshake = 30,
+            /// <summary>
+            /// 驱动日志（Slave_Tcp 等），无分类目录
+            /// </summary>
+            Custom, Common, Info, Exception,
         }
 
         /// <summary>

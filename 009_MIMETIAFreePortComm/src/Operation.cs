@@ -269,8 +269,8 @@ namespace MIMETIA.FreePortComm
                         RLength = (int)Math.Ceiling((decimal)intlength / 8);
                         break;
 
-                    case FCodeEnum.ReadHoldingRegister:
-                    case FCodeEnum.ReadInputRegister:
+                    case FCodeEnum.ReadHoldingRegsiter:
+                    case FCodeEnum.ReadInputRegsiter:
                         //线圈读取上限125，即2*125=250个字节
                         if (length > 0)
                         {
@@ -289,8 +289,8 @@ namespace MIMETIA.FreePortComm
                             intlength = 1;
                             MaxAddr = intaddr + intlength;
                         }
-                        //double转换，进入下一个地址编号
-                        var naddre = Nodes.Where(addr => addr.AddressNumber == intlength + intaddr).OrderBy(cas => cas.AddressNumber).LastOrDefault();
+                        //double转换，进入下一个地址编号（最后一个读取的地址是32位时多读一个）
+                        var naddre = Nodes.Where(addr => addr.AddressNumber == intlength + intaddr - 1).OrderBy(cas => cas.AddressNumber).LastOrDefault();
                         if (naddre != null)
                         {
                             if (naddre.DataType == TypeCode.Single || naddre.DataType == TypeCode.Int32 || naddre.DataType == TypeCode.UInt32)

@@ -161,6 +161,14 @@ namespace MIMETIA.FreePortComm.NetWork
                         returnCode = ErrorCode(data);
                         break;
                 }
+                // 异常应答为 MBAP + (功能码|0x80) + 异常码：各分支在请求功能码后接 0x8X，这里改为标准格式
+                if (returnCode.Length == 10 && returnCode[8] >= 0x80)
+                {
+                    returnCode = returnCode.Take(7).Concat(new byte[] { (byte)(data[7] | 0x80), returnCode[9] }).ToArray();
+                }
+                // MBAP 长度（大端）= 单元标识符起的字节数
+                returnCode[4] = (byte)((returnCode.Length - 6) >> 8);
+                returnCode[5] = (byte)(returnCode.Length - 6);
                 SendData(returnCode);
             }
             catch (Exception ex)
@@ -184,13 +192,13 @@ namespace MIMETIA.FreePortComm.NetWork
                 Array.Reverse(calBt);
                 UInt16 StartAddr = BitConverter.ToUInt16(StartAdrrBt, 0);
                 UInt16 cal = BitConverter.ToUInt16(calBt, 0);
-                var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == StartAddr + 1)
+                var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == StartAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil).Max((addrm) => addrm.AddressNumber);
                     //数组溢出
-                    if (md >= StartAddr + cal)
+                    if (md >= StartAddr + cal - 1)
                     {
                         byte totalcal = (byte)Math.Ceiling((float)cal / 8);
                         bool[] returndata = new bool[totalcal * 8];
@@ -272,13 +280,13 @@ namespace MIMETIA.FreePortComm.NetWork
                 UInt16 StartAddr = BitConverter.ToUInt16(StartAdrrBt, 0);
                 UInt16 cal = BitConverter.ToUInt16(calBt, 0);
                 var md1 = subDevice.Items.Where((addr) => (addr.MdSoft == MdSoftEnum.InputCoil)
-                && addr.AddressNumber == StartAddr + 1)
+                && addr.AddressNumber == StartAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.InputCoil).Max((addrm) => addrm.AddressNumber);
                     //数组溢出
-                    if (md >= StartAddr + cal)
+                    if (md >= StartAddr + cal - 1)
                     {
                         byte totalcal = (byte)Math.Ceiling((float)cal / 8);
                         bool[] returndata = new bool[totalcal * 8];
@@ -357,7 +365,7 @@ namespace MIMETIA.FreePortComm.NetWork
                 Array.Copy(Data, 10, calBt, 0, 2);
                 Array.Reverse(StartAdrrBt);
                 UInt16 WriteAddr = BitConverter.ToUInt16(StartAdrrBt, 0);
-                var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == WriteAddr + 1)
+                var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == WriteAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
@@ -412,13 +420,13 @@ namespace MIMETIA.FreePortComm.NetWork
                 UInt16 StartAddr = BitConverter.ToUInt16(StartAdrrBt, 0);
                 UInt16 cal = BitConverter.ToUInt16(calBt, 0);
                 byte deg = Data[12];
-                UInt16 lens = cal;
+                UInt16 lens = (UInt16)Math.Ceiling(cal / 8d);
                 if (Data.Length == sendlen + 6 && Data.Length==deg+13 )
                 {
-                    var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == StartAddr + 1)
+                    var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil && addr.AddressNumber == StartAddr)
                         .FirstOrDefault();
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.Coil).Max((addrm) => addrm.AddressNumber);
-                    if (md1 != null && lens == deg && md >= StartAddr + cal && cal <= subDevice.CoilLength)
+                    if (md1 != null && lens == deg && md >= StartAddr + cal - 1 && cal <= subDevice.CoilLength)
                     {
                         BitArray bits = new BitArray((Data.Skip(13)).ToArray());
                         bool[] AA = new bool[cal];
@@ -489,13 +497,13 @@ namespace MIMETIA.FreePortComm.NetWork
                 UInt16 cal = BitConverter.ToUInt16(calBt, 0);
 
                 var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.HoldingRegsiter
-                && addr.AddressNumber == StartAddr + 1)
+                && addr.AddressNumber == StartAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.HoldingRegsiter).Max((addrm) => addrm.AddressNumber);
                     //数组溢出
-                    if (md >= StartAddr + cal)
+                    if (md >= StartAddr + cal - 1)
                     {
                         //返回数据
                         byte[] returndata = new byte[cal * 2];
@@ -577,13 +585,13 @@ namespace MIMETIA.FreePortComm.NetWork
                 UInt16 cal = BitConverter.ToUInt16(calBt, 0);
 
                 var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.InputRegsiter
-                && addr.AddressNumber == StartAddr + 1)
+                && addr.AddressNumber == StartAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.InputRegsiter).Max((addrm) => addrm.AddressNumber);
                     //数组溢出
-                    if (md >= StartAddr + cal)
+                    if (md >= StartAddr + cal - 1)
                     {
                         //返回数据
                         byte[] returndata = new byte[cal * 2];
@@ -661,7 +669,7 @@ namespace MIMETIA.FreePortComm.NetWork
                 Array.Reverse(StartAdrrBt);
                 UInt16 WriteAddr = BitConverter.ToUInt16(StartAdrrBt, 0);
                 var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.HoldingRegsiter
-                && addr.AddressNumber == WriteAddr + 1)
+                && addr.AddressNumber == WriteAddr)
                     .FirstOrDefault();
                 if (md1 != null)
                 {
@@ -717,10 +725,10 @@ namespace MIMETIA.FreePortComm.NetWork
                 if (Data.Length == sendlen + 6 && Data.Length == deg + 13)
                 {
                     var md1 = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.HoldingRegsiter
-                   && addr.AddressNumber == StartAddr + 1)
+                   && addr.AddressNumber == StartAddr)
                     .FirstOrDefault();
                     var md = subDevice.Items.Where((addr) => addr.MdSoft == MdSoftEnum.HoldingRegsiter).Max((addrm) => addrm.AddressNumber);
-                    if (md1 != null && cal * 2 == deg && md >= StartAddr + cal && cal <= subDevice.RegsiterLength)
+                    if (md1 != null && cal * 2 == deg && md >= StartAddr + cal - 1 && cal <= subDevice.RegsiterLength)
                     {
                         accessor.WriteArray<byte>(md1.Position, Data, 13, deg);
                         UInt16 len = 6;

@@ -47,8 +47,16 @@ namespace MIMETIA.FreePortComm.NetWork
                 this.subDevice = subDevice;
                 // Granting full control to "everyone" lets other processes and accounts open the
                 // map by name. The security object is not passed to CreateOrOpen below.
-                AccessRule<MemoryMappedFileRights> accessRule = new AccessRule<MemoryMappedFileRights>("everyone", MemoryMappedFileRights.FullControl, AccessControlType.Allow);
-                security.AddAccessRule(accessRule);
+                try
+                {
+                    AccessRule<MemoryMappedFileRights> accessRule = new AccessRule<MemoryMappedFileRights>("everyone", MemoryMappedFileRights.FullControl, AccessControlType.Allow);
+                    security.AddAccessRule(accessRule);
+                }
+                catch (Exception e)
+                {
+                    // Mono 不能映射 "everyone" 账户（IdentityNotMappedException），记录后照常建共享内存和监听
+                    LogWrite.WriteErrorLog(e, Log.LogType.Error);
+                }
                 if (this.subDevice != null && this.subDevice.Items != null)
                 {
                     // The map name joins the name, device number and port with no separator, so
