@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Text;
+using Common;
 
 namespace DBDataClear
 {
@@ -11,6 +12,14 @@ namespace DBDataClear
     /// </summary>
     public class B_DBDataClear
     {
+        /// <summary>
+        /// 数据库访问对象 (连接 DB.DBIP)
+        /// </summary>
+        protected virtual DB NewDB()
+        {
+            return new DB();
+        }
+
         /// <summary>
         /// 获取数据库列表
         /// </summary>
@@ -68,7 +77,7 @@ namespace DBDataClear
                     sqlBak.AppendLine(string.Format("  BACKUP DATABASE [{0}] TO DISK = '{1}' ", dbName.Replace("]", "]]"), FileNameAndPath.Replace("'", "''")));
                 }
                 // An empty list gives an empty batch, and the method still returns true.
-                new DB().ExecuteNonQuery(sqlBak.ToString());
+                NewDB().ExecuteNonQuery(sqlBak.ToString());
 
                 return true;
             }
@@ -93,7 +102,7 @@ namespace DBDataClear
             bool isCom = true;
             try
             {
-                DB dbdocc = new DB();
+                DB dbdocc = NewDB();
                 ArrayList list = new ArrayList();
                 StringBuilder deleteSql = new StringBuilder();
 
@@ -109,6 +118,7 @@ namespace DBDataClear
                     // Each database gets its own connection catalog, so the unqualified SysObjects
                     // checks below look inside the database being cleared, not master.
                     dbdocc.DBName = dbName;
+                    list.Clear();
 
                     if (dbName == "AWS_V5")
                     {
@@ -117,10 +127,10 @@ namespace DBDataClear
                         deleteSql.AppendLine(" delete from AWS_V5.dbo.t_BAS_BucketStock");
                         deleteSql.AppendLine(" where Validflag=0");
                         deleteSql.AppendLine(string.Format(" and CreateTime<'{0}'", FileName));
-                        // The list is never cleared, so each ExecuteSqlTran_1 call replays every
-                        // earlier statement in one transaction before the new one. Deletes that
-                        // have already run find no rows the second time, but the whole list rolls
-                        // back together if any one statement fails.
+                        // The list holds this database's statements only, and each
+                        // ExecuteSqlTran_1 call replays the earlier ones in one transaction before
+                        // the new one. Deletes that have already run find no rows the second time,
+                        // but the whole list rolls back together if any one statement fails.
                         list.Add(deleteSql.ToString());
                         // Once one step returns false or throws, isCom stays false and every later
                         // step in every database is skipped.
@@ -188,9 +198,8 @@ namespace DBDataClear
                         bool IsExistInterfaceLog = int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
                         if (IsExistInterfaceLog)
                         {
-                            // deleteSql is not cleared here, so the text sent holds the alarm-log
-                            // delete followed by the truncate. Both run outside the transaction
-                            // list.
+                            // The truncate runs outside the transaction list.
+                            deleteSql.Clear();
                             deleteSql.AppendLine(" truncate table AWS_V5.dbo.t_SYS_InterfaceLog ");
                             dbdocc.ExecuteNonQuery(deleteSql.ToString());
 
@@ -338,12 +347,11 @@ namespace DBDataClear
                         list.Add(deleteSql.ToString());
                         if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
 
-                        // This is the same truncate as in AWS_V5. deleteSql still holds the
-                        // alarm-log delete, so that delete runs a second time ahead of the
-                        // truncate.
+                        // This is the same truncate as in AWS_V5.
                         bool IsExistInterfaceLog = int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
                         if (IsExistInterfaceLog)
                         {
+                            deleteSql.Clear();
                             deleteSql.AppendLine(" truncate table AMMWS.dbo.t_SYS_InterfaceLog ");
                             dbdocc.ExecuteNonQuery(deleteSql.ToString());
 
@@ -357,11 +365,11 @@ namespace DBDataClear
             catch (Exception ER)
             {
                 ArrayList list = new ArrayList();
-                list.Add("数据库备份失败");
+                list.Add("数据库清理失败");
                 Log.GetIns().WriteReadmeLog(list, Log.LogType.System);
                 Log.GetIns().WriteErrorLog(ER, Log.LogType.System);
-                // The catch logs the same failure text as the backup path and reports false, with
-                // no record of which database or step stopped the run.
+                // The catch reports false, with no record of which database or step stopped the
+                // run.
                 isCom = false;
             }
 
@@ -386,14 +394,14 @@ namespace DBDataClear
 
                 }
 
-                new DB().ExecuteNonQuery(sql.ToString());
+                NewDB().ExecuteNonQuery(sql.ToString());
 
                 return true;
             }
             catch (Exception ER)
             {
                 ArrayList list = new ArrayList();
-                list.Add("数据库备份失败");
+                list.Add("数据库瘦身失败");
                 Log.GetIns().WriteReadmeLog(list, Log.LogType.System);
                 Log.GetIns().WriteErrorLog(ER, Log.LogType.System);
                 return isSucc = false;

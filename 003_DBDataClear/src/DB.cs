@@ -81,7 +81,7 @@ namespace DBDataClear
         /// </summary>
         /// <param name="sql"></param>
         /// <returns>受影响行数</returns>
-        public int ExecuteNonQuery(string sql)
+        public virtual int ExecuteNonQuery(string sql)
         {
             try
             {
@@ -136,7 +136,7 @@ namespace DBDataClear
         /// </summary>
         /// <param name="sql"></param>
         /// <returns></returns>
-        public object ExecuteScalar(string sql)
+        public virtual object ExecuteScalar(string sql)
         {
             try
             {
@@ -181,7 +181,7 @@ namespace DBDataClear
         /// Entries whose trimmed text is one character or shorter are skipped. It returns true on
         /// commit and rethrows after rollback on a SqlException, so it never returns false.
         /// </summary>
-        public bool ExecuteSqlTran_1(ArrayList SqlList)
+        public virtual bool ExecuteSqlTran_1(ArrayList SqlList)
         {
             SqlConnection conn = new SqlConnection(connectionString);
             conn.Open();

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Reflection;
 
-namespace AutoScale.Business.PropertyUI
+namespace Common
 {
     /// <summary>
     /// Maps DataTable rows to new T objects by matching public property names to column names.
