@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using MIMETIA.Interface.Log;
 using MIMETIA.Interface.NetWork;
-using MIMETIA.Interface.NetWork.DTU;
 
 namespace MIMETIA.Modbus
 {
@@ -98,6 +97,7 @@ namespace MIMETIA.Modbus
                 {
                     //初始化功能器
                     this.duROW = new DuFunction("ROW", FCodeEnum.Default, this.DeviceItem.RequestTimeout + 50);
+                    this.duROW.TimeElapsedComplete += DuROW_TimeElapsedComplete;
 
                     this.ID = Guid.NewGuid().ToString();
                     InitLoadItems();
@@ -493,15 +493,12 @@ namespace MIMETIA.Modbus
                 ComLength = len;
                 byte[] numArray3 = BitConverter.GetBytes(len);
                 Array.Reverse(numArray3);
-                byte len1 = (byte)Value.Count;
-                // The buffer is sized by Value.Count (the number of bits) rather than the number
-                // of packed bytes, so the tail beyond the packed bytes is left as zeros.
-                byte[] data = new byte[((WriteCode.Length + Addr.Length) + numArray3.Length) + 1 + Value.Count];
+                // 字节数 = packed bytes, ceil(coils / 8)
+                byte len1 = (byte)len0;
+                byte[] data = new byte[((WriteCode.Length + Addr.Length) + numArray3.Length) + 1 + len0];
                 WriteCode.CopyTo(data, 0);
                 Addr.CopyTo(data, WriteCode.Length);
                 numArray3.CopyTo(data, WriteCode.Length + Addr.Length);
-                // The byte-count slot receives the bit count cast to byte, so counts above 255 are
-                // truncated.
                 data[(WriteCode.Length + Addr.Length) + numArray3.Length] = len1;
                 retvalue.CopyTo(data, ((WriteCode.Length + Addr.Length) + numArray3.Length) + 1);
                 RecLength = 0;

@@ -102,7 +102,7 @@ namespace MIMETIA.Modbus
                             {
                                 if (itemsWC.Count > 0)
                                 {
-                                    SendWriteCoil(itemsWC, duROW.LiFlag++, 0);
+                                    SendWriteCoil(itemsWC, duROW.LiFlag++, DeviceItem.StationNo);
                                 }
                                 else if (itemsWHR.Count > 0)
                                 {
@@ -119,7 +119,7 @@ namespace MIMETIA.Modbus
                                 itemsWHR = itemsWP.Where(item => SoftElementEnum.HoldingRegister == item.SoftElement && item.WriteFlag == duROW.WFlag).ToList();
                                 if (itemsWC.Count > 0)
                                 {
-                                    SendWriteCoil(itemsWC, duROW.LiFlag++, 0);
+                                    SendWriteCoil(itemsWC, duROW.LiFlag++, DeviceItem.StationNo);
                                 }
                                 else if (itemsWHR.Count > 0)
                                 {

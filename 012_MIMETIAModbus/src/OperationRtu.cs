@@ -13,6 +13,10 @@ namespace MIMETIA.Modbus
 {
     public class OperationRtu : Operation, IDisposable
     {
+        /// <summary>
+        /// 当前请求: the serial reply is decoded against the last request sent
+        /// </summary>
+        private NetCallback<Node> netCallbackRtu;
         #region 构造函数        
         /// <summary>
         /// The port is opened and the poll thread started only when a device is supplied. Any
@@ -491,6 +495,7 @@ namespace MIMETIA.Modbus
                 // quantity (2) and CRC (2). Any other length is not sent.
                 if (sends.Length == 8)
                 {
+                    netCallbackRtu = netCallBack;
                     NetRs232.SendData(sends);
                 }
                 else
@@ -1086,7 +1091,7 @@ namespace MIMETIA.Modbus
                     // This overrides the out value, so the buffer for the write reply is always 12
                     // bytes.
                     ValueLength = 12;
-                    byte[] sends = MBAP(FCodeEnum.WriteHoldingRegsiter, buffer, Sort);
+                    byte[] sends = Crc16(buffer);
                     #endregion
 
                     #region 请求数据包
@@ -1105,9 +1110,10 @@ namespace MIMETIA.Modbus
                     #endregion
 
                     #region 发送数据
-                    if (sends.Length > 13)
+                    if (sends.Length > 9)
                     {
-                        netTcpClient.Send(netServer, netCallBack, sends, 30);
+                        netCallbackRtu = netCallBack;
+                        NetRs232.SendData(sends);
                     }
                     else
                     {
@@ -1174,25 +1180,25 @@ namespace MIMETIA.Modbus
                             switch ((FCodeEnum)data[1])
                             {
                                 case FCodeEnum.ReadCoil:
-                                    // The slice starts at the byte-count field (data[2]) and takes
-                                    // data[2] bytes. The station address data[0] is passed
-                                    // separately.
-                                    IndParsingCode(FCodeEnum.ReadCoil, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    // Reads: the byte-count field (data[2]) and its data[2] bytes;
+                                    // writes: station, code, address, quantity. The station address
+                                    // data[0] is passed separately.
+                                    IndParsingCode(FCodeEnum.ReadCoil, netCallbackRtu, data.Skip(2).Take(data[2] + 1).ToArray(), data[0]);
                                     break;
                                 case FCodeEnum.ReadInputCoil:
-                                    IndParsingCode(FCodeEnum.ReadInputCoil, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    IndParsingCode(FCodeEnum.ReadInputCoil, netCallbackRtu, data.Skip(2).Take(data[2] + 1).ToArray(), data[0]);
                                     break;
                                 case FCodeEnum.ReadHoldingRegsiter:
-                                    IndParsingCode(FCodeEnum.ReadHoldingRegsiter, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    IndParsingCode(FCodeEnum.ReadHoldingRegsiter, netCallbackRtu, data.Skip(2).Take(data[2] + 1).ToArray(), data[0]);
                                     break;
                                 case FCodeEnum.ReadInputRegsiter:
-                                    IndParsingCode(FCodeEnum.ReadInputRegsiter, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    IndParsingCode(FCodeEnum.ReadInputRegsiter, netCallbackRtu, data.Skip(2).Take(data[2] + 1).ToArray(), data[0]);
                                     break;
                                 case FCodeEnum.WriteCoil:
-                                    IndParsingCode(FCodeEnum.WriteCoil, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    IndParsingCode(FCodeEnum.WriteCoil, netCallbackRtu, data.Take(6).ToArray(), data[0]);
                                     break;
                                 case FCodeEnum.WriteHoldingRegsiter:
-                                    IndParsingCode(FCodeEnum.WriteHoldingRegsiter, null, data.Skip(2).Take(data[2]).ToArray(), data[0]);
+                                    IndParsingCode(FCodeEnum.WriteHoldingRegsiter, netCallbackRtu, data.Take(6).ToArray(), data[0]);
                                     break;
                                 default:
                                     if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])

@@ -1,5 +1,4 @@
 using MIMETIA.Interface.Log;
-using MIMETIA.Interface.Plc.Driver;
 using MIMETIA.Interface.NetWork;
 using System;
 using System.Collections;
@@ -78,7 +77,7 @@ namespace MIMETIA.Modbus
                 if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])
                 {
                     ArrayList fi = new ArrayList();
-                    fi.Add(string.Format(" 状态{2}:超时,{0},站号{1}", FunctionCode.ToString(), (OperationFlag.Count() > 1 ? OperationFlag[1] : 0), ExecuteCount));
+                    fi.Add(string.Format(" 状态{2}:超时,{0},站号{1}", FunctionCode.ToString(), (OperationFlag?.Count() > 1 ? OperationFlag[1] : 0), ExecuteCount));
                     Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "TimeOut"), null);
                 }
                 // After more than five consecutive timeouts the client is re-enabled. It is
@@ -217,7 +216,7 @@ namespace MIMETIA.Modbus
                     fi.Add("Send_R_R:" + BitConverter.ToString(bytesend));
                     fi.Add("Send_R_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                     fi.Add("Station:" + Station);
-                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                     Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                 }
 
@@ -283,7 +282,7 @@ namespace MIMETIA.Modbus
                     fi.Add("Send_R_R:" + BitConverter.ToString(bytesend));
                     fi.Add("Send_R_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                     fi.Add("Station:" + Station);
-                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                     Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                 }
 
@@ -343,7 +342,7 @@ namespace MIMETIA.Modbus
                     fi.Add("Send_R_R:" + BitConverter.ToString(bytesend));
                     fi.Add("Send_R_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                     fi.Add("Station:" + Station);
-                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                     Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                 }
 
@@ -401,7 +400,7 @@ namespace MIMETIA.Modbus
                     fi.Add("Send_R_R:" + BitConverter.ToString(bytesend));
                     fi.Add("Send_R_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                     fi.Add("Station:" + Station);
-                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                    fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                     Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                 }
 
@@ -517,7 +516,7 @@ namespace MIMETIA.Modbus
                         fi.Add("Send_W_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                         fi.Add("Send_W_V:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.WriteValue)));
                         fi.Add("Station:" + Station);
-                        fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                        fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                         Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                     }
 
@@ -956,7 +955,7 @@ namespace MIMETIA.Modbus
                         fi.Add("Send_W_A:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.Address)));
                         fi.Add("Send_W_V:" + string.Join(",", netCallbackUser.ItemValues.Select(n => n.WriteValue)));
                         fi.Add("Station:" + Station);
-                        fi.Add("netTcpClient Name:" + netTcpClient.tcpClient.Name);
+                        fi.Add("netTcpClient Name:" + netTcpClient.tcpClient?.Name);
                         Log.GetIns().WriteReadmeLog(fi, Log.LogType.E_Fatal, (DeviceItem.Name + DeviceItem.DeviceNo + "Send"), null);
                     }
 

@@ -5,8 +5,6 @@ using System.CodeDom;
 using MIMETIA.Interface;
 using MIMETIA.Interface.NetWork;
 using MIMETIA.Interface.Log;
-using MIMETIA.Interface.Xml;
-using MIMETIA.Interface.CommModel;
 
 namespace MIMETIA.Modbus
 {
