@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using AutoScale.Business.Common.SystemClass;
 using AutoScaleEncryptDogMtd;
 using Common;
-using RealTimeSoftDogNotify = AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue.RealTimeSoftDogNotify;
+using static AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue;
 
 namespace AutoScale
 {

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Common;
 using EncryptDogCancel;
-using RealTimeSoftDogNotify = AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue.RealTimeSoftDogNotify;
+using static AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue;
 
 namespace AutoScale
 {

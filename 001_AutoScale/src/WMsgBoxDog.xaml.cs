@@ -1,4 +1,4 @@
-using AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue;
+using static AutoScale.Business.Common.SystemClass.RealTimeSoftDogValue;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,4 +1,4 @@
-using Opc.Ua.Reference.Client.Event.ReceiveEvent;
+using static Opc.Ua.Reference.Client.Event.ReceiveEvent;
 using System;
 using System.Timers;
 

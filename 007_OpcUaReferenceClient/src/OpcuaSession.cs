@@ -105,6 +105,8 @@ namespace Opc.Ua.Reference.Client
         {
             try
             {
+                m_rootId = Opc.Ua.ObjectIds.ObjectsFolder;
+                m_referenceTypeIds = new NodeId[] { ReferenceTypeIds.HierarchicalReferences };
                 this.opcuaConfig = opcuaConfig;
                 this.server = server;
             }
@@ -603,7 +605,7 @@ namespace Opc.Ua.Reference.Client
                         // 开始重连状态机
                         DoReconnectStarting(this, e);
 
-                        _mutexlockConnection.WaitAsync();
+                        _mutexlockConnection.Wait();
                         // 尝试开启新的重连状态机
                         try
                         {

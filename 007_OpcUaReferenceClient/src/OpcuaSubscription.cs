@@ -95,14 +95,17 @@ namespace Opc.Ua.Reference.Client
                         monitoredItem.Notification += new MonitoredItemNotificationEventHandler(MonitoredItem_Notification);
 
                         subscription.AddItem(monitoredItem);
-                        if (ServiceResult.IsBad(monitoredItem.Status.Error))
+                    }
+                    subscription.ApplyChanges();
+                    foreach (MonitoredItem item in subscription.MonitoredItems)
+                    {
+                        if (ServiceResult.IsBad(item.Status.Error))
                         {
-                            String statuscode = monitoredItem.Status.Error.StatusCode.ToString();
+                            String statuscode = item.Status.Error.StatusCode.ToString();
 
                             Log.Log.GetIns().WriteErrorLog(new Exception(item.DisplayName + ":" + statuscode), Log.Log.LogType.Error);
                         }
                     }
-                    subscription.ApplyChanges();
                 }
                 else
                 {

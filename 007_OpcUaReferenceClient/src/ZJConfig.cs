@@ -220,6 +220,7 @@ namespace Opc.Ua.Reference.Client
                     var item = RealTimeConfig.RealTimeDevice.Items.FirstOrDefault();
                     if ((bool)item.Value == true)
                     {
+                        Dispose();
                     }
                 }
             }

@@ -12,7 +12,7 @@ namespace Opc.Ua.Reference.Client
     /// <summary>
     /// ZJGroup
     /// </summary>
-    public class ZJGroup : IOpcuaGroup, IDisposable
+    public partial class ZJGroup : IOpcuaGroup, IDisposable
     {
         /// <summary>
         /// ZJsession
@@ -265,6 +265,7 @@ namespace Opc.Ua.Reference.Client
         /// <param name="ar"></param>
         private void ReadFinishedCallback(IAsyncResult ar)
         {
+            Action raise = null;
             try
             {
                 // IsAsyncRead is reset in finally even when ar is null or EndInvoke rethrows, so
@@ -362,10 +363,11 @@ namespace Opc.Ua.Reference.Client
                     }
                     if (results.Count > 0)
                     {
-                        // No event is raised when nothing matched. An async BeginInvoke on an
-                        // event needs exactly one subscriber; with more than one, the runtime
-                        // throws, and the exception is logged below.
-                        AsyncReadComplete?.BeginInvoke(results.ToArray(), CallBackResult.requestHandle, CompleteReadFinishedCallback, null);
+                        // No event is raised when nothing matched. Each subscriber is called
+                        // asynchronously on its own, once the group is free again (below), so a
+                        // subscriber may read again at once.
+                        raise = () => { foreach (Event.ReceiveEvent.AsyncReadCompleteEventHandler handler1 in AsyncReadComplete?.GetInvocationList() ?? new Delegate[0])
+                            handler1.BeginInvoke(results.ToArray(), CallBackResult.requestHandle, CompleteReadFinishedCallback, null); };
                     }
                 }
             }
@@ -374,6 +376,7 @@ namespace Opc.Ua.Reference.Client
                 Log.Log.GetIns().WriteErrorLog(exp, Log.Log.LogType.Error);
             }
             finally { IsAsyncRead = false; }
+            raise?.Invoke();
             
         }
 
@@ -590,6 +593,7 @@ namespace Opc.Ua.Reference.Client
         /// <param name="ar"></param>
         private void WriteFinishedCallback(IAsyncResult ar)
         {
+            Action raise = null;
             try
             {
                 // IsAsyncWrite is reset in finally whatever happens inside, so the next AsyncWrite
@@ -647,9 +651,10 @@ namespace Opc.Ua.Reference.Client
                     }
                     if (results.Count > 0)
                     {
-                        // As with reads, there is no event when nothing matched, and the event
-                        // must have a single subscriber for BeginInvoke to succeed.
-                        AsyncWriteComplete?.BeginInvoke(results.ToArray(), CallBackResult.requestHandle, CompleteWriteFinishedCallback, null);
+                        // As with reads, there is no event when nothing matched, and it is raised
+                        // once the group is free again.
+                        raise = () => { foreach (Event.ReceiveEvent.AsyncWriteCompleteEventHandler handler1 in AsyncWriteComplete?.GetInvocationList() ?? new Delegate[0])
+                            handler1.BeginInvoke(results.ToArray(), CallBackResult.requestHandle, CompleteWriteFinishedCallback, null); };
                     }
                 }
             }
@@ -658,6 +663,7 @@ namespace Opc.Ua.Reference.Client
                 Log.Log.GetIns().WriteErrorLog(exp, Log.Log.LogType.Error);
             }
             finally {IsAsyncWrite = false;}
+            raise?.Invoke();
             
         }
         /// <summary>
@@ -703,7 +709,48 @@ namespace Opc.Ua.Reference.Client
 
         public Device.Item[] SyncRead(Device.Item[] ItemValues)
         {
-            return null;
+            try
+            {
+                // Same pairing and result rules as AsyncRead, but the caller is blocked for up to
+                // Timeout and gets the results directly.
+                List<KeyValuePair<ISubNode, Device.NodeValue>> Nodes = new List<KeyValuePair<ISubNode, Device.NodeValue>>();
+                TimeSpan ts1 = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                foreach (ISubNode item in ZJDecice.SubItems)
+                {
+                    Device.Item itemValue = ItemValues.FirstOrDefault(v => v.NodeId == item.NodeId.ToString());
+                    if (itemValue == null) { continue; }
+                    item.ReadTimeSpan = (long)ts1.TotalMilliseconds;
+                    item.Read = true;
+                    if (itemValue.StationNo > 0)
+                    {
+                        item.StationNo = itemValue.StationNo;
+                    }
+                    Nodes.Add(new KeyValuePair<ISubNode, Device.NodeValue>(item, new Device.NodeValue
+                    {
+                        NodeId = itemValue.NodeId, ClientHandle = itemValue.ClientHandle, ServerHandle = itemValue.ServerHandle,
+                        DecimalDigit = itemValue.DecimalDigit, LanguageCode = itemValue.LanguageCode, Name = itemValue.Name, Type = itemValue.Type,
+                        Byte = itemValue.Byte, DisplayName = itemValue.DisplayName, Description = itemValue.Description
+                    }));
+                }
+                List<Device.Item> results = new List<Device.Item>();
+                foreach (var item in Read(Nodes, null).Nodes)
+                {
+                    Device.NodeValue item1 = item.Value;
+                    item1.StationNo = item.Key.StationNo;
+                    item1.StatusCode = !item1.IsOperation ? "TimeOut" : item1.Value == null ? "Value is Null"
+                        : item1.Value.GetType().Name != item.Key.DataType.ToString() ? "DataTypeError" : "GOOD";
+                    item1.ResultID = item1.StatusCode == "GOOD";
+                    if (!item1.IsOperation) { item.Key.Read = false; }
+                    if (!item1.ResultID) { item1.Value = null; }
+                    results.Add(item1);
+                }
+                return results.ToArray();
+            }
+            catch (Exception exp)
+            {
+                Log.Log.GetIns().WriteErrorLog(exp, Log.Log.LogType.Error);
+                return null;
+            }
         }
 
         public Device.Item[] SyncWrite(Device.Item[] ItemValues)
@@ -742,6 +789,7 @@ namespace Opc.Ua.Reference.Client
                                     item.WriteTimeSpan = ms;
                                     item.Write = true;
                                     item.WriteValue = itemValue.Value;
+                                    item.WritePriority = itemValue.WritePriority;
                                     if (itemValue.StationNo > 0)
                                     {
                                         item.StationNo = itemValue.StationNo;

@@ -45,11 +45,11 @@ namespace CustomScale.Business.CustomScale
 
                             //PLC请求交握数据上传
                             IPLCRepuestHandshakeDataUpload = ISubServer.CreatePLCRepuestHandshake(IDeviceChannel, @"DataUpload");
-                            IPLCRepuestHandshakeDataUpload.DeviceActionComplete += new DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_DeviceActionComplete);
-                            IPLCRepuestHandshakeDataUpload.ReceiveOFFComplete += new DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_ReceiveOFFComplete);
-                            IPLCRepuestHandshakeDataUpload.ReceiveONComplete += new DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_ReceiveONComplete);
-                            IPLCRepuestHandshakeDataUpload.RequestOFFComplete += new DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_RequestOFFComplete);
-                            IPLCRepuestHandshakeDataUpload.StartOFFComplete += new DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_StartOFFComplete);
+                            IPLCRepuestHandshakeDataUpload.DeviceActionComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_DeviceActionComplete);
+                            IPLCRepuestHandshakeDataUpload.ReceiveOFFComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_ReceiveOFFComplete);
+                            IPLCRepuestHandshakeDataUpload.ReceiveONComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_ReceiveONComplete);
+                            IPLCRepuestHandshakeDataUpload.RequestOFFComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_RequestOFFComplete);
+                            IPLCRepuestHandshakeDataUpload.StartOFFComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPLCRepuestHandshakeDataUpload_StartOFFComplete);
 
                         }
                         catch (Exception ex)
@@ -530,7 +530,7 @@ namespace CustomScale.Business.CustomScale
                         {
                             //PC请求交握 系统启动
                             IPCRequestHandshakeSystemRun = ISubServer.CreatePCRequestHandshake(IDeviceChannel, @"SystemRun");
-                            IPCRequestHandshakeSystemRun.DeviceActionComplete += new DeviceActionEventArgs(IPCRequestHandshakeSystemRun_DeviceActionComplete);
+                            IPCRequestHandshakeSystemRun.DeviceActionComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPCRequestHandshakeSystemRun_DeviceActionComplete);
                         }
                         catch (Exception ex)
                         {
@@ -635,7 +635,7 @@ namespace CustomScale.Business.CustomScale
                             // Restart uses the DeviceRestart PC-request handshake. The reset write
                             // uses the separate SystemReset group above.
                             IPCRequestHandshakeSystemReset = ISubServer.CreatePCRequestHandshake(IDeviceChannel, @"DeviceRestart");
-                            IPCRequestHandshakeSystemReset.DeviceActionComplete += new DeviceActionEventArgs(IPCRequestHandshakeSystemReset_DeviceActionComplete);
+                            IPCRequestHandshakeSystemReset.DeviceActionComplete += new DriverServiceEx.ReceiveEvent.DeviceActionEventArgs(IPCRequestHandshakeSystemReset_DeviceActionComplete);
 
                             // The reset write is issued as soon as the groups exist, from the
                             // worker thread. Its countdown and handlers are assigned just above,

@@ -1,13 +1,8 @@
 using Common;
-using DeviceServiceEx;
 using DriverServiceEx;
 using DriverServiceEx.Device;
 using DriverServiceEx.Handshake;
 using DriverServiceEx.ReceiveEvent;
-using AutoScale.Model;
-using AutoScale.BLL;
-using CustomScale.Business.Common;
-using CustomScale.Business.Common.SystemManage;
 using System;
 using System.Collections;
 using System.Collections.Generic;

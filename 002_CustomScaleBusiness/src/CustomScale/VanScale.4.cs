@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using System.Windows;
-using AutoScale.BLL;
 using System.ComponentModel;
 using CustomScale.Business.Common.SystemManage.SystemClass;
 using DriverServiceEx.ReceiveEvent;
 using DriverServiceEx.Device;
 using System.Threading.Tasks;
-using AutoScale.Model;
 using CustomScale.Business.Common.SystemManage.SystemEnum;
 using DriverServiceEx.Handshake;
 using Common;
-using AutoScale.Model.BLLSystemSetting;
 using System.Data;
 using DriverServiceEx;
 
@@ -277,13 +274,11 @@ namespace CustomScale.Business.CustomScale
                     {
                         if (value)
                         {
-                            // Acknowledgements go to IPLCRepuestHandshakeDataUpload, not to the
-                            // Abnormal handshake whose events brought the code here.
-                            IPLCRepuestHandshakeDataUpload.ReceiveON();
+                            IPLCRepuestHandshakeAbnormal.ReceiveON();
                         }
                         else
                         {
-                            IPLCRepuestHandshakeDataUpload.ReceiveOFF();
+                            IPLCRepuestHandshakeAbnormal.ReceiveOFF();
                         }
                     }
                     catch (Exception ex)
@@ -354,7 +349,7 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                IPLCRepuestHandshakeDataUpload.GetRequestOFF();
+                IPLCRepuestHandshakeAbnormal.GetRequestOFF();
             }
             catch (Exception ex)
             {

@@ -6,11 +6,8 @@ using System.ComponentModel;
 using System.Data;
 using DriverServiceEx;
 using DriverServiceEx.Device;
-using CustomScale.Business.Common;
 using Common;
-using CustomScale.Business.Common.SystemManage;
-using DeviceServiceEx.NetWork.ReceiveEvent;
-using DeviceServiceEx;
+using ReceiveEvent = DriverServiceEx.ReceiveEvent;
 
 namespace CustomScale.Business.CustomScale
 {
@@ -761,10 +758,10 @@ namespace CustomScale.Business.CustomScale
 
                             // The two countdowns are created once here with fixed arguments, 2 and
                             // 90. Each one reports through its own TimeElapsedComplete handler.
-                            DountdownCalibrationScale = new Dountdown(2);
+                            DountdownCalibrationScale = new DeviceServiceEx.Dountdown(2);
                             DountdownCalibrationScale.TimeElapsedComplete += new DeviceServiceEx.NetWork.ReceiveEvent.DountdownEventArgs(DountdownCalibrationScale_TimeElapsedComplete);
 
-                            DountdownCalibrationScaleNo = new Dountdown(90);
+                            DountdownCalibrationScaleNo = new DeviceServiceEx.Dountdown(90);
                             DountdownCalibrationScaleNo.TimeElapsedComplete += new DeviceServiceEx.NetWork.ReceiveEvent.DountdownEventArgs(DountdownCalibrationScaleNo_TimeElapsedComplete);
 
                         }

@@ -243,6 +243,9 @@ namespace CustomScale.Business.CustomScale
                 InitLoadBlankingWay();
                 InitLoadBarcodeCodeScanning();
                 InitLoadCalibrationScale();
+                InitLoadRepair();
+                InitLoadSuAbnormal();
+                InitLoadAbnormalRepair();
             }
             catch (Exception ex)
             {

@@ -6,15 +6,8 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Scale.Device.DeviceManage;
-using Scale.Device.Command;
-using Scale.Service;
 using Common;
-using CustomScale.Business;
-using CustomScale.Business.UI.FrameExpansion;
-using CustomScale.Business.Common.SystemManage;
-using CustomScale.Business.Common.Transaction;
-using CustomScale.Define;
+using SystemEnum = CustomScale.Business.Common.SystemManage.SystemEnum;
 
 
 namespace CustomScale.Business.PropertyUI

@@ -1,11 +1,7 @@
-using AutoScale.Model;
-using AutoScale.Common;
 using AutoScale.BLL;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using UserResource;
-using OPCMicrosoftScale;
 using System.ComponentModel;
 using System.Windows.Threading;
 

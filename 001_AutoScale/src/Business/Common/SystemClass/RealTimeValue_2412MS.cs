@@ -247,12 +247,4 @@ namespace AutoScale.Business.Common.SystemClass
         }
         #endregion
     }
-
-    /// <summary>
-    /// Shared holder for the soft dog notifier.
-    /// </summary>
-    public class RealTimeSoftDogValue
-    {
-        public static SoftDogNotify RealTimeSoftDogNotify = new SoftDogNotify();
-    }
 }

@@ -1,0 +1,64 @@
+using System.Configuration;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace AutoScale.DAL
+{
+    /// <summary>
+    /// SQL Server 访问: 服务器取配置文件 DBIP (如 127.0.0.1 或 127.0.0.1\SQLEXPRESS), 库 AWS_V5, Windows 身份验证
+    /// </summary>
+    public class DbHelperSQL
+    {
+        public static string ConnectionString
+        {
+            get
+            {
+                SqlConnectionStringBuilder sb = new SqlConnectionStringBuilder();
+                sb.DataSource = ConfigurationManager.AppSettings["DBIP"].ToString();
+                sb.InitialCatalog = "AWS_V5";
+                sb.IntegratedSecurity = true;
+                return sb.ConnectionString;
+            }
+        }
+
+        /// <summary>
+        /// 打开一次连接, 连不上时抛出异常
+        /// </summary>
+        public static void TestConnection()
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                conn.Open();
+            }
+        }
+
+        /// <summary>
+        /// 查询, 结果放在 DataSet
+        /// </summary>
+        public static DataSet Query(string sql, params SqlParameter[] parameters)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, conn))
+            {
+                cmd.Parameters.AddRange(parameters);
+                DataSet ds = new DataSet();
+                new SqlDataAdapter(cmd).Fill(ds);
+                return ds;
+            }
+        }
+
+        /// <summary>
+        /// 查询第一行第一列
+        /// </summary>
+        public static object GetSingle(string sql, params SqlParameter[] parameters)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, conn))
+            {
+                cmd.Parameters.AddRange(parameters);
+                conn.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+    }
+}
