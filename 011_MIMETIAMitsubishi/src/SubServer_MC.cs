@@ -35,7 +35,8 @@ namespace MIMETIA.Mitsubishi
 
         public void Dispose()
         {
-           
+            LogRun = false;
+            operationSLMP?.Dispose();
         }
         
         /// <summary>

@@ -34,7 +34,8 @@ namespace MIMETIA.Mitsubishi
 
         public void Dispose()
         {
-           
+            LogRun = false;
+            operationSLMP?.Dispose();
         }
         
         private System.Threading.Thread thread;
