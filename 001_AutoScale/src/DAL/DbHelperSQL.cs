@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 namespace AutoScale.DAL
 {
     /// <summary>
-    /// SQL Server 访问: 服务器取配置文件 DBIP (如 127.0.0.1 或 127.0.0.1\SQLEXPRESS), 库 AWS_V5, Windows 身份验证
+    /// SQL Server 访问: 服务器取配置文件 DBIP (如 127.0.0.1 或 127.0.0.1\SQLEXPRESS), 库 AWS_V5, SQL Server 身份验证 (sa, 同 DBDataClear)
     /// </summary>
     public class DbHelperSQL
     {
@@ -16,7 +16,8 @@ namespace AutoScale.DAL
                 SqlConnectionStringBuilder sb = new SqlConnectionStringBuilder();
                 sb.DataSource = ConfigurationManager.AppSettings["DBIP"].ToString();
                 sb.InitialCatalog = "AWS_V5";
-                sb.IntegratedSecurity = true;
+                sb.UserID = "sa";
+                sb.Password = "YOUR_PASSWORD";
                 return sb.ConnectionString;
             }
         }
