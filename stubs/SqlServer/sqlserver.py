@@ -21,6 +21,7 @@ import sys
 import threading
 import uuid
 
+sys.dont_write_bytecode = True
 sys.path.insert(0, os.path.dirname(os.path.abspath(__file__)))
 import tsql  # noqa: E402
 from tsql import SqlError  # noqa: E402
@@ -577,6 +578,7 @@ class Browser(threading.Thread):
 
 class Server(socketserver.ThreadingTCPServer):
     allow_reuse_address = True
+    request_queue_size = 64
     daemon_threads = True
 
 

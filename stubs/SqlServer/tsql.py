@@ -499,7 +499,7 @@ class Session:
         real = self.server.find(name)
         if real is None:
             raise SqlError("Database '%s' does not exist. Make sure that the name is entered correctly." % name, 911)
-        path = disk_path(disk)
+        path = disk_path(disk, self.server.data)
         if not os.path.isdir(os.path.dirname(path) or '.'):
             raise SqlError("Cannot open backup device '%s'. Operating system error 3(The system cannot find the path specified.)." % disk, 3201)
         src = sqlite3.connect(self.server.path(real), timeout=60)
@@ -512,7 +512,7 @@ class Session:
         return Result()
 
     def restore(self, name, disk):
-        path = disk_path(disk)
+        path = disk_path(disk, self.server.data)
         if not os.path.isfile(path):
             raise SqlError("Cannot open backup device '%s'. Operating system error 2(The system cannot find the file specified.)." % disk, 3201)
         real = self.server.find(name)
@@ -553,11 +553,15 @@ class Session:
         return Result(cols, [(dbid, 1, after, 1, after, after)], 1, CMD_SELECT)
 
 
-def disk_path(disk):
-    """A backup path as SQL Server on this machine reads it: backslashes are separators; a
-    drive letter (C:\\...) names the root of this machine's file system."""
+def disk_path(disk, data):
+    """A backup path as the stand-in reads it: backslashes are separators; a Windows drive path
+    (D:\\x\\y.BAK) lies under the data folder (data/D/x/y.BAK), where its folders are made as needed,
+    since this machine has no such drive (a client that made the folder on "D:" made it elsewhere)."""
     p = disk.replace('\\', '/')
-    p = re.sub(r'^[A-Za-z]:(?=/)', '', p)
+    m = re.match(r'^([A-Za-z]):/(.*)$', p)
+    if m:
+        p = os.path.join(data, m.group(1).upper(), m.group(2))
+        os.makedirs(os.path.dirname(p), exist_ok=True)
     return os.path.abspath(p)
 
 
