@@ -201,6 +201,8 @@ def col_meta(name, t):
         out += bytes([0x6D, 8])
     elif k == 'datetime':
         out += bytes([0x6F, 8])
+    elif k == 'uniqueidentifier':
+        out += bytes([0x24, 16])
     elif k in ('decimal', 'numeric'):
         p, s = decimal_ps(t)
         out += bytes([0x6A, dec_len(p), p, s])
@@ -250,6 +252,8 @@ def col_value(v, t):
         if ticks >= 25920000:
             days, ticks = days + 1, 0
         return b'\x08' + struct.pack('<iI', days, ticks)
+    if k == 'uniqueidentifier':
+        return b'\x00' if v is None else b'\x10' + uuid.UUID(str(v)).bytes_le
     if k in ('decimal', 'numeric'):
         if v is None:
             return b'\x00'

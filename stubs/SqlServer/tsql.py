@@ -84,6 +84,45 @@ def _objname(name):
     return parts[-1] if parts else str(name)
 
 
+def _number(v):
+    if isinstance(v, (int, float)):
+        return v
+    t = str(v).strip()
+    return int(t) if re.match(r'^[-+]?\d+$', t) else float(t)
+
+
+def _add(a, b):
+    """T-SQL '+': text joins text; a number and numeric text add; a date and a number add days."""
+    if a is None or b is None:
+        return None
+    if isinstance(a, str) and isinstance(b, str):
+        return a + b
+    if isinstance(a, bytes) and isinstance(b, bytes):
+        return a + b
+    if isinstance(a, str) or isinstance(b, str):
+        t, n = (a, b) if isinstance(a, str) else (b, a)
+        try:
+            return _number(t) + n
+        except ValueError:
+            pass
+        try:
+            return _datepart_add('ms', round(n * 86400000), t)
+        except ValueError:
+            raise ValueError("Conversion failed when converting the varchar value '%s' to data type int." % t)
+    return a + b
+
+
+def _todt(v, kind):
+    if v is None:
+        return None
+    d = parse_datetime(v)
+    if kind == 'date':
+        return d.strftime('%Y-%m-%d')
+    if kind == 'time':
+        return d.strftime('%H:%M:%S.%f')[:12]
+    return d.strftime('%Y-%m-%d %H:%M:%S.%f')[:23]
+
+
 def _datepart_add(unit, number, value):
     if value is None or number is None:
         return None
@@ -131,7 +170,7 @@ class Server:
         self.data = os.path.abspath(data)
         os.makedirs(self.data, exist_ok=True)
         if not os.path.exists(self.path('master')):
-            sqlite3.connect(self.path('master')).close()
+            self.new_file('master')
 
     def path(self, name):
         return os.path.join(self.data, name + '.db')
@@ -151,7 +190,12 @@ class Server:
             raise SqlError("Database '%s' already exists. Choose a different database name." % name, 1801)
         if not re.match(r'^[\w$#@]+$', name):
             raise SqlError("Invalid database name '%s'." % name, 102)
-        sqlite3.connect(self.path(name)).close()
+        self.new_file(name)
+
+    def new_file(self, name):
+        c = sqlite3.connect(self.path(name))
+        c.execute('PRAGMA journal_mode=WAL')  # readers and one writer at a time, as the program's threads need
+        c.close()
 
     def run_script(self, name, script):
         """Runs a T-SQL script (batches separated by GO lines) in database name, creating it."""
@@ -197,6 +241,10 @@ class Session:
         c.create_function('dateadd', 3, _datepart_add)
         c.create_function('datediff', 3, _datediff)
         c.create_function('db_name', 0, lambda: self.database)
+        c.create_function('__add', 2, _add)
+        c.create_function('__left', 2, lambda v, n: None if v is None or n is None else str(v)[:max(int(n), 0)])
+        c.create_function('__right', 2, lambda v, n: None if v is None or n is None else (str(v)[-int(n):] if int(n) > 0 else ''))
+        c.create_function('__todt', 2, _todt)
         self.attached = {}
         for n in self.server.databases():
             if n != real:
@@ -208,6 +256,14 @@ class Session:
                   "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'X' END AS type, "
                   "CASE type WHEN 'table' THEN 'USER_TABLE' ELSE 'VIEW' END AS type_desc "
                   "FROM main.sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite%'")
+        c.execute("CREATE TEMP VIEW information_schema_tables AS SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, "
+                  "name AS TABLE_NAME, CASE type WHEN 'table' THEN 'BASE TABLE' ELSE 'VIEW' END AS TABLE_TYPE "
+                  "FROM main.sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite%'")
+        c.execute("CREATE TEMP VIEW information_schema_columns AS SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, "
+                  "m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, "
+                  "lower(CASE WHEN instr(p.type, '(') THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END) AS DATA_TYPE, "
+                  "CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, p.dflt_value AS COLUMN_DEFAULT "
+                  "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%'")
 
     def _attach(self, name):
         self.conn.execute('ATTACH DATABASE ? AS "%s"' % name, (self.server.path(name),))
@@ -306,6 +362,16 @@ class Session:
             return Result()
         if re.match(r'^(SET|PRINT)\b', u) and not re.match(r'^SET\s+@', u):
             return Result()
+        if re.match(r'^IF\b', u):
+            return self.if_else(s[2:], params)
+        if re.match(r'^BEGIN\b', u) and re.search(r'\bEND$', u):
+            result = Result()
+            for result in self.execute(s[5:-3], params):
+                pass
+            return result
+        m = re.match(r'^UPDATE\s+(' + _NAME + r')\s+SET\s+(.*?)\s+FROM\s+(.*)$', s, re.I | re.S)
+        if m and top_level(m.group(2)):
+            return self.update_join(m.group(1), m.group(2), m.group(3), params)
         m = re.match(r'^DELETE\s+(' + _IDENT + r')\s+FROM\s+(.*)$', s, re.I | re.S)
         if m and m.group(1).upper() != 'FROM':
             return self.delete_join(unquote(m.group(1)), m.group(2), params)
@@ -334,6 +400,8 @@ class Session:
             if dbname and dbname.lower() != self.database.lower():
                 raise SqlError('sysobjects of another database is not supported by this stand-in.', 208)
             return 'temp."sysobjects"'
+        if schema == 'information_schema' and low in ('tables', 'columns'):
+            return 'temp."information_schema_%s"' % low
         if dbname and dbname.lower() != self.database.lower():
             real = self.attached.get(dbname.lower())
             if real is None:
@@ -354,45 +422,68 @@ class Session:
             c.execute('INSERT INTO temp.sysdatabases VALUES (?, ?, ?, ?, ?, ?, 0, ?)', (n, i + 1, p, t, i + 1, t, 'ONLINE'))
 
     def translate(self, tree):
-        def fix(node):
-            if isinstance(node, exp.Table):
-                parts = [node.args.get('catalog'), node.args.get('db'), node.this]
-                names = [p.name if p is not None else None for p in parts]
-                node = node.copy()
-                node.set('catalog', None)
-                node.set('db', None)
-                if 'hints' in node.args:
-                    node.set('hints', None)
-                sql = self.table_sql(names)
-                if '.' in sql:
-                    schema, table = sql.split('.', 1)
-                    node.set('db', exp.to_identifier(schema.strip('"'), quoted=True))
-                    node.set('this', exp.to_identifier(table.strip('"'), quoted=True))
-                else:
-                    node.set('this', exp.to_identifier(sql.strip('"'), quoted=True))
-                return node
-            if isinstance(node, exp.National):
-                return exp.Literal.string(node.name)
-            if isinstance(node, exp.CurrentTimestamp):
-                return exp.Anonymous(this='getdate', expressions=[])
-            if isinstance(node, exp.Column) and node.name.upper() in ('@@IDENTITY',) and not node.table:
-                return exp.Anonymous(this='last_insert_rowid', expressions=[])
-            if isinstance(node, exp.Anonymous) and str(node.this).upper() in ('SCOPE_IDENTITY', 'IDENT_CURRENT'):
-                return exp.Anonymous(this='last_insert_rowid', expressions=[])
-            if isinstance(node, exp.Anonymous) and str(node.this).upper() == 'OBJECT_ID':
+        return self._post(tree.copy()).sql('sqlite')
+
+    def _post(self, node):
+        """Children first, then the node: T-SQL forms SQLite lacks become its own or the stand-in's functions."""
+        for k, v in list(node.args.items()):
+            if isinstance(v, exp.Expression):
+                node.set(k, self._post(v))
+            elif isinstance(v, list):
+                node.set(k, [self._post(x) if isinstance(x, exp.Expression) else x for x in v])
+        return self._fix(node)
+
+    def _fix(self, node):
+        fn = lambda name, *args: exp.Anonymous(this=name, expressions=list(args))
+        if isinstance(node, exp.Table):
+            parts = [node.args.get('catalog'), node.args.get('db'), node.this]
+            names = [p.name if p is not None else None for p in parts]
+            node.set('catalog', None)
+            node.set('db', None)
+            if 'hints' in node.args:
+                node.set('hints', None)
+            sql = self.table_sql(names)
+            if '.' in sql:
+                schema, table = sql.split('.', 1)
+                node.set('db', exp.to_identifier(schema.strip('"'), quoted=True))
+                node.set('this', exp.to_identifier(table.strip('"'), quoted=True))
+            else:
+                node.set('this', exp.to_identifier(sql.strip('"'), quoted=True))
+            return node
+        if isinstance(node, exp.National):
+            return exp.Literal.string(node.name)
+        if isinstance(node, exp.CurrentTimestamp):
+            return fn('getdate')
+        if isinstance(node, exp.Column) and node.name.upper() == '@@IDENTITY' and not node.table:
+            return fn('last_insert_rowid')
+        if isinstance(node, exp.Anonymous):
+            name = str(node.this).upper()
+            if name in ('SCOPE_IDENTITY', 'IDENT_CURRENT'):
+                return fn('last_insert_rowid')
+            if name in ('LEFT', 'RIGHT'):
+                return fn('__' + name.lower(), *node.expressions)
+            if name == 'OBJECT_ID':
                 arg = node.expressions[0]
-                arg = exp.Literal.string(arg.name) if isinstance(arg, exp.National) else arg
                 return sqlglot.parse_one("(SELECT rowid FROM main.sqlite_master WHERE type IN ('table', 'view') "
                                          "AND name = __objname(x) COLLATE NOCASE)").transform(
                     lambda n: arg if isinstance(n, exp.Column) and n.name == 'x' else n)
-            if isinstance(node, exp.DateAdd):
-                unit = node.args.get('unit')
-                return exp.Anonymous(this='dateadd', expressions=[exp.Literal.string(unit.name if hasattr(unit, 'name') else str(unit or 'day')), node.expression, node.this])
-            if isinstance(node, exp.DateDiff):
-                unit = node.args.get('unit')
-                return exp.Anonymous(this='datediff', expressions=[exp.Literal.string(unit.name if hasattr(unit, 'name') else str(unit or 'day')), node.expression, node.this])
-            return node
-        return tree.transform(fix, copy=True).sql('sqlite')
+        if isinstance(node, (exp.DateAdd, exp.DateDiff)):
+            unit = node.args.get('unit')
+            unit = exp.Literal.string(unit.name if hasattr(unit, 'name') else str(unit or 'day'))
+            return fn('dateadd' if isinstance(node, exp.DateAdd) else 'datediff', unit, node.expression, node.this)
+        if isinstance(node, exp.StrPosition):
+            return fn('instr', node.this, node.args['substr'])
+        if isinstance(node, exp.Add):
+            return fn('__add', node.this, node.expression)
+        if isinstance(node, exp.Cast):
+            to = node.args['to']
+            k = to.this.name.lower() if hasattr(to.this, 'name') else ''
+            if k in ('date', 'datetime', 'datetime2', 'smalldatetime', 'time'):
+                return fn('__todt', node.this, exp.Literal.string(k))
+            if k in ('varchar', 'nvarchar', 'char', 'nchar') and to.expressions:
+                return fn('substr', exp.Cast(this=node.this, to=exp.DataType.build('text')),
+                          exp.Literal.number(1), to.expressions[0])
+        return node
 
     def run_tree(self, tree, params):
         if isinstance(tree, exp.Command):
@@ -449,29 +540,20 @@ class Session:
         return found
 
     def column_types(self, tree, names, rows):
+        """T-SQL types of the result columns (and SQL Server's names: none for an unnamed expression)."""
         decl = self.declared(tree)
         projections = tree.expressions if isinstance(tree, exp.Select) else []
+        if any(isinstance(x, exp.Star) or (isinstance(x, exp.Column) and isinstance(x.this, exp.Star)) for x in projections):
+            projections = []
         types = []
         for i, n in enumerate(names):
-            t = None
-            p = projections[i] if i < len(projections) and not any(isinstance(x, exp.Star) for x in projections) else None
-            inner = p.this if isinstance(p, exp.Alias) else p
-            if isinstance(inner, exp.Cast):
-                t = inner.args['to'].sql('tsql')
-            elif isinstance(inner, exp.Count):
-                t = 'INT'
-            elif isinstance(inner, exp.CurrentTimestamp) or (isinstance(inner, exp.Anonymous) and str(inner.this).upper() in ('GETDATE', 'DATEADD')):
-                t = 'DATETIME'
-            elif isinstance(inner, exp.Anonymous) and str(inner.this).upper() in ('ROW_NUMBER', 'DENSE_RANK', 'RANK', 'COUNT_BIG'):
-                t = 'BIGINT'
-            elif isinstance(inner, exp.Window) and isinstance(inner.this, (exp.Anonymous, exp.RowNumber) if hasattr(exp, 'RowNumber') else exp.Anonymous):
-                t = 'BIGINT'
-            elif isinstance(inner, (exp.Column,)) or p is None:
-                t = decl.get((inner.name if inner is not None else n).lower())
-            elif isinstance(inner, (exp.Sum, exp.Max, exp.Min, exp.Coalesce)) and isinstance(inner.this, exp.Column):
-                t = decl.get(inner.this.name.lower())
-                if t and isinstance(inner, exp.Sum) and kind(t) in ('bit', 'smallint', 'tinyint'):
-                    t = 'INT'
+            p = projections[i] if i < len(projections) else None
+            if p is None:
+                t = decl.get(n.lower())
+            else:
+                t = type_of(p, decl)
+                if not isinstance(p, (exp.Alias, exp.Column)) or p.name.startswith('@@'):
+                    names[i] = ''
             types.append(fit_type(t, [r[i] for r in rows]))
         return types
 
@@ -495,6 +577,64 @@ class Session:
         r.cmd, r.count = CMD_DELETE, r.count
         return r
 
+    def update_join(self, target, sets, rest, params):
+        """UPDATE t1 SET col = expr, ... FROM a t1 JOIN b ... WHERE ...: each target row found by the
+        join gets the values of its first match."""
+        pairs = split_top(sets)
+        cols, exprs = [], []
+        for pair in pairs:
+            left, _, right = pair.partition('=')
+            cols.append(split_name(left.strip())[-1])
+            exprs.append(right.strip())
+        try:
+            sel = sqlglot.parse_one('SELECT %s FROM %s' % (', '.join(exprs), rest), read='tsql')
+        except Exception as e:
+            raise SqlError('Incorrect syntax: %s' % str(e).splitlines()[0], 102, 15)
+        parts = split_name(target)
+        tgt = None
+        for t in sel.find_all(exp.Table):
+            if (len(parts) == 1 and (t.alias or t.name).lower() == parts[0].lower()) or \
+                    (not t.alias and t.name.lower() == parts[-1].lower()):
+                tgt = t
+        if tgt is None:
+            raise SqlError("The object '%s' in the UPDATE is not in the FROM clause." % target, 4104)
+        alias = tgt.alias or tgt.name
+        table = self.table_sql([tgt.args['catalog'].name if tgt.args.get('catalog') else None,
+                                tgt.args['db'].name if tgt.args.get('db') else None, tgt.name])
+        key = sqlglot.parse_one('"%s".rowid = __u.rowid' % alias)
+        sets_sql = []
+        for i, col in enumerate(cols):
+            one = sel.copy()
+            one.set('expressions', [sel.expressions[i].copy()])
+            w = one.args.get('where')
+            one.set('where', exp.Where(this=exp.and_(w.this, key) if w else key))
+            sets_sql.append('"%s" = (%s LIMIT 1)' % (col, self.translate(one)))
+        ids = sel.copy()
+        ids.set('expressions', [sqlglot.parse_one('"%s".rowid' % alias)])
+        sql = 'UPDATE %s AS __u SET %s WHERE __u.rowid IN (%s)' % (table, ', '.join(sets_sql), self.translate(ids))
+        r = self.run(sql, params)
+        r.cmd = CMD_UPDATE
+        return r
+
+    def if_else(self, rest, params):
+        """IF condition statement [ELSE statement] (a statement may be BEGIN ... END)."""
+        cut = find_top(rest, r'(SELECT|INSERT|UPDATE|DELETE|BEGIN|SET|TRUNCATE|PRINT|RETURN|IF)\b')
+        if cut is None:
+            raise SqlError("Incorrect syntax near 'IF'.", 102, 15)
+        cond, body = rest[:cut], rest[cut:]
+        try:
+            tree = sqlglot.parse_one('SELECT CASE WHEN %s THEN 1 ELSE 0 END' % cond, read='tsql')
+        except Exception as e:
+            raise SqlError('Incorrect syntax: %s' % str(e).splitlines()[0], 102, 15)
+        taken = self.run(self.translate(tree), params).rows[0][0] == 1
+        m = find_top(body, r'ELSE\b')
+        then, other = (body[:m], body[m + 4:]) if m is not None else (body, '')
+        chosen = then if taken else other
+        result = Result()
+        for result in self.execute(chosen, params):
+            pass
+        return result
+
     def backup(self, name, disk):
         real = self.server.find(name)
         if real is None:
@@ -506,6 +646,7 @@ class Session:
         dst = sqlite3.connect(path)
         try:
             src.backup(dst)
+            dst.execute('PRAGMA journal_mode=DELETE')  # one self-contained file
         finally:
             dst.close()
             src.close()
@@ -565,6 +706,88 @@ def disk_path(disk, data):
     return os.path.abspath(p)
 
 
+def type_of(e, decl):
+    """The T-SQL type of a select expression, from the declared column types; None when unknown."""
+    if isinstance(e, (exp.Alias, exp.Paren, exp.Neg)):
+        return type_of(e.this, decl)
+    if isinstance(e, exp.Column):
+        if e.name.upper() == '@@IDENTITY':
+            return 'NUMERIC(38, 0)'
+        return decl.get(e.name.lower())
+    if isinstance(e, exp.Cast):
+        return e.args['to'].sql('tsql')
+    if isinstance(e, (exp.Count, exp.DateDiff, exp.Length, exp.StrPosition)):
+        return 'INT'
+    if isinstance(e, (exp.CurrentTimestamp, exp.DateAdd)):
+        return 'DATETIME'
+    if isinstance(e, exp.Literal):
+        if e.is_string:
+            return 'NVARCHAR'
+        return 'INT' if re.match(r'^\d+$', e.name) else 'DECIMAL(38, %d)' % len(e.name.split('.')[-1])
+    if isinstance(e, (exp.National, exp.Substring, exp.Upper, exp.Lower, exp.Trim, exp.TimeToStr, exp.DPipe)):
+        return 'NVARCHAR'
+    if isinstance(e, exp.Window):
+        inner = e.this
+        if isinstance(inner, exp.Anonymous) or type(inner).__name__ in ('RowNumber', 'Rank', 'DenseRank'):
+            return 'BIGINT' if str(getattr(inner, 'this', '')).upper() in ('ROW_NUMBER', 'RANK', 'DENSE_RANK', 'NTILE', '') \
+                or type(inner).__name__ != 'Anonymous' else None
+        return type_of(inner, decl)
+    if isinstance(e, exp.Anonymous):
+        name = str(e.this).upper()
+        if name in ('SCOPE_IDENTITY', 'IDENT_CURRENT'):
+            return 'NUMERIC(38, 0)'
+        if name in ('GETDATE', 'GETUTCDATE', 'SYSDATETIME'):
+            return 'DATETIME'
+        if name in ('ROW_NUMBER', 'RANK', 'DENSE_RANK', 'COUNT_BIG'):
+            return 'BIGINT'
+        if name in ('LEFT', 'RIGHT', 'REPLACE', 'LTRIM', 'RTRIM', 'NEWID', 'DB_NAME', 'STUFF', 'REPLICATE'):
+            return 'NVARCHAR'
+        if name in ('DATEPART', 'DAY', 'MONTH', 'YEAR', 'CHARINDEX', 'LEN'):
+            return 'INT'
+        return None
+    if isinstance(e, exp.Avg):
+        t = kind(type_of(e.this, decl))
+        return 'FLOAT' if t in ('float', 'real') else 'DECIMAL(38, 6)' if t in ('decimal', 'numeric', 'money') else 'INT'
+    if isinstance(e, exp.Sum):
+        t = type_of(e.this, decl)
+        k = kind(t)
+        if k in ('bit', 'tinyint', 'smallint', 'int'):
+            return 'INT'
+        if k in ('decimal', 'numeric'):
+            return re.sub(r'\(\s*\d+', '(38', t)
+        return t
+    if isinstance(e, (exp.Max, exp.Min)):
+        return type_of(e.this, decl)
+    if isinstance(e, exp.Coalesce):
+        for x in [e.this] + list(e.expressions):
+            t = type_of(x, decl)
+            if t:
+                return t
+        return None
+    if isinstance(e, exp.Case):
+        for x in [i.args.get('true') for i in e.args.get('ifs') or []] + [e.args.get('default')]:
+            t = type_of(x, decl) if x is not None else None
+            if t:
+                return t
+        return None
+    if isinstance(e, (exp.Add, exp.Sub, exp.Mul, exp.Div, exp.Mod)):
+        a, b = kind(type_of(e.this, decl)), kind(type_of(e.expression, decl))
+        ks = {a, b}
+        if isinstance(e, exp.Add) and ks & {'nvarchar', 'varchar', 'nchar', 'char'}:
+            return 'NVARCHAR'
+        if ks & {'float', 'real'}:
+            return 'FLOAT'
+        if ks & {'decimal', 'numeric', 'money'}:
+            return 'DECIMAL(38, 6)' if isinstance(e, exp.Div) else 'DECIMAL(38, 4)'
+        if ks <= {'int', 'smallint', 'tinyint', 'bit'} and None not in ks:
+            return 'INT'
+        if 'bigint' in ks:
+            return 'BIGINT'
+        if 'datetime' in ks and isinstance(e, (exp.Add, exp.Sub)):
+            return 'DATETIME'
+    return None
+
+
 def kind(t):
     return re.match(r'\s*(\w+)', t).group(1).lower() if t else None
 
@@ -585,7 +808,9 @@ def fit_type(t, values):
         if k in ('decimal', 'numeric', 'money', 'smallmoney'):
             for v in vals:
                 decimal.Decimal(str(v))
-            return t.upper() if k in ('decimal', 'numeric') else 'DECIMAL(19, 4)'
+            if k in ('money', 'smallmoney'):
+                return 'DECIMAL(19, 4)'
+            return t.upper() if '(' in t else 'DECIMAL(18, 0)'
         if k in ('float', 'real', 'double'):
             for v in vals:
                 float(v)
@@ -597,6 +822,10 @@ def fit_type(t, values):
         if k in ('varbinary', 'binary', 'image', 'timestamp', 'rowversion'):
             if all(isinstance(v, bytes) for v in vals):
                 return 'VARBINARY'
+        if k == 'uniqueidentifier':
+            for v in vals:
+                uuid.UUID(str(v))
+            return 'UNIQUEIDENTIFIER'
         if k in ('nvarchar', 'varchar', 'nchar', 'char', 'text', 'ntext', 'uniqueidentifier', 'xml', 'sysname'):
             return 'NVARCHAR'
     except (ValueError, TypeError, decimal.InvalidOperation):
@@ -653,7 +882,7 @@ def split_batch(sql):
     """Splits a batch at ';' and before statements T-SQL runs without one (BACKUP, RESTORE, DBCC,
     TRUNCATE, USE) outside quotes, brackets, parentheses and comments."""
     out, start, i, depth, n = [], 0, 0, 0, len(sql)
-    starters = re.compile(r'(BACKUP|RESTORE|DBCC|TRUNCATE|USE)\b', re.I)
+    starters = re.compile(r'(BACKUP|RESTORE|DBCC|TRUNCATE|USE|INSERT|UPDATE|DELETE|SELECT)\b', re.I)
     while i < n:
         c = sql[i]
         if c in "'\"[":
@@ -683,13 +912,75 @@ def split_batch(sql):
         elif c == ';' and depth == 0:
             out.append(sql[start:i])
             start = i + 1
-        elif depth == 0 and (i == 0 or not (sql[i - 1].isalnum() or sql[i - 1] in '_@#$.')) and starters.match(sql, i):
+        elif depth == 0 and (i == 0 or not (sql[i - 1].isalnum() or sql[i - 1] in '_@#$.')) and starters.match(sql, i) \
+                and new_statement(sql[start:i], starters.match(sql, i).group(1).upper()):
             if sql[start:i].strip():
                 out.append(sql[start:i])
                 start = i
         i += 1
     out.append(sql[start:])
     return [s for s in (x.strip() for x in out) if s]
+
+
+def _scan(text):
+    """Yields (index, depth) for each character outside quotes, brackets and comments."""
+    i, depth, n = 0, 0, len(text)
+    while i < n:
+        c = text[i]
+        if c in "'\"[":
+            close = ']' if c == '[' else c
+            j = i + 1
+            while j < n and not (text[j] == close and not (j + 1 < n and text[j + 1] == close)):
+                j += 2 if text[j] == close else 1
+            i = j + 1
+            continue
+        if text.startswith('--', i):
+            j = text.find('\n', i)
+            i = n if j < 0 else j
+            continue
+        if text.startswith('/*', i):
+            j = text.find('*/', i + 2)
+            i = n if j < 0 else j + 2
+            continue
+        if c == '(':
+            depth += 1
+        elif c == ')':
+            depth -= 1
+        yield i, depth
+        i += 1
+
+
+def find_top(text, pattern):
+    """Index of the first match of pattern at depth 0 starting a word (outside quotes and comments)."""
+    rx = re.compile(pattern, re.I)
+    for i, depth in _scan(text):
+        if depth == 0 and text[i] not in '()' and (i == 0 or not (text[i - 1].isalnum() or text[i - 1] in '_@#$.')) \
+                and rx.match(text, i):
+            return i
+    return None
+
+
+def top_level(text):
+    """True when text has no FROM at depth 0 (a SET list, not a subquery's FROM)."""
+    return find_top(text, r'FROM\b') is None
+
+
+def new_statement(before, word):
+    """Whether word starts a new statement after the text of the current one (T-SQL needs no ';')."""
+    b = before.strip()
+    if not b:
+        return False
+    head = b.split(None, 1)[0].upper()
+    last = re.findall(r'[\w@#$]+|\S', b)[-1].upper()
+    if head in ('IF', 'ELSE', 'BEGIN', 'WHILE', 'WITH', 'CREATE', 'ALTER', 'DECLARE'):
+        return False
+    if word in ('BACKUP', 'RESTORE', 'DBCC', 'TRUNCATE', 'USE'):
+        return True
+    if last in ('UNION', 'ALL', 'EXCEPT', 'INTERSECT', 'ON', 'FOR', 'EXISTS', 'NOT', 'AS', 'THEN', 'ELSE'):
+        return False
+    if word == 'SELECT' and head == 'INSERT' and find_top(b, r'VALUES\b') is None:
+        return False
+    return head in ('INSERT', 'UPDATE', 'DELETE', 'SELECT', 'TRUNCATE', 'SET', 'PRINT', 'USE', 'DBCC', 'BACKUP', 'RESTORE')
 
 
 # ---- CREATE TABLE ------------------------------------------------------------------------------
