@@ -280,7 +280,8 @@ class Session:
         """sp_reset_connection (a pooled connection reused): roll back, back to the login database."""
         if self.in_tran:
             self.rollback()
-        self.use(database)
+        if self.database.lower() != database.lower():
+            self.use(database)
 
     # ---- transactions ----------------------------------------------------------------------
     def begin(self):
