@@ -457,6 +457,8 @@ class Session:
             return fn('getdate')
         if isinstance(node, exp.Column) and node.name.upper() == '@@IDENTITY' and not node.table:
             return fn('last_insert_rowid')
+        if isinstance(node, exp.Column) and node.name.upper() == '@@ROWCOUNT' and not node.table:
+            return fn('changes')
         if isinstance(node, exp.Anonymous):
             name = str(node.this).upper()
             if name in ('SCOPE_IDENTITY', 'IDENT_CURRENT'):
@@ -498,7 +500,7 @@ class Session:
             return params
         names = {k.lower().lstrip('@'): v for k, v in params.items()}
         used = {}
-        for n in re.findall(r'[@:$]([\w#$@]+)', re.sub(r"'(?:[^']|'')*'", '', sql)):
+        for n in re.findall(r'[@:$]([\w#$@]+)', re.sub(r"'(?:[^']|'')*'|\"(?:[^\"]|\"\")*\"", '', sql)):
             if n.lower() not in names:
                 raise SqlError("Must declare the scalar variable \"@%s\"." % n, 137, 15)
             used[n] = adapt(names[n.lower()])
