@@ -1,0 +1,16 @@
+namespace AutoScale.Model.Manual
+{
+    /// <summary>
+    /// 手动秤的称重记录: 一个料桶 (通道) 一批的设定值与称重值, 重量 kg
+    /// </summary>
+    public class WeighingRecordModel
+    {
+        public string WorkOrderNo { get; set; }
+        public int Batch { get; set; }
+        public string ChannelNo { get; set; }
+        public string MaterialNo { get; set; }
+        public string MaterialName { get; set; }
+        public decimal SetValue { get; set; }
+        public decimal WeighingValue { get; set; }
+    }
+}

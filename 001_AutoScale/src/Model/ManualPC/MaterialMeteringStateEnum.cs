@@ -1,0 +1,27 @@
+namespace AutoScale.Model.ManualPC
+{
+    /// <summary>
+    /// 原料称量状态
+    /// </summary>
+    public enum MaterialMeteringStateEnum
+    {
+        正常,
+        Normal,
+        ReadyMetering,
+        Wait,
+        Waitting,
+        等待ReCall参数,
+        Metering,
+        Macking,
+        MackingExp,
+        Finish
+    }
+
+    /// <summary>
+    /// 手工称量方式
+    /// </summary>
+    public enum ManualWeightEnum
+    {
+        None
+    }
+}
