@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -58,6 +59,53 @@ namespace AutoScale.DAL
                 cmd.Parameters.AddRange(parameters);
                 conn.Open();
                 return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// 执行一条增删改语句, 返回影响的行数
+        /// </summary>
+        public static int ExecuteSql(string sql, params SqlParameter[] parameters)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            using (SqlCommand cmd = new SqlCommand(sql, conn))
+            {
+                cmd.Parameters.AddRange(parameters);
+                conn.Open();
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// 在一个事务中依次执行多条语句 (语句, 参数); 任一条失败时全部回滚并抛出异常. 返回影响的总行数
+        /// </summary>
+        public static int ExecuteSqlTran(List<KeyValuePair<string, SqlParameter[]>> commands)
+        {
+            using (SqlConnection conn = new SqlConnection(ConnectionString))
+            {
+                conn.Open();
+                using (SqlTransaction tran = conn.BeginTransaction())
+                {
+                    try
+                    {
+                        int rows = 0;
+                        foreach (KeyValuePair<string, SqlParameter[]> c in commands)
+                        {
+                            using (SqlCommand cmd = new SqlCommand(c.Key, conn, tran))
+                            {
+                                if (c.Value != null) cmd.Parameters.AddRange(c.Value);
+                                rows += cmd.ExecuteNonQuery();
+                            }
+                        }
+                        tran.Commit();
+                        return rows;
+                    }
+                    catch
+                    {
+                        tran.Rollback();
+                        throw;
+                    }
+                }
             }
         }
     }
