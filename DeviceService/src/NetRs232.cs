@@ -10,7 +10,7 @@ namespace DeviceService
     /// </summary>
     public class NetRs232
     {
-        private readonly SerialPort port;
+        protected readonly SerialPort port;
         private string buffer = "";
         public event StringDataReceivedHandler DataReceived;
 
