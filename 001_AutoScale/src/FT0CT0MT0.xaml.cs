@@ -47,7 +47,7 @@ namespace AutoScale
         private bool Isopen = false;
         private ICClient icmqttRealTime;
 
-        private DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
+        private AutoScale.Business.Common.SystemClass.DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
 
         public FT0CT0MT0()
         {

@@ -29,7 +29,7 @@ namespace AutoScale
         UserControls.ucBarcodeScan bs;
         UserControls.ucBarcodeScanNoPLC bs2;
         B_MaterialAndBucket bmb = new B_MaterialAndBucket();
-        DeviceService ds = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
+        AutoScale.Business.Common.SystemClass.DeviceService ds = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
 
         public M0402()
         {

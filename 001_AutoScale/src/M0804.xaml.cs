@@ -42,7 +42,7 @@ namespace AutoScale
         /// <summary>
         /// Picks the first device service named "MMicroScale01", or null when none is listed.
         /// </summary>
-        DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
+        AutoScale.Business.Common.SystemClass.DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
 
         /// <summary>
         /// TCP通訊模式

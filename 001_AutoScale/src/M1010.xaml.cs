@@ -45,7 +45,7 @@ namespace AutoScale
         private SMicroScale ms;
         private UserControls.ucSBarcodeScan bs;
 
-        DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
+        AutoScale.Business.Common.SystemClass.DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
 
         private UserAuthority.BLL.B_Api bu = new UserAuthority.BLL.B_Api();
 

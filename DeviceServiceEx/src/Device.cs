@@ -37,3 +37,14 @@ namespace DeviceServiceEx.Device
         public int DecimalValue { get { return Convert.ToInt32(Value); } }
     }
 }
+
+namespace DeviceServiceEx.Device
+{
+    /// <summary>
+    /// 设备服务: 所有产线通道
+    /// </summary>
+    public class DeviceService<T>
+    {
+        public List<T> ListItems { get; set; } = new List<T>();
+    }
+}

@@ -156,6 +156,31 @@ namespace CustomScale.Business.CustomScale
         }
 
         /// <summary>
+        /// PC 切换自动 (true) / 手动: 同暂停, 写入中再次调用只记日志
+        /// </summary>
+        public void Auto_Manual(bool value)
+        {
+            try
+            {
+                if (!isAuto_Manual)
+                {
+                    arrLog = new ArrayList();
+                    arrLog.Add(@"写入切换值过程中........");
+                    Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.OPC, IDeviceChannel.Name + IDeviceChannel.LineNo);
+                    return;
+                }
+                isAuto_Manual = false;
+                ISubGroupAuto_Manual.DeviceGroup.ListItems.ForEach(v => v.Value = (value ? "1" : "0"));
+                ISubGroupAuto_Manual.AsyncWrite(ISubGroupAuto_Manual.DeviceGroup.ListItems.ToArray(), (value ? ISubGroupAuto_Manual.DeviceGroup.TransactionID : ISubGroupAuto_Manual.DeviceGroup.TransactionID + 1));
+            }
+            catch (Exception ex)
+            {
+                isAuto_Manual = true;
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.实时);
+            }
+        }
+
+        /// <summary>
         /// 切换写入完成: 同暂停, TransactionID 即写入 true
         /// </summary>
         private void ISubGroupAuto_Manual_AsyncWriteComplete(Item[] ItemValues, object requestHandle)
