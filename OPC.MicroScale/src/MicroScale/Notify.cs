@@ -214,8 +214,8 @@ namespace OPC.MicroScale.Business.MicroScale
         public string Barcode { get { return _Barcode; } set { _Barcode = value; OnPropertyChanged("Barcode"); } }
         private string _ErrorBarcode;
         public string ErrorBarcode { get { return _ErrorBarcode; } set { _ErrorBarcode = value; OnPropertyChanged("ErrorBarcode"); } }
-        private System.Windows.Visibility _ErrorBarcodeVisibility;
-        public System.Windows.Visibility ErrorBarcodeVisibility { get { return _ErrorBarcodeVisibility; } set { _ErrorBarcodeVisibility = value; OnPropertyChanged("ErrorBarcodeVisibility"); } }
+        private bool _ErrorBarcodeVisible;
+        public bool ErrorBarcodeVisible { get { return _ErrorBarcodeVisible; } set { _ErrorBarcodeVisible = value; OnPropertyChanged("ErrorBarcodeVisible"); } }
     }
 
     /// <summary>
