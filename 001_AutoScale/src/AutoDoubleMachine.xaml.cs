@@ -130,8 +130,8 @@ namespace AutoScale
                 };
 
 
-                Common.PrintBarcode barcodePrint = LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
-                Common.PrintBarcode barcodeErrorPrint = LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode barcodePrint = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode barcodeErrorPrint = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
 
                 // ct is created only for FunctionType 0 or 1. Any other value leaves ct null, the
                 // next line throws, and the catch logs the error, so the rest of the screen is

@@ -117,8 +117,8 @@ namespace AutoScale
 
                 // FirstOrDefault gives null when no printer entry has this station name. The null
                 // value is passed on to the machine control as it is.
-                Common.PrintBarcode printBarcode = Business.Common.SystemClass.LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
-                Common.PrintBarcode printBarcodeErr = Business.Common.SystemClass.LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode printBarcode = Business.Common.SystemClass.LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode printBarcodeErr = Business.Common.SystemClass.LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
                 // FunctionType 1 means one bucket per scale and 0 means two, which matches the
                 // EachScaleBucketNum worked out above. Any other value leaves ct null. The next
                 // line then throws, and the outer catch logs it, so the rest of the setup is

@@ -128,8 +128,8 @@ namespace AutoScale
                     Language = SysteSetting.Language
                 };
 
-                Common.PrintBarcode pb = LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
-                Common.PrintBarcode pbError = LoadDeviceXml.newPrintBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode pb = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01").FirstOrDefault();
+                Business.Common.SystemClass.PrintBarcode pbError = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == "MMicroScale01Error").FirstOrDefault();
                     // Only FunctionType 1 or 0 creates ct. Any other value leaves ct null, so line
                     // 217 throws into the outer catch and the rest of the load is skipped.
                     if (SysteSetting.FunctionType == 1)
