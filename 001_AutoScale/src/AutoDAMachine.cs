@@ -124,7 +124,7 @@ namespace AutoScale
                     dr = new DR();
                     dr.GetMessage += (mt) =>
                     {
-                        if (mt == Function.MessageType.NoticeRefreshWO)
+                        if (mt == TcpTxRx.Function.MessageType.NoticeRefreshWO)
                             WorkOrderSechdule_Refresh();
                     };
 

@@ -3,7 +3,6 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.Business.TcpTxRx;
 using AutoScale.Forms;
 using AutoScale.Model;
 using AutoScale.Modbus;

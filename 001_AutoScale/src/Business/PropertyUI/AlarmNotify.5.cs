@@ -8,8 +8,6 @@ using AutoScale.Email;
 using AutoScale.Export;
 using AutoScale.Model;
 using Microservice.AutoUpload;
-using MQTTJsonFormat.MelreRelMassage;
-using MQTTJsonFormat.UploadStandard;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using AutoScale.Model.Forms;
 using Common;
 using Common.Convert;
 using CustomControl;
-using DataBackupRestore.BLL;
 using DeviceService;
 using DeviceService.Comport;
 using DeviceService.NetWork.ReceiveEvent;

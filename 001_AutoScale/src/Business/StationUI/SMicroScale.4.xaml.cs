@@ -17,7 +17,6 @@ using Customdraw_handle;
 using AutoScale.Common;
 using System.Net.Sockets;
 using AIM.AutoScale.Common;
-using iCMQTT;
 using System.Windows.Forms;
 using PCManualScale;
 using DriverServiceEx;

@@ -4,7 +4,6 @@ using AutoScale.Business.Common;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using AutoScale.Model.ManualPC;
-using AutoScale.MQTTJsonFormat;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.CustomUI;
-using AutoScale.Business.Printer;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI.OnLineManual.BarcodeReceving;
 using AutoScale.Business.StationUI.OnLineManual.PopupWindows;
