@@ -262,9 +262,11 @@ class Session:
         m = re.match(r'^BACKUP\s+DATABASE\s+(' + _IDENT + r')\s+TO\s+DISK\s*=\s*N?\'((?:[^\']|\'\')*)\'', s, re.I)
         if m:
             return self.backup(unquote(m.group(1)), m.group(2).replace("''", "'"))
-        m = re.match(r'^RESTORE\s+DATABASE\s+(' + _IDENT + r')\s+FROM\s+DISK\s*=\s*N?\'((?:[^\']|\'\')*)\'', s, re.I)
+        m = re.match(r'^RESTORE\s+DATABASE\s+(' + _IDENT + r')\s+FROM\s+DISK\s*=\s*(?:N?\'((?:[^\']|\'\')*)\'|@(\w+))', s, re.I)
         if m:
-            return self.restore(unquote(m.group(1)), m.group(2).replace("''", "'"))
+            disk = m.group(2).replace("''", "'") if m.group(3) is None else \
+                {k.lower().lstrip('@'): v for k, v in params.items()}[m.group(3).lower()]
+            return self.restore(unquote(m.group(1)), disk)
         m = re.match(r'^DBCC\s+(SHRINKDATABASE|SHRINKFILE)\s*\(\s*(N?\'[^\']*\'|' + _IDENT + r')?', s, re.I)
         if m:
             arg = m.group(2)
