@@ -1,47 +1,55 @@
 -- ==== UserAuthority: users, groups, menus and rights (begin) ====
 CREATE TABLE t_UA_Menu (
-    MenuNo nvarchar(20) NOT NULL PRIMARY KEY,
-    ParentNo nvarchar(20) NOT NULL DEFAULT '',
-    Sort int NOT NULL DEFAULT 0,
-    IsShow bit NOT NULL DEFAULT 1
-);
+    MenuNo NVARCHAR(20) NOT NULL PRIMARY KEY,
+    ParentNo NVARCHAR(20) NOT NULL DEFAULT '',
+    Sort INT NOT NULL DEFAULT 0,
+    IsShow BIT NOT NULL DEFAULT 1
+)
+GO
 CREATE TABLE t_UA_MenuText (
-    MenuNo nvarchar(20) NOT NULL,
-    LanguageCode nvarchar(10) NOT NULL,
-    MenuText nvarchar(100) NOT NULL,
+    MenuNo NVARCHAR(20) NOT NULL,
+    LanguageCode NVARCHAR(10) NOT NULL,
+    MenuText NVARCHAR(100) NOT NULL,
     PRIMARY KEY (MenuNo, LanguageCode)
-);
+)
+GO
 CREATE TABLE t_UA_MenuAuth (
-    MenuNo nvarchar(20) NOT NULL,
-    AuthNo nvarchar(20) NOT NULL,
-    AuthName nvarchar(50) NOT NULL,
+    MenuNo NVARCHAR(20) NOT NULL,
+    AuthNo NVARCHAR(20) NOT NULL,
+    AuthName NVARCHAR(50) NOT NULL,
     PRIMARY KEY (MenuNo, AuthNo)
-);
+)
+GO
 CREATE TABLE t_UA_Group (
-    GroupNo nvarchar(20) NOT NULL PRIMARY KEY,
-    GroupName nvarchar(50) NOT NULL
-);
+    GroupNo NVARCHAR(20) NOT NULL PRIMARY KEY,
+    GroupName NVARCHAR(50) NOT NULL
+)
+GO
 CREATE TABLE t_UA_User (
-    UserName nvarchar(20) NOT NULL PRIMARY KEY,
-    NickName nvarchar(50) NOT NULL,
-    Password nvarchar(64) NOT NULL,
-    FingerID int NULL
-);
+    UserName NVARCHAR(20) NOT NULL PRIMARY KEY,
+    NickName NVARCHAR(50) NOT NULL,
+    Password NVARCHAR(64) NOT NULL,
+    FingerID INT NULL
+)
+GO
 CREATE TABLE t_UA_UserGroup (
-    UserName nvarchar(20) NOT NULL PRIMARY KEY,
-    GroupNo nvarchar(20) NOT NULL
-);
+    UserName NVARCHAR(20) NOT NULL PRIMARY KEY,
+    GroupNo NVARCHAR(20) NOT NULL
+)
+GO
 CREATE TABLE t_UA_GroupMenu (
-    GroupNo nvarchar(20) NOT NULL,
-    MenuNo nvarchar(20) NOT NULL,
+    GroupNo NVARCHAR(20) NOT NULL,
+    MenuNo NVARCHAR(20) NOT NULL,
     PRIMARY KEY (GroupNo, MenuNo)
-);
+)
+GO
 CREATE TABLE t_UA_GroupAuth (
-    GroupNo nvarchar(20) NOT NULL,
-    MenuNo nvarchar(20) NOT NULL,
-    AuthNo nvarchar(20) NOT NULL,
+    GroupNo NVARCHAR(20) NOT NULL,
+    MenuNo NVARCHAR(20) NOT NULL,
+    AuthNo NVARCHAR(20) NOT NULL,
     PRIMARY KEY (GroupNo, MenuNo, AuthNo)
-);
+)
+GO
 -- Menus (MG..: menu groups; M037: the buttons' rights, not shown) and their texts (a language without a text shows en-US)
 INSERT INTO t_UA_Menu (MenuNo, ParentNo, Sort, IsShow) VALUES
 (N'MG01', '', 1, 1),
@@ -107,7 +115,8 @@ INSERT INTO t_UA_Menu (MenuNo, ParentNo, Sort, IsShow) VALUES
 (N'M035', N'MG07', 5, 1),
 (N'M042', N'MG07', 6, 1),
 (N'M069', N'MG07', 7, 1),
-(N'M037', '', 90, 0);
+(N'M037', '', 90, 0)
+GO
 INSERT INTO t_UA_MenuText (MenuNo, LanguageCode, MenuText) VALUES
 (N'MG01', 'zh-CN', N'基础资料'),
 (N'MG01', 'zh-TW', N'基礎資料'),
@@ -284,7 +293,8 @@ INSERT INTO t_UA_MenuText (MenuNo, LanguageCode, MenuText) VALUES
 (N'M069', 'en-US', N'Fingerprints'),
 (N'M037', 'zh-CN', N'按钮权限'),
 (N'M037', 'zh-TW', N'按鈕權限'),
-(N'M037', 'en-US', N'Button Rights');
+(N'M037', 'en-US', N'Button Rights')
+GO
 INSERT INTO t_UA_MenuAuth (MenuNo, AuthNo, AuthName) VALUES
 (N'M003', N'A', N'新增'),
 (N'M003', N'D', N'删除'),
@@ -304,14 +314,20 @@ INSERT INTO t_UA_MenuAuth (MenuNo, AuthNo, AuthName) VALUES
 (N'M037', N'Finish', N'结单'),
 (N'M037', N'FMonit', N'加料仓监控'),
 (N'M037', N'WMonit', N'称量监控'),
-(N'M037', N'MeterOver', N'超量');
+(N'M037', N'MeterOver', N'超量')
+GO
 -- ADMIN holds every menu and right; DEFAULT (nobody logged in) may log in, change the language and exit.
 -- User admin, password admin (stored as its SHA-256): change it after the first login (menu M022).
-INSERT INTO t_UA_Group (GroupNo, GroupName) VALUES (N'ADMIN', N'管理员'), (N'DEFAULT', N'未登录');
-INSERT INTO t_UA_User (UserName, NickName, Password) VALUES (N'admin', N'管理员', N'8c6976e5b5410415bde908bd4dee15dfb167a9c873fc4bb8a81f6f2ab448a918');
-INSERT INTO t_UA_UserGroup (UserName, GroupNo) VALUES (N'admin', N'ADMIN');
-INSERT INTO t_UA_GroupMenu (GroupNo, MenuNo) SELECT N'ADMIN', MenuNo FROM t_UA_Menu;
-INSERT INTO t_UA_GroupAuth (GroupNo, MenuNo, AuthNo) SELECT N'ADMIN', MenuNo, AuthNo FROM t_UA_MenuAuth;
+INSERT INTO t_UA_Group (GroupNo, GroupName) VALUES (N'ADMIN', N'管理员'), (N'DEFAULT', N'未登录')
+GO
+INSERT INTO t_UA_User (UserName, NickName, Password) VALUES (N'admin', N'管理员', N'8c6976e5b5410415bde908bd4dee15dfb167a9c873fc4bb8a81f6f2ab448a918')
+GO
+INSERT INTO t_UA_UserGroup (UserName, GroupNo) VALUES (N'admin', N'ADMIN')
+GO
+INSERT INTO t_UA_GroupMenu (GroupNo, MenuNo) SELECT N'ADMIN', MenuNo FROM t_UA_Menu
+GO
+INSERT INTO t_UA_GroupAuth (GroupNo, MenuNo, AuthNo) SELECT N'ADMIN', MenuNo, AuthNo FROM t_UA_MenuAuth
+GO
 INSERT INTO t_UA_GroupMenu (GroupNo, MenuNo) VALUES
 (N'DEFAULT', N'MG01'),
 (N'DEFAULT', N'M032'),
@@ -324,5 +340,6 @@ INSERT INTO t_UA_GroupMenu (GroupNo, MenuNo) VALUES
 (N'DEFAULT', N'M028'),
 (N'DEFAULT', N'M053'),
 (N'DEFAULT', N'M061'),
-(N'DEFAULT', N'M062');
+(N'DEFAULT', N'M062')
+GO
 -- ==== UserAuthority (end) ====

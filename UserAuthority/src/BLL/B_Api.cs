@@ -24,6 +24,10 @@ namespace UserAuthority.BLL
         private D_Api.MenuClickDelegEvent menuClick;
         private static D_Api.DelegEvent formAuthCheck;
         private static D_Api.DelegEvent formAuthInit;
+        /// <summary>
+        /// 最近一次 GenerateMenu 生成的菜单项 (MenuItem), 按菜单编号; 存为 object, 不用 WPF 的调用 (登录/登出) 便不加载 WPF
+        /// </summary>
+        private static Dictionary<string, object> wpfMenus = new Dictionary<string, object>();
 
         /// <summary>
         /// 不生成的菜单编号 (连同其下级), 在 GenerateMenu 之前加入
@@ -196,17 +200,17 @@ namespace UserAuthority.BLL
         public void GenerateMenu(ref Menu pRoot)
         {
             pRoot.Items.Clear();
-            WpfMenus.Items.Clear();
+            wpfMenus.Clear();
             D_Api.MenuClickDelegEvent click = menuClick;
             foreach (MenuModel m in GetMenus())
             {
                 MenuItem item = new MenuItem { Header = m.MenuText, Tag = m.MenuNo, IsEnabled = m.Enabled };
-                MenuItem parent;
-                if (m.ParentNo != "" && WpfMenus.Items.TryGetValue(m.ParentNo, out parent))
-                    parent.Items.Add(item);
+                object parent;
+                if (m.ParentNo != "" && wpfMenus.TryGetValue(m.ParentNo, out parent))
+                    ((MenuItem)parent).Items.Add(item);
                 else
                     pRoot.Items.Add(item);
-                WpfMenus.Items[m.MenuNo] = item;
+                wpfMenus[m.MenuNo] = item;
 
                 string menuNo = m.MenuNo;
                 item.Click += (s, e) =>
@@ -247,10 +251,14 @@ namespace UserAuthority.BLL
         /// </summary>
         public void SetAuthorityWPFMenu()
         {
-            if (WpfMenus.Items.Count == 0) return;
-            HashSet<string> allowed = new HashSet<string>(dal.GetGroupMenus(Mtd.UserGroupNo).AsEnumerable().Select(r => r["MenuNo"].ToString()));
-            foreach (KeyValuePair<string, MenuItem> kv in WpfMenus.Items)
-                kv.Value.IsEnabled = allowed.Contains(kv.Key);
+            if (wpfMenus.Count == 0) return;
+            EnableWPFMenus(new HashSet<string>(dal.GetGroupMenus(Mtd.UserGroupNo).AsEnumerable().Select(r => r["MenuNo"].ToString())));
+        }
+
+        private void EnableWPFMenus(HashSet<string> pAllowed)
+        {
+            foreach (KeyValuePair<string, object> kv in wpfMenus)
+                ((MenuItem)kv.Value).IsEnabled = pAllowed.Contains(kv.Key);
         }
 
         /// <summary>
@@ -258,17 +266,9 @@ namespace UserAuthority.BLL
         /// </summary>
         public MenuItem GetMenu(string pMenuNo)
         {
-            MenuItem item;
-            return WpfMenus.Items.TryGetValue(pMenuNo, out item) ? item : null;
+            object item;
+            return wpfMenus.TryGetValue(pMenuNo, out item) ? (MenuItem)item : null;
         }
         #endregion
-    }
-
-    /// <summary>
-    /// 最近一次 GenerateMenu 生成的菜单项 (单独一类, 使不用 WPF 的调用不加载 WPF)
-    /// </summary>
-    internal static class WpfMenus
-    {
-        internal static Dictionary<string, MenuItem> Items = new Dictionary<string, MenuItem>();
     }
 }

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 namespace UserAuthority.DAL
 {
     /// <summary>
-    /// SQL Server 访问: 服务器取配置文件 DBIP, 库 AWS_V5, SQL 登录 (DBUser/DBPwd, 缺省 sa)
+    /// SQL Server 访问: 服务器取配置文件 DBIP, 库 AWS_V5, SQL Server 身份验证 (sa, 同 001 的 DAL 及 DBDataClear)
     /// </summary>
     public class DbHelperSQL
     {
@@ -23,8 +23,8 @@ namespace UserAuthority.DAL
                 SqlConnectionStringBuilder sb = new SqlConnectionStringBuilder();
                 sb.DataSource = ConfigurationManager.AppSettings["DBIP"];
                 sb.InitialCatalog = "AWS_V5";
-                sb.UserID = ConfigurationManager.AppSettings["DBUser"] ?? "sa";
-                sb.Password = ConfigurationManager.AppSettings["DBPwd"] ?? "";
+                sb.UserID = "sa";
+                sb.Password = "YOUR_PASSWORD";
                 return sb.ConnectionString;
             }
             set { connectionString = value; }
