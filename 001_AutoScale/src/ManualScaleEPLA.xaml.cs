@@ -21,6 +21,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using UserAuthority.BLL;
+using ConnectionState = AutoScale.Business.StationUI.Manual.ConnectionState;
 
 namespace AutoScale
 {
@@ -29,7 +30,7 @@ namespace AutoScale
     /// </summary>
     public partial class ManualScaleEPLA : System.Windows.Window
     {
-        ManualScale M1;
+        Business.StationUI.Manual.ManualScale M1;
         ConnectionState cs01, cs02, cs03;
         ManualAutoScale mas01;
         ManualAutoScale mas02;
@@ -140,7 +141,7 @@ namespace AutoScale
                 #endregion
 
                 #region---MWS---
-                M1 = new ManualScale("0");
+                M1 = new Business.StationUI.Manual.ManualScale("0");
                 cs03 = new ConnectionState("0");
                 M3State.DataContext = cs03.plcConnectionState;
 

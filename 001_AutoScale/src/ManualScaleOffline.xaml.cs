@@ -34,7 +34,7 @@ namespace AutoScale
     {
         ArrayList arrLog = null;
         B_MaterialAndBucket bmb = new B_MaterialAndBucket();
-        private ManualScalePC ms = null;
+        private Business.StationUI.Manual.ManualScalePC ms = null;
         private ucBarcodeScanMS bs = null;
 
 
@@ -122,7 +122,7 @@ namespace AutoScale
                 // Three sources can trigger a list reload: the main form's event, the station
                 // object and queue changes. Each reload runs on its own background worker.
                 ms.WorkOrderSechduleRefresh += WorkOrderSechdule_Refresh;
-                ManualScalePC.QueueChange += MicroScale_QueueChange;
+                Business.StationUI.Manual.ManualScalePC.QueueChange += MicroScale_QueueChange;
 
                 if (Veltevex.MSBucket)
                 {

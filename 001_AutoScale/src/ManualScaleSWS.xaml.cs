@@ -15,6 +15,7 @@ using System.Threading;
 using AutoScale.Business.CustomMachine;
 using AutoScale.HelperClass;
 using System.Configuration;
+using ConnectionState = AutoScale.Business.StationUI.Manual.ConnectionState;
 
 namespace AutoScale
 {

@@ -1,5 +1,4 @@
 using AutoScale.Business.Common.Device;
-using AutoScale.Business.Model;
 
 namespace AutoScale.Business  
 {

@@ -1,7 +1,6 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.CustomModel;
-using AutoScale.Common;
 using AutoScale.UserControls.uc;
 using Common;
 using MODBUS.MicroScale.Business.Common.SystemManage;
@@ -15,7 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using UC.WpfFormLib;
 
 namespace AutoScale.Business.CustomMachine
 {

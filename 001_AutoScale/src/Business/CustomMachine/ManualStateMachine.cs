@@ -1,5 +1,3 @@
-using AutoScale.Common;
-using AutoScale.Res;
  
 namespace AutoScale.Business.CustomMachine
 {

@@ -2,33 +2,19 @@ using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
 using AutoScale.Model;
 using AutoScale.Model.StationUI;
-using AutoScale.Resources.Langs;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {
     public partial class AlarmNotify : INotifyPropertyChanged
     {
-        /// <summary>
-        /// Cleared to an empty string by every alarm setter whenever an alarm is raised or cleared.
-        /// </summary>
-        public string ImportantMassage { get; set; }
-        /// <summary>
-        /// Maps an alarm property name to its localized text. The setters write to the instance
-        /// reached through SystemClass.RealTimeValue.MachineAlarm, not to this field by name.
-        /// </summary>
-        public Dictionary<string, string> ImportantAlarm;
 
         #region 报警
 
-        /// <summary>
-        /// Backing field. Each alarm starts cleared, so the first true write always counts as a
-        /// change.
-        /// </summary>
-        private bool _MeteringTimeout_NO_18 = false;
         /// <summary>
         /// 计量超时18报警
         /// </summary>
@@ -89,7 +75,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_19 = false;
         /// <summary>
         /// 计量超时19报警
         /// </summary>
@@ -130,7 +115,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_20 = false;
         /// <summary>
         /// 计量超时20报警
         /// </summary>
@@ -170,7 +154,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_1 = false;
         /// <summary>
         /// 计量超限01报警
         /// </summary>
@@ -213,7 +196,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_2 = false;
         /// <summary>
         /// 计量超限02报警
         /// </summary>
@@ -251,7 +233,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_3 = false;
         /// <summary>
         /// 计量超限03报警
         /// </summary>
@@ -290,7 +271,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_4 = false;
         /// <summary>
         /// 计量超限04报警
         /// </summary>
@@ -327,7 +307,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_5 = false;
         /// <summary>
         /// 计量超限05报警
         /// </summary>
@@ -366,7 +345,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_6 = false;
         /// <summary>
         /// 计量超限06报警
         /// </summary>
@@ -403,7 +381,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_7 = false;
         /// <summary>
         /// 计量超限07报警
         /// </summary>
@@ -442,7 +419,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_8 = false;
         /// <summary>
         /// 计量超限08报警
         /// </summary>
@@ -479,7 +455,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_9 = false;
         /// <summary>
         /// 计量超限09报警
         /// </summary>
@@ -518,7 +493,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_10 = false;
         /// <summary>
         /// 计量超限10报警
         /// </summary>
@@ -555,7 +529,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_11 = false;
         /// <summary>
         /// 计量超限11报警
         /// </summary>
@@ -594,7 +567,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_12 = false;
         /// <summary>
         /// 计量超限12报警
         /// </summary>
@@ -631,7 +603,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_13 = false;
         /// <summary>
         /// 计量超限13报警
         /// </summary>
@@ -670,7 +641,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_14 = false;
         /// <summary>
         /// 计量超限14报警
         /// </summary>

@@ -1,15 +1,7 @@
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.MQTT;
-using AutoScale.Business.Util.Data;
-using AutoScale.Business.Util.Report;
 using AutoScale.BLL;
-using AutoScale.Common;
 using AutoScale.Email;
-using AutoScale.Export;
 using AutoScale.Model;
-using Microservice.AutoUpload;
-using MQTTJsonFormat.MelreRelMassage;
-using MQTTJsonFormat.UploadStandard;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

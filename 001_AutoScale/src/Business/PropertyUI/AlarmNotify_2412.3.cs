@@ -1,7 +1,6 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.EF;
 using AutoScale.Model.ModelClass;
 using AutoScale.Model.ModelView;
 using AutoScale.Model.RealTimeUI;
@@ -10,12 +9,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using AutoScale.Business.DateTimeCycle;
 using System.Timers;
 using System.Security.AccessControl;
 using AutoScale.Model.EnumClass;
-using static AutoScale.Business.PropertyUI.Alarm_Notify;
 using System.Collections.Concurrent;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -3,6 +3,7 @@ using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
 using System.Windows;
 using System.Collections.Generic;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -12,6 +12,7 @@ using AutoScale.Business.StationUI;
 using AutoScale.Business.Common;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 
 namespace AutoScale.Business.PropertyUI

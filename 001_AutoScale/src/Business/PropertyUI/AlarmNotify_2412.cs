@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using AutoScale.Business.Common;
 using Newtonsoft.Json.Linq;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {
@@ -16,7 +17,7 @@ namespace AutoScale.Business.PropertyUI
         /// <summary>
         /// Notifies bindings that a property changed. Nothing happens when no handler is attached.
         /// </summary>
-        private void OnPropertyChanged(string propertyName)
+        private void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
         {
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));

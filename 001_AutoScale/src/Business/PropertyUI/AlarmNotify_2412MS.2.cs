@@ -6,10 +6,8 @@ using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
 using System.Windows;
-using AutoScale.Business.Model;
 using AutoScale.Model;
-using AutoScale.Business.OpcAccess;
-using ClassLibrary.Common;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {
@@ -20,23 +18,10 @@ namespace AutoScale.Business.PropertyUI
     /// </summary>
     public partial class AlarmNotify_2412MS : INotifyPropertyChanged
     {
-        /// <summary>
-        ///重要报警信息
-        /// </summary>
-        public Dictionary<string, string> ImportantAlarm;
 
-        /// <summary>
-        /// 重要报警信息
-        /// </summary>
-        public string ImportantMassage { get; set; }
 
         #region 超符点报警参数
 
-        /// <summary>
-        /// Each flag keeps its own backing field so a setter can tell a real transition from a
-        /// repeated write of the same value.
-        /// </summary>
-        private bool _MeteringOverproof_NO_1;
         /// <summary>
         /// 计量超偏差 细码1
         /// </summary>
@@ -96,7 +81,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_2;
         /// <summary>
         /// 计量超偏差 细码2
         /// </summary>
@@ -139,7 +123,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_3;
         /// <summary>
         /// 计量超偏差 细码3
         /// </summary>
@@ -181,7 +164,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_4;
         /// <summary>
         /// 计量超偏差 细码4
         /// </summary>
@@ -221,7 +203,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_5;
         /// <summary>
         /// 计量超偏差 细码5
         /// </summary>
@@ -262,7 +243,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_6;
         /// <summary>
         /// 计量超偏差 细码6
         /// </summary>
@@ -302,7 +282,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringOverproof_NO_7;
         /// <summary>
         /// 计量超偏差 细码7
         /// </summary>
@@ -350,7 +329,6 @@ namespace AutoScale.Business.PropertyUI
         /// Timeout details map to scale entries with a different offset from the over-tolerance
         /// group: ScaleIndex[(n - 2) / 2]. For example, detail 16 gives (16 - 2) / 2 = 7.
         /// </summary>
-        private bool _MeteringTimeout_NO_16;
         /// <summary>
         /// 计量超时 细码16
         /// </summary>
@@ -397,7 +375,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_17;
         /// <summary>
         /// 计量超时 细码17
         /// </summary>
@@ -440,7 +417,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_18;
         /// <summary>
         /// 计量超时 细码18
         /// </summary>
@@ -480,7 +456,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_19;
         /// <summary>
         /// 计量超时 细码19
         /// </summary>
@@ -521,7 +496,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_20;
         /// <summary>
         /// 计量超时 细码20
         /// </summary>
@@ -561,7 +535,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_21;
         /// <summary>
         /// 计量超时 细码21
         /// </summary>
@@ -602,7 +575,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_22;
         /// <summary>
         /// 计量超时 细码22
         /// </summary>
@@ -642,7 +614,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_23;
         /// <summary>
         /// 计量超时 细码23
         /// </summary>
@@ -684,7 +655,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        private bool _MeteringTimeout_NO_24;
         /// <summary>
         /// 计量超时 细码24
         /// </summary>

@@ -21,6 +21,7 @@ using System.Timers;
 using OPC.MicroScale;
 using AutoScale.BLL.User;
 using System.Collections.Concurrent;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

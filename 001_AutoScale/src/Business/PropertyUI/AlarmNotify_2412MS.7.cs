@@ -1,12 +1,11 @@
 using AutoScale.Business.Common;
-using AutoScale.Business.PLCUI;
-using AutoScale.Business.StationUI.ManualUI;
 using AutoScale.Business.StationUI.OnLineManual;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

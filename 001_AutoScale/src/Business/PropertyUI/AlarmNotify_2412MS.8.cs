@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using AutoScale.Business.Common;
 using AutoScale.Model.Domain;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -10,6 +10,7 @@ using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
 using Common;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {
     public partial class AlarmNotify_2412MS : INotifyPropertyChanged
     {
-        /// <summary>
-        /// Keyed by the timeout property name, e.g. "MeteringTimeout_NO_3", with the localized
-        /// alarm text as the value. The timeout setters only add a key when it is absent, so each
-        /// station appears at most once and Add never throws on a duplicate.
-        /// </summary>
-        public Dictionary<string, string> ImportantAlarm;
 
         /// <summary>
         /// Raised with the literal property name, so each name passed in must match the property it
@@ -34,7 +29,6 @@ namespace AutoScale.Business.PropertyUI
         /// <summary>
         /// Combined text for the screen: the important alarms first, then the ordinary error text.
         /// </summary>
-        string _ShowErrorMassage;
         /// <summary>
         /// Written by the ErrorMassage and ImportantMassage setters on the shared
         /// SystemClass.RealTimeValue_2412MS.MachineAlarm instance, not on this one.
@@ -57,7 +51,6 @@ namespace AutoScale.Business.PropertyUI
         /// Ordinary, non-timeout error text. It is shown after the important alarms in
         /// ShowErrorMassage.
         /// </summary>
-        string _ErrorMassage;
         public string ErrorMassage
         {
             get
@@ -78,7 +71,6 @@ namespace AutoScale.Business.PropertyUI
         /// <summary>
         /// Joined text of all entries in ImportantAlarm, with no separator.
         /// </summary>
-        string _ImportantMassage;
         public string ImportantMassage
         {
             get
@@ -104,7 +96,6 @@ namespace AutoScale.Business.PropertyUI
         /// Alarm_NO_((n + 1) / 2). For example, stations 5 and 6 both use ScaleIndex[2] and
         /// Alarm_NO_3, and station 15 uses ScaleIndex[7] and Alarm_NO_8.
         /// </summary>
-        bool _MeteringTimeout_NO_1;
         public bool MeteringTimeout_NO_1
         {
             get
@@ -164,7 +155,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_2;
         public bool MeteringTimeout_NO_2
         {
             get
@@ -203,7 +193,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_3;
         public bool MeteringTimeout_NO_3
         {
             get
@@ -243,7 +232,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_4;
         public bool MeteringTimeout_NO_4
         {
             get
@@ -281,7 +269,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_5;
         public bool MeteringTimeout_NO_5
         {
             get
@@ -319,7 +306,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_6;
         public bool MeteringTimeout_NO_6
         {
             get
@@ -357,7 +343,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_7;
         public bool MeteringTimeout_NO_7
         {
             get
@@ -395,7 +380,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_8;
         public bool MeteringTimeout_NO_8
         {
             get
@@ -433,7 +417,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_9;
         public bool MeteringTimeout_NO_9
         {
             get
@@ -471,7 +454,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_10;
         public bool MeteringTimeout_NO_10
         {
             get
@@ -508,7 +490,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_11;
         public bool MeteringTimeout_NO_11
         {
             get
@@ -547,7 +528,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_12;
         public bool MeteringTimeout_NO_12
         {
             get
@@ -584,7 +564,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_13;
         public bool MeteringTimeout_NO_13
         {
             get
@@ -624,7 +603,6 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
-        bool _MeteringTimeout_NO_14;
         public bool MeteringTimeout_NO_14
         {
             get
@@ -661,7 +639,6 @@ namespace AutoScale.Business.PropertyUI
                 }
             }
         }
-        bool _MeteringTimeout_NO_15;
         public bool MeteringTimeout_NO_15
         {
             get

@@ -13,18 +13,13 @@ using Common;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
 using System.Linq;
-using AutoScale.Business.Common.BaseData;
-using AutoScale.Common;
-using AutoScale.Business.Common.WeighingCommon;
 using AutoScale.Business.StationUI.OnLineManual;
 using AutoScale.Model.BaseData;
 using DeviceServiceEx;
 using OPC.MicroScale;
 using AutoScale.BLL.BaseData;
 using AutoScale.Business.Common;
-using AutoScale.Common.ExceptionReport;
 using PCManualScale;
-using AutoScale.Business.StationUI.Operation;
 using System.Timers;
 
 namespace AutoScale.Business.PropertyUI

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using AutoScale.Business.Common.SystemClass;
 using DeviceService;
-using AutoScale.Business.Common.FormControl;
 using DeviceService.NetWork.ReceiveEvent;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;

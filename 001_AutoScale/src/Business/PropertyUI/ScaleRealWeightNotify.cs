@@ -1,10 +1,7 @@
 using AutoScale.Model;
-using AutoScale.Common;
 using AutoScale.BLL;
 using System.Windows;
 using System.Windows.Controls;
-using UserResource;
-using OPCMicrosoftScale;
 using System.ComponentModel;
 
 namespace AutoScale.Business.PropertyUI

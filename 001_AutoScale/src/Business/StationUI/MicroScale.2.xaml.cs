@@ -4,19 +4,14 @@ using AutoScale.BarcodePrint;
 using AutoScale.BLL.Db;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common;
-using AutoScale.Business.Common.Common;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using AutoScale.Model.Forms;
 using Common;
-using Common.Convert;
 using CustomControl;
-using DataBackupRestore.BLL;
 using DeviceService;
-using DeviceService.Comport;
 using DeviceService.NetWork.ReceiveEvent;
-using DeviceService.Serialport;
 using EncryptDogCancel;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -40,8 +35,8 @@ using Group = DeviceService.Device.Group;
 using Device = DeviceService.Device.Device;
 using AutoScale.Business.Common.Device;
 using ModbusInterface;
-using ModbusInterface.NetWork.ReceiveEvent;
 using System.Resources;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 #endregion
 

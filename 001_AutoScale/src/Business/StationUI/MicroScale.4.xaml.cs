@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.Wind;
 using AutoScale.Model;
 using DeviceService;
 using TcpTxRx;

@@ -12,9 +12,7 @@ using AutoScale.Business.PropertyUI;
 using AutoScale.BLL.BasicData;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
-using AutoScale.Business.Record;
 using System.Threading.Tasks;
-using AutoScale.Business.DevelopmentMode;
 using DeviceService.Handshake;
 using System.Windows.Markup;
 
@@ -23,7 +21,7 @@ namespace AutoScale.Business.StationUI
     /// <summary>
     /// MicroScale.xaml 的交互逻辑
     /// </summary>
-    public partial class MicroScale : UserControl, IComponentConnector
+    public partial class MicroScale : UserControl
     {
         /// <summary>
         /// 订阅设备服务体系

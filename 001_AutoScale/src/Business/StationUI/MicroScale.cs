@@ -1,4 +1,3 @@
-using AutoScale.Business.Common.Log4Net;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;

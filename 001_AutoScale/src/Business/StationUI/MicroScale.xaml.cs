@@ -1,7 +1,5 @@
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Common.UIClass;
-using AutoScale.Business.Common.UIClass.ButtonClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model.ModelClass;
 using AutoScale.Model.QueryParameter;
@@ -9,15 +7,12 @@ using AutoScale.Model.ReportForm;
 using AutoScale.Model.TableStructure;
 using DeviceService;
 using DeviceService.Device;
-using DeviceService.Handshake;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Timers;
-using AutoScale.Business.BaseSys;
 using AutoScale.BLL;
-using AutoScale.Common;
 using AutoScale.BarcodePrint;
 using Common;
 

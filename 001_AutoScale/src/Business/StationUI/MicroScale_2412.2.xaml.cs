@@ -7,7 +7,6 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using Common;
-using CommunicationServicesMedium;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using AutoScale.Business.Common.SystemClass;
 using Common;
 using DeviceService;
 using System.ComponentModel;
-using ModelClassLibrary;
 using System.Threading.Tasks;
 
 namespace AutoScale.Business.StationUI

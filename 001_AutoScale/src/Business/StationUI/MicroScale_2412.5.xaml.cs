@@ -13,6 +13,7 @@ using System.Threading;
 using System.Windows.Threading;
 using CustomControl.CustomerControls;
 using AutoScale.Business.PropertyUI;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.StationUI
 {

@@ -13,13 +13,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Controls;
-using AutoScale.Business.Common.LogHelper;
-using AutoScale.Business.Common.ModbusHelper;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using static Common.Log;
-using static Common.ZPLOption;
-using static AutoScale.Business.Common.LogHelper.LogHelper;
 using AutoScale.BLL;
 using System.Windows.Documents;
 

@@ -1,6 +1,4 @@
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.WeightingData;
-using AutoScale.Common;
 using AutoScale.Model;
 using Common;
 using DeviceService;

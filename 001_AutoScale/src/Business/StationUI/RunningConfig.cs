@@ -2,8 +2,6 @@ using System;
 using AutoScale.BLL;
 using AutoScale.Model;
 using AutoScale.DAL;
-using AutoScale.Common;
-using AutoScale.Res;
 
 namespace AutoScale.Business.StationUI
 {

@@ -1,6 +1,5 @@
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common.Device;
-using AutoScale.Business.Common.FileMtd;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
@@ -9,7 +8,6 @@ using Common;
 using DeviceService;
 using DeviceService.Device;
 using DeviceService.NetWork.ReceiveEvent;
-using DeviceService.SDataBase;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,15 +18,13 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using EquipmentAlmQueue = AutoScale.Business.Common.SystemClass.EquipmentAlmQueue;
-using EAlmMap = AutoScale.Business.Common.SystemClass.EAlmMap;
 
 namespace AutoScale.Business.StationUI
 {
 	/// <summary>
 	/// SMicroScale.xaml 的互動邏輯
 	/// </summary>
-	public partial class SMicroScale : UserControl, IComponentConnector
+	public partial class SMicroScale : UserControl
 	{
 		public StateMachine RunningState = StateMachine.Error;
 

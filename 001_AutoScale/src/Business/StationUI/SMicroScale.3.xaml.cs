@@ -1,6 +1,4 @@
-using AutoScale.Business.FlowFormUI.FlowAction;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.SuperControlUI;
 using AutoScale.Business.Common;
 using System;
 using System.Collections;
@@ -17,9 +15,7 @@ using Common;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Model.Forms;
 using AutoScale.BLL.Forms;
-using AutoScale.Common;
 using AutoScale.Model.PCManual.ClassModel;
-using Common.Parameter;
 using Newtonsoft.Json;
 using AutoScale.Model.StationData;
 using AutoScale.Business.Common.Device;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using Common;
 using System.Windows.Threading;
-using DeviceService.DataAccess;
 using UserAuthority;
 using System.Data;
 using AutoScale.Business.PropertyUI;
@@ -13,29 +12,20 @@ using System.Collections;
 using TcpTxRx;
 using RedisService;
 using System.Linq;
-using Customdraw_handle;
-using AutoScale.Common;
 using System.Net.Sockets;
-using AIM.AutoScale.Common;
-using iCMQTT;
 using System.Windows.Forms;
 using PCManualScale;
 using DriverServiceEx;
 using AutoScale.BarcodePrint;
-using AutoScale.Business.Printers;
 using AutoScale.Business.StationUI;
-using AutoScale.Business.General;
 using AutoScale.Business.Common;
-using UcFrmSystemSet = AIM.AutoScale.UI.UcFrmSystemSet;
-using UcWorkOrderRecordDetail = AIM.AutoScale.UI.UcWorkOrderRecordDetail;
-using UcHandAddBarrelByNumber = AIM.AutoScale.UI.UcHandAddBarrelByNumber;
-using UcAddBarrel = AIM.AutoScale.UI.UcAddBarrel;
 using MessageBox = System.Windows.MessageBox;
 using AutoScale.Model.DataModel;
 using AutoScale.BLL.DataBll;
 using AutoScale.Model.Modbus;
 using Newtonsoft.Json;
 using System.Security.Policy;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.StationUI
 {

@@ -1,12 +1,8 @@
-using AutoScale.Business.Common.ScaleTypeClass;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Properties;
 using AutoScale.BLL;
-using AutoScale.Business.CustomControl;
 using AutoScale.BLL.LOG;
 using AutoScale.BLL.Scale;
 using AutoScale.BLL.Workflow;
-using AutoScale.Common;
 using AutoScale.Model.ModbusServiceEx;
 using AutoScale.Model.Workflow;
 using Common;
@@ -26,11 +22,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using melsaLix.Business.UserCtrl;
 using static AutoScale.Business.Common.SystemClass.PrintBarcode;
-using AutoScale.Business.Common.SystemClass.Belrodor;
-using AutoScale.Business.MainPage;
-using Belrodor.Matrix.UI.Controls.Docks;
 using System.Windows.Shell;
 
 namespace AutoScale.Business.StationUI

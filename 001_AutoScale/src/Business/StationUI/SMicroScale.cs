@@ -1,7 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Mapper;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.SaveDataService;
 using AutoScale.Model.Common;
 using Common;
 using DeviceService;

@@ -1,14 +1,11 @@
 using AutoScale.BarcodePrint;
 using AutoScale.Business.Common.Device;
-using AutoScale.Business.Common.HMIControl;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Common;
 using AutoScale.Model;
 using DataBackupRestore;
 using DeviceService;
 using DeviceService.Device;
-using DeviceService.Handshake;
 using System.Data.OleDb;
 using System.IO.Ports;
 using System.Text.RegularExpressions;
@@ -177,11 +174,6 @@ namespace AutoScale.Business.StationUI
                 });
             }
         }
-        /// <summary>
-        /// This is a plain copy of MState, kept in step only by the setter above. Unlike the
-        /// dependency property, it can be read without access to the control's thread.
-        /// </summary>
-        public StateMachine RunningState;
         /// <summary>
         /// The registered name must stay "MState" to match the CLR wrapper, or bindings and XAML
         /// will not find the property.

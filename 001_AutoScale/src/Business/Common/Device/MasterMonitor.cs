@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Common;
-using Common.Util;
 using AutoScale.Business.Common.SystemClass;
 using System.Threading.Tasks;
 

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using AutoScale.Business.Common.SystemClass;
 using Common;
-using Common.Util;
 namespace AutoScale.Business.Common.Device
 {
     /// <summary>

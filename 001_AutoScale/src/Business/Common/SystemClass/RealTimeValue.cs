@@ -1,15 +1,9 @@
 using AutoScale.Business.CustomModel;
-using AutoScale.Business.Device;
-using AutoScale.Business.Enum;
-using AutoScale.Business.Force.Service;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.Common.Const;
 using AutoScale.DAL;
-using AutoScale.DTO;
 using AutoScale.Model;
 using Common;
-using Common.PublicSocketAPI;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

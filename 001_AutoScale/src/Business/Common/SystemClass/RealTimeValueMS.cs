@@ -1,12 +1,8 @@
 using AutoScale.Business.CustomModel;
-using AutoScale.Business.Device;
-using AutoScale.Business.Force.Service;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
-using AutoScale.Common.Const;
 using AutoScale.DAL;
-using AutoScale.DTO;
 using AutoScale.Model;
 using Common;
 using System;

@@ -1,11 +1,7 @@
 using AutoScale.Business.CustomModel;
-using AutoScale.Business.Device;
-using AutoScale.Business.Force.Service;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.Common.Const;
 using AutoScale.DAL;
-using AutoScale.DTO;
 using AutoScale.Model;
 using Common;
 using System;

@@ -1,6 +1,4 @@
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.DBModel;
-using AutoScale.DBSql;
 using Common;
 using DeviceService;
 using System;

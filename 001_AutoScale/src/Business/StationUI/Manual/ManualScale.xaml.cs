@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using AutoScale.Business.Common.DeserializeXML;
 using System.Windows.Threading;
 using System.Runtime.CompilerServices;
 using Timer = System.Threading.Timer; // 明确引入
@@ -33,7 +32,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
     #region
     string MachineID = "-1";
 
-    AutoScale.Business.Common.SystemClass.DeviceService deviceService;
+    global::AutoScale.Business.Common.SystemClass.DeviceService deviceService;
     PrintBarcode printService;
     ArrayList arrLog;
 
@@ -44,7 +43,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
     List<WorkOrderFormula> listWorkOrderFormulas = new List<WorkOrderFormula>();
     ConvertHelper<WorkOrderFormula> chWorkOrderFOrmula = new ConvertHelper<WorkOrderFormula>();
     B_WorkOrder b_workOrder = new B_WorkOrder();
-    AutoScale.BLL.Manual.B_WeighingRecord bWeighingRecord = new AutoScale.BLL.Manual.B_WeighingRecord();
+    global::AutoScale.BLL.Manual.B_WeighingRecord bWeighingRecord = new global::AutoScale.BLL.Manual.B_WeighingRecord();
 
 
     MasterMonitor MMReadPLC;
@@ -73,7 +72,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
 
     public delegate void BatchCompleteEventArgs(string WorkOrderNo, int Batch);
     public event BatchCompleteEventArgs BatchComplete;
-    AutoScale.BLL.Forms.B_WeighingRecord b_WeighingRecord = new AutoScale.BLL.Forms.B_WeighingRecord();
+    global::AutoScale.BLL.Forms.B_WeighingRecord b_WeighingRecord = new global::AutoScale.BLL.Forms.B_WeighingRecord();
     public ManualScale(string MachineID)
     {
         InitializeComponent();

@@ -1,16 +1,13 @@
 using AutoScale.BarcodePrint;
-using AutoScale.Business.AutoScaleSvc;
 using AutoScale.Business.Common;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using AutoScale.Model.ManualPC;
-using AutoScale.MQTTJsonFormat;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using static AutoScale.Business.StationUI.OnLineManual.ManualScalePCMS;
-using static Common.ProperyClass;
 using static Common.Log;
 
 namespace AutoScale.Business.StationUI.OnLineManual

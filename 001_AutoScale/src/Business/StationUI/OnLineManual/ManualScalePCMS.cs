@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using PCManualScale;
 using AutoScale.Model;
 using System.Configuration;
-using AutoScale.Common;
 using LogType = global::Common.Log.LogType;
 
 namespace AutoScale.Business.StationUI.OnLineManual

@@ -1,12 +1,8 @@
-using AutoScale.Business.Common.Handler;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.StationUI.Interface;
 using Common;
 using DeviceService;
 using DeviceService.NetWork;
 using DeviceService.NetWork.ReceiveEvent;
-using DynamicDataDisplay;
-using DynamicDataDisplay.DataSources;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -16,12 +12,9 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using AutoScale.Common;
 using System.ComponentModel;
 using System.Transactions;
-using AutoScale.Business.DataQueryBLL;
 using AutoScale.BLLWCF;
-using DeviceService.Fatek;
 using ModbusInterface;
 
 namespace AutoScale.Business.StationUI.OnLineManual

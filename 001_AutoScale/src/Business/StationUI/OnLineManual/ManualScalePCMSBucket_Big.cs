@@ -1,6 +1,4 @@
-using AutoScale.Business.Common.Handler;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.StationUI.Interface;
 using Common;
 using DeviceService;
 using DeviceService.NetWork;

@@ -1,7 +1,5 @@
 using AutoScale.Business;
 using AutoScale.Business.Converts;
-using AutoScale.Business.RedisHelper;
-using AutoScale.Business.StationUI.Device;
 using AutoScale.Model.Enum;
 using AutoScale.Model.ManualPC;
 using Common;
@@ -41,13 +39,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
         Group GWeightConfirmSignal;//毛重自动确认（1->OK 0->NG）
 
         // 当前手动称量服务器中心(1->称量站主服务器)
-        private DeviceService ManualdeviceService
+        private RedisService.DeviceItem.DeviceService ManualdeviceService
         {
             get;
         }
 
         RedisServer RServer;
-        List<DeviceService> ManualdeviceServices;
+        List<RedisService.DeviceItem.DeviceService> ManualdeviceServices;
         private int bucket = 0;
 
 
@@ -62,10 +60,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
             try
             {
                 string _devicesfile = global::Common.FilesOperation.AssemblyDirectory + "\\" + "\\XML\\" + "\\ManualDeviceService.xml";
-                ManualdeviceServices = XMLConvert.XMLFileConvertClass<List<DeviceService>>(_devicesfile);
+                ManualdeviceServices = XMLConvert.XMLFileConvertClass<List<RedisService.DeviceItem.DeviceService>>(_devicesfile);
                 // If no entry is named "1", the next line throws on the null and construction
                 // stops at the catch.
-                DeviceService manualdeviceService = ManualdeviceServices.Where(n => n.Name == "1").FirstOrDefault();
+                RedisService.DeviceItem.DeviceService manualdeviceService = ManualdeviceServices.Where(n => n.Name == "1").FirstOrDefault();
                 RServer = new RedisServer(manualdeviceService.IP);
                 this.redisManualEx = RServer.GetDataBase(manualdeviceService.DBIndex);
                 ManualdeviceService = manualdeviceService;

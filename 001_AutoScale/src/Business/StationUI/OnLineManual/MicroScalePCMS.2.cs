@@ -1,7 +1,6 @@
 using AutoScale.BarcodePrint;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.StationUI.ScaleParameter;
 using AutoScale.Email;
 using AutoScale.Model;
 using Common;
@@ -9,18 +8,9 @@ using DataBackupRestore;
 using DBDataClear;
 using DeviceService;
 using EncryptDogCancel;
-using ManualScale;
 using Microsoft.Reporting.WinForms;
 using ModbusInterface;
-using ModbusInterface.parameter.requestDTO;
 using OPC.MicroScale;
-using PCManualScale.Class;
-using RedisService.config;
-using RS4In4Out.Class;
-using RS4In4Out.Common;
-using RS4In4Out.controlStation;
-using RS4In4Out.WindowUI.model;
-using RS4In4Out.WindowUI.StationUI.HVManualScale;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,7 +25,7 @@ using ThreadingTimer = System.Threading.Timer;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
-	public partial class MicroScalePCMS : UserControl, IComponentConnector
+	public partial class MicroScalePCMS : UserControl
 	{
 		/// <summary>
 		/// Handles one completed upload from the controller: reads the per-scale point values,

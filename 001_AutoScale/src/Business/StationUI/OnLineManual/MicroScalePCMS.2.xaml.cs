@@ -12,22 +12,13 @@ using AutoScale.BLL.Base;
 using AutoScale.BLL.BasicData;
 using AutoScale.BLL.Forms;
 using AutoScale.BLL.Statistics;
-using AutoScale.Business.AutoPrint;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.Report;
-using AutoScale.Business.Report.HandleReport.BinReport;
-using AutoScale.Business.Report.HandleReport.ShowReport;
-using AutoScale.Business.Processor;
 using AutoScale.BLL.Common;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Common.SystemConfig;
-using AutoScale.Business.PrintStencilCode;
-using AutoScale.Business.PrintPallet;
 using AutoScale.Model.Base;
 using AutoScale.Model.Forms;
 using DeviceService;
-using AutoScale.Business.Pallet;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -13,7 +13,6 @@ using AutoScale.Model.Enum;
 using AutoScale.Model.ManualPC;
 using Common;
 using DeviceService;
-using DeviceService.Enum;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

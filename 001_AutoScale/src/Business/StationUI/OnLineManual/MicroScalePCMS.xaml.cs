@@ -12,8 +12,6 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.Common.Device;
 
-using AutoScale.Business.Print.Seagull;
-using AutoScale.Business.Print.Model;
 using AutoScale.Model;
 using DeviceService;
 using System.Linq.Expressions;

@@ -12,12 +12,10 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using AutoScale.BLL;
-using AutoScale.Business.Entiey;
 using AutoScale.Business.Common;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.StationUI.OnLineManual;
-using AutoScale.Business.Entiey.Item;
 using Log = global::Common.Log;
 
 

@@ -8,9 +8,6 @@ using System.Data;
 using AutoScale.BarcodePrint;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common;
-using AutoScale.Business.DevCommunication;
-using AutoScale.Business.InterfaceWeighing;
-using AutoScale.Business.StationUI.OnLineManual.SubUI;
 using AutoScale.Model;
 using AutoScale.Business.PropertyUI;
 using System.Runtime.Serialization.Json;
@@ -18,17 +15,8 @@ using System.Windows.Media.Animation;
 using Common;
 using System.Collections;
 using AutoScale.BLL;
-using AutoScale.Business.PublicTool;
-using AutoScale.Business.WebCommunication;
 using AutoScaleEncryptDogMtd;
-using AutoScale.Business.CommonEquipment;
-using ImageRend;
-using DeviceAdapter.Xml;
-using AutoScale.Common;
-using AutoScale.Business.UI.SubUI.QueryStatistics;
-using RENBERA.Device.UIControl;
-using CommonClassLibrary;
-using AutoSaleSqliteCache;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -1,6 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.Station.WebService;
 using AutoScale.Model;
 using AutoScale.Model.ManualPC;
 using Common;

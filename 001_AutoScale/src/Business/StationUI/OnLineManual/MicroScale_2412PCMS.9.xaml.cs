@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 
 

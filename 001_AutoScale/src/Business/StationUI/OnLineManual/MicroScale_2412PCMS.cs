@@ -1,16 +1,9 @@
 using AutoScale.BLL.Forms;
-using AutoScale.Business.BarcodeVolumePackageService;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Common.XmlProfile;
-using AutoScale.Business.Control;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Common;
 using AutoScale.Model;
 using AutoScale.Model.UI;
-using AutoScale.NotifyEvent;
-using AutoScale.WPFControl;
-using CommonClass;
 using DeviceService;
 using System;
 using System.Collections;

@@ -24,7 +24,6 @@ using AutoScale.BLL;
 using AutoScale.BLL.UI;
 using AutoScale.BLL.Class;
 using AutoScale.BLL.Forms;
-using AutoScale.Business.Common.Schedule;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

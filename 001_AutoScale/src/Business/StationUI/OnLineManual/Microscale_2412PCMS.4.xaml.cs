@@ -1,5 +1,4 @@
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.UI_Events;
 using AutoScale.Model;
 using Common;
 using DeviceService;

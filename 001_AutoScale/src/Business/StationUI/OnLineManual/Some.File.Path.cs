@@ -1,13 +1,6 @@
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.Functions.ReceValue.StrategyBehavior;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.RealValueBind;
-using AutoScale.Business.Scal;
-using AutoScale.Business.StationUI.Control.Batching;
-using AutoScale.Business.StationUI.Control.Station;
-using AutoScale.Business.StationUI.Control.Warn;
-using AutoScale.Business.StationUI.Control.Weight;
 using AutoScale.BLL.AddScale;
 using AutoScale.BLL.Device;
 using AutoScale.BLL.Forms;
