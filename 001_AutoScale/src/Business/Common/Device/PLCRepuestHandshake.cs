@@ -46,6 +46,9 @@ namespace AutoScale.Business.Common.Device
 
         /// <summary> 握手信号 获取 设置 实体 </summary>
         public HandshakeValue handshakeValue { get; }
+        /// <summary> PLC 启动 / 请求 信号, 由读取的 PLC 位写入 </summary>
+        public bool Start { get { return handshakeValue.Start; } set { handshakeValue.Start = value; } }
+        public bool Request { get { return handshakeValue.Request; } set { handshakeValue.Request = value; } }
         ArrayList arrLog = new ArrayList();
 
         bool RequestOFFBack = false;
