@@ -67,6 +67,7 @@ namespace MIMETIA.Fatek
                     netServer.ReceiveTimeout = DeviceItem.RequestTimeout > 50 ? DeviceItem.RequestTimeout : 50;
                     netServer.Delay = 5;
                     netTcpClient = new SynNetTCPClient<Node>(netServer);
+                    netTcpClient.ConnectServer();
                     ID = Guid.NewGuid().ToString();
                     InitLoadItems();
                     // The polling thread runs until OperationFlag[0] becomes false or the

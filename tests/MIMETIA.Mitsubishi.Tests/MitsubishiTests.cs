@@ -27,8 +27,6 @@ namespace MIMETIA.Mitsubishi.Tests
             Device.lockAOperation = new object();
             Device.DeviceNo = deviceNo;
             Server = deviceType == 41 ? new SubServer_SLMP(Device) : (Interface.SubServer)new SubServer_MC(Device);
-            // the first request finds no connection and reconnects after 3 s, as the host's first poll
-            Read(1);
         }
 
         public static long Now => (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds;

@@ -31,12 +31,6 @@ namespace Opc.Ua.Reference.Client.Tests
 
         public static Item Node(uint id, object value = null) => new Item { NodeId = id.ToString(), Name = "N" + id, ClientHandle = (int)id, Value = value };
 
-        public static bool Until(Func<bool> done, int ms = 10000)
-        {
-            for (int t = 0; t < ms && !done(); t += 50) Thread.Sleep(50);
-            return done();
-        }
-
         public void Dispose() { Config.Dispose(); }
     }
 
@@ -72,8 +66,7 @@ namespace Opc.Ua.Reference.Client.Tests
             using (StartPlc(deviceNo, port))
             using (var host = new ZJHost(deviceNo))
             {
-                // the first polls may find no connection yet
-                Assert.True(ZJHost.Until(() => host.Group.SyncWrite(new[] { ZJHost.Node(2, (short)-1234) })?.Single().ResultID == true));
+                Assert.Equal("GOOD", host.Group.SyncWrite(new[] { ZJHost.Node(2, (short)-1234) }).Single().StatusCode);
                 Item read = host.Group.SyncRead(new[] { ZJHost.Node(2) }).Single();
                 Assert.Equal("GOOD", read.StatusCode);
                 Assert.Equal((short)-1234, read.Value);

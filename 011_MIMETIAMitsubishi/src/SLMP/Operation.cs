@@ -98,6 +98,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                     netServer.ReceiveTimeout = this.DeviceItem.RequestTimeout > 50 ? this.DeviceItem.RequestTimeout : 50;
                     netServer.Delay = 5;
                     netTcpClient = new SynNetTCPClient<Node>(netServer);
+                    netTcpClient.ConnectServer();
 
                     ID = Guid.NewGuid().ToString();
                     // The load is logged before the thread starts, so the log entry comes before
