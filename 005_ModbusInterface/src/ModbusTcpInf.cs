@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Xml;
+using System.Xml.Serialization;
 using ModbusTCP.DTC;
 using ModbusTCP;
 using System.Threading;
@@ -54,12 +56,18 @@ namespace ModbusInterface
         {
             try
             {
+                xmlFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML", "DeviceModels.xml");
+                using (XmlReader reader = XmlReader.Create(xmlFilePath))
+                    dsm = ((DeviceModels)new XmlSerializer(typeof(DeviceModels)).Deserialize(reader)).First(d => d.Name == DeviceServiceName);
                 ms = new mbtServer();
                 // The handler is attached before the server starts, so a refresh request that
                 // arrives right after start-up is not lost.
                 ms.CustomFunCodeRefreshWOEvent += new mbtServer.ParamEventArgs3(CustomFunCodeRefreshWO);
 
                 ms.RunSocketServer();
+                blWO.ListChanged += new ListChangedEventHandler(blWO_ListChanged);
+                ScanThread = new Thread(new ThreadStart(StartScan0)) { IsBackground = true };
+                ScanThread.Start();
             }
             catch 
             {
@@ -388,6 +396,7 @@ namespace ModbusInterface
                         // first.
                         isRun = false;
                         if (ms != null) ms.Dispose();
+                        if (fpScan != null) fpScan.ReadSeriesDataComplete -= fpScan_ReadSeriesDataComplete;
                         if (fpScan != null) fpScan.Dispose();
                         if (ScanThread != null) ScanThread.Abort();
                     }

@@ -1,11 +1,26 @@
+using System;
+using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
+using FatekPlcStandIn;
+using ModbusTCP;
 using Xunit;
 
 namespace ModbusInterface.Tests
 {
-    public class ModbusTcpInfTests
+    /// <summary>The Fatek PLC of XML/DeviceModels.xml (device service AWS01)</summary>
+    public sealed class Plc : IDisposable
     {
+        public readonly FatekPlc Fatek = new FatekPlc(15161);
+        public Plc() { Fatek.Start(); }
+        public void Dispose() { Fatek.Dispose(); }
+    }
+
+    public class ModbusTcpInfTests : IClassFixture<Plc>
+    {
+        readonly FatekPlc plc;
+        public ModbusTcpInfTests(Plc f) { plc = f.Fatek; }
+
         /// <summary>Sends one Modbus TCP request (PDU) and returns the reply's PDU</summary>
         static byte[] Request(NetworkStream stream, params byte[] pdu)
         {
@@ -41,6 +56,42 @@ namespace ModbusInterface.Tests
                 Assert.Equal(1, refreshed);
                 // a function the server does not serve: exception 01
                 Assert.Equal(new byte[] { 0x86, 0x01 }, Request(client.GetStream(), 0x06, 0, 0, 0, 1));
+            }
+        }
+
+        [Fact]
+        public void ServesThePlcValueTheScanCopiesUntilDisposed()
+        {
+            plc.Words["D"][100] = unchecked((ushort)-1234);
+            IOModel weight = RealTimeValueClass.blHoldingReg.Single(o => o.Title == "Weight");
+            using (var mti = new ModbusTcpInf(2, "AWS01"))
+            using (var client = new TcpClient("127.0.0.1", 15160))
+            {
+                // the scan reads D00100 and puts it in holding register 0
+                byte[] reply = null;
+                for (int t = 0; t < 5000 && (reply = Request(client.GetStream(), 0x03, 0, 0, 0, 1))[3] != 0xD2; t += 100) Thread.Sleep(100);
+                Assert.Equal(new byte[] { 0x03, 2, 0xFB, 0x2E }, reply);
+            }
+            // Dispose stops the scan
+            plc.Words["D"][100] = 5;
+            Thread.Sleep(2500);
+            Assert.Equal(-1234, weight.Int16Value);
+        }
+
+        [Fact]
+        public void ServesTheWorkOrderPutInBlWO()
+        {
+            using (var mti = new ModbusTcpInf(2, "AWS01"))
+            using (var client = new TcpClient("127.0.0.1", 15160))
+            {
+                // work order, formula code, plan batch, actual batch; the change of the actual batch raises the copy
+                mti.blWO.RaiseListChangedEvents = false;
+                foreach (string v in new[] { "WO1234", "F1", "10", "0" }) mti.blWO.Add(v);
+                mti.blWO.RaiseListChangedEvents = true;
+                mti.blWO[3] = "3";
+                // input registers 10..15: WorkOrder x3, FormulaCode, PlanBatch, ActualBatch
+                Assert.Equal(new byte[] { 0x04, 12, (byte)'W', (byte)'O', (byte)'1', (byte)'2', (byte)'3', (byte)'4', (byte)'F', (byte)'1', 0, 10, 0, 3 },
+                    Request(client.GetStream(), 0x04, 0, 10, 0, 6));
             }
         }
     }
