@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using AutoScale.DAL;
+using AutoScale.Model;
+
+namespace AutoScale.BLL.Forms
+{
+    /// <summary>
+    /// 操作记录
+    /// </summary>
+    public class B_OperationLog
+    {
+        /// <summary>
+        /// 一次操作的各字段变化: 操作人, 画面, 类型, 时间取 Header; 对象取明细的, 没有时取 Header 的 (一个事务)
+        /// </summary>
+        public void AddOperationLogs(List<OperationLog> Details, OperationLog Header)
+        {
+            List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
+            foreach (OperationLog d in Details)
+            {
+                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_OperationLog (Operator, OperatingForm, OperatingType, OperatingObject, Field, OldValve, NewValue, OperatingTime) " +
+                    "VALUES (@Operator, @OperatingForm, @OperatingType, @OperatingObject, @Field, @OldValve, @NewValue, @OperatingTime)",
+                    new[] { new SqlParameter("@Operator", (object)Header.Operator ?? DBNull.Value), new SqlParameter("@OperatingForm", (object)Header.OperatingForm ?? DBNull.Value),
+                        new SqlParameter("@OperatingType", (object)Header.OperatingType ?? DBNull.Value), new SqlParameter("@OperatingObject", (object)d.OperatingObject ?? (object)Header.OperatingObject ?? DBNull.Value),
+                        new SqlParameter("@Field", (object)d.Field ?? DBNull.Value), new SqlParameter("@OldValve", (object)d.OldValve ?? DBNull.Value),
+                        new SqlParameter("@NewValue", (object)d.NewValue ?? DBNull.Value), new SqlParameter("@OperatingTime", Header.OperatingTime == DateTime.MinValue ? DateTime.Now : Header.OperatingTime) }));
+            }
+            if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
+        }
+    }
+}
