@@ -119,7 +119,7 @@ namespace AutoScale.BLL
         public int IsValidBarcode(string Barcode)
         {
             string barcode = FirstField(Barcode);
-            DataTable dt = DbHelperSQL.Query("SELECT MaterialNo, ExpiryDate FROM t_BAS_MaterialBarcode WHERE Barcode = @Barcode",
+            DataTable dt = DbHelperSQL.Query("SELECT MaterialNo, ExpiryDate FROM LineInventory.dbo.t_BAS_MaterialBarcode WHERE Barcode = @Barcode",
                 new SqlParameter("@Barcode", barcode)).Tables[0];
             if (dt.Rows.Count == 0) return 91;
             if (Convert.ToInt32(DbHelperSQL.GetSingle("SELECT COUNT(*) FROM t_BAS_BucketStock WHERE Barcode = @Barcode",
@@ -144,7 +144,7 @@ namespace AutoScale.BLL
         /// </summary>
         public string GetBarcodeBucketNo(string Barcode)
         {
-            object o = DbHelperSQL.GetSingle("SELECT b.BucketNo FROM t_BAS_MaterialBarcode mb JOIN t_BAS_Bucket b ON b.PartNo = mb.MaterialNo WHERE mb.Barcode = @Barcode AND b.MachineID = @MachineID",
+            object o = DbHelperSQL.GetSingle("SELECT b.BucketNo FROM LineInventory.dbo.t_BAS_MaterialBarcode mb JOIN t_BAS_Bucket b ON b.PartNo = mb.MaterialNo WHERE mb.Barcode = @Barcode AND b.MachineID = @MachineID",
                 new SqlParameter("@Barcode", FirstField(Barcode)), new SqlParameter("@MachineID", MachineID()));
             return o == null || o == DBNull.Value ? "" : o.ToString();
         }
@@ -156,7 +156,7 @@ namespace AutoScale.BLL
         {
             string barcode = FirstField(model.Barcode);
             DbHelperSQL.ExecuteSql("INSERT INTO t_BAS_BucketStock (BucketNo, MaterialNo, Barcode, Qty, Validflag, op1, CreateTime) " +
-                "SELECT b.BucketNo, mb.MaterialNo, mb.Barcode, mb.Qty, 1, @op1, GETDATE() FROM t_BAS_MaterialBarcode mb JOIN t_BAS_Bucket b ON b.PartNo = mb.MaterialNo " +
+                "SELECT b.BucketNo, mb.MaterialNo, mb.Barcode, mb.Qty, 1, @op1, GETDATE() FROM LineInventory.dbo.t_BAS_MaterialBarcode mb JOIN t_BAS_Bucket b ON b.PartNo = mb.MaterialNo " +
                 "WHERE mb.Barcode = @Barcode AND b.MachineID = @MachineID",
                 new SqlParameter("@Barcode", barcode), new SqlParameter("@op1", (object)model.op1 ?? DBNull.Value), new SqlParameter("@MachineID", MachineID()));
         }
