@@ -133,7 +133,7 @@ namespace AutoScale.BLL.Forms
             } while (Convert.ToInt32(DbHelperSQL.GetSingle("SELECT COUNT(*) FROM t_MFG_WorkOrder WHERE WorkOrderNo = @wo", new SqlParameter("@wo", wo))) > 0);
             model.WorkOrderNo = wo;
             bool perBucket = Mtd.FunctionType == 2;
-            decimal coefficient = Mtd.FunctionType == 3 && Mtd.MachineType == 99 ? 1 : 1000;
+            decimal factor = Mtd.FunctionType == 3 && Mtd.MachineType == 99 ? 1m : 0.001m;
 
             List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
             cmds.Add(new KeyValuePair<string, SqlParameter[]>(
@@ -150,9 +150,9 @@ namespace AutoScale.BLL.Forms
                 if (string.IsNullOrEmpty(ab.Value)) continue;
                 cmds.Add(new KeyValuePair<string, SqlParameter[]>(
                     "INSERT INTO t_MFG_WorkOrderFormula (WorkOrderNo, Authority, ChannelNo, ChannelNo_Sort, MaterialNo, MaterialName, MaterialWeight, SetValue, Speed2, Speed3, Inching, DropDiff, Tolerance, MachineCode) " +
-                    "SELECT @WorkOrderNo, @Authority, e.BucketNo, e.ChannelNo, e.MaterialNo, m.PartName, e.MaterialWeight, e.MaterialWeight / @Coefficient, e.Speed2, e.Speed3, e.Inching, e.DropDiff, e.Tolerance, e.MachineCode " +
+                    "SELECT @WorkOrderNo, @Authority, e.BucketNo, e.ChannelNo, e.MaterialNo, m.PartName, e.MaterialWeight, e.MaterialWeight * @Factor, e.Speed2, e.Speed3, e.Inching, e.DropDiff, e.Tolerance, e.MachineCode " +
                     "FROM t_BAS_FormulaEntry e LEFT JOIN t_BAS_Material m ON m.PartNo = e.MaterialNo WHERE e.GUID = @GUID AND (@PerBucket = 0 OR e.MachineCode = @MachineCode)",
-                    new[] { new SqlParameter("@WorkOrderNo", wo), new SqlParameter("@Authority", ab.Key), new SqlParameter("@Coefficient", coefficient),
+                    new[] { new SqlParameter("@WorkOrderNo", wo), new SqlParameter("@Authority", ab.Key), new SqlParameter("@Factor", factor),
                         new SqlParameter("@GUID", ab.Value), new SqlParameter("@PerBucket", perBucket ? 1 : 0), new SqlParameter("@MachineCode", model.MachineCode) }));
             }
             DbHelperSQL.ExecuteSqlTran(cmds);
