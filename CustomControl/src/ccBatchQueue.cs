@@ -54,7 +54,8 @@ namespace CustomControl
         public CornerRadius BottomInsideCornerRadius { get { return (CornerRadius)GetValue(BottomInsideCornerRadiusProperty); } set { SetValue(BottomInsideCornerRadiusProperty, value); } }
         public Brush BottomInsideBrush { get { return (Brush)GetValue(BottomInsideBrushProperty); } set { SetValue(BottomInsideBrushProperty, value); } }
 
-        readonly TextBlock[] rows = new TextBlock[6];
+        /// <summary>The six value rows, top block first.</summary>
+        protected readonly TextBlock[] rows = new TextBlock[6];
         public Brush ForegroundRow { get { return rows[0].Foreground; } set { rows[0].Foreground = value; } }
         public Brush ForegroundRow2 { get { return rows[1].Foreground; } set { rows[1].Foreground = value; } }
         public Brush ForegroundRow3 { get { return rows[2].Foreground; } set { rows[2].Foreground = value; } }

@@ -8,7 +8,8 @@ namespace CustomControl
 {
     /// <summary>
     /// One tank (bucket) column: tank number, material, stock and the bucket lock. LowLevel marks the stock,
-    /// Measurement the tank number; a click raises ccClick(TankNo, WorkOrderNO, this).
+    /// Measurement the tank number, BucketUnLock is the bucket's lock flag as the tank data gives it (true:
+    /// locked, red); a click raises ccClick(TankNo, WorkOrderNO, this).
     /// </summary>
     public class ccTank : ccFrame
     {
@@ -78,7 +79,7 @@ namespace CustomControl
             if (tankCell == null) return;
             ((Border)tankCell.Parent).Background = Measurement ? Brushes.LimeGreen : null;
             ((Border)stockCell.Parent).Background = LowLevel ? Brushes.Red : null;
-            bucketLock.Background = BucketUnLock ? Brushes.LimeGreen : Brushes.Red;
+            bucketLock.Background = BucketUnLock ? Brushes.Red : Brushes.LimeGreen;
         }
     }
 

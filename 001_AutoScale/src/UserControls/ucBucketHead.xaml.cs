@@ -3,7 +3,6 @@ namespace AutoScale.UserControls
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using DM;
 
     /// <summary>
     /// ucBucketHead.xaml 的交互逻辑

@@ -2,7 +2,6 @@ namespace AutoScale.UserControls
 {
     using System.Windows;
     using System.Windows.Controls;
-    using DM;
 
     /// <summary>
     /// ucBucketInfo.xaml 的交互逻辑

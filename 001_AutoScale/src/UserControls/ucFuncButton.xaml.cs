@@ -9,7 +9,6 @@ namespace AutoScale.UserControls
     using AutoScale.BLL.Forms;
     using AutoScale.Model;
     using UserAuthority;
-    using DM;
 
     /// <summary>
     /// ucFuncButton.xaml 的交互逻辑
