@@ -10,7 +10,6 @@ using AutoScale.Common;
 using AutoScale.Common.Json;
 using AutoScale.Common.Mail;
 using AutoScale.BarcodePrint.Class;
-using CustomControl.DialogWindow;
 using DataBackupRestore.ClassMtd;
 using DBDataClear.ClassMtd;
 using DeviceService;

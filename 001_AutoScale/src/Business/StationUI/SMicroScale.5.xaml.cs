@@ -2,7 +2,6 @@ using AutoScale.Business.Common.ScaleTypeClass;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.Properties;
 using AutoScale.BLL;
-using AutoScale.Business.CustomControl;
 using AutoScale.BLL.LOG;
 using AutoScale.BLL.Scale;
 using AutoScale.BLL.Workflow;
