@@ -12,6 +12,7 @@ using Common;
 using System.Threading;
 using System.Windows.Threading;
 using AutoScale.Business.PropertyUI;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.StationUI
 {
