@@ -6,7 +6,6 @@ using AutoScale.BLL.Master;
 using AutoScale.BLL.Report;
 using AutoScale.Model;
 using AutoScale.Model.Report;
-using CustomControl.DialogWindow;
 using DeviceService;
 using DeviceService.Handshake;
 using System;
