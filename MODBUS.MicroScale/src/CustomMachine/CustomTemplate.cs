@@ -1,0 +1,81 @@
+using System;
+using System.Windows.Controls;
+using MODBUS.MicroScale.Business.Common.SystemManage;
+using MODBUS.MicroScale.Business.Common.SystemManage.SystemClass;
+using MODBUS.MicroScale.Business.PropertyUI.DProperty;
+
+namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
+{
+    /// <summary>
+    /// 手工秤 (Modbus) 一个工位的模版, 放在工位画面的 PLCStateGrid 里: 料桶实时值 (TankRealTime), 当前工单, 运行状态
+    /// </summary>
+    public class CustomTemplate : UserControl
+    {
+        public delegate void ActionEventArgs(object obj);
+        public delegate void WorkOrderBatchChangeEventArgs(string WorkOrderNo, int Batch, int MachineCode);
+        public delegate bool LicenseEventArgs(object obj);
+        public delegate void PLCStateChangeEventArgs(bool isState);
+
+        /// <summary>料桶库存有变化</summary>
+        public event ActionEventArgs EMaterialStockChange;
+        /// <summary>工单状态有变化 (完成、跳单), 画面刷新排产</summary>
+        public event ActionEventArgs EWorkOrderStateChange;
+        /// <summary>当前工单的批次有变化: 工单, 批次, 工位 (桶号)</summary>
+        public event WorkOrderBatchChangeEventArgs EWorkOrderBatchChange;
+        /// <summary>计量前的授权检查</summary>
+        public event LicenseEventArgs ELicense;
+        /// <summary>与 PLC 的连线有变化</summary>
+        public event PLCStateChangeEventArgs EPLCStateChange;
+
+        public int BucketNo { get; }
+        public object PrintBarcode { get; }
+        public object PrintErrorBarcode { get; }
+        public SystemSetting SystemSetting { get; }
+        public WorkOrderNotify CurrentWorkOrder { get; } = new WorkOrderNotify();
+        public PLCConnectionState MachineRealTime { get; } = new PLCConnectionState();
+        public SystemEnum.RunningState MState { get; set; } = SystemEnum.RunningState.未连接;
+        private readonly TankRealTime tankRealTime;
+        public TanksNotify TanksRealTime { get { return tankRealTime.TanksRealTime; } }
+
+        public CustomTemplate(object PrintBarcode, object PrintErrorBarcode, SystemSetting SystemSetting, int BucketNo)
+        {
+            this.PrintBarcode = PrintBarcode;
+            this.PrintErrorBarcode = PrintErrorBarcode;
+            this.SystemSetting = SystemSetting;
+            this.BucketNo = BucketNo;
+            tankRealTime = new TankRealTime(SystemSetting, BucketNo);
+            tankRealTime.PLCStateChange += state => EPLCStateChange?.Invoke(state);
+            CurrentWorkOrder.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "CurrentBatch" && !string.IsNullOrEmpty(CurrentWorkOrder.WorkOrderNo))
+                    EWorkOrderBatchChange?.Invoke(CurrentWorkOrder.WorkOrderNo, CurrentWorkOrder.CurrentBatch, BucketNo);
+            };
+            Unloaded += (sender, e) => tankRealTime.Dispose();
+        }
+
+        /// <summary>画面转来的连线状态 (所有工位共用一台 PLC)</summary>
+        public void PLCStateChange(bool isState)
+        {
+            MachineRealTime.PLCState = isState;
+            if (!isState)
+                MState = SystemEnum.RunningState.未连接;
+            else if (MState == SystemEnum.RunningState.未连接)
+                MState = SystemEnum.RunningState.运行;
+        }
+
+        public TankNotify OnS_GetTankRealTime(int BucketNo)
+        {
+            return TanksRealTime[BucketNo];
+        }
+
+        /// <summary>
+        /// 工单结束后: 连着 PLC 且授权通过时请画面载入下一工单
+        /// </summary>
+        public void NextMeteringJudge()
+        {
+            if (MState == SystemEnum.RunningState.未连接 || (ELicense != null && !ELicense(this)))
+                return;
+            EWorkOrderStateChange?.Invoke(this);
+        }
+    }
+}
