@@ -8,6 +8,8 @@ using OPC.MicroScale.Business.Common.SystemManage.SystemClass;
 using OPC.MicroScale.Business.CustomModel;
 using OPC.MicroScale.Business.MicroScale;
 using OPC.MicroScale.Business.SystemConfig;
+using BaseSetting = CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting;
+using BaseFormula = CustomScale.Business.CustomModel.FormulaDetailModel;
 
 namespace OPC.MicroScale.Business.CustomMachine
 {
@@ -42,13 +44,14 @@ namespace OPC.MicroScale.Business.CustomMachine
         /// <summary>操作者的权限组 (A / B / null)</summary>
         public string Authority { get; set; }
 
-        protected readonly SystemSetting opcSystemSetting;
+        protected readonly BaseSetting opcSystemSetting;
+        public BaseSetting SystemSetting { get { return opcSystemSetting; } }
         private readonly object formulaLock = new object();
-        private FormulaDetailModel pendingFormula;
-        private FormulaDetailModel writingFormula;
+        private BaseFormula pendingFormula;
+        private BaseFormula writingFormula;
         private bool formulaRequested;
 
-        public SwitchScale(SystemSetting systemSetting) : base(systemSetting)
+        public SwitchScale(BaseSetting systemSetting) : base(systemSetting)
         {
             opcSystemSetting = systemSetting;
             ConnectionComplete += Value => MachineRealTime.Connected = Value;
@@ -66,7 +69,7 @@ namespace OPC.MicroScale.Business.CustomMachine
         #region 配方下载
         private void SwitchScale_FormulaReceiveONComplete()
         {
-            FormulaDetailModel formula;
+            BaseFormula formula;
             lock (formulaLock)
             {
                 formula = pendingFormula;
@@ -81,7 +84,7 @@ namespace OPC.MicroScale.Business.CustomMachine
         /// <summary>
         /// 画面选定的配方: PLC 正等配方时立即写入, 否则在 PLC 下次要配方时写入
         /// </summary>
-        public void ONS_ManualFormulaWrite(FormulaDetailModel formulaDetail)
+        public void ONS_ManualFormulaWrite(BaseFormula formulaDetail)
         {
             bool write;
             lock (formulaLock)
@@ -94,15 +97,15 @@ namespace OPC.MicroScale.Business.CustomMachine
                 WriteFormula(formulaDetail);
         }
 
-        private void WriteFormula(FormulaDetailModel formula)
+        private void WriteFormula(BaseFormula formula)
         {
             writingFormula = formula;
-            FormulaWrite(new List<global::CustomScale.Business.CustomModel.FormulaDetailModel> { formula }, formula.ConduitSerialNo);
+            FormulaWrite(new List<BaseFormula> { formula }, formula.ConduitSerialNo);
         }
 
         private void SwitchScale_FormulaWriteComplete()
         {
-            FormulaDetailModel formula = writingFormula;
+            BaseFormula formula = writingFormula;
             lock (formulaLock)
             {
                 if (pendingFormula == formula) pendingFormula = null;
@@ -264,20 +267,20 @@ namespace OPC.MicroScale.Business.CustomMachine
     }
 
     /// <summary>单机, 线上手工秤 (HMI), 整批复检</summary>
-    public class HMICheckWeight : SwitchScale { public HMICheckWeight(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class HMICheckWeight : SwitchScale { public HMICheckWeight(BaseSetting systemSetting) : base(systemSetting) { } }
 
     /// <summary>单机, 线上手工秤 (HMI)</summary>
-    public class HMI : SwitchScale { public HMI(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class HMI : SwitchScale { public HMI(BaseSetting systemSetting) : base(systemSetting) { } }
 
     /// <summary>单机, 整批复检</summary>
-    public class CheckWeight : SwitchScale { public CheckWeight(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class CheckWeight : SwitchScale { public CheckWeight(BaseSetting systemSetting) : base(systemSetting) { } }
 
     /// <summary>单机 A 桶</summary>
-    public class ASFAB : SwitchScale { public ASFAB(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class ASFAB : SwitchScale { public ASFAB(BaseSetting systemSetting) : base(systemSetting) { } }
 
     /// <summary>单机 A 桶 (扩展)</summary>
-    public class ASFABEx : SwitchScale { public ASFABEx(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class ASFABEx : SwitchScale { public ASFABEx(BaseSetting systemSetting) : base(systemSetting) { } }
 
     /// <summary>双机: 第二台的状态在 MachineRealTime_02</summary>
-    public class DSFAB : SwitchScale { public DSFAB(SystemSetting systemSetting) : base(systemSetting) { } }
+    public class DSFAB : SwitchScale { public DSFAB(BaseSetting systemSetting) : base(systemSetting) { } }
 }

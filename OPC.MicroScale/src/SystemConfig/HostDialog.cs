@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using OPC.MicroScale.Business.Common.SystemManage.SystemClass;
 
 namespace OPC.MicroScale.Business.SystemConfig
 {
@@ -23,10 +22,10 @@ namespace OPC.MicroScale.Business.SystemConfig
     /// </summary>
     public class frm_SystemConfig
     {
-        private readonly SystemSetting systemSetting;
+        private readonly global::CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting systemSetting;
         public event Action ModifySystemConfig;
 
-        public frm_SystemConfig(SystemSetting systemSetting)
+        public frm_SystemConfig(global::CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting systemSetting)
         {
             this.systemSetting = systemSetting;
         }
@@ -42,10 +41,10 @@ namespace OPC.MicroScale.Business.SystemConfig
     /// </summary>
     public class frm_FactoryConfig
     {
-        private readonly SystemSetting systemSetting;
+        private readonly global::CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting systemSetting;
         public event Action ModifyFactoryConfig;
 
-        public frm_FactoryConfig(SystemSetting systemSetting)
+        public frm_FactoryConfig(global::CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting systemSetting)
         {
             this.systemSetting = systemSetting;
         }
