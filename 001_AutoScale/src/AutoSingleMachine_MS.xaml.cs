@@ -23,7 +23,7 @@ using AutoScale.Business.CustomModel;
 using AutoScale.Business.Common.Interface;
 using CustomScale.Business.Common.SystemManage.SystemClass;
 using System.Threading.Tasks;
-using CustomScale.Business.Common.SystemManage;
+using SystemEnum = CustomScale.Business.Common.SystemManage.SystemEnum;
 using System.Windows.Media.Animation;
 using System.Threading;
 using AutoScale.Email;
