@@ -66,7 +66,6 @@ CREATE TABLE t_SYS_InterfaceLog (
     CreateTime DATETIME NOT NULL DEFAULT GETDATE()
 )
 GO
-
 -- ==== UserAuthority: users, groups, menus and rights (begin) ====
 CREATE TABLE t_UA_Menu (
     MenuNo NVARCHAR(20) NOT NULL PRIMARY KEY,

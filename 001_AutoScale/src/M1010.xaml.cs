@@ -3,7 +3,6 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.Business.TcpTxRx;
 using AutoScale.Forms;
 using AutoScale.Model;
 using AutoScale.Modbus;
@@ -45,7 +44,7 @@ namespace AutoScale
         private SMicroScale ms;
         private UserControls.ucSBarcodeScan bs;
 
-        DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
+        AutoScale.Business.Common.SystemClass.DeviceService ds = LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
 
         private UserAuthority.BLL.B_Api bu = new UserAuthority.BLL.B_Api();
 
