@@ -1,6 +1,4 @@
-using AutoScale.Business.Common.BLL;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Business.PropertyUI.ScaleScheduling;
 using AutoScale.Model.ManualPC;
 using Common;
 using DBDataClear;
@@ -18,7 +16,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using static AutoScale.Business.Common.SystemClass.Statistics;
 
 namespace AutoScale.Business.StationUI
 {

@@ -50,4 +50,13 @@ namespace AutoScale.Business.StationUI
         MeasurementEnd = 5,   //称量结束.
         FormulaParameterUpdate = 6, //配方参数调整.
     }
+    /// <summary>
+    /// 称量报警的处理方式: the AlarmType of a batch alarm entry that decides how its record is split.
+    /// </summary>
+    public enum AlarmControl
+    {
+        UseErrorClose = 2, //超检称错重称
+        UseErrorOpen = 3,
+        ExchangeBarrelClose = 5,
+    }
 }
