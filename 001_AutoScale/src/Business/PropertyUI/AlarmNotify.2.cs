@@ -1,7 +1,6 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
 using AutoScale.Model;
-using AutoScale.Model.StationUI;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

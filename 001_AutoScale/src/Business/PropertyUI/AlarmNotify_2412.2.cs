@@ -1,6 +1,5 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
-using AutoScale.Model.CommonModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

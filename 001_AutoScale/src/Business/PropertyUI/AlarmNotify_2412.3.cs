@@ -1,9 +1,6 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
-using AutoScale.Model.ModelClass;
-using AutoScale.Model.ModelView;
-using AutoScale.Model.RealTimeUI;
 using OPC.MicroScale;
 using System;
 using System.Collections.Generic;
@@ -11,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Timers;
 using System.Security.AccessControl;
-using AutoScale.Model.EnumClass;
 using System.Collections.Concurrent;
 using SystemClass = AutoScale.Business.Common.SystemClass;
 

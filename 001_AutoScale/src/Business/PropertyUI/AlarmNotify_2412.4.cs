@@ -1,8 +1,5 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
-using AutoScale.Model.DBIO;
-using AutoScale.Model.GasCollectionDB;
-using AutoScale.Model.Tool;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -14,13 +14,12 @@ using AutoScale.BLL.Forms;
 using AutoScale.Model;
 using System.Linq;
 using AutoScale.Business.StationUI.OnLineManual;
-using AutoScale.Model.BaseData;
 using DeviceServiceEx;
 using OPC.MicroScale;
-using AutoScale.BLL.BaseData;
 using AutoScale.Business.Common;
 using PCManualScale;
 using System.Timers;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

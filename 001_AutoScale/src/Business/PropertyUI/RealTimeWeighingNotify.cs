@@ -13,6 +13,7 @@ using System.Collections.Concurrent;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.StationUI;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Data;
-using AutoScale.BLL.Common;
 using DeviceService;
 using AutoScale.Model;
 using Common;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.Common.SystemClass;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

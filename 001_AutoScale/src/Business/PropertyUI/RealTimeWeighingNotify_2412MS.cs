@@ -9,6 +9,7 @@ using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Linq;
 using Common;
 using Action = System.Action;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

@@ -1,13 +1,11 @@
 #region
 
 using AutoScale.BarcodePrint;
-using AutoScale.BLL.Db;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
-using AutoScale.Model.Forms;
 using Common;
 using CustomControl;
 using DeviceService;

@@ -1,12 +1,7 @@
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.Common;
-using AutoScale.BLL.Master;
-using AutoScale.BLL.Report;
 using AutoScale.Model;
-using AutoScale.Model.Report;
-using CustomControl.DialogWindow;
 using DeviceService;
 using DeviceService.Handshake;
 using System;

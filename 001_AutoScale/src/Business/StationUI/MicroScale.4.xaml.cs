@@ -15,10 +15,8 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using DeviceService;
-using TcpTxRx;
 using Common;
 using AutoScale.BLL.Forms;
-using AutoScale.BLL.System;
 
 namespace AutoScale.Business.StationUI
 {

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using Common;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.BasicData;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
 using System.Threading.Tasks;

@@ -1,10 +1,6 @@
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Model.ModelClass;
-using AutoScale.Model.QueryParameter;
-using AutoScale.Model.ReportForm;
-using AutoScale.Model.TableStructure;
 using DeviceService;
 using DeviceService.Device;
 using System;

@@ -1,7 +1,5 @@
 using AutoScale.BLL;
-using AutoScale.BLL.Event;
 using AutoScale.BLL.Forms;
-using AutoScale.BLL.StationControlCode;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;

@@ -14,8 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Model.Forms;
-using AutoScale.Model.Forms;
 using Common;
 using AutoScale.BLL.Forms;
 

@@ -11,7 +11,6 @@ using AutoScale.Business.Common;
 using Common;
 using System.Threading;
 using System.Windows.Threading;
-using CustomControl.CustomerControls;
 using AutoScale.Business.PropertyUI;
 using SystemClass = AutoScale.Business.Common.SystemClass;
 

@@ -1,6 +1,5 @@
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
-using AutoScale.Model.Queries;
 using Common;
 using DeviceService;
 using System;

@@ -3,7 +3,6 @@ using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.SM;
 using AutoScale.Model;
 using DeviceService;
 using DeviceService.NetWork.ReceiveEvent;
@@ -26,7 +25,6 @@ using AutoScale.BLL.Forms;
 using System.Runtime.Remoting.Contexts;
 using AutoScale.BarcodePrint;
 using AutoScale.BLL;
-using AutoScale.BLL.GM;
 
 namespace AutoScale.Business.StationUI
 {

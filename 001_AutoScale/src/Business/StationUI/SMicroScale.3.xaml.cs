@@ -13,11 +13,8 @@ using DeviceService;
 using DeviceService.Handshake;
 using Common;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Model.Forms;
 using AutoScale.BLL.Forms;
-using AutoScale.Model.PCManual.ClassModel;
 using Newtonsoft.Json;
-using AutoScale.Model.StationData;
 using AutoScale.Business.Common.Device;
 
 namespace AutoScale.Business.StationUI

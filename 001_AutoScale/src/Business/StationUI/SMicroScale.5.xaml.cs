@@ -1,10 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.BLL;
-using AutoScale.BLL.LOG;
-using AutoScale.BLL.Scale;
-using AutoScale.BLL.Workflow;
-using AutoScale.Model.ModbusServiceEx;
-using AutoScale.Model.Workflow;
 using Common;
 using DeviceService;
 using DeviceService.Handshake;

@@ -1,6 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Model.Common;
 using Common;
 using DeviceService;
 using System;

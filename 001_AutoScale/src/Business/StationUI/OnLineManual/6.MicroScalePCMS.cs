@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows.Controls;
 using static AutoScale.Business.StationUI.OnLineManual.ManualScalePCMS;
 using static Common.Log;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

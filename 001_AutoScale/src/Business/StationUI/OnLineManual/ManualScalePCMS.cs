@@ -18,6 +18,7 @@ using PCManualScale;
 using AutoScale.Model;
 using System.Configuration;
 using LogType = global::Common.Log.LogType;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

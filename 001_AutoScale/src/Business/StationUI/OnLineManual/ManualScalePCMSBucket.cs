@@ -7,14 +7,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.ServiceModel;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.ComponentModel;
-using System.Transactions;
-using AutoScale.BLLWCF;
 using ModbusInterface;
 
 namespace AutoScale.Business.StationUI.OnLineManual

@@ -1,6 +1,5 @@
 using AutoScale.Business;
 using AutoScale.Business.Converts;
-using AutoScale.Model.Enum;
 using AutoScale.Model.ManualPC;
 using Common;
 using Newtonsoft.Json;

@@ -8,16 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Timers;
-using AutoScale.BLL.Base;
-using AutoScale.BLL.BasicData;
 using AutoScale.BLL.Forms;
-using AutoScale.BLL.Statistics;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.Common;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Model.Base;
-using AutoScale.Model.Forms;
 using DeviceService;
 
 namespace AutoScale.Business.StationUI.OnLineManual

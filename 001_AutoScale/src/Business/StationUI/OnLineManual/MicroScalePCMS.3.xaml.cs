@@ -9,10 +9,10 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
-using AutoScale.Model.Enum;
 using AutoScale.Model.ManualPC;
 using Common;
 using DeviceService;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

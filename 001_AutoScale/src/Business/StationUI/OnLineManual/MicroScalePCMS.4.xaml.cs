@@ -1,8 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Model.Forms;
-using AutoScale.Model.Procedures;
-using AutoScale.Model.Tables;
 using Common;
 using DeviceService;
 using System;

@@ -5,8 +5,6 @@ using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
-using AutoScale.Model.Base;
-using AutoScale.Model.Reports;
 using Common;
 using DeviceService;
 using DriverServiceEx;
@@ -24,7 +22,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using static DeviceService.FatekProtocolYH;
-using AutoScale.BLL.Common;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows.Controls;
 using Common;
 using AutoScale.BarcodePrint;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

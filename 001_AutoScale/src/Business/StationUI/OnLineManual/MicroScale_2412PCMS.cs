@@ -3,7 +3,6 @@ using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
-using AutoScale.Model.UI;
 using DeviceService;
 using System;
 using System.Collections;

@@ -12,8 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Collections;
 using AutoScale.Business.Common.Device;
-using AutoScale.BLL.Device;
-using AutoScale.Model.PLC_UI;
 using AutoScale.Model.ManualPC;
 using AutoScale.Business.Common;
 using System.Windows.Threading;
@@ -21,9 +19,8 @@ using Microsoft.Reporting.WinForms;
 using System.Data;
 using Common;
 using AutoScale.BLL;
-using AutoScale.BLL.UI;
-using AutoScale.BLL.Class;
 using AutoScale.BLL.Forms;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -1,8 +1,6 @@
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.AddScale;
-using AutoScale.BLL.Device;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
 using Common;
