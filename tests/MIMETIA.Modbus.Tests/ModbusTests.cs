@@ -52,7 +52,7 @@ namespace MIMETIA.Modbus.Tests
 
         /// <summary>The driver's log file (written while flag 1 of ZJConf.ini is on)</summary>
         string LogPath(string file) => AppDomain.CurrentDomain.BaseDirectory + "MIMETIA\\Driver\\" + DateTime.Now.ToString("yyyyMM") + "\\" + Device.Name + Device.DeviceNo + file + "_" + DateTime.Now.ToString("yyyy-MM-dd") + ".log";
-        public string LogText(string file) => File.Exists(LogPath(file)) ? File.ReadAllText(LogPath(file)) : "";
+        public string LogText(string file) { try { return File.Exists(LogPath(file)) ? File.ReadAllText(LogPath(file)) : ""; } catch (IOException) { return ""; } } // the driver may be writing it
 
         public Node this[uint id] => Device.SubItems.Cast<Node>().First(n => n.NodeId == id);
         public long Timestamp => Device.SystemItems.First(n => n.NodeId == 65501).Timestamp;
