@@ -7,20 +7,14 @@ using System.Windows;
 using System.Windows.Controls;
 using AutoScale.Business.Common;
 using AutoScale.Business.StationUI.OnLineManual;
-using AutoScale.Model.Common;
 using Common;
 using System.Net.Mail;
-using AutoScale.BLL.SYSTEM;
-using AutoScale.Model.SYSTEM;
-using AutoScale.BLL.SNCounter;
-using AutoScale.BLL.Common;
-using AutoScale.BLL.RunDataManage;
 using System.Windows.Threading;
 using AutoScale.Business.PropertyUI;
 using System.Timers;
 using OPC.MicroScale;
-using AutoScale.BLL.User;
 using System.Collections.Concurrent;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

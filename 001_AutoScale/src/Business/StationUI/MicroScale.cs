@@ -1,4 +1,3 @@
-using AutoScale.Business.Common.Log4Net;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
@@ -11,7 +10,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;

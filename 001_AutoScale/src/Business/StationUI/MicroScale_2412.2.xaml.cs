@@ -1,13 +1,10 @@
 using AutoScale.BLL;
-using AutoScale.BLL.Event;
 using AutoScale.BLL.Forms;
-using AutoScale.BLL.StationControlCode;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using Common;
-using CommunicationServicesMedium;
 using System;
 using System.Collections;
 using System.Collections.Generic;

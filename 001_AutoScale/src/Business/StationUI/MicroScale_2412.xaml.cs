@@ -3,7 +3,6 @@ using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.File;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.BLL.SM;
 using AutoScale.Model;
 using DeviceService;
 using DeviceService.NetWork.ReceiveEvent;
@@ -19,16 +18,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using static System.Threading.Thread;
-using BLL.PS;
 using Common;
 using DeviceService.NetWork;
-using PieControl.LanguageManager;
 using Point = System.Windows.Point;
 using AutoScale.BLL.Forms;
 using System.Runtime.Remoting.Contexts;
 using AutoScale.BarcodePrint;
 using AutoScale.BLL;
-using AutoScale.BLL.GM;
 
 namespace AutoScale.Business.StationUI
 {
