@@ -372,9 +372,11 @@ class Session:
             for result in self.execute(s[5:-3], params):
                 pass
             return result
-        m = re.match(r'^UPDATE\s+(' + _NAME + r')\s+SET\s+(.*?)\s+FROM\s+(.*)$', s, re.I | re.S)
-        if m and top_level(m.group(2)):
-            return self.update_join(m.group(1), m.group(2), m.group(3), params)
+        m = re.match(r'^UPDATE\s+(' + _NAME + r')\s+SET\s+', s, re.I)
+        cut = find_top(s[m.end():], r'FROM\b') if m else None
+        if cut is not None:
+            rest = s[m.end():]
+            return self.update_join(m.group(1), rest[:cut], rest[cut + 4:], params)
         m = re.match(r'^DELETE\s+(' + _IDENT + r')\s+FROM\s+(.*)$', s, re.I | re.S)
         if m and m.group(1).upper() != 'FROM':
             return self.delete_join(unquote(m.group(1)), m.group(2), params)
@@ -963,11 +965,6 @@ def find_top(text, pattern):
                 and rx.match(text, i):
             return i
     return None
-
-
-def top_level(text):
-    """True when text has no FROM at depth 0 (a SET list, not a subquery's FROM)."""
-    return find_top(text, r'FROM\b') is None
 
 
 def new_statement(before, word):
