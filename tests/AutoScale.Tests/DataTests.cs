@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
+using AutoScale.Forms;
 using AutoScale.Model;
 using Xunit;
 

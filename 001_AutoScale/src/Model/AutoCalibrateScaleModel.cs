@@ -12,6 +12,7 @@ namespace AutoScale.Model
         public decimal Tolerance { get; set; }
         public decimal CalibrateRealValue { get; set; }
         public DateTime CalibrateStartTime { get; set; }
+        public DateTime CalibrateEndTime { get; set; }
         public CalibrateStateEnum CalibrateState { get; set; }
         public bool Abnormal { get; set; }
         public bool IsCalibrate { get; set; }

@@ -1,7 +1,7 @@
-namespace AutoScale.Model
+namespace AutoScale.Forms
 {
     /// <summary>
-    /// 配方 (新增及 A 配方关联)
+    /// 配方 (新增及 A 配方关联); 在 AutoScale.Forms 中, 与工位的 StationUI.FormulaModel 分开
     /// </summary>
     public class FormulaModel
     {

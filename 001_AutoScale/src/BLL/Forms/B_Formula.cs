@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using AutoScale.DAL;
+using AutoScale.Forms;
 using AutoScale.Model;
 
 namespace AutoScale.BLL.Forms

@@ -36,7 +36,7 @@ namespace AutoScale.BLL.Forms
             foreach (MachineParametersModel mp in MachineParameters)
                 cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_SYS_MachineParameters SET Speed2 = @Speed2, Speed3 = @Speed3, Inching = @Inching, DropDiff = @DropDiff, Tolerance = @Tolerance, UpdateTime = @UpdateTime WHERE pid = @pid",
                     new[] { new SqlParameter("@Speed2", mp.Speed2), new SqlParameter("@Speed3", mp.Speed3), new SqlParameter("@Inching", mp.Inching),
-                        new SqlParameter("@DropDiff", mp.DropDiff), new SqlParameter("@Tolerance", mp.Tolerance), new SqlParameter("@UpdateTime", mp.UpdateTime), new SqlParameter("@pid", mp.pid) }));
+                        new SqlParameter("@DropDiff", mp.DropDiff), new SqlParameter("@Tolerance", mp.Tolerance), new SqlParameter("@UpdateTime", mp.UpdateTime == DateTime.MinValue ? DateTime.Now : mp.UpdateTime), new SqlParameter("@pid", mp.pid) }));
             if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
         }
 

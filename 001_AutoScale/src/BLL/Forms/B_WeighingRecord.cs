@@ -176,9 +176,10 @@ namespace AutoScale.BLL.Forms
             List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
             foreach (AutoCalibrateScaleModel m in list)
             {
-                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_AutoCheckScaleRecord (ScaleNo, SetValue, Tolerance, RealValue, StartTime, IsError, Abnormal, CreateTime) VALUES (@ScaleNo, @SetValue, @Tolerance, @RealValue, @StartTime, @IsError, @Abnormal, GETDATE())",
+                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_AutoCheckScaleRecord (ScaleNo, SetValue, Tolerance, RealValue, StartTime, EndTime, IsError, Abnormal, CreateTime) VALUES (@ScaleNo, @SetValue, @Tolerance, @RealValue, @StartTime, @EndTime, @IsError, @Abnormal, GETDATE())",
                     new[] { new SqlParameter("@ScaleNo", m.ScaleNo), new SqlParameter("@SetValue", m.SetValue), new SqlParameter("@Tolerance", m.Tolerance),
                         new SqlParameter("@RealValue", m.CalibrateRealValue), new SqlParameter("@StartTime", m.CalibrateStartTime == DateTime.MinValue ? (object)DBNull.Value : m.CalibrateStartTime),
+                        new SqlParameter("@EndTime", m.CalibrateEndTime == DateTime.MinValue ? (object)DBNull.Value : m.CalibrateEndTime),
                         new SqlParameter("@IsError", m.IsError), new SqlParameter("@Abnormal", m.Abnormal) }));
             }
             if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
