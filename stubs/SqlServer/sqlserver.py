@@ -21,6 +21,7 @@ import sys
 import threading
 import uuid
 
+sys.dont_write_bytecode = True
 sys.path.insert(0, os.path.dirname(os.path.abspath(__file__)))
 import tsql  # noqa: E402
 from tsql import SqlError  # noqa: E402
@@ -200,6 +201,8 @@ def col_meta(name, t):
         out += bytes([0x6D, 8])
     elif k == 'datetime':
         out += bytes([0x6F, 8])
+    elif k == 'uniqueidentifier':
+        out += bytes([0x24, 16])
     elif k in ('decimal', 'numeric'):
         p, s = decimal_ps(t)
         out += bytes([0x6A, dec_len(p), p, s])
@@ -249,6 +252,8 @@ def col_value(v, t):
         if ticks >= 25920000:
             days, ticks = days + 1, 0
         return b'\x08' + struct.pack('<iI', days, ticks)
+    if k == 'uniqueidentifier':
+        return b'\x00' if v is None else b'\x10' + uuid.UUID(str(v)).bytes_le
     if k in ('decimal', 'numeric'):
         if v is None:
             return b'\x00'
@@ -577,6 +582,7 @@ class Browser(threading.Thread):
 
 class Server(socketserver.ThreadingTCPServer):
     allow_reuse_address = True
+    request_queue_size = 64
     daemon_threads = True
 
 

@@ -1,13 +1,11 @@
 using AutoScale.Business.Common;
 using AutoScale.Business.StationUI;
-using AutoScale.Model.DBIO;
-using AutoScale.Model.GasCollectionDB;
-using AutoScale.Model.Tool;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.PropertyUI
 {

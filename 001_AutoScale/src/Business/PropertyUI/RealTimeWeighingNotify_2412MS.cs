@@ -4,12 +4,12 @@ using System.ComponentModel;
 using System.Linq;
 using AutoScale.Business.Common.SystemClass;
 using DeviceService;
-using AutoScale.Business.Common.FormControl;
 using DeviceService.NetWork.ReceiveEvent;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
+using FormulaModel = AutoScale.Business.StationUI.FormulaModel;
 
 namespace AutoScale.Business.PropertyUI
 {

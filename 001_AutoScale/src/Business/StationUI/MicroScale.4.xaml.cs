@@ -13,13 +13,10 @@ using System.Windows.Controls;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.Wind;
 using AutoScale.Model;
 using DeviceService;
-using TcpTxRx;
 using Common;
 using AutoScale.BLL.Forms;
-using AutoScale.BLL.System;
 
 namespace AutoScale.Business.StationUI
 {

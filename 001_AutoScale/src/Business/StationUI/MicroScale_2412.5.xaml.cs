@@ -11,8 +11,8 @@ using AutoScale.Business.Common;
 using Common;
 using System.Threading;
 using System.Windows.Threading;
-using CustomControl.CustomerControls;
 using AutoScale.Business.PropertyUI;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.Business.StationUI
 {

@@ -1,6 +1,5 @@
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
-using AutoScale.Model.Queries;
 using Common;
 using DeviceService;
 using System;
@@ -13,13 +12,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Controls;
-using AutoScale.Business.Common.LogHelper;
-using AutoScale.Business.Common.ModbusHelper;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using static Common.Log;
-using static Common.ZPLOption;
-using static AutoScale.Business.Common.LogHelper.LogHelper;
 using AutoScale.BLL;
 using System.Windows.Documents;
 

@@ -2,8 +2,6 @@ using System;
 using AutoScale.BLL;
 using AutoScale.Model;
 using AutoScale.DAL;
-using AutoScale.Common;
-using AutoScale.Res;
 
 namespace AutoScale.Business.StationUI
 {
@@ -51,5 +49,14 @@ namespace AutoScale.Business.StationUI
         SameMeasurement = 4,  //已被添加的重复称量的物料.
         MeasurementEnd = 5,   //称量结束.
         FormulaParameterUpdate = 6, //配方参数调整.
+    }
+    /// <summary>
+    /// 称量报警的处理方式: the AlarmType of a batch alarm entry that decides how its record is split.
+    /// </summary>
+    public enum AlarmControl
+    {
+        UseErrorClose = 2, //超检称错重称
+        UseErrorOpen = 3,
+        ExchangeBarrelClose = 5,
     }
 }

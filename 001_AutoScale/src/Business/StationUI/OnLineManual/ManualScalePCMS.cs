@@ -17,8 +17,8 @@ using System.Threading.Tasks;
 using PCManualScale;
 using AutoScale.Model;
 using System.Configuration;
-using AutoScale.Common;
 using LogType = global::Common.Log.LogType;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -2,21 +2,13 @@ using AutoScale.BarcodePrint;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.Device;
-using AutoScale.Business.Common.ImplementClass;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.largerSpaceDevelop.business.Common.Enums;
 using AutoScale.Model;
-using AutoScale.Model.Base;
-using AutoScale.Model.Reports;
 using Common;
 using DeviceService;
-using DeviceService.Model;
 using DriverServiceEx;
-using EntitySerializer;
 using ICMQTT;
-using ICMQTT.DeviceModel;
-using ICMQTT.DeviceNoticeModel;
 using Newtonsoft.Json;
 using PCManualScale;
 using System;
@@ -28,16 +20,8 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using Common.SerialInterface;
 using System.Linq;
-using AutoScale.Business.Common.SystemClass.ScaleDevice;
-using AutoScale.BarcodePrint.SmartLablePrint;
-using AutoScale.Business.Common.SystemClass.BMS;
 using static DeviceService.FatekProtocolYH;
-using static AutoScale.BarcodePrint.VariousCode;
-using AutoScale.BarcodePrint.CommonPrint;
-using AutoScale.Business.Common.SystemClass.ERP;
-using AutoScale.BLL.Common;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -1,6 +1,5 @@
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Business.StationUI.UserControls;
 using AutoScale.Model;
 using AutoScale.Model.ManualPC;
 using System;
@@ -10,6 +9,7 @@ using System.Linq;
 using System.Windows.Controls;
 using Common;
 using AutoScale.BarcodePrint;
+using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
