@@ -123,6 +123,14 @@ namespace AutoScale.BLL.Forms
         }
 
         /// <summary>
+        /// 自动线一批完成: 同 AddWeighingRecordMS (无先记的自动部分)
+        /// </summary>
+        public bool AddWeighingRecord(WorkOrderCompletionBarcodeModel model)
+        {
+            return AddWeighingRecordMS(model, false);
+        }
+
+        /// <summary>
         /// 该批已记的完成条码及批重: Barcode, WeighingValue
         /// </summary>
         public DataSet GetWorkOrderAutoBarcode(WorkOrderCompletionBarcodeModel model)
