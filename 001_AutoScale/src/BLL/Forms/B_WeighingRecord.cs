@@ -123,6 +123,14 @@ namespace AutoScale.BLL.Forms
         }
 
         /// <summary>
+        /// 自动线一批完成: 同 AddWeighingRecordMS (无先记的自动部分)
+        /// </summary>
+        public bool AddWeighingRecord(WorkOrderCompletionBarcodeModel model)
+        {
+            return AddWeighingRecordMS(model, false);
+        }
+
+        /// <summary>
         /// 该批已记的完成条码及批重: Barcode, WeighingValue
         /// </summary>
         public DataSet GetWorkOrderAutoBarcode(WorkOrderCompletionBarcodeModel model)
@@ -176,9 +184,10 @@ namespace AutoScale.BLL.Forms
             List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
             foreach (AutoCalibrateScaleModel m in list)
             {
-                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_AutoCheckScaleRecord (ScaleNo, SetValue, Tolerance, RealValue, StartTime, IsError, Abnormal, CreateTime) VALUES (@ScaleNo, @SetValue, @Tolerance, @RealValue, @StartTime, @IsError, @Abnormal, GETDATE())",
+                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_AutoCheckScaleRecord (ScaleNo, SetValue, Tolerance, RealValue, StartTime, EndTime, IsError, Abnormal, CreateTime) VALUES (@ScaleNo, @SetValue, @Tolerance, @RealValue, @StartTime, @EndTime, @IsError, @Abnormal, GETDATE())",
                     new[] { new SqlParameter("@ScaleNo", m.ScaleNo), new SqlParameter("@SetValue", m.SetValue), new SqlParameter("@Tolerance", m.Tolerance),
                         new SqlParameter("@RealValue", m.CalibrateRealValue), new SqlParameter("@StartTime", m.CalibrateStartTime == DateTime.MinValue ? (object)DBNull.Value : m.CalibrateStartTime),
+                        new SqlParameter("@EndTime", m.CalibrateEndTime == DateTime.MinValue ? (object)DBNull.Value : m.CalibrateEndTime),
                         new SqlParameter("@IsError", m.IsError), new SqlParameter("@Abnormal", m.Abnormal) }));
             }
             if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
