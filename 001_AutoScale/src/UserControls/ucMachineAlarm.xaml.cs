@@ -3,7 +3,6 @@ using AutoScale.Business;
 using AutoScale.Business.PropertyUI;
 using AutoScale.Model;
 using Common;
-using Common.FTP;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;

@@ -1,6 +1,5 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Manual;
-using AutoScale.BLL.Red;
 using Common;
 using System;
 using System.Collections.Generic;
