@@ -625,7 +625,7 @@ namespace AutoScale.UserControls
                             WriteEntryCoverOpen();
                             MaterialBarcodeModel materialBarcodeModel = new MaterialBarcodeModel();
                             materialBarcodeModel.Barcode = barcode;
-                            materialBarcodeModel.op1 = Mtd.UserName;
+                            materialBarcodeModel.op1 = UserAuthority.Common.Mtd.UserName;
                             b_MainForm.AddBarcodeToBucket(materialBarcodeModel);
 
                             //自动切换为投料模式

@@ -54,7 +54,7 @@ namespace AutoScale.UserControls
                 // gives COM3, 9600 baud, Parity.None, 8 data bits and StopBits.One. A non-numeric
                 // field throws and is caught below.
                 nrs = new NetRs232(aryReceivedata[0], int.Parse(aryReceivedata[1]), (System.IO.Ports.Parity)int.Parse(aryReceivedata[2]), int.Parse(aryReceivedata[3]), (System.IO.Ports.StopBits)int.Parse(aryReceivedata[4]));
-                nrs.DataReceived += new NetWork.ReceiveEvent.StringDataReceivedHandler(nrs_DataReceived);//注册返回数据事件
+                nrs.DataReceived += new DeviceService.NetWork.ReceiveEvent.StringDataReceivedHandler(nrs_DataReceived);//注册返回数据事件
                 bool strResult = nrs.Open();
                 liMessage.Add("条码扫描RS232端口开启结果:" + strResult.ToString().ToUpper());
                 Log.GetIns().WriteReadmeLog(liMessage, Log.LogType.条码扫描);
@@ -136,7 +136,7 @@ namespace AutoScale.UserControls
                         //4、把条码加入到关联的BUCKET
                         MaterialBarcodeModel materialBarcodeModel = new MaterialBarcodeModel();
                         materialBarcodeModel.Barcode = data;
-                        materialBarcodeModel.op1 = Mtd.UserName;
+                        materialBarcodeModel.op1 = UserAuthority.Common.Mtd.UserName;
                         bMainForm.AddBarcodeToBucket(materialBarcodeModel);
                         //5、通知界面投料
                         if (AfterFeedinTanks != null)
