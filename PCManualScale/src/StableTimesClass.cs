@@ -21,7 +21,8 @@ namespace PCManualScale
         public StableTimesModel stableTimesModel { get; set; }
         public event Action<object> StableTimesReadCompleted;
         private Timer timer;
-        private int stableMs;
+        /// <summary>StableTimesFlag 连续为 true 的起点; 为 false 时为 null</summary>
+        private DateTime? stableSince;
         private readonly object sync = new object();
 
         public void Start()
@@ -29,7 +30,7 @@ namespace PCManualScale
             lock (sync)
             {
                 timer?.Dispose();
-                stableMs = 0;
+                stableSince = null;
                 timer = new Timer(Tick, null, Interval, Interval);
             }
         }
@@ -51,8 +52,11 @@ namespace PCManualScale
             lock (sync)
             {
                 if (timer == null) return;
-                stableMs = stableTimesModel.StableTimesFlag ? stableMs + Interval : 0;
-                if (stableMs < stableTimesModel.StableTimes) return;
+                if (!stableTimesModel.StableTimesFlag)
+                    stableSince = null;
+                else if (stableSince == null)
+                    stableSince = DateTime.Now;
+                if (stableSince == null || (DateTime.Now - stableSince.Value).TotalMilliseconds < stableTimesModel.StableTimes) return;
                 timer.Dispose();
                 timer = null;
             }

@@ -23,15 +23,15 @@ namespace PCManualScale.Tests
         [Fact]
         public void WeightHeldWithinTheLimitsConfirmsOnlyAfterTheWholeStableTime()
         {
-            var (st, results) = Timer(400);
+            var (st, results) = Timer(500);
             st.Start();
             st.stableTimesModel.StableTimesFlag = true;
-            Thread.Sleep(250);
+            Thread.Sleep(300);
             st.stableTimesModel.StableTimesFlag = false;   // the weight left the limits: the count starts again
-            Thread.Sleep(150);
+            Thread.Sleep(300);
             st.stableTimesModel.StableTimesFlag = true;
-            Assert.False(results.TryTake(out _, 300));
-            Assert.True(results.TryTake(out object flag, 2000));
+            Assert.False(results.TryTake(out _, 350));
+            Assert.True(results.TryTake(out object flag, 3000));
             Assert.Equal(true, flag);
             Assert.False(results.TryTake(out _, 300));
         }
