@@ -1,12 +1,14 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using AutoScale.Business.Converts;
 using OPC.MicroScale.Business.CustomModel;
 
 namespace AutoScale.Business.Common.SystemClass
 {
     /// <summary>
-    /// PLC 点位 (字段同 DeviceService 的 Device)
+    /// PLC 点位 (字段同 DeviceService 的 Device; XML 类型名与之区分, 元素名仍为 Device)
     /// </summary>
+    [XmlType("SystemClassDevice")]
     public class Device : global::DeviceService.Device.Device
     {
     }
@@ -17,6 +19,7 @@ namespace AutoScale.Business.Common.SystemClass
     public class Group
     {
         public string Name { get; set; }
+        [XmlArrayItem("Device")]
         public List<Device> listDevices { get; set; }
     }
 
