@@ -111,5 +111,26 @@ namespace OPC.MicroScale.Tests
                 }
             }
         }
+        [Fact]
+        public void FormulaChosenBeforeThePlcAsksIsWrittenOnItsRequestWithoutAsking()
+        {
+            using (var plc = new FatekPlc(15212))
+            {
+                plc.Start();
+                using (Line(plc))
+                {
+                    var ss = new HMI(new OPCSetting { MachineID = 1 });
+                    int asked = 0;
+                    ss.FormualToChoose += workOrder => asked++;
+                    ss.ONS_ManualFormulaWrite(new FormulaDetailModel { ConduitNo = "1", ConduitSerialNo = 2, SetValue = 3.21m, Speed2 = 1.2m });
+                    Assert.Equal(0, plc.Words["D"][100]);   // nothing is written before the PLC asks
+
+                    plc.Bits["M"][10] = true;
+                    Assert.True(Until(() => plc.Bits["M"][11] && plc.Words["D"][100] == 321));
+                    Assert.Equal(new ushort[] { 321, 12, 2 }, plc.Words["D"].Skip(100).Take(3));
+                    Assert.Equal(0, asked);
+                }
+            }
+        }
     }
 }
