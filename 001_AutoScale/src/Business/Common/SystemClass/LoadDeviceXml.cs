@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using AutoScale.Business.Converts;
 using OPC.MicroScale.Business.CustomModel;
 
@@ -7,6 +8,7 @@ namespace AutoScale.Business.Common.SystemClass
     /// <summary>
     /// PLC 点位 (字段同 DeviceService 的 Device)
     /// </summary>
+    [XmlType("SystemClassDevice")]
     public class Device : global::DeviceService.Device.Device
     {
     }
@@ -17,6 +19,7 @@ namespace AutoScale.Business.Common.SystemClass
     public class Group
     {
         public string Name { get; set; }
+        [XmlArrayItem("Device")]
         public List<Device> listDevices { get; set; }
     }
 
