@@ -16,12 +16,4 @@ namespace AutoScale.Model.ManualPC
         MackingExp,
         Finish
     }
-
-    /// <summary>
-    /// 手工称量方式
-    /// </summary>
-    public enum ManualWeightEnum
-    {
-        None
-    }
 }

@@ -5,6 +5,7 @@ using AutoScale.Model.ManualPC;
 using Common;
 using Newtonsoft.Json;
 using RedisService.Packet;
+using FormulaDetail = RedisService.Packet.FormulaDetail;
 using RedisService.Redis;
 using System;
 using System.Collections.Concurrent;
