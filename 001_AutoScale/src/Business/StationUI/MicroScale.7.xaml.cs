@@ -1100,7 +1100,7 @@ namespace AutoScale.Business.StationUI
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecord(workOrderCompletionBarcodeModel);
+                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {

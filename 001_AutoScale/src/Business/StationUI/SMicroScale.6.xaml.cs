@@ -1506,7 +1506,7 @@ namespace AutoScale.Business.StationUI
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecord(workOrderCompletionBarcodeModel);
+                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {

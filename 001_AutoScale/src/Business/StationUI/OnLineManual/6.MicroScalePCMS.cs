@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using static AutoScale.Business.StationUI.OnLineManual.ManualScalePCMS;
 using static Common.Log;
 using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
+using OnLineManualScaleType = CustomScale.Business.Common.SystemManage.SystemEnum.OnLineManualScaleTypeEnum;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -22,6 +22,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using ThreadingTimer = System.Threading.Timer;
+using OnLineManualScaleType = CustomScale.Business.Common.SystemManage.SystemEnum.OnLineManualScaleTypeEnum;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
@@ -98,159 +99,159 @@ namespace AutoScale.Business.StationUI.OnLineManual
 																										// are configured than its pair needs, so ScaleIndex
 																										// is never indexed out of range. Keys not listed
 																										// here are ignored.
-																										if (Enumerable.Count<int>(this.ScaleIndex) > 9)
+																										if (Enumerable.Count<int>(ScaleIndex) > 9)
 																										{
 																											// The point value arrives as a hex string and is
 																											// turned into a decimal integer before scaling.
 																											int value2 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																											ks_value = decimal.Parse(value2.ToString()) / (decimal)((double)num);
-																											this.GetWeighingValue(20, this.ScaleIndex[9], "NO.20", ks_value);
+																											this.GetWeighingValue(20, ScaleIndex[9], "NO.20", ks_value);
 																										}
 																									}
 																								}
-																								else if (Enumerable.Count<int>(this.ScaleIndex) > 9)
+																								else if (Enumerable.Count<int>(ScaleIndex) > 9)
 																								{
 																									int value = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																									ks_value = decimal.Parse(value.ToString()) / (decimal)((double)num);
-																									this.GetWeighingValue(19, this.ScaleIndex[9], "NO.19", ks_value);
+																									this.GetWeighingValue(19, ScaleIndex[9], "NO.19", ks_value);
 																								}
 																							}
-																							else if (Enumerable.Count<int>(this.ScaleIndex) > 8)
+																							else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																							{
 																								int value3 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																								ks_value = decimal.Parse(value3.ToString()) / (decimal)((double)num);
-																								this.GetWeighingValue(18, this.ScaleIndex[8], "NO.18", ks_value);
+																								this.GetWeighingValue(18, ScaleIndex[8], "NO.18", ks_value);
 																							}
 																						}
-																						else if (Enumerable.Count<int>(this.ScaleIndex) > 8)
+																						else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																						{
 																							int value4 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																							ks_value = decimal.Parse(value4.ToString()) / (decimal)((double)num);
-																							this.GetWeighingValue(17, this.ScaleIndex[8], "NO.17", ks_value);
+																							this.GetWeighingValue(17, ScaleIndex[8], "NO.17", ks_value);
 																						}
 																					}
-																					else if (Enumerable.Count<int>(this.ScaleIndex) > 7)
+																					else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																					{
 																						int value5 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																						ks_value = decimal.Parse(value5.ToString()) / (decimal)((double)num);
-																						this.GetWeighingValue(16, this.ScaleIndex[7], "NO.16", ks_value);
+																						this.GetWeighingValue(16, ScaleIndex[7], "NO.16", ks_value);
 																					}
 																				}
-																				else if (Enumerable.Count<int>(this.ScaleIndex) > 7)
+																				else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																				{
 																					int value6 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																					ks_value = decimal.Parse(value6.ToString()) / (decimal)((double)num);
-																					this.GetWeighingValue(15, this.ScaleIndex[7], "NO.15", ks_value);
+																					this.GetWeighingValue(15, ScaleIndex[7], "NO.15", ks_value);
 																				}
 																			}
-																			else if (Enumerable.Count<int>(this.ScaleIndex) > 6)
+																			else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																			{
 																				int value7 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																				ks_value = decimal.Parse(value7.ToString()) / (decimal)((double)num);
-																				this.GetWeighingValue(14, this.ScaleIndex[6], "NO.14", ks_value);
+																				this.GetWeighingValue(14, ScaleIndex[6], "NO.14", ks_value);
 																			}
 																		}
-																		else if (Enumerable.Count<int>(this.ScaleIndex) > 6)
+																		else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																		{
 																			int value8 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																			ks_value = decimal.Parse(value8.ToString()) / (decimal)((double)num);
-																			this.GetWeighingValue(13, this.ScaleIndex[6], "NO.13", ks_value);
+																			this.GetWeighingValue(13, ScaleIndex[6], "NO.13", ks_value);
 																		}
 																	}
-																	else if (Enumerable.Count<int>(this.ScaleIndex) > 5)
+																	else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																	{
 																		int value9 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																		ks_value = decimal.Parse(value9.ToString()) / (decimal)((double)num);
-																		this.GetWeighingValue(12, this.ScaleIndex[5], "NO.12", ks_value);
+																		this.GetWeighingValue(12, ScaleIndex[5], "NO.12", ks_value);
 																	}
 																}
-																else if (Enumerable.Count<int>(this.ScaleIndex) > 5)
+																else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																{
 																	int value10 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																	ks_value = decimal.Parse(value10.ToString()) / (decimal)((double)num);
-																	this.GetWeighingValue(11, this.ScaleIndex[5], "NO.11", ks_value);
+																	this.GetWeighingValue(11, ScaleIndex[5], "NO.11", ks_value);
 																}
 															}
-															else if (Enumerable.Count<int>(this.ScaleIndex) > 4)
+															else if (Enumerable.Count<int>(ScaleIndex) > 4)
 															{
 																int value11 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 																ks_value = decimal.Parse(value11.ToString()) / (decimal)((double)num);
-																this.GetWeighingValue(10, this.ScaleIndex[4], "NO.10", ks_value);
+																this.GetWeighingValue(10, ScaleIndex[4], "NO.10", ks_value);
 															}
 														}
-														else if (Enumerable.Count<int>(this.ScaleIndex) > 4)
+														else if (Enumerable.Count<int>(ScaleIndex) > 4)
 														{
 															int value12 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 															ks_value = decimal.Parse(value12.ToString()) / (decimal)((double)num);
-															this.GetWeighingValue(9, this.ScaleIndex[4], "NO.09", ks_value);
+															this.GetWeighingValue(9, ScaleIndex[4], "NO.09", ks_value);
 														}
 													}
-													else if (Enumerable.Count<int>(this.ScaleIndex) > 3)
+													else if (Enumerable.Count<int>(ScaleIndex) > 3)
 													{
 														int value13 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 														ks_value = decimal.Parse(value13.ToString()) / (decimal)((double)num);
-														this.GetWeighingValue(8, this.ScaleIndex[3], "NO.08", ks_value);
+														this.GetWeighingValue(8, ScaleIndex[3], "NO.08", ks_value);
 													}
 												}
-												else if (Enumerable.Count<int>(this.ScaleIndex) > 3)
+												else if (Enumerable.Count<int>(ScaleIndex) > 3)
 												{
 													int value14 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 													ks_value = decimal.Parse(value14.ToString()) / (decimal)((double)num);
-													this.GetWeighingValue(7, this.ScaleIndex[3], "NO.07", ks_value);
+													this.GetWeighingValue(7, ScaleIndex[3], "NO.07", ks_value);
 												}
 											}
-											else if (Enumerable.Count<int>(this.ScaleIndex) > 2)
+											else if (Enumerable.Count<int>(ScaleIndex) > 2)
 											{
 												int value15 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 												ks_value = decimal.Parse(value15.ToString()) / (decimal)((double)num);
-												this.GetWeighingValue(6, this.ScaleIndex[2], "NO.06", ks_value);
+												this.GetWeighingValue(6, ScaleIndex[2], "NO.06", ks_value);
 											}
 										}
-										else if (Enumerable.Count<int>(this.ScaleIndex) > 2)
+										else if (Enumerable.Count<int>(ScaleIndex) > 2)
 										{
 											int value16 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 											ks_value = decimal.Parse(value16.ToString()) / (decimal)((double)num);
-											this.GetWeighingValue(5, this.ScaleIndex[2], "NO.05", ks_value);
+											this.GetWeighingValue(5, ScaleIndex[2], "NO.05", ks_value);
 										}
 									}
-									else if (Enumerable.Count<int>(this.ScaleIndex) > 1)
+									else if (Enumerable.Count<int>(ScaleIndex) > 1)
 									{
 										int value17 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 										ks_value = decimal.Parse(value17.ToString()) / (decimal)((double)num);
-										this.GetWeighingValue(4, this.ScaleIndex[1], "NO.04", ks_value);
+										this.GetWeighingValue(4, ScaleIndex[1], "NO.04", ks_value);
 									}
 								}
-								else if (Enumerable.Count<int>(this.ScaleIndex) > 1)
+								else if (Enumerable.Count<int>(ScaleIndex) > 1)
 								{
 									int value18 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 									ks_value = decimal.Parse(value18.ToString()) / (decimal)((double)num);
-									this.GetWeighingValue(3, this.ScaleIndex[1], "NO.03", ks_value);
+									this.GetWeighingValue(3, ScaleIndex[1], "NO.03", ks_value);
 								}
 							}
-							else if (Enumerable.Count<int>(this.ScaleIndex) > 0)
+							else if (Enumerable.Count<int>(ScaleIndex) > 0)
 							{
 								int value19 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 								ks_value = decimal.Parse(value19.ToString()) / (decimal)((double)num);
-								this.GetWeighingValue(2, this.ScaleIndex[0], "NO.02", ks_value);
+								this.GetWeighingValue(2, ScaleIndex[0], "NO.02", ks_value);
 							}
 						}
-						else if (Enumerable.Count<int>(this.ScaleIndex) > 0)
+						else if (Enumerable.Count<int>(ScaleIndex) > 0)
 						{
 							int value20 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
 							ks_value = decimal.Parse(value20.ToString()) / (decimal)((double)num);
-							this.GetWeighingValue(1, this.ScaleIndex[0], "NO.01", ks_value);
+							this.GetWeighingValue(1, ScaleIndex[0], "NO.01", ks_value);
 						}
 					}
 				}
 				// The queue count is logged before the dequeue, so it includes the entry being
 				// finished.
-				this.arrLog.Add(StationName + "队列总数：" + this.qScaleSchedulingModels.Count);
+				this.arrLog.Add(StationName + "队列总数：" + qScaleSchedulingModels.Count);
 				this.arrLog.Add(StationName + "*************************** ");
 				// This assumes the queue always holds an entry when an upload completes. Each call
 				// enqueues a fresh entry further down so the next upload finds one. On an empty
 				// queue Dequeue throws, and the outer catch logs the error without running the
 				// rest of the method.
-				ScaleSchedulingNotify scaleSchedulingNotify = this.qScaleSchedulingModels.Dequeue();
+				ScaleSchedulingNotify scaleSchedulingNotify = qScaleSchedulingModels.Dequeue();
 				// An entry that is not weighing stands for an empty barrel or a placeholder. It
 				// writes no record and resets the error label history.
 				if (scaleSchedulingNotify.isWeighing)
@@ -304,7 +305,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 							// Outside-weighed materials are recorded only for scale types up to
 							// VirtualManualScale. Their weighed value is taken as the set value,
 							// because no scale reading exists for them.
-							if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) <= (int)MicroScalePCMS.OnLineManualScaleType.VirtualManualScale)
+							if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) <= (int)OnLineManualScaleType.VirtualManualScale)
 							{
 								if (scaleSchedulingNotify.listOutsideFormulaModels != null && scaleSchedulingNotify.listOutsideFormulaModels.Count > 0)
 								{
@@ -696,68 +697,68 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				}
 				this.arrLog.Add(StationName + "*************************** ");
 				this.arrLog.Add(StationName + "刷新");
-				this.UpdateQueue();
+				UpdateQueue();
 				// A fresh non-weighing entry is queued for the next upload. The metering decision
 				// below may mark it as an empty barrel.
 				this.ScaleModel = new ScaleSchedulingNotify();
 				this.ScaleModel.isWeighing = false;
 				this.ScaleModel.listFormulaModels = new List<FormulaModel>();
 				this.ScaleModel.listOutsideFormulaModels = new List<FormulaModel>();
-				this.qScaleSchedulingModels.Enqueue(this.ScaleModel);
+				qScaleSchedulingModels.Enqueue(this.ScaleModel);
 				this.UpdateEndEmptyQueue();
-				if (this.listWorkCommandModels != null && this.listWorkCommandModels.Count != 0)
+				if (listWorkCommandModels != null && listWorkCommandModels.Count != 0)
 				{
 					// An active work order with batches left moves to the next batch. If the
 					// formula changed and reloads, the next step is a new recipe. If it fails to
 					// reload, an empty barrel is sent instead.
-					if (this.listWorkCommandModels[0].CurrentBatch < this.listWorkCommandModels[0].Batch)
+					if (listWorkCommandModels[0].CurrentBatch < listWorkCommandModels[0].Batch)
 					{
-						this.listWorkCommandModels[0].CurrentBatch++;
-						if (this.listWorkCommandModels[0].UpdateFormula)
+						listWorkCommandModels[0].CurrentBatch++;
+						if (listWorkCommandModels[0].UpdateFormula)
 						{
-							if (this.UpdateFormulaDetail(this.listWorkCommandModels[0].WorkOrderNo))
+							if (this.UpdateFormulaDetail(listWorkCommandModels[0].WorkOrderNo))
 							{
 								this.UpdateEndQueue();
-								this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+								meteringControl = MeteringControl.DifferentMeasurementInBarrel;
 								this.AddMSScaleSchedulingModelsIn();
 							}
 							else
 							{
-								this.meteringControl = MeteringControl.EmptyBarrel;
+								meteringControl = MeteringControl.EmptyBarrel;
 								this.ScaleModel.isEmptyBarrel = true;
 							}
 						}
-						else if (this.listWorkCommandModels[0].ISFailureBarrel && this.meteringControl == MeteringControl.DifferentMeasurementInBarrel)
+						else if (listWorkCommandModels[0].ISFailureBarrel && meteringControl == MeteringControl.DifferentMeasurementInBarrel)
 						{
 							this.arrLog.Add("进桶失败重新进桶");
 							this.UpdateEndQueue();
-							this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+							meteringControl = MeteringControl.DifferentMeasurementInBarrel;
 							this.AddMSScaleSchedulingModelsIn();
 						}
 						else
 						{
 							this.UpdateEndQueue();
-							this.meteringControl = MeteringControl.SameMeasurementInBarrel;
+							meteringControl = MeteringControl.SameMeasurementInBarrel;
 							this.AddMSScaleSchedulingModelsIn();
 						}
 						// The failure flag only affects one transition, so it is cleared after the
 						// decision.
-						this.listWorkCommandModels[0].ISFailureBarrel = false;
+						listWorkCommandModels[0].ISFailureBarrel = false;
 					}
-					else if (this.listWorkCommandModels[0].CurrentBatch >= this.listWorkCommandModels[0].Batch)
+					else if (listWorkCommandModels[0].CurrentBatch >= listWorkCommandModels[0].Batch)
 					{
-						this.meteringControl = MeteringControl.EmptyBarrel;
+						meteringControl = MeteringControl.EmptyBarrel;
 						this.ScaleModel.isEmptyBarrel = true;
-						this.listWorkCommandModels.Clear();
+						listWorkCommandModels.Clear();
 					}
 					else
 					{
-						this.meteringControl = MeteringControl.EmptyBarrel;
+						meteringControl = MeteringControl.EmptyBarrel;
 						this.ScaleModel.isEmptyBarrel = true;
-						this.listWorkCommandModels.Clear();
+						listWorkCommandModels.Clear();
 					}
 				}
-				else if (this.meteringControl == MeteringControl.EmptyBarrel || this.meteringControl == MeteringControl.SameMeasurement)
+				else if (meteringControl == MeteringControl.EmptyBarrel || meteringControl == MeteringControl.SameMeasurement)
 				{
 					bool flag = false;
 					if (SysteSetting.ContinuousProduction)
@@ -768,53 +769,53 @@ namespace AutoScale.Business.StationUI.OnLineManual
 					{
 						// For a jump order that is already queued, or that was just finished, it
 						// is dropped to avoid loading the same order twice.
-						if (this.listWorkCommandModels[0].IsJump)
+						if (listWorkCommandModels[0].IsJump)
 						{
-							if (Enumerable.Count<ScaleSchedulingNotify>(this.qScaleSchedulingModels.Where((ScaleSchedulingNotify won) => won.WorkOrderNo == this.listWorkCommandModels[0].WorkOrderNo)) > 0)
+							if (Enumerable.Count<ScaleSchedulingNotify>(qScaleSchedulingModels.Where((ScaleSchedulingNotify won) => won.WorkOrderNo == listWorkCommandModels[0].WorkOrderNo)) > 0)
 							{
-								this.listWorkCommandModels.Clear();
-								this.meteringControl = MeteringControl.SameMeasurement;
+								listWorkCommandModels.Clear();
+								meteringControl = MeteringControl.SameMeasurement;
 							}
-							else if (scaleSchedulingNotify.WorkOrderNo == this.listWorkCommandModels[0].WorkOrderNo)
+							else if (scaleSchedulingNotify.WorkOrderNo == listWorkCommandModels[0].WorkOrderNo)
 							{
-								this.listWorkCommandModels.Clear();
-								this.meteringControl = MeteringControl.SameMeasurement;
+								listWorkCommandModels.Clear();
+								meteringControl = MeteringControl.SameMeasurement;
 							}
 							else
 							{
 								this.UpdateEndQueue();
-								this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+								meteringControl = MeteringControl.DifferentMeasurementInBarrel;
 								this.AddMSScaleSchedulingModelsIn();
 							}
 						}
 						else
 						{
 							this.UpdateEndQueue();
-							this.meteringControl = MeteringControl.DifferentMeasurementInBarrel;
+							meteringControl = MeteringControl.DifferentMeasurementInBarrel;
 							this.AddMSScaleSchedulingModelsIn();
 						}
 					}
-					else if (Enumerable.Count<ScaleSchedulingNotify>(this.qScaleSchedulingModels.Where((ScaleSchedulingNotify w) => w.isWeighing || w.isEmptyBarrel)) == 0)
+					else if (Enumerable.Count<ScaleSchedulingNotify>(qScaleSchedulingModels.Where((ScaleSchedulingNotify w) => w.isWeighing || w.isEmptyBarrel)) == 0)
 					{
 						this.WriteSysteReady("0");
 						btnStart.Dispatcher.Invoke((Action)delegate
 						{
 							MState = StateMachine.IDLE;
 						});
-						this.meteringControl = MeteringControl.MeasurementEnd;
+						meteringControl = MeteringControl.MeasurementEnd;
 					}
 					else
 					{
-						this.meteringControl = MeteringControl.SameMeasurement;
+						meteringControl = MeteringControl.SameMeasurement;
 					}
 				}
 				else
 				{
-					this.meteringControl = MeteringControl.EmptyBarrel;
+					meteringControl = MeteringControl.EmptyBarrel;
 					this.ScaleModel.isEmptyBarrel = true;
 				}
 				string text2 = "下次称量状态:";
-				switch (this.meteringControl)
+				switch (meteringControl)
 				{
 				case MeteringControl.MeteringDefault:
 					text2 += "初始状态";
@@ -836,9 +837,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
 					break;
 				}
 				this.arrLog.Add(text2);
-				this.arrLog.Add("配方个数" + this.listWorkCommandModels.Count);
+				this.arrLog.Add("配方个数" + listWorkCommandModels.Count);
 				this.arrLog.Add(StationName + "刷新");
-				this.UpdateQueue();
+				UpdateQueue();
 				// The batch log is flushed under type 30 before the short completion note is
 				// written under type 50.
 				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, (global::Common.Log.LogType)30);

@@ -17,6 +17,7 @@ using System.Collections;
 using AutoScale.BLL;
 using AutoScaleEncryptDogMtd;
 using SystemClass = AutoScale.Business.Common.SystemClass;
+using OnLineManualScaleType = CustomScale.Business.Common.SystemManage.SystemEnum.OnLineManualScaleTypeEnum;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using Common;
 using AutoScale.BarcodePrint;
 using WorkOrderModel = AutoScale.Model.ManualPC.WorkOrderModel;
+using OnLineManualScaleType = CustomScale.Business.Common.SystemManage.SystemEnum.OnLineManualScaleTypeEnum;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
@@ -82,11 +83,11 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // outside weighing takes place. A mode between VirtualManualScale and
                 // BatchCompleteMetering matches neither branch, so the flag keeps its previous
                 // value.
-                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) <= OnLineManualScaleType.VirtualManualScale || scaleStart.listOutsideFormulaModels == null || scaleStart.listOutsideFormulaModels.Count == 0)
+                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) <= (int)OnLineManualScaleType.VirtualManualScale || scaleStart.listOutsideFormulaModels == null || scaleStart.listOutsideFormulaModels.Count == 0)
                 {
                     isOutsideWeighing = false;
                 }
-                else if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) >= OnLineManualScaleType.BatchCompleteMetering && scaleStart.listOutsideFormulaModels != null && scaleStart.listOutsideFormulaModels.Count > 0)
+                else if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) >= (int)OnLineManualScaleType.BatchCompleteMetering && scaleStart.listOutsideFormulaModels != null && scaleStart.listOutsideFormulaModels.Count > 0)
                 {
                     isOutsideWeighing = true;
                 }
@@ -257,7 +258,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             try
             {
                 //判断进桶时，添加手工磅模式的工单排程队列，//根据当前工单的桶外料列表中的材料通道号对应bucketNO,进桶时将配方模式的工单排序的信息拷贝至队列最后一笔里
-                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) == OnLineManualScaleType.BatchStartMetering)
+                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) == (int)OnLineManualScaleType.BatchStartMetering)
                 {
                     // In start-of-batch mode, the batch that has just entered is taken to be the
                     // last item of the schedule queue. On an empty queue, ElementAt throws, and
@@ -308,7 +309,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.手动模式磅, MSStationName);
 
                 //当为批次完成计量时，出桶后判断有桶外料时，直接开始进行计量
-                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) == OnLineManualScaleType.BatchCompleteMetering)
+                if (Convert.ToInt32(SysteSetting.OnLineManualScaleType) == (int)OnLineManualScaleType.BatchCompleteMetering)
                 {
                     // In end-of-batch mode, the manual scale is queued only when the batch is
                     // flagged isWeighing and has outside materials. Otherwise the batch stays
