@@ -1,7 +1,7 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.CustomModel;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using Common;
 using MODBUS.MicroScale.Business.Common.SystemManage;
 using MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS;

@@ -114,7 +114,7 @@ namespace AutoScale.Business.StationUI
                             // The device is looked up again on every pass. Configuration changes
                             // to the Interaction group are therefore picked up by the next beat.
                             Device device = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "GoodCommunication").FirstOrDefault();
-                            FpGoodCommunication.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteSeriesData, device.IO_Address, new string[] { "1" });
+                            FpGoodCommunication.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteSeriesData, device.IO_Address, new string[] { "1" });
                             Thread.Sleep(1000);
                         }
                     });
@@ -162,7 +162,7 @@ namespace AutoScale.Business.StationUI
                     Device d2 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
                     // DownLoad and DownLoadComplete are raised to "1" before any formula data is
                     // written. They stay at "1" until every formula write has completed.
-                    FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d1.IO_Address, "1" }, { d2.IO_Address, "1" } });
+                    FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d1.IO_Address, "1" }, { d2.IO_Address, "1" } });
 
                     //黑色框交互数据解析逻辑 ， 数据类型需要和 套餐地址bool int字符串 对应 
                     {
@@ -170,7 +170,7 @@ namespace AutoScale.Business.StationUI
                         //备用通道设置
                         Device d3 = deviceService.listGroups.Where(fg => fg.Name == "FormulaTitle").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         // Channel title "03" is set to "2" before the formula blocks are sent.
-                        FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d3.IO_Address, "2" } });
+                        FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d3.IO_Address, "2" } });
 
                         // The list is emptied before the new download starts. Otherwise completion
                         // flags left from the previous cycle would count toward this one.
@@ -184,7 +184,7 @@ namespace AutoScale.Business.StationUI
                                     // before writing. All eight channels are sent in list order,
                                     // empty channels included.
                                     String[] v = listFormulaWorkCommands.Select(sv => sv.Weight.ToString()).ToArray<String>();
-                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, v.Select(z => Function.GetIns().Convert10To16(Int32.Parse(z), 8)).ToArray<String>());
+                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, v.Select(z => Function.GetIns().Convert10To16(Int32.Parse(z), 8)).ToArray<String>());
                                     arrLog = new ArrayList();
                                     arrLog.Add(StationName + "  " + d.IO_Address + " 长度" + d.Length.ToString() + "  值" + String.Join(",", v) + "   Send");
                                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.PLCCommand);
@@ -195,7 +195,7 @@ namespace AutoScale.Business.StationUI
                                     break;
                                 case "Tolerance":
                                     v = listFormulaWorkCommands.Select(sv => sv.Tolerance.ToString()).ToArray<String>();
-                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, v.Select(z => Function.GetIns().Convert10To16(Int32.Parse(z), 8)).ToArray<String>());
+                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, v.Select(z => Function.GetIns().Convert10To16(Int32.Parse(z), 8)).ToArray<String>());
                                     arrLog = new ArrayList();
                                     arrLog.Add(StationName + "  " + d.IO_Address + " 长度" + d.Length.ToString() + "  值" + String.Join(",", v) + "   Send");
                                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.PLCCommand);
@@ -206,7 +206,7 @@ namespace AutoScale.Business.StationUI
                                     // Material codes go through ConvertStringToASCII with width 4
                                     // and the device's Step. The empty codes on even channels are
                                     // sent as well.
-                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, Function.GetIns().ConvertStringToASCII(v, 4, d.Step));
+                                    FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteSeriesRegister, d.IO_Address, Function.GetIns().ConvertStringToASCII(v, 4, d.Step));
                                     arrLog = new ArrayList();
                                     arrLog.Add(StationName + "  " + d.IO_Address + " 长度" + d.Length.ToString() + "  值" + String.Join(",", v) + "   Send");
                                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.PLCCommand);
@@ -249,7 +249,7 @@ namespace AutoScale.Business.StationUI
                 // Setting both download flags back to "0" ends the download handshake. The
                 // controller sees that all setpoints, tolerances and material codes have been
                 // written.
-                FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d2.IO_Address, "0" }, { d3.IO_Address, "0" } });
+                FpDownLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d2.IO_Address, "0" }, { d3.IO_Address, "0" } });
             }
         }
         private void RMMUploadSignal_Handshake_DeviceChange(Dictionary<string, string> DeviceValue)
@@ -305,7 +305,7 @@ namespace AutoScale.Business.StationUI
                             }
                         }
                         // The result arrives in FpUpLoad_ReadMixedDataComplete, not here.
-                        FpUpLoad.ReadMixedData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.ReadMixedData, v.Split(','));
+                        FpUpLoad.ReadMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadMixedData, v.Split(','));
                     }
                 }
             }
@@ -330,7 +330,7 @@ namespace AutoScale.Business.StationUI
             Device d21 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "UpLoadComplete").FirstOrDefault();
             // Setting both upload flags back to "0" after the read ends the upload handshake. The
             // controller can then signal the next batch.
-            FpUpLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), (int)deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d11.IO_Address, "0" }, { d21.IO_Address, "0" } });
+            FpUpLoad.WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteMixedData, new string[,] { { d11.IO_Address, "0" }, { d21.IO_Address, "0" } });
         }
 
     }

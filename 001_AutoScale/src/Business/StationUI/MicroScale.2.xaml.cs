@@ -208,7 +208,7 @@ namespace AutoScale.Business.StationUI
                 }
                 // The port is parsed here, so a non-numeric port in the station settings throws
                 // and ends construction through the outer catch.
-                H_DownLoad = new DeviceService.Handshake.PLCRepuestHandshake(DownLoadReceiveGroup, "", deviceService.IP,
+                H_DownLoad = new PLCRepuestHandshake(DownLoadReceiveGroup, "", deviceService.IP,
                     int.Parse(deviceService.Port), deviceService.StationNo);
                 H_DownLoad.DeviceActionComplete += H_DownLoad_DeviceActionComplete;
                 H_DownLoad.RequestActionComplete += H_DownLoad_RequestActionComplete;
@@ -285,7 +285,7 @@ namespace AutoScale.Business.StationUI
                         Title = device.Title
                     });
                 }
-                H_UpLoad = new DeviceService.Handshake.PLCRepuestHandshake(UpLoadReceiveGroup, "", deviceService.IP,
+                H_UpLoad = new PLCRepuestHandshake(UpLoadReceiveGroup, "", deviceService.IP,
                     int.Parse(deviceService.Port), deviceService.StationNo);
                 H_UpLoad.DeviceActionComplete += H_UpLoad_DeviceActionComplete;
                 H_UpLoad.RequestActionComplete += H_UpLoad_RequestActionComplete;
@@ -507,7 +507,7 @@ namespace AutoScale.Business.StationUI
                         Title = device.Title
                     });
                 }
-                H_Abnormal = new DeviceService.Handshake.PLCRepuestHandshake(AbnormalReceiveGroup, "", deviceService.IP,
+                H_Abnormal = new PLCRepuestHandshake(AbnormalReceiveGroup, "", deviceService.IP,
                     int.Parse(deviceService.Port), deviceService.StationNo);
                 H_Abnormal.DeviceActionComplete += H_Abnormal_DeviceActionComplete;
                 H_Abnormal.RequestActionComplete += H_Abnormal_RequestActionComplete;
@@ -531,8 +531,8 @@ namespace AutoScale.Business.StationUI
                 }
                 // Repair uses the PC-initiated handshake, while download, upload and abnormal use
                 // the PLC-initiated one.
-                H_Repair = new DeviceService.Handshake.PCRequestHandshake(RepairReceiveGroup, "",
-                    deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
+                H_Repair = new PCRequestHandshake(RepairReceiveGroup,
+                    deviceService.IP, deviceService.Port, deviceService.StationNo);
                 H_Repair.DeviceActionComplete += H_Repair_DeviceActionComplete;
 
                 // The repair handler is subscribed at the top of the constructor but only fires on

@@ -174,7 +174,7 @@ namespace AutoScale.Business.StationUI
 				}
 				// The configured port is a string and is parsed here; a non-numeric value stops
 				// set-up the same way.
-				H_DownLoad = new DeviceService.Handshake.PLCRepuestHandshake(DownLoadReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
+				H_DownLoad = new PLCRepuestHandshake(DownLoadReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
 				H_DownLoad.DeviceActionComplete += this.H_DownLoad_DeviceActionComplete;
 				H_DownLoad.RequestActionComplete += this.H_DownLoad_RequestActionComplete;
 				H_DownLoad.ReceiveActionStart += this.H_DownLoad_ReceiveActionStart;
@@ -319,7 +319,7 @@ namespace AutoScale.Business.StationUI
 						Title = item2.Title
 					});
 				}
-				H_Abnormal = new DeviceService.Handshake.PLCRepuestHandshake(AbnormalReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
+				H_Abnormal = new PLCRepuestHandshake(AbnormalReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
 				H_Abnormal.DeviceActionComplete += this.H_Abnormal_DeviceActionComplete;
 				H_Abnormal.RequestActionComplete += this.H_Abnormal_RequestActionComplete;
 				H_Abnormal.ReceiveActionStart += this.H_Abnormal_ReceiveActionStart;
@@ -341,7 +341,7 @@ namespace AutoScale.Business.StationUI
 				}
 				// Repair uses a PC-initiated handshake, unlike the download and abnormal groups,
 				// which the controller initiates.
-				H_Repair = new DeviceService.Handshake.PCRequestHandshake(RepairReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
+				H_Repair = new PCRequestHandshake(RepairReceiveGroup, deviceService.IP, deviceService.Port, deviceService.StationNo);
 				H_Repair.DeviceActionComplete += this.H_Repair_DeviceActionComplete;
 				// If repair mode was on when the program closed, it is turned on again once the
 				// handshakes exist.

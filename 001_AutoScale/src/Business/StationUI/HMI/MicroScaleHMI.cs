@@ -19,6 +19,7 @@ using AutoScale.Business.PropertyUI;
 using Device = DeviceService.Device.Device;
 using AutoScale.BLL.Forms;
 using AutoScale.Model;
+using AutoScale.Business.Common.Device;
 namespace AutoScale.Business.StationUI.HMI
 {
     public class MicroScaleHMI : MicroScale
@@ -1373,7 +1374,7 @@ namespace AutoScale.Business.StationUI.HMI
                                             // set values are added unscaled. Example: auto 1.2 +
                                             // 0.8 with manual 0.5 gives 2000.5.
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                                (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
                                             workOrderCompletionBarcodeModel.AlarmStation = string.Format("[{0}]", AlarmValue);
                                             if (barcodePrinter != null)
                                             {
@@ -1458,7 +1459,7 @@ namespace AutoScale.Business.StationUI.HMI
                                                 ErrorBarcode = workOrderCompletionBarcodeModel.Barcode
                                             });
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                               (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                               (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleModel.CurrentBatch.ToString(),
@@ -1513,7 +1514,7 @@ namespace AutoScale.Business.StationUI.HMI
                                                 ErrorBarcode = workOrderCompletionBarcodeModel.Barcode
                                             });
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                                (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
                                             // Same rule as the clean path: the storage-error
                                             // labels are only printed when the batch has no manual
                                             // materials.
@@ -1559,7 +1560,7 @@ namespace AutoScale.Business.StationUI.HMI
                                         // Auto weights are rescaled by 1000, but manual set values
                                         // are added as they are.
                                         double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000 +
-                                            (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
                                         if (scaleModel.listOutsideFormulaModels == null || scaleModel.listOutsideFormulaModels.Count == 0)
                                         {
                                             if (barcodePrinter != null)

@@ -1098,7 +1098,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
                     // Rows are grouped by order number, product, batch count, state and current
                     // batch. If several groups come back, each one overwrites the previous, so the
                     // last group wins.
-                    List<IGrouping<z<string, string, int, int, int>, WorkOrderFormula>> groupChannel = chWorkOrderFOrmula.ConvertToList(ds.Tables[0]).GroupBy(w => new z<string, string, int, int, int>(w.WorkOrderNo, w.ProductNo, w.Batch, w.OrderState, w.CurrentBatch)).ToList();
+                    var groupChannel = chWorkOrderFOrmula.ConvertToList(ds.Tables[0]).GroupBy(w => new { w.WorkOrderNo, w.ProductNo, w.Batch, w.OrderState, w.CurrentBatch }).ToList();
                     foreach (var g in groupChannel)
                     {
                         workOrderFormula.WorkOrderNo = g.Key.WorkOrderNo;

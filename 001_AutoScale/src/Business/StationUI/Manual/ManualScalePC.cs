@@ -76,7 +76,7 @@ namespace AutoScale.Business.StationUI.Manual
                 this.StationName = StationName;
                 arrLog = new ArrayList();
 
-                if (SystemClass.SysteSetting.CreateBarcode && SystemClass.SysteSetting.FactoryCode.ToUpper() == Veltevex.FactoryCode2DBarcode)
+                if (SystemClass.SysteSetting.CreateBarcode && SystemClass.SysteSetting.FactoryCode.ToUpper() == Mtd.FactoryCode2DBarcode)
                 {
                     barcodePrinter = new Printer("MMicroScale012DBarcode");
                 }
@@ -123,7 +123,7 @@ namespace AutoScale.Business.StationUI.Manual
 
                     RefreshWorkOrderSchedule();
 
-                    if (Veltevex.MSCommunicationType == 1)
+                    if (Mtd.MSCommunicationType == 1)
                         ReadWeightData();
 
                 });
@@ -548,9 +548,9 @@ namespace AutoScale.Business.StationUI.Manual
                 // is measured as RealWeight minus the running sum. For example, with 2.0 then 1.5
                 // on the scale, the second reading of 3.5 yields 1.5. With manual tare, or in mode
                 // 1, the sum resets to 0 because the scale itself is re-tared.
-                if (Veltevex.MSCommunicationType == 0)
+                if (Mtd.MSCommunicationType == 0)
                     PreSumWeight = !SystemClass.RealTimeValueMS.manualWeightingParameter.IsManualTare ? PreSumWeight + weight : 0;
-                else if (Veltevex.MSCommunicationType == 1)
+                else if (Mtd.MSCommunicationType == 1)
                 {
                     PreSumWeight = 0;
                 }
@@ -569,7 +569,7 @@ namespace AutoScale.Business.StationUI.Manual
                         // ReadWeightData until the list is reloaded.
                         SetFormula.MaterialMeteringState = MaterialMeteringStateEnum.MackingExp;
 
-                        if (Veltevex.MSBucket)
+                        if (Mtd.MSBucket)
                         {
                             WorkOrderModel workOrderModel = new WorkOrderModel();
                             workOrderModel.WorkOrderNo = CurrentWorkOrder.WorkOrderNo;
@@ -877,7 +877,7 @@ namespace AutoScale.Business.StationUI.Manual
 
                 // In mode 1 without manual tare, the scale is tared before each ingredient. This
                 // matches PreSumWeight being reset to 0 in WeightUpLoad.
-                if (Veltevex.MSCommunicationType == 1 && !SystemClass.RealTimeValueMS.manualWeightingParameter.IsManualTare)
+                if (Mtd.MSCommunicationType == 1 && !SystemClass.RealTimeValueMS.manualWeightingParameter.IsManualTare)
                     WriteT();
 
                 RedLightOff();
@@ -1069,7 +1069,7 @@ namespace AutoScale.Business.StationUI.Manual
                 PreSumWeight = 0;
                 //修改工单状态为已完成
                 UpdateWorkOrderState(new WorkOrderModel() { WorkOrderNo = CurrentWorkOrder.WorkOrderNo, CurrentBatch = CurrentWorkOrder.CurrentBatch, State = 3 });
-                if (!Veltevex.MSBucket)
+                if (!Mtd.MSBucket)
                 {
                     RedLightOff();
                     GreenLightOff();
