@@ -531,8 +531,8 @@ namespace AutoScale.Business.StationUI
                 }
                 // Repair uses the PC-initiated handshake, while download, upload and abnormal use
                 // the PLC-initiated one.
-                H_Repair = new PCRequestHandshake(RepairReceiveGroup,
-                    deviceService.IP, deviceService.Port, deviceService.StationNo);
+                H_Repair = new DeviceService.Handshake.PCRequestHandshake(RepairReceiveGroup, "",
+                    deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
                 H_Repair.DeviceActionComplete += H_Repair_DeviceActionComplete;
 
                 // The repair handler is subscribed at the top of the constructor but only fires on

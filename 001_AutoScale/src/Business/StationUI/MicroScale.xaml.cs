@@ -83,7 +83,7 @@ namespace AutoScale.Business.StationUI
         /// <summary>
         /// Repair is started from the PC side, unlike the PLC-requested handshakes above it.
         /// </summary>
-        public PCRequestHandshake H_Repair;
+        public DeviceService.Handshake.PCRequestHandshake H_Repair;
 
         private AbnormalRepairPA WinAr;
         private AbnormalRepairData ard;

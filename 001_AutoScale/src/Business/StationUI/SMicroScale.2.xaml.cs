@@ -341,7 +341,7 @@ namespace AutoScale.Business.StationUI
 				}
 				// Repair uses a PC-initiated handshake, unlike the download and abnormal groups,
 				// which the controller initiates.
-				H_Repair = new PCRequestHandshake(RepairReceiveGroup, deviceService.IP, deviceService.Port, deviceService.StationNo);
+				H_Repair = new DeviceService.Handshake.PCRequestHandshake(RepairReceiveGroup, "", deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo);
 				H_Repair.DeviceActionComplete += this.H_Repair_DeviceActionComplete;
 				// If repair mode was on when the program closed, it is turned on again once the
 				// handshakes exist.

@@ -69,7 +69,7 @@ namespace AutoScale.Business.StationUI
         /// PC系统异常解除到PLC做处理，PLC接收到异常号按照之前的方式处理，PLC处理完后回复OK给异常进行反馈，PC收到OK消除异常
         /// </summary>
         DeviceService.Device.Group RepairReceiveGroup = null;
-        public PCRequestHandshake H_Repair = null;
+        public DeviceService.Handshake.PCRequestHandshake H_Repair = null;
         private AbnormalRepairData ard = null;
 
         FatekProtocol FpKeepON, FpKeepOFF, FpAutoManual;

@@ -42,7 +42,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
     public WorkOrderFormula workOrderFormula = new WorkOrderFormula();
     List<WorkOrderFormula> listWorkOrderFormulas = new List<WorkOrderFormula>();
     ConvertHelper<WorkOrderFormula> chWorkOrderFOrmula = new ConvertHelper<WorkOrderFormula>();
-    B_WorkOrder b_workOrder = new B_WorkOrder();
+    global::AutoScale.BLL.Manual.B_WorkOrder b_workOrder = new global::AutoScale.BLL.Manual.B_WorkOrder();
     global::AutoScale.BLL.Manual.B_WeighingRecord bWeighingRecord = new global::AutoScale.BLL.Manual.B_WeighingRecord();
 
 

@@ -17,6 +17,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using RedisService.DeviceItem;
+using WorkOrderBatch = RedisService.Packet.WorkOrderBatch;
+using ManualWeightEnum = RedisService.Packet.ManualWeightEnum;
+using FormulaDetail = RedisService.Packet.FormulaDetail;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {

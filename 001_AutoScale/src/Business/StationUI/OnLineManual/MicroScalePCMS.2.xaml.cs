@@ -13,6 +13,7 @@ using AutoScale.Business.PropertyUI;
 using AutoScale.Business.Common.Device;
 using AutoScale.Business.Common.SystemClass;
 using DeviceService;
+using AutoScale.Model;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
