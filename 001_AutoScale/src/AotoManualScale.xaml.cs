@@ -1,6 +1,5 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
-using AutoScale.Business.Common.Lang;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
@@ -20,7 +19,7 @@ using System.Windows.Media;
 using System.Collections;
 using System.Collections.Generic;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using UserAuthority.BLL;
 using UserAuthority.Common;
 using UserAuthority.Model;

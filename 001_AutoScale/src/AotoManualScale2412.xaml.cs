@@ -7,7 +7,7 @@ using AutoScale.Business.PropertyUI;
 using AutoScale.Model.ManualPC;
 using AutoScale.Model;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common.SystemClass;
-using AutoScale.Common;
 using AutoScale.Forms;
 using AutoScale.UserControls;
 using CustomControl;
@@ -14,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using AutoScale.Common.Defective;
 using Common;
 using System.Threading;
 using Microsoft.SqlServer.Server;

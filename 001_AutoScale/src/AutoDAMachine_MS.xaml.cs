@@ -12,7 +12,6 @@ using OPC.MicroScale.Business.MicroScale;
 using CustomControl;
 using OPC.MicroScale.Business.CustomModel;
 using AutoScale.Business.Common.SystemClass;
-using CommonFun;
 using Common;
 using UserAuthority.BLL;
 using UserAuthority.Model;

@@ -1,7 +1,6 @@
 using AutoScale.BLL;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.CustomModel;
-using AutoScale.Common;
 using AutoScale.Forms;
 using AutoScale.UserControls;
 using CustomScale;

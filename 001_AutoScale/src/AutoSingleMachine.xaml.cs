@@ -23,7 +23,7 @@ namespace AutoScale
     /// <summary>
     /// AutoSingleMachine.xaml 的交互逻辑
     /// </summary>
-    public partial class AutoSingleMachine
+    public partial class AutoSingleMachine : BaseWindow
     {
         private CustomTemplate ct;
         private bool Isopen = false;//开启报警消息框

@@ -18,7 +18,7 @@ using UserAuthority.Model;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.HMI;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.BLL;

@@ -6,7 +6,7 @@ using AutoScale.Business.PropertyUI;
 using AutoScale.Business.StationUI;
 using AutoScale.Forms;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using System;
 using System.Configuration;
 using System.Linq;

@@ -1,7 +1,6 @@
 using AutoScale.BLL;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Resources.Language;
 using AutoScale.UserControls;
 using Common;
 using OPC.MicroScale.Business.CustomMachine;

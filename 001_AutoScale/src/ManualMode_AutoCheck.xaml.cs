@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static DeviceService.NetWork.ReceiveEvent;
+using DeviceService.NetWork.ReceiveEvent;
 
 namespace AutoScale
 {

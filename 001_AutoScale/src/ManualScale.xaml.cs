@@ -20,7 +20,7 @@ using DeviceService;
 using TcpTxRx;
 
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using AutoScale.Business.Common.SystemClass;
 
 using AutoScale.Forms;

@@ -8,12 +8,10 @@ using System.Windows.Documents;
 using Common;
 using AutoScale.Business.StationUI.Manual;
 using AutoScale.Business.CustomModel;
-using AutoScale.Model.Query;
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using System.Threading;
 using AutoScale.Business.CustomMachine;
-using AutoScale.HelperClass;
 using System.Configuration;
 using ConnectionState = AutoScale.Business.StationUI.Manual.ConnectionState;
 

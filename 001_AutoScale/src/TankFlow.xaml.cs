@@ -1,8 +1,4 @@
-using AutoScale.Core;
 using AutoScale.BLL;
-using AutoScale.Common;
-using AutoScale.Devices;
-using AutoScale.ExDevices;
 using Common;
 using CustomControl;
 using PCManualScale;

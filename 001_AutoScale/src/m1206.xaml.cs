@@ -12,7 +12,7 @@ using Common;
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.StationUI;
 using AutoScale.Forms;
