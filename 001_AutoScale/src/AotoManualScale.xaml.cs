@@ -103,7 +103,7 @@ namespace AutoScale
                     ub.Bucket_No = j.ToString();
                     // The top-row bucket whose even partner is the last bucket gets the right
                     // corner style.
-                    ub.TbStyle = j + 1 == Mtd.MachineType ? UserControlStyles.RightUpCorner : UserControlStyles.Up;
+                    ub.TbStyle = j + 1 == Mtd.MachineType ? UserControlStyles.RightUpCorner : UserControlStyles.UpSide;
                     ub.SetBinding(ucBucket2.xBucketLockStatus, new Binding(string.Format("BucketLocking_NO{0}", j)));
                     ub.SetBinding(ucBucket2.xMeteringValue, new Binding(string.Format("NO_Metering_{0}", j)));
                     ub.SetBinding(ucBucket2.xBucketQtyValue, new Binding(string.Format("NO_BucketQty_{0}", j)));

@@ -1,5 +1,6 @@
 using AutoScale.BLL;
 using AutoScale.Business.Common.SystemClass;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
 using AutoScale.UserControls;
 using Common;

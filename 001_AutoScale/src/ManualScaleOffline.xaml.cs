@@ -163,7 +163,7 @@ namespace AutoScale
                         {
                             // The last left row takes the bottom-corner style. With j = 4, k = 3
                             // gives bucketNo 7, and 7 + 1 == 4 * 2.
-                            uc.TbStyle = (bucketNo + 1 == j * 2) ? UserControls.uc.UserControlStyles.LeftBottomCorner : UserControls.uc.UserControlStyles.LeftMiddle;
+                            uc.TbStyle = (bucketNo + 1 == j * 2) ? UserControls.uc.UserControlStyles.LeftDownCorner : UserControls.uc.UserControlStyles.LeftSide;
                         }
 
                         // Binding paths are built from the bin number. Bin 3, for example, binds
@@ -192,7 +192,7 @@ namespace AutoScale
                         {
                             // The last right row takes the bottom-corner style when its bin number
                             // equals j * 2. With j = 4, that is bin 8.
-                            uc.TbStyle = (bucketNo == j * 2) ? UserControls.uc.UserControlStyles.RightBottomCorner : UserControls.uc.UserControlStyles.RightMiddle;
+                            uc.TbStyle = (bucketNo == j * 2) ? UserControls.uc.UserControlStyles.RightDownCorner : UserControls.uc.UserControlStyles.RightSide;
                         }
                         uc.SetBinding(ucBucketMS.xBucketLockStatus, new Binding("BucketLocking_NO" + bucketNo));
                         uc.SetBinding(ucBucketMS.xDischargeBucketLockStatus, new Binding("DischargeBucketLocking_NO" + bucketNo));
