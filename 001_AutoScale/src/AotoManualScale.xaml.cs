@@ -1,6 +1,5 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
-using AutoScale.Business.Common.Lang;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.StationUI;
 using AutoScale.Business.StationUI.OnLineManual;
@@ -20,7 +19,7 @@ using System.Windows.Media;
 using System.Collections;
 using System.Collections.Generic;
 using AutoScale.UserControls;
-using AutoScale.UserControls.uc;
+using static AutoScale.UserControls.uc;
 using UserAuthority.BLL;
 using UserAuthority.Common;
 using UserAuthority.Model;
@@ -104,7 +103,7 @@ namespace AutoScale
                     ub.Bucket_No = j.ToString();
                     // The top-row bucket whose even partner is the last bucket gets the right
                     // corner style.
-                    ub.TbStyle = j + 1 == Mtd.MachineType ? UserControlStyles.RightUpCorner : UserControlStyles.Up;
+                    ub.TbStyle = j + 1 == Mtd.MachineType ? UserControlStyles.RightUpCorner : UserControlStyles.UpSide;
                     ub.SetBinding(ucBucket2.xBucketLockStatus, new Binding(string.Format("BucketLocking_NO{0}", j)));
                     ub.SetBinding(ucBucket2.xMeteringValue, new Binding(string.Format("NO_Metering_{0}", j)));
                     ub.SetBinding(ucBucket2.xBucketQtyValue, new Binding(string.Format("NO_BucketQty_{0}", j)));
