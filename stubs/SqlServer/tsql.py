@@ -14,6 +14,23 @@ import sqlglot
 from sqlglot import exp
 
 
+_parse_limit = sqlglot.dialects.tsql.TSQL.Parser._parse_limit
+
+
+def _parse_top(self, this=None, top=False):
+    """TOP (expression): SQL Server takes any expression in the parentheses (TOP (@n)); sqlglot 10 a number only."""
+    if top and self._curr and self._curr.token_type == sqlglot.TokenType.TOP \
+            and self._next and self._next.token_type == sqlglot.TokenType.L_PAREN:
+        self._advance(2)
+        limit = self.expression(exp.Limit, this=this, expression=self._parse_conjunction())
+        self._match_r_paren()
+        return limit
+    return _parse_limit(self, this, top)
+
+
+sqlglot.dialects.tsql.TSQL.Parser._parse_limit = _parse_top
+
+
 class SqlError(Exception):
     """A statement that fails; sent to the client as an ERROR token."""
 
@@ -261,7 +278,7 @@ class Session:
                   "FROM main.sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite%'")
         c.execute("CREATE TEMP VIEW information_schema_columns AS SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, "
                   "m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, "
-                  "lower(CASE WHEN instr(p.type, '(') THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END) AS DATA_TYPE, "
+                  "lower(replace(CASE WHEN instr(p.type, '(') THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END, ' REAL', '')) AS DATA_TYPE, "
                   "CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, p.dflt_value AS COLUMN_DEFAULT "
                   "FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%'")
 
@@ -541,7 +558,7 @@ class Session:
                 q = 'PRAGMA table_info(%s)' % sql
             try:
                 for row in self.conn.execute(q):
-                    found.setdefault(row[1].lower(), row[2])
+                    found.setdefault(row[1].lower(), row[2].replace(' REAL', ''))
             except sqlite3.Error:
                 pass
         return found
@@ -1015,7 +1032,7 @@ _TYPE = re.compile(r'^(' + _IDENT + r')\s+(\[?\w+\]?)\s*(\(\s*(?:max|\d+)\s*(?:,
 
 def create_table(session, parts, body):
     """T-SQL CREATE TABLE -> SQLite. Column types keep their T-SQL names (PRAGMA table_info gives
-    them back for the result column types); an IDENTITY column becomes INTEGER PRIMARY KEY
+    them back for the result column types; decimal types get ' REAL' after the name); an IDENTITY column becomes INTEGER PRIMARY KEY
     AUTOINCREMENT; text columns compare case-insensitively as SQL Server's default collation does."""
     cols, cons, identity, pk = [], [], None, None
     for d in split_top(body):
@@ -1056,6 +1073,8 @@ def create_table(session, parts, body):
             rest = ' COLLATE NOCASE ' + rest
         if typ == 'TIMESTAMP':
             typ = 'ROWVERSION'
+        if typ in ('DECIMAL', 'NUMERIC', 'MONEY', 'SMALLMONEY'):
+            typ += ' REAL'  # REAL affinity: whole values stay real, so decimal division keeps the fraction
         cols.append('"%s" %s%s %s' % (name, typ, size, rest.strip()))
     if pk and identity:
         cons.insert(0, re.sub(r'^PRIMARY\s+KEY', 'UNIQUE', pk, flags=re.I))
