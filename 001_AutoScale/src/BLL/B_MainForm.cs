@@ -214,7 +214,9 @@ namespace AutoScale.BLL
             DataTable orders = DbHelperSQL.Query("SELECT TOP (@n) id, WorkOrderNo, FormulaCode FROM t_MFG_WorkOrder WHERE OrderState IN (1, 2) ORDER BY SortID, id",
                 new SqlParameter("@n", WorkOrderCount)).Tables[0];
             ds.Tables.Add(materials.Copy());
-            ds.Tables.Add(orders.Copy());
+            DataTable o = orders.Copy();
+            o.TableName = "Table1";
+            ds.Tables.Add(o);
             return ds;
         }
 
