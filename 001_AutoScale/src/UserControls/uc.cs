@@ -68,6 +68,9 @@ namespace AutoScale.UserControls
             /// 左下角外阔报表用
             /// </summary>
             LeftDownCornerShowPartName,
+            // The names FT0CT0MT0 gives the right-end and the inner column styles
+            RightCorner = RightSide,
+            Normal = NoCorner,
         }
 
         /// <summary>
