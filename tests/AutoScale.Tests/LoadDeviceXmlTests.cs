@@ -2,7 +2,7 @@ using System.Linq;
 using AutoScale.Business.Common.SystemClass;
 using Xunit;
 
-namespace AutoScale.SystemClass.Tests
+namespace AutoScale.Tests
 {
     public class LoadDeviceXmlTests
     {
