@@ -4,6 +4,7 @@ using AutoScale.Model.ManualPC;
 using Common;
 using Newtonsoft.Json;
 using RedisService.Packet;
+using FormulaDetail = RedisService.Packet.FormulaDetail;
 using RedisService.Redis;
 using System;
 using System.Collections.Concurrent;
@@ -17,6 +18,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using RedisService.DeviceItem;
+using WorkOrderBatch = RedisService.Packet.WorkOrderBatch;
+using ManualWeightEnum = RedisService.Packet.ManualWeightEnum;
+using FormulaDetail = RedisService.Packet.FormulaDetail;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
