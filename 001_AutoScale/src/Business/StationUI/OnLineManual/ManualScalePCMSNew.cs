@@ -20,7 +20,6 @@ using System.Windows.Input;
 using RedisService.DeviceItem;
 using WorkOrderBatch = RedisService.Packet.WorkOrderBatch;
 using ManualWeightEnum = RedisService.Packet.ManualWeightEnum;
-using FormulaDetail = RedisService.Packet.FormulaDetail;
 
 namespace AutoScale.Business.StationUI.OnLineManual
 {
