@@ -7,6 +7,7 @@ using AutoScale.Forms.Classes;
 using AutoScale.Business.Common;
 using Common;
 using AutoScale.Forms;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 
 namespace AutoScale.UserControls
 {
