@@ -101,12 +101,26 @@ namespace Microsoft.Reporting.WinForms
         }
 
         /// <summary>
+        /// The forms name their .rdlc under Application.StartupPath, the program's folder; in a host
+        /// process (a test runner) that is the host's folder, so a file missing there is looked up
+        /// under the same relative path next to the loaded assemblies (AppDomain base directory).
+        /// </summary>
+        private static string Locate(string path)
+        {
+            string start = Application.StartupPath;
+            if (File.Exists(path) || !path.StartsWith(start, StringComparison.Ordinal))
+                return path;
+            string alt = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.Substring(start.Length).TrimStart('/', '\\'));
+            return File.Exists(alt) ? alt : path;
+        }
+
+        /// <summary>
         /// Dataset names of the loaded definition; throws when none is loaded or a bound data
         /// source names no dataset.
         /// </summary>
         internal void Check()
         {
-            string xml = definition ?? (reportPath != null ? File.ReadAllText(reportPath) : null);
+            string xml = definition ?? (reportPath != null ? File.ReadAllText(Locate(reportPath)) : null);
             if (xml == null)
                 throw new InvalidOperationException("The report definition has not been specified");
             var dataSets = new HashSet<string>(XDocument.Parse(xml).Descendants().Where(e => e.Name.LocalName == "DataSet")

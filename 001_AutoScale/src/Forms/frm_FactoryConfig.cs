@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Common;
 using AutoScale.Email;
-using EncryptDogMtd;
 
 namespace AutoScale.Forms
 {
@@ -19,7 +18,7 @@ namespace AutoScale.Forms
         /// <summary>
         /// Default PLC device. Load replaces it with SMicroScale01 when FunctionType is 1.
         /// </summary>
-        AutoScale.Business.Common.SystemClass.DeviceService ds = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
+        global::AutoScale.Business.Common.SystemClass.DeviceService ds = global::AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "MMicroScale01").FirstOrDefault();
         /// <summary>
         /// Number of model radio buttons that have a ManualMode device. It is counted once in Load
         /// and sizes the model write in tsmiSave2_Click.
@@ -43,7 +42,7 @@ namespace AutoScale.Forms
 
                 if (Mtd.FunctionType == 1)
                 {
-                    ds = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
+                    ds = global::AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(g => g.Name == "SMicroScale01").FirstOrDefault();
                 }
 
                 #endregion
@@ -82,7 +81,7 @@ namespace AutoScale.Forms
                 LoadEmptyBarrelPLCValue();
                 LoadLastScaleNoUsePLCValue();
 
-                var edm = new EncryptDogMtd.EncryptDogMtd();
+                var edm = new global::AutoScale.EncryptDogMtd();
                 // Shows the expiry date text returned by the dongle library.
                 lblDogExpiryDate.Text = edm.GetExpiryDate();
             }

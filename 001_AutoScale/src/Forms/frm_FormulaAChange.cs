@@ -1,4 +1,3 @@
-using AutoScale.Common;
 using AutoScale.Forms.frmTemplates;
 using AutoScale.Model;
 using System;

@@ -6,8 +6,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using AutoScale.BLL.Forms;
-using AutoScale.Common;
 using AutoScale.Model;
+using Common;
 
 namespace AutoScale.Forms
 {
@@ -36,7 +36,7 @@ namespace AutoScale.Forms
             // Only LEVEL-1A, LEVEL-2A and LEVEL-3A, in any letter case, map to "A". Every other
             // group maps to "B". When A/B is not in use, an empty string is passed.
             if (Mtd.IsUseAB)
-                UseAB = (AutoScale.UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-1A" || AutoScale.UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-2A" || AutoScale.UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-3A") ? "A" : "B";
+                UseAB = (global::UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-1A" || global::UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-2A" || global::UserAuthority.Common.Mtd.UserGroupNo.ToUpper() == "LEVEL-3A") ? "A" : "B";
             cmbFormulaGroup.DataSource = Bfa.GetFormulaGroup(true, UseAB);
             cmbFormulaGroup.ValueMember = "GroupNo";
             cmbFormulaGroup.DisplayMember = "GroupNo";

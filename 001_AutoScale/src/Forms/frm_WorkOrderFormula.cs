@@ -1,8 +1,8 @@
-using AutoScale.Common;
 using AutoScale.BLL.Forms;
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Common;
 
 namespace AutoScale.Forms
 {

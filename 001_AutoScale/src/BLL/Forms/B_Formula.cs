@@ -128,5 +128,29 @@ namespace AutoScale.BLL.Forms
                 new SqlParameter("@Speed2", model.Speed2), new SqlParameter("@Speed3", model.Speed3), new SqlParameter("@Inching", model.Inching),
                 new SqlParameter("@DropDiff", model.DropDiff), new SqlParameter("@Tolerance", model.Tolerance), new SqlParameter("@ParamID", model.ParamID));
         }
+    
+        /// <summary>
+        /// 存档配方 (GUID) 的明细: 表中各行依次为 ChannelNo 1..n (BucketNo, MaterialNo, MaterialWeight g, Speed2, Speed3, Inching, DropDiff, Tolerance);
+        /// MachineCode 取本机台该料桶的 (一个事务)
+        /// </summary>
+        public void SaveFormulaEntries(string GUID, DataTable dt)
+        {
+            List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
+            cmds.Add(new KeyValuePair<string, SqlParameter[]>("DELETE FROM t_BAS_FormulaEntry WHERE GUID = @GUID", new[] { new SqlParameter("@GUID", GUID) }));
+            int channel = 0;
+            foreach (DataRow row in dt.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted) continue;
+                Func<string, object> num = c => dt.Columns.Contains(c) && row[c] != DBNull.Value ? row[c] : (object)0m;
+                cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_BAS_FormulaEntry (GUID, ChannelNo, BucketNo, MaterialNo, MaterialWeight, MachineCode, Speed2, Speed3, Inching, DropDiff, Tolerance, CreateTime, UpdateTime) " +
+                    "VALUES (@GUID, @ChannelNo, @BucketNo, @MaterialNo, @MaterialWeight, ISNULL((SELECT TOP 1 MachineCode FROM t_BAS_Bucket WHERE BucketNo = @BucketNo AND MachineID = @MachineID), 0), @Speed2, @Speed3, @Inching, @DropDiff, @Tolerance, GETDATE(), GETDATE())",
+                    new[] { new SqlParameter("@GUID", GUID), new SqlParameter("@ChannelNo", ++channel), new SqlParameter("@BucketNo", row["BucketNo"] == DBNull.Value ? "" : row["BucketNo"]),
+                        new SqlParameter("@MaterialNo", row["MaterialNo"]), new SqlParameter("@MaterialWeight", num("MaterialWeight")), new SqlParameter("@MachineID", B_MainForm.MachineID()),
+                        new SqlParameter("@Speed2", num("Speed2")), new SqlParameter("@Speed3", num("Speed3")), new SqlParameter("@Inching", num("Inching")),
+                        new SqlParameter("@DropDiff", num("DropDiff")), new SqlParameter("@Tolerance", num("Tolerance")) }));
+            }
+            cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_BAS_Formula SET UpdateTime = GETDATE() WHERE GUID = @GUID", new[] { new SqlParameter("@GUID", GUID) }));
+            DbHelperSQL.ExecuteSqlTran(cmds);
+        }
     }
 }

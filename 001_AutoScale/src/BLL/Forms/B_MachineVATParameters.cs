@@ -74,5 +74,20 @@ namespace AutoScale.BLL.Forms
             DbHelperSQL.ExecuteSql("DELETE FROM t_BAS_MachineVATParameters WHERE ChannelNo = @ChannelNo AND MachineID = @MachineID",
                 new SqlParameter("@ChannelNo", model.ChannelNo), new SqlParameter("@MachineID", B_MainForm.MachineID()));
         }
+    
+        /// <summary>
+        /// 改本机台该料桶 (ChannelNo) 的参数 (修改画面的各栏)
+        /// </summary>
+        public void UpdateMachineVATParameters(MachineVATParametersModel m)
+        {
+            string[] cols = { "BigMotorRPM", "BigMotorHighFreouency", "BigMotorLowFreouency", "BigMotorReductionRatio", "SmallMotorRPM", "SmallMotorFreouency", "SmallMotorReductionRatio",
+                "FirstSpeed", "SecondSpeed", "ThirdSpeed", "InchingSpeed", "FirstAngle", "SecondAngle", "ThirdAngle", "SecondTime", "ThirdTime", "InchingTime" };
+            System.Collections.Generic.List<SqlParameter> ps = new System.Collections.Generic.List<SqlParameter>();
+            foreach (string c in cols)
+                ps.Add(new SqlParameter("@" + c, typeof(MachineVATParametersModel).GetProperty(c).GetValue(m, null)));
+            ps.Add(new SqlParameter("@ChannelNo", m.ChannelNo));
+            ps.Add(new SqlParameter("@MachineID", B_MainForm.MachineID()));
+            DbHelperSQL.ExecuteSql("UPDATE t_BAS_MachineVATParameters SET " + string.Join(", ", Array.ConvertAll(cols, c => c + " = @" + c)) + " WHERE ChannelNo = @ChannelNo AND MachineID = @MachineID", ps.ToArray());
+        }
     }
 }

@@ -28,5 +28,20 @@ namespace AutoScale.BLL.Forms
             }
             if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
         }
+    
+        /// <summary>
+        /// 期间内的操作记录 (报表 OperationLog): OperatingForm, OperatingType, Field, Operator, OperatingTime (文字)
+        /// </summary>
+        public System.Data.DataTable GetOperationLog(DateTime From, DateTime To)
+        {
+            System.Data.DataTable dt = DbHelperSQL.Query("SELECT OperatingForm, OperatingType, ISNULL(OperatingObject, '') + ' ' + ISNULL(Field, '') + ': ' + ISNULL(OldValve, '') + ' -> ' + ISNULL(NewValue, '') AS Field, Operator, OperatingTime " +
+                "FROM t_SYS_OperationLog WHERE OperatingTime >= @From AND OperatingTime <= @To ORDER BY OperatingTime",
+                new SqlParameter("@From", From), new SqlParameter("@To", To)).Tables[0];
+            System.Data.DataTable rpt = dt.Clone();
+            rpt.Columns["OperatingTime"].DataType = typeof(string);
+            foreach (System.Data.DataRow r in dt.Rows)
+                rpt.Rows.Add(r["OperatingForm"], r["OperatingType"], r["Field"], r["Operator"], Convert.ToDateTime(r["OperatingTime"]).ToString("yyyy-MM-dd HH:mm:ss"));
+            return rpt;
+        }
     }
 }

@@ -49,7 +49,7 @@ namespace AutoScale.Forms.ReportsForms
                 }
                 this.reportViewer1.Messages = new ReportViewMessageClass();
 
-                this.reportViewer1.LocalReport.ReportPath = Application.StartupPath + @"\Forms\Reports\AutoCheckScaleRecord.rdlc";
+                this.reportViewer1.LocalReport.ReportPath = Application.StartupPath + "/Forms/Reports/AutoCheckScaleRecord.rdlc";
                 this.reportViewer1.LocalReport.DataSources.Clear();
                 this.reportViewer1.LocalReport.DataSources.Add(new ReportDataSource("AutoCheckScaleRecord", dtRecord));
 

@@ -53,7 +53,7 @@ namespace AutoScale.Forms.ReportsForms
                 }
 
                 reportViewer1.Messages = new ReportViewMessageClass();
-                reportViewer1.LocalReport.ReportPath = System.Windows.Forms.Application.StartupPath + "\\Forms\\Reports\\EmptyBucketCheckScaleRecord.rdlc";
+                reportViewer1.LocalReport.ReportPath = System.Windows.Forms.Application.StartupPath + "/Forms/Reports/EmptyBucketCheckScaleRecord.rdlc";
                 this.reportViewer1.LocalReport.DataSources.Clear();
                 this.reportViewer1.LocalReport.DataSources.Add(new ReportDataSource("EmptyBucketCheckScaleRecord", dtRecord));
                 reportViewer1.LocalReport.SetParameters(new ReportParameter("BUCode", Mtd.BU_Code));

@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using AutoScale.BLL;
 using System.Data;
 using Microsoft.Reporting.WinForms;
-using AutoScale.Common;
 
 namespace AutoScale.Forms.ReportsForms
 {

@@ -9,6 +9,9 @@ namespace AutoScale.Business.Common.SystemClass
     /// </summary>
     public class Device : global::DeviceService.Device.Device
     {
+        /// <summary>语言表的 ControlName (frm_SystemConfig 的 IO 名称)</summary>
+        public string LanguageCode { get; set; }
+        public string Description { get; set; }
     }
 
     /// <summary>
