@@ -287,7 +287,7 @@ namespace AutoScale
                     break;
 
                 case "M074":
-                    Forms.MachineConfig.AppConfig appcfg = new Forms.MachineConfig.AppConfig();
+                    Common.AppConfig appcfg = new Common.AppConfig();
                     appcfg.ShowDialog();
                     break;
 

@@ -58,5 +58,37 @@ namespace AutoScale.BLL
                 "LEFT JOIN t_SYS_WordBank w ON w.WordCode = a.AlarmMsg AND w.Language = @Language WHERE a.WorkOrderNo = @WorkOrderNo ORDER BY a.AlarmTime, a.id",
                 new SqlParameter("@WorkOrderNo", WorkOrderNo), new SqlParameter("@Language", Mtd.Language ?? "")).Tables[0];
         }
+
+        /// <summary>
+        /// 一类词条的全部 (当前语言, 班组 Groups / 班次 Shifts 画面): id, WordCode, WordName, Sort
+        /// </summary>
+        public DataTable GetWordList(string WordType)
+        {
+            return DbHelperSQL.Query("SELECT id, WordCode, WordName, Sort FROM t_SYS_WordBank WHERE WordType = @WordType AND Language = @Language ORDER BY Sort, WordCode",
+                new SqlParameter("@WordType", WordType), new SqlParameter("@Language", Mtd.Language ?? "")).Tables[0];
+        }
+
+        /// <summary>
+        /// 存档一类词条 (当前语言): 表中新增, 修改, 删除的行写入 t_SYS_WordBank (一个事务)
+        /// </summary>
+        public void SaveWordList(string WordType, DataTable dt)
+        {
+            var cmds = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, SqlParameter[]>>();
+            foreach (DataRow row in dt.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted)
+                    cmds.Add(new System.Collections.Generic.KeyValuePair<string, SqlParameter[]>("DELETE FROM t_SYS_WordBank WHERE id = @id", new[] { new SqlParameter("@id", row["id", DataRowVersion.Original]) }));
+                else if (row.RowState == DataRowState.Added)
+                    cmds.Add(new System.Collections.Generic.KeyValuePair<string, SqlParameter[]>("INSERT INTO t_SYS_WordBank (WordCode, WordType, Language, WordName, Sort) VALUES (@WordCode, @WordType, @Language, @WordName, @Sort)",
+                        new[] { new SqlParameter("@WordCode", row["WordCode"]), new SqlParameter("@WordType", WordType), new SqlParameter("@Language", Mtd.Language ?? ""),
+                            new SqlParameter("@WordName", row["WordName"]), new SqlParameter("@Sort", row["Sort"] == DBNull.Value ? (object)0 : row["Sort"]) }));
+                else if (row.RowState == DataRowState.Modified)
+                    cmds.Add(new System.Collections.Generic.KeyValuePair<string, SqlParameter[]>("UPDATE t_SYS_WordBank SET WordCode = @WordCode, WordName = @WordName, Sort = @Sort WHERE id = @id",
+                        new[] { new SqlParameter("@WordCode", row["WordCode"]), new SqlParameter("@WordName", row["WordName"]),
+                            new SqlParameter("@Sort", row["Sort"] == DBNull.Value ? (object)0 : row["Sort"]), new SqlParameter("@id", row["id"]) }));
+            }
+            if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
+            dt.AcceptChanges();
+        }
     }
 }

@@ -152,5 +152,14 @@ namespace AutoScale.BLL.Forms
             cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_BAS_Formula SET UpdateTime = GETDATE() WHERE GUID = @GUID", new[] { new SqlParameter("@GUID", GUID) }));
             DbHelperSQL.ExecuteSqlTran(cmds);
         }
+
+        /// <summary>
+        /// 配方改到另一配方组
+        /// </summary>
+        public void UpdateFormulaGroup(string FormulaCode, string FormulaGroupNo)
+        {
+            DbHelperSQL.ExecuteSql("UPDATE t_BAS_Formula SET FormulaGroupNo = @FormulaGroupNo, UpdateTime = GETDATE() WHERE FormulaCode = @FormulaCode",
+                new SqlParameter("@FormulaGroupNo", FormulaGroupNo), new SqlParameter("@FormulaCode", FormulaCode));
+        }
     }
 }

@@ -139,5 +139,95 @@ namespace AutoScale.BLL.Forms
                 "JOIN t_BAS_MachineVATParameters v ON v.ChannelNo = b.BucketNo AND v.MachineID = b.MachineID WHERE b.MachineID = @MachineID ORDER BY b.BucketNo",
                 new SqlParameter("@MachineID", MachineID));
         }
+
+        /// <summary>
+        /// 各料桶各原料的有效库存 (库存调整画面): BucketNo, MaterialNo, Qty
+        /// </summary>
+        public DataTable GetBucketStockList()
+        {
+            return DbHelperSQL.Query("SELECT BucketNo, MaterialNo, SUM(Qty) Qty FROM t_BAS_BucketStock WHERE Validflag = 1 GROUP BY BucketNo, MaterialNo ORDER BY BucketNo, MaterialNo").Tables[0];
+        }
+
+        /// <summary>
+        /// 库存调整: 料桶该原料的有效库存调为 Qty, 差额记入库存 (操作人 op1) 及库存调整 (一个事务)
+        /// </summary>
+        public void AdjustBucketStock(string BucketNo, string MaterialNo, decimal Qty, string op1)
+        {
+            decimal now = Convert.ToDecimal(DbHelperSQL.GetSingle("SELECT ISNULL(SUM(Qty), 0) FROM t_BAS_BucketStock WHERE BucketNo = @BucketNo AND MaterialNo = @MaterialNo AND Validflag = 1",
+                new SqlParameter("@BucketNo", BucketNo), new SqlParameter("@MaterialNo", MaterialNo)));
+            if (now == Qty) return;
+            List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
+            cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_BAS_BucketStock (BucketNo, MaterialNo, Qty, Validflag, op1, CreateTime) VALUES (@BucketNo, @MaterialNo, @Qty, 1, @op1, GETDATE())",
+                new[] { new SqlParameter("@BucketNo", BucketNo), new SqlParameter("@MaterialNo", MaterialNo), new SqlParameter("@Qty", Qty - now), new SqlParameter("@op1", (object)op1 ?? DBNull.Value) }));
+            cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_BAS_BucketStockAdjustment (BucketNo, MaterialNo, Qty, AdjustTime) VALUES (@BucketNo, @MaterialNo, @Qty, GETDATE())",
+                new[] { new SqlParameter("@BucketNo", BucketNo), new SqlParameter("@MaterialNo", MaterialNo), new SqlParameter("@Qty", Qty - now) }));
+            DbHelperSQL.ExecuteSqlTran(cmds);
+        }
+
+        /// <summary>
+        /// 原料条码 (线边仓): id, Barcode, MaterialNo, Qty, ExpiryDate, CreateTime; MaterialNo 为空时全部
+        /// </summary>
+        public DataTable GetMaterialBarcodes(string MaterialNo)
+        {
+            return DbHelperSQL.Query("SELECT id, Barcode, MaterialNo, Qty, ExpiryDate, CreateTime FROM LineInventory.dbo.t_BAS_MaterialBarcode WHERE (@MaterialNo = '' OR MaterialNo = @MaterialNo) ORDER BY CreateTime DESC, id DESC",
+                new SqlParameter("@MaterialNo", MaterialNo ?? "")).Tables[0];
+        }
+
+        /// <summary>
+        /// 条码已存在
+        /// </summary>
+        public bool IsMaterialBarcodeExisting(string Barcode)
+        {
+            return Convert.ToInt32(DbHelperSQL.GetSingle("SELECT COUNT(*) FROM LineInventory.dbo.t_BAS_MaterialBarcode WHERE Barcode = @Barcode", new SqlParameter("@Barcode", Barcode))) > 0;
+        }
+
+        /// <summary>
+        /// 登记原料条码: 条码, 原料, 重量, 有效期
+        /// </summary>
+        public void AddMaterialBarcode(string Barcode, string MaterialNo, decimal Qty, DateTime ExpiryDate)
+        {
+            DbHelperSQL.ExecuteSql("INSERT INTO LineInventory.dbo.t_BAS_MaterialBarcode (Barcode, MaterialNo, Qty, ExpiryDate, CreateTime) VALUES (@Barcode, @MaterialNo, @Qty, @ExpiryDate, GETDATE())",
+                new SqlParameter("@Barcode", Barcode), new SqlParameter("@MaterialNo", MaterialNo), new SqlParameter("@Qty", Qty), new SqlParameter("@ExpiryDate", ExpiryDate));
+        }
+
+        /// <summary>
+        /// 本机台料桶的参数 (料桶参数画面): id, BucketNo, PartNo, BucketGroup, MachineCode, IOValue
+        /// </summary>
+        public DataTable GetBucketParams()
+        {
+            return DbHelperSQL.Query("SELECT id, BucketNo, PartNo, BucketGroup, MachineCode, IOValue FROM t_BAS_Bucket WHERE MachineID = @MachineID ORDER BY BucketNo",
+                new SqlParameter("@MachineID", B_MainForm.MachineID())).Tables[0];
+        }
+
+        /// <summary>
+        /// 存档本机台料桶的参数: 表中新增, 修改, 删除的行写入 t_BAS_Bucket (一个事务)
+        /// </summary>
+        public void SaveBucketParams(DataTable dt)
+        {
+            string[] cols = { "BucketNo", "PartNo", "BucketGroup", "MachineCode", "IOValue" };
+            List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
+            foreach (DataRow row in dt.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted)
+                {
+                    cmds.Add(new KeyValuePair<string, SqlParameter[]>("DELETE FROM t_BAS_Bucket WHERE id = @id", new[] { new SqlParameter("@id", row["id", DataRowVersion.Original]) }));
+                    continue;
+                }
+                if (row.RowState != DataRowState.Added && row.RowState != DataRowState.Modified) continue;
+                List<SqlParameter> ps = new List<SqlParameter>();
+                foreach (string c in cols)
+                    ps.Add(new SqlParameter("@" + c, row[c] == DBNull.Value && (c == "MachineCode" || c == "IOValue") ? (object)0 : row[c]));
+                ps.Add(new SqlParameter("@MachineID", B_MainForm.MachineID()));
+                if (row.RowState == DataRowState.Added)
+                    cmds.Add(new KeyValuePair<string, SqlParameter[]>("INSERT INTO t_BAS_Bucket (" + string.Join(", ", cols) + ", MachineID, EditTime) VALUES (@" + string.Join(", @", cols) + ", @MachineID, GETDATE())", ps.ToArray()));
+                else
+                {
+                    ps.Add(new SqlParameter("@id", row["id"]));
+                    cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_BAS_Bucket SET " + string.Join(", ", Array.ConvertAll(cols, c => c + " = @" + c)) + ", EditTime = GETDATE() WHERE id = @id AND MachineID = @MachineID", ps.ToArray()));
+                }
+            }
+            if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
+            dt.AcceptChanges();
+        }
     }
 }

@@ -43,5 +43,14 @@ namespace AutoScale.BLL.Forms
                 rpt.Rows.Add(r["OperatingForm"], r["OperatingType"], r["Field"], r["Operator"], Convert.ToDateTime(r["OperatingTime"]).ToString("yyyy-MM-dd HH:mm:ss"));
             return rpt;
         }
+
+        /// <summary>
+        /// 期间内的 MES 接口记录 (接口记录画面): id, InterfaceName, WorkOrderNo, Batch, Barcode, MaterialNo, WeighingValue, LogText, CreateTime
+        /// </summary>
+        public System.Data.DataTable GetInterfaceLog(DateTime From, DateTime To)
+        {
+            return DbHelperSQL.Query("SELECT id, InterfaceName, WorkOrderNo, Batch, Barcode, MaterialNo, WeighingValue, LogText, CreateTime FROM t_SYS_InterfaceLog WHERE CreateTime >= @From AND CreateTime <= @To ORDER BY CreateTime DESC, id DESC",
+                new SqlParameter("@From", From), new SqlParameter("@To", To)).Tables[0];
+        }
     }
 }
