@@ -162,5 +162,28 @@ namespace AutoScale.Forms.Tests
                 frm.Close();
             });
         }
+    
+        [Fact]
+        public void M015_alarm_log_query_by_work_order_shown_in_its_viewer()
+        {
+            string wo = "AL" + Ui.Tag();
+            Ui.Exec("INSERT INTO t_SYS_AlarmLog (AlarmCode, AlarmMsg, AlarmGroup, WorkOrderNo, Batch, AlarmTime) VALUES ('A7', 'overweight', 'Scale', @p0, 2, @p1)", wo, DateTime.Now);
+            Ui.Exec("INSERT INTO t_SYS_AlarmLog (AlarmCode, AlarmMsg, AlarmGroup, WorkOrderNo, Batch, AlarmTime) VALUES ('A8', 'other order', 'Scale', @p0, 2, @p1)", wo + "X", DateTime.Now);
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_Rpt_ErrorLog());
+                Ui.Find<TextBox>(frm, "txtWorkOrderNo").Text = wo;
+                DataTable shown = null;
+                Assert.Single(Ui.Click(frm, "btnReport", viewer =>
+                {
+                    Assert.IsType<AutoScale.Forms.ReportsForms.frm_Rpt_RdlcErrorLogExport>(viewer);
+                    shown = (DataTable)viewer.Controls.Find("reportViewer1", true).Single().Controls.Cast<Control>()
+                        .SelectMany(p => p.Controls.OfType<DataGridView>()).Single().DataSource;
+                    Ui.Dismiss(viewer);
+                }));
+                Assert.Equal("A7", shown.Rows.Cast<DataRow>().Single()["AlarmCode"]);
+                frm.Close();
+            });
+        }
     }
 }
