@@ -6,8 +6,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using AutoScale.BLL.Forms;
-using Common;
 using AutoScale.Model;
+using Common;
 
 namespace AutoScale.Forms
 {

@@ -28,5 +28,29 @@ namespace AutoScale.BLL.Forms
             }
             if (cmds.Count > 0) DbHelperSQL.ExecuteSqlTran(cmds);
         }
+    
+        /// <summary>
+        /// 期间内的操作记录 (报表 OperationLog): OperatingForm, OperatingType, Field, Operator, OperatingTime (文字)
+        /// </summary>
+        public System.Data.DataTable GetOperationLog(DateTime From, DateTime To)
+        {
+            System.Data.DataTable dt = DbHelperSQL.Query("SELECT OperatingForm, OperatingType, ISNULL(OperatingObject, '') + ' ' + ISNULL(Field, '') + ': ' + ISNULL(OldValve, '') + ' -> ' + ISNULL(NewValue, '') AS Field, Operator, OperatingTime " +
+                "FROM t_SYS_OperationLog WHERE OperatingTime >= @From AND OperatingTime <= @To ORDER BY OperatingTime",
+                new SqlParameter("@From", From), new SqlParameter("@To", To)).Tables[0];
+            System.Data.DataTable rpt = dt.Clone();
+            rpt.Columns["OperatingTime"].DataType = typeof(string);
+            foreach (System.Data.DataRow r in dt.Rows)
+                rpt.Rows.Add(r["OperatingForm"], r["OperatingType"], r["Field"], r["Operator"], Convert.ToDateTime(r["OperatingTime"]).ToString("yyyy-MM-dd HH:mm:ss"));
+            return rpt;
+        }
+
+        /// <summary>
+        /// 期间内的 MES 接口记录 (接口记录画面): id, InterfaceName, WorkOrderNo, Batch, Barcode, MaterialNo, WeighingValue, LogText, CreateTime
+        /// </summary>
+        public System.Data.DataTable GetInterfaceLog(DateTime From, DateTime To)
+        {
+            return DbHelperSQL.Query("SELECT id, InterfaceName, WorkOrderNo, Batch, Barcode, MaterialNo, WeighingValue, LogText, CreateTime FROM t_SYS_InterfaceLog WHERE CreateTime >= @From AND CreateTime <= @To ORDER BY CreateTime DESC, id DESC",
+                new SqlParameter("@From", From), new SqlParameter("@To", To)).Tables[0];
+        }
     }
 }
