@@ -106,26 +106,12 @@ namespace AutoScale
                 try
                 {
                     SystemClass.RealTimeValue.AlarmLists.Clear();
-                    // Here the stored values are themselves resource keys, so each key is shown as
-                    // the code, with no word-bank lookup.
-                    foreach (var item in ct.Alarm.ImportantAlarm.Values)
-                    {
-                        // A key with no resource in the current language gives an entry like
-                        // "CODE:" with empty text.
-                        string alarmText = System.Windows.Application.Current.TryFindResource(item) == null ? "" : System.Windows.Application.Current.TryFindResource(item).ToString();
-                        ErrorListNotify error = new ErrorListNotify();
-                        error.NO = item;
-                        error.ErrorInfo = error.NO + ":" + alarmText;
-                        SystemClass.RealTimeValue.AlarmLists.Add(error);
-                    }
-                    // These entries follow the key-only ones, so in the display, alarms with fixed
-                    // text always come after those from ImportantAlarm.
-                    foreach (var item in ct.Alarm.ImportantAlarmValue.Keys)
+                    foreach (var item in ct.Alarm.ImportantAlarm.Keys)
                     {
                         // Unlike OpcBindAlarmList, no space is added after FixedText, so the fixed
                         // and translated texts are joined directly.
-                        string alarmText = ct.Alarm.ImportantAlarmValue[item].FixedText == null ? "" : ct.Alarm.ImportantAlarmValue[item].FixedText ?? "";
-                        alarmText += ct.Alarm.ImportantAlarmValue[item].LanguageCode == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarmValue[item].LanguageCode) == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarmValue[item].LanguageCode).ToString();
+                        string alarmText = ct.Alarm.ImportantAlarm[item].FixedText == null ? "" : ct.Alarm.ImportantAlarm[item].FixedText ?? "";
+                        alarmText += ct.Alarm.ImportantAlarm[item].LanguageCode == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarm[item].LanguageCode) == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarm[item].LanguageCode).ToString();
                         ErrorListNotify error = new ErrorListNotify();
                         error.NO = new B_WordBank().GetWordCodeByLanguageText(alarmText.Trim());
                         error.ErrorInfo = error.NO + ":" + alarmText;
