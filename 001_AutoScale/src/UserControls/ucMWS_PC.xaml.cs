@@ -8,7 +8,7 @@ namespace AutoScale.UserControls
     /// <summary>
     /// ucMWS_PC.xaml 的交互逻辑
     /// The PC manual weighing station's order queue: one line for each ScheduleDetail in ListScheduleDetails
-    /// (work order, formula, batches), coloured by its state.
+    /// (work order, formula, batches), coloured by its state, and the station's four commands as events.
     /// </summary>
     public partial class ucMWS_PC : UserControl
     {
@@ -25,5 +25,16 @@ namespace AutoScale.UserControls
         {
             InitializeComponent();
         }
+
+        public delegate void ParamEventArgs();
+        public event ParamEventArgs MachineRun;
+        public event ParamEventArgs WeighingOk;
+        public event ParamEventArgs WorkOrderGiveUp;
+        public event ParamEventArgs ParamSetting;
+
+        private void btnMachineRun_Click(object sender, RoutedEventArgs e) { MachineRun?.Invoke(); }
+        private void btnWeighingOk_Click(object sender, RoutedEventArgs e) { WeighingOk?.Invoke(); }
+        private void btnWorkOrderGiveUp_Click(object sender, RoutedEventArgs e) { WorkOrderGiveUp?.Invoke(); }
+        private void btnParamSetting_Click(object sender, RoutedEventArgs e) { ParamSetting?.Invoke(); }
     }
 }
