@@ -282,6 +282,7 @@ namespace AutoScale
                 //清理文件
                 new Common.Mtd().ClearLogs();
 
+                HostDialogs.Join();
                 var curApp = Application.Current;
                 // The screen is chosen from FunctionType first, then CommType or MachineType. An
                 // unlisted FunctionType leaves StartupUri unset and opens no window, while an

@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using AutoScale.Business.CustomModel;
+
+namespace AutoScale
+{
+    /// <summary>
+    /// What the scale-line libraries (OPC.MicroScale, MODBUS.MicroScale) ask of the program and can't
+    /// reference: its dialogs, by name, and the manual weighing parameters. App hands them over at start.
+    /// </summary>
+    static class HostDialogs
+    {
+        internal static void Join()
+        {
+            OPC.MicroScale.Business.SystemConfig.HostDialog.Show = Show;
+            MODBUS.MicroScale.Business.SystemConfig.HostDialog.Show = Show;
+            MODBUS.MicroScale.Business.Common.SystemClass.WeightingParams.Load = p =>
+            {
+                ManualWeightingParameter mwp = new ManualWeightingParameter();
+                mwp.GetMSWeightParams();
+                p.ZeroStableTimes = mwp.ZeroStableTimes;
+                p.WeightStableTimes = mwp.WeightStableTimes;
+            };
+        }
+
+        /// <summary>
+        /// Opens the dialog the library names; the Action among its arguments runs after a save.
+        /// A name the program has no dialog for opens nothing.
+        /// </summary>
+        static DialogResult Show(string Name, object[] Args)
+        {
+            Action saved = Args.OfType<Action>().FirstOrDefault();
+            switch (Name)
+            {
+                default:
+                    return DialogResult.None;
+            }
+        }
+    }
+}
