@@ -397,10 +397,6 @@ class Session:
         m = re.match(r'^DELETE\s+(' + _IDENT + r')\s+FROM\s+(.*)$', s, re.I | re.S)
         if m and m.group(1).upper() != 'FROM':
             return self.delete_join(unquote(m.group(1)), m.group(2), params)
-        if isinstance(params, dict):
-            # TOP (@n): sqlglot takes no parameter there, so its value is written in
-            named = {k.lower().lstrip('@'): v for k, v in params.items()}
-            s = re.sub(r'\bTOP\s*\(\s*@(\w+)\s*\)', lambda t: 'TOP (%d)' % int(named[t.group(1).lower()]), s, flags=re.I)
         try:
             trees = sqlglot.parse(s, read='tsql')
         except Exception as e:
