@@ -15,6 +15,9 @@ namespace AutoScale.Forms
         B_MaterialAndBucket bll = new B_MaterialAndBucket();
         DataTable dtStock = new DataTable();
 
+        /// <summary>Raised after the stock is saved, so the caller can refresh what shows it.</summary>
+        public event Action FinishStockAdjust;
+
         public frm_BucketStockAdjust()
         {
             InitializeComponent();
@@ -65,6 +68,7 @@ namespace AutoScale.Forms
                         bll.AdjustBucketStock(row["BucketNo"].ToString(), row["MaterialNo"].ToString(), Convert.ToDecimal(row["Qty"]), UserAuthority.Common.Mtd.UserName);
                 BindStock();
                 DoDelegCommon(new string[] { "BucketStock" });
+                FinishStockAdjust?.Invoke();
             }
             catch (Exception ex)
             {

@@ -15,6 +15,9 @@ namespace AutoScale.Forms
     {
         B_MainForm bllMain = new B_MainForm();
 
+        /// <summary>Raised after the stock is saved, so the caller can refresh what shows it.</summary>
+        public event Action FinishStockAdd;
+
         public frm_TankStorageAdd()
         {
             InitializeComponent();
@@ -66,6 +69,7 @@ namespace AutoScale.Forms
                 txtBarcode.Text = "";
                 BindStock();
                 DoDelegCommon(new string[] { "BucketStock" });
+                FinishStockAdd?.Invoke();
             }
             catch (Exception ex)
             {
