@@ -125,10 +125,6 @@ namespace AutoScale.Business.StationUI
         /// </summary>
         protected ScaleSchedulingNotify ScaleModel;
 
-        internal Grid LayoutBody;
-        internal Button btnStart;
-        internal Button btnManual;
-        internal Button btnError;
 
         public StateMachine MState
         {

@@ -102,10 +102,6 @@ namespace AutoScale.Business.StationUI
         private AbnormalRepairPA WinAr;
         private ManualMode mm;
 
-        internal System.Windows.Controls.Grid LayoutBody;
-        internal System.Windows.Controls.Button btnStart;
-        internal System.Windows.Controls.Button btnManual;
-        internal System.Windows.Controls.Button btnError;
 
         /// <summary>
         /// Setting this property from code updates the start button and RunningState. WPF bindings,

@@ -226,10 +226,6 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
         private ManualMode mm;
 
-        internal Grid LayoutBody;
-        internal Button btnStart;
-        internal Button btnManual;
-        internal Button btnError;
 
         public MicroScalePCMS()
         {
