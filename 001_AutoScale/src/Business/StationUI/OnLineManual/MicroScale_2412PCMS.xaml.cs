@@ -475,6 +475,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
         private void InitializeComponent()
         {
             LayoutBody = new Grid();
+            // showButton sizes three columns: start, manual, error
+            for (int i = 0; i < 3; i++) LayoutBody.ColumnDefinitions.Add(new ColumnDefinition());
 
             btnStart = new Button { Name = "btnStart" };
             btnManual = new Button { Name = "btnManual" };
@@ -483,6 +485,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
             LayoutBody.Children.Add(btnStart);
             LayoutBody.Children.Add(btnManual);
             LayoutBody.Children.Add(btnError);
+            Grid.SetColumn(btnManual, 1);
+            Grid.SetColumn(btnError, 2);
 
             Content = LayoutBody;
         }
