@@ -1,7 +1,7 @@
 using AutoScale.BLL;
 using AutoScale.Business.Common.SystemClass;
+using SystemClass = AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.PropertyUI;
-using AutoScale.Resources.Language;
 using AutoScale.UserControls;
 using Common;
 using OPC.MicroScale.Business.CustomMachine;

@@ -37,13 +37,15 @@ namespace AutoScale.BLL.AWS
         }
 
         /// <summary>
-        /// 插单: 工单 id 与当前工单 WorkOrderNo 交换队列位置 (SortID) 并标记为插单; 当前工单回到等待
+        /// 插单: 工单 id 与当前工单 WorkOrderNo 交换队列位置 (SortID) 并标记为插单; 当前工单回到等待 (当前工单不存在时不变)
         /// </summary>
         public void SwitchWorkOrder(string WorkOrderNo, int id, int SortID)
         {
+            object current = DbHelperSQL.GetSingle("SELECT SortID FROM t_MFG_WorkOrder WHERE WorkOrderNo = @WorkOrderNo", new SqlParameter("@WorkOrderNo", WorkOrderNo));
+            if (current == null) return;
             List<KeyValuePair<string, SqlParameter[]>> cmds = new List<KeyValuePair<string, SqlParameter[]>>();
-            cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_MFG_WorkOrder SET SortID = (SELECT SortID FROM t_MFG_WorkOrder WHERE WorkOrderNo = @WorkOrderNo), IsJump = 1 WHERE id = @id",
-                new[] { new SqlParameter("@WorkOrderNo", WorkOrderNo), new SqlParameter("@id", id) }));
+            cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_MFG_WorkOrder SET SortID = @CurrentSortID, IsJump = 1 WHERE id = @id",
+                new[] { new SqlParameter("@CurrentSortID", current), new SqlParameter("@id", id) }));
             cmds.Add(new KeyValuePair<string, SqlParameter[]>("UPDATE t_MFG_WorkOrder SET SortID = @SortID, IsJump = 0, OrderState = 1 WHERE WorkOrderNo = @WorkOrderNo",
                 new[] { new SqlParameter("@SortID", SortID), new SqlParameter("@WorkOrderNo", WorkOrderNo) }));
             DbHelperSQL.ExecuteSqlTran(cmds);
