@@ -23,7 +23,7 @@ namespace AutoScale.Forms
 
         protected override Form Report()
         {
-            return new ReportsForms.frm_Rpt_RdlcMaterialConsumptionExport(dtResult, dtLang);
+            return new ReportsForms.frm_Rpt_RdlcMaterialConsumptionExport(dtResult.Copy(), dtLang);
         }
     }
 }

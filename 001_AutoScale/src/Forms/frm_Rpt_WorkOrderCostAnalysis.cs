@@ -23,7 +23,7 @@ namespace AutoScale.Forms
 
         protected override Form Report()
         {
-            return new ReportsForms.frm_Rpt_RdlcWorkOrderCostAnalysis(dtResult, dtLang);
+            return new ReportsForms.frm_Rpt_RdlcWorkOrderCostAnalysis(dtResult.Copy(), dtLang);
         }
     }
 }
