@@ -15,6 +15,12 @@ namespace AutoScale.Forms
         B_MaterialAndBucket bll = new B_MaterialAndBucket();
         DataTable dtStock = new DataTable();
 
+        public delegate void PopEventArgs();
+        /// <summary>
+        /// 存档后通知开启的菜单 (旧菜单 ucMenu: "BucketStock")
+        /// </summary>
+        public event PopEventArgs FinishStockAdjust;
+
         public frm_BucketStockAdjust()
         {
             InitializeComponent();
@@ -65,6 +71,7 @@ namespace AutoScale.Forms
                         bll.AdjustBucketStock(row["BucketNo"].ToString(), row["MaterialNo"].ToString(), Convert.ToDecimal(row["Qty"]), UserAuthority.Common.Mtd.UserName);
                 BindStock();
                 DoDelegCommon(new string[] { "BucketStock" });
+                if (FinishStockAdjust != null) FinishStockAdjust();
             }
             catch (Exception ex)
             {

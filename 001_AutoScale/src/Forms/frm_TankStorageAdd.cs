@@ -15,6 +15,12 @@ namespace AutoScale.Forms
     {
         B_MainForm bllMain = new B_MainForm();
 
+        public delegate void PopEventArgs();
+        /// <summary>
+        /// 存档后通知开启的菜单 (旧菜单 ucMenu: "BucketStock")
+        /// </summary>
+        public event PopEventArgs FinishStockAdd;
+
         public frm_TankStorageAdd()
         {
             InitializeComponent();
@@ -66,6 +72,7 @@ namespace AutoScale.Forms
                 txtBarcode.Text = "";
                 BindStock();
                 DoDelegCommon(new string[] { "BucketStock" });
+                if (FinishStockAdd != null) FinishStockAdd();
             }
             catch (Exception ex)
             {

@@ -339,8 +339,8 @@ namespace AutoScale.UserControls
         private void AppVer_MouseRightButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // A right click on the version text sends a press and release of the left Windows key.
-            Class1.KeyboardSend.KeyDown(System.Windows.Forms.Keys.LWin);
-            Class1.KeyboardSend.KeyUp(System.Windows.Forms.Keys.LWin);
+            AutoScale.Forms.Classes.Class1.KeyboardSend.KeyDown(System.Windows.Forms.Keys.LWin);
+            AutoScale.Forms.Classes.Class1.KeyboardSend.KeyUp(System.Windows.Forms.Keys.LWin);
         }
         #endregion
 
