@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using AutoScale.Forms.frmTemplates;
@@ -7,7 +8,8 @@ using AutoScale.Model;
 namespace AutoScale.Forms
 {
     /// <summary>
-    /// 批次报表 (菜单 M040): 期间内 (及工单) 各批的称量, 报警及原料追溯, 报表 frm_Rpt_RdlcBatchs
+    /// 批次报表 (菜单 M040): 期间内 (及工单) 各批的称量, 报警及原料追溯. 报表: 给了工单时 frm_Rpt_RdlcReportBatchExport
+    /// (称量, 报警, 追溯及工单配方四页), 否则 frm_Rpt_RdlcBatchs (期间内各工单各批)
     /// </summary>
     public class frm_Rpt_BatchReport : FrmRptQuery
     {
@@ -26,6 +28,9 @@ namespace AutoScale.Forms
         {
             DateTime from = dtpFrom.Value, to = dtpTo.Value;
             string wo = txtWorkOrderNo.Text.Trim();
+            if (wo != "")
+                return new ReportsForms.frm_Rpt_RdlcReportBatchExport(dtResult, bllRpt.GetBatchAlarm(from, to, wo), bllRpt.GetBatchTrace(from, to, wo),
+                    new BLL.Forms.B_WorkOrder().GetWorkOrderFormula(wo, null), dtLang, new List<string> { "tpWeighing", "tpAlarm", "tpTrace", "tpFormula" });
             return new ReportsForms.frm_Rpt_RdlcBatchs(dtResult, bllRpt.GetBatchAlarm(from, to, wo), bllRpt.GetBatchTrace(from, to, wo), new RdlcParametersWOModel(), dtLang);
         }
     }
