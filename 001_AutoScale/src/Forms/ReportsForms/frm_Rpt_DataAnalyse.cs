@@ -16,6 +16,11 @@ namespace AutoScale.Forms.ReportsForms
             this.Text = "数据分析";
         }
 
+        protected override bool HasReport
+        {
+            get { return false; }
+        }
+
         protected override DataTable Query(DateTime From, DateTime To, string WorkOrderNo)
         {
             DataTable flat = bllRpt.GetBatchWeighingForAnalyse(From, To, WorkOrderNo);

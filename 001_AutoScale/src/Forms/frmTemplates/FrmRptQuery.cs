@@ -35,6 +35,14 @@ namespace AutoScale.Forms.frmTemplates
             return null;
         }
 
+        /// <summary>
+        /// 有报表画面 (显示报表按钮)
+        /// </summary>
+        protected virtual bool HasReport
+        {
+            get { return true; }
+        }
+
         private void FrmRptQuery_Load(object sender, EventArgs e)
         {
             if (!this.DesignMode)
@@ -45,7 +53,7 @@ namespace AutoScale.Forms.frmTemplates
             fromInitialize();
             dtpFrom.Value = DateTime.Today;
             dtpTo.Value = DateTime.Today.AddDays(1).AddSeconds(-1);
-            btnReport.Visible = Report() != null;
+            btnReport.Visible = HasReport;
         }
 
         private bool DoQuery()
