@@ -178,7 +178,7 @@ namespace AutoScale.Forms
                 LoadPLCValue_Other(ltIO);
 
                 // The XML backups are refreshed again only when the line is in the Error state.
-                if (RealTimeValue.runningState == AutoScale.Business.StationUI.StateMachine.Error)
+                if (RealTimeValue.runningState == global::AutoScale.Business.StationUI.StateMachine.Error)
                 {
                     SaveXml();
                 }
