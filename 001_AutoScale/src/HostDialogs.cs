@@ -33,6 +33,12 @@ namespace AutoScale
             Action saved = Args.OfType<Action>().FirstOrDefault();
             switch (Name)
             {
+                case "FactoryConfig":
+                    Forms.frm_FactoryConfig factoryConfig = new Forms.frm_FactoryConfig();
+                    factoryConfig.ModifyFactoryConfig += () => saved?.Invoke();
+                    return factoryConfig.ShowDialog();
+                case "BucketParamConfig":
+                    return new Forms.frm_BucketParamSetting().ShowDialog();
                 default:
                     return DialogResult.None;
             }
