@@ -22,6 +22,8 @@ using AutoScale.Model;
 using OPC.MicroScale.Business;
 using OPC.MicroScale.Business.CustomMachine;
 using OPC.MicroScale.Business.SystemConfig;
+using frm_SystemConfig = OPC.MicroScale.Business.SystemConfig.frm_SystemConfig;
+using frm_FactoryConfig = OPC.MicroScale.Business.SystemConfig.frm_FactoryConfig;
 using OPC.MicroScale.Business.CustomModel;
 using System.Collections.Generic;
 using System.Windows.Input;

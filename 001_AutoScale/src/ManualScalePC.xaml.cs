@@ -1,5 +1,4 @@
 using AutoScale.Business.StationUI.Manual;
-using AutoScale.Common.UserControls;
 using AutoScale.Forms;
 using AutoScale.Model;
 using Common;

@@ -29,7 +29,7 @@ namespace AutoScale
     public partial class ManualScaleSWS_OPC : BaseWindow
     {
         #region 條碼掃描
-        private BarcodeScanSWS BarcodeScan;
+        private UserControls.BarcodeScanSWS BarcodeScan;
         #endregion
         private AutoScale.BLL.B_MainForm bm = new AutoScale.BLL.B_MainForm();
         private AutoScale.BLL.Forms.B_MaterialAndBucket bmb = new AutoScale.BLL.Forms.B_MaterialAndBucket();
