@@ -119,7 +119,7 @@ namespace AutoScale
                     var ub = new ucBucket2();
                     var j = (i + 1) * 2;
                     ub.Bucket_No = j.ToString();
-                    ub.TbStyle = j == Mtd.MachineType ? UserControlStyles.LeftDownCorner : UserControlStyles.Down;
+                    ub.TbStyle = j == Mtd.MachineType ? UserControlStyles.LeftDownCorner : UserControlStyles.DownSide;
                     ub.SetBinding(ucBucket2.xBucketLockStatus, new Binding(string.Format("BucketLocking_NO{0}", j)));
                     ub.SetBinding(ucBucket2.xMeteringValue, new Binding(string.Format("NO_Metering_{0}", j)));
                     ub.SetBinding(ucBucket2.xBucketQtyValue, new Binding(string.Format("NO_BucketQty_{0}", j)));
@@ -174,8 +174,8 @@ namespace AutoScale
                 {
                     var ucRTW = new ucRealTimeWeighing();
                     int j = i + 1; //桶号的起值为1
-                    // The last column is drawn without a border.
-                    ucRTW.TbStyle = j == RealTimeGrid.ColumnDefinitions.Count ? UserControlStyles.NoBorder : UserControlStyles.Default;
+                    // The last column takes the right edge, as in M1010.
+                    ucRTW.TbStyle = j == RealTimeGrid.ColumnDefinitions.Count ? UserControlStyles.RightSide : UserControlStyles.NoCorner;
                     ucRTW.SetBinding(ucRealTimeWeighing.xRealTimeValue, new Binding(string.Format("NO_{0}", j)));
                     ucRTW.SetBinding(ucRealTimeWeighing.xTargetValue, new Binding(string.Format("NO_SetWeight_{0}", j)));
 
@@ -188,7 +188,7 @@ namespace AutoScale
                 {
                     var uc = new ucWorkingOrder();
                     int j = i + 1; //桶号的起值为1
-                    uc.TbStyle = j == QueueGrid.ColumnDefinitions.Count ? UserControlStyles.NoBorder : UserControlStyles.Default;
+                    uc.TbStyle = j == QueueGrid.ColumnDefinitions.Count ? UserControlStyles.RightSide : UserControlStyles.NoCorner;
                     QueueGrid.Children.Add(uc);
                     Grid.SetColumn(uc, i);
                 }

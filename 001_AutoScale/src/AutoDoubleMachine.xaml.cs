@@ -1,4 +1,5 @@
 using AutoScale.BLL;
+using Common;
 using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.CustomModel;
 using AutoScale.Forms;

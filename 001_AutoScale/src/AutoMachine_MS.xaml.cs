@@ -20,6 +20,8 @@ using UserAuthority.BLL;
 using UserAuthority.DAL;
 using OPC.MicroScale.Business.CustomModel;
 using OPC.MicroScale.Business.SystemConfig;
+using frm_SystemConfig = OPC.MicroScale.Business.SystemConfig.frm_SystemConfig;
+using frm_FactoryConfig = OPC.MicroScale.Business.SystemConfig.frm_FactoryConfig;
 using System.Windows.Ink;
 using AutoScale.Business.Common.SystemClass;
 using CustomControl;

@@ -986,7 +986,7 @@ namespace AutoScale
                     {
                         // The alarm list is refreshed every 500 ms from a background task. An
                         // exception is logged, and the loop then retries at once without sleeping.
-                        mal.CSTBindAlarmList();
+                        mal.OpcBindAlarmLists();
                         Thread.Sleep(500);
                     }
                     catch (Exception ex)

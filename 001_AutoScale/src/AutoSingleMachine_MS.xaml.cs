@@ -212,7 +212,7 @@ namespace AutoScale
                     // work-order list refresh.
                     if (Mtd.UseModbusInterface == true)  //获取工单列表
                     {
-                        ModbusServer.CustomFunCodeRefreshWOEvent += WorkOrderSechdule_Refresh;
+                        Business.ModbusServer.CustomFunCodeRefreshWOEvent += WorkOrderSechdule_Refresh;
                     }
                 }
                 catch(Exception ex)

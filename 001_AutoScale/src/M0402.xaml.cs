@@ -652,7 +652,7 @@ namespace AutoScale
         {
             // The window cannot be closed unless the scale is in Standby; otherwise a message is
             // shown and closing is cancelled.
-            if (ms.MState != MicroScale.MicroState.Standby)
+            if (ms.MState != StateMachine.IDLE)
             {
                 System.Windows.MessageBox.Show(Application.Current.FindResource("A0050").ToString());
                 e.Cancel = true;

@@ -757,7 +757,7 @@ namespace AutoScale
         }
 
         /// <summary>
-        /// Closing is refused while the scale is in any state other than Manual. In Manual it asks
+        /// Closing is refused while the scale is in any state other than IDLE. In IDLE it asks
         /// first, then calls UserControlUnloaded and ends the process at once. If ms is null,
         /// nothing here blocks the close.
         /// </summary>
@@ -765,7 +765,7 @@ namespace AutoScale
         {
             if (ms != null)
             {
-                if (ms.MState != MState.Manual)
+                if (ms.MState != StateMachine.IDLE)
                 {
                     System.Windows.MessageBox.Show(Application.Current.FindResource("A0050").ToString());
                     e.Cancel = true;

@@ -13,11 +13,13 @@ using System.Configuration;
 
 using AutoScale.BLL;
 using AutoScale.BLL.AWS;
+using B_WorkOrder = AutoScale.BLL.AWS.B_WorkOrder;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.StationUI.Manual;
 using AutoScale.Model;
 using DeviceService;
 using TcpTxRx;
+using Function = Common.Function;
 
 using AutoScale.UserControls;
 using static AutoScale.UserControls.uc;

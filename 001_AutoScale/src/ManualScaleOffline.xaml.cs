@@ -1,5 +1,7 @@
 using AutoScale.BLL;
+using Common;
 using AutoScale.BLL.AWS;
+using B_WorkOrder = AutoScale.BLL.AWS.B_WorkOrder;
 using AutoScale.BLL.Forms;
 using AutoScale.BLL.Forms.Manual;
 using AutoScale.Business.StationUI.Manual;
@@ -50,13 +52,13 @@ namespace AutoScale
             // Picks the station behaviour from two settings: whether material bins are used
             // (MSBucket), and scale type 0 or 1 (MSScaleType). Each of the four combinations gets
             // its own ManualScalePC subclass.
-            if (!Veltevex.MSBucket && Veltevex.MSScaleType == 0)
+            if (!Mtd.MSBucket && Mtd.MSScaleType == 0)
                 ms = new ManualScalePCLittle(StationName);
-            else if (!Veltevex.MSBucket && Veltevex.MSScaleType == 1)
+            else if (!Mtd.MSBucket && Mtd.MSScaleType == 1)
                 ms = new ManualScalePCBig(StationName);
-            else if (Veltevex.MSBucket && Veltevex.MSScaleType == 0)
+            else if (Mtd.MSBucket && Mtd.MSScaleType == 0)
                 ms = new ManualScalePCBucket_Little(StationName);
-            else if (Veltevex.MSBucket && Veltevex.MSScaleType == 1)
+            else if (Mtd.MSBucket && Mtd.MSScaleType == 1)
                 ms = new ManualScalePCBucket_Big(StationName);
 
             // The order panel and the status bar both bind to the same current work order, so they
@@ -77,7 +79,7 @@ namespace AutoScale
 
                 arrLog = new ArrayList();
 
-                LineNo.Text = "#" + Common.Veltevex.MachineID;
+                LineNo.Text = "#" + Common.Mtd.MachineID;
 
                 // Updates the clock once a second. Invoke blocks until the UI thread has written
                 // the date and time. The loop has no exit condition.
@@ -104,7 +106,7 @@ namespace AutoScale
                 // the dispatcher.
                 Task task2 = new Task(() =>
                 {
-                    if (!Veltevex.DatabaseConnectionOK)
+                    if (!Mtd.DatabaseConnectionOK)
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
@@ -122,7 +124,7 @@ namespace AutoScale
                 ms.WorkOrderSechduleRefresh += WorkOrderSechdule_Refresh;
                 Business.StationUI.Manual.ManualScalePC.QueueChange += MicroScale_QueueChange;
 
-                if (Veltevex.MSBucket)
+                if (Mtd.MSBucket)
                 {
                     PLCState.Visibility = Visibility.Visible;
                     ColumnDefinition cd = new ColumnDefinition();
@@ -132,8 +134,8 @@ namespace AutoScale
                     // The bin count is split across two columns, odd-numbered bins on the left and
                     // even-numbered bins on the right. The number of rows j is MSBucketNum / 2
                     // rounded up. For example, 7 bins gives i = 1 and j = 3 + 1 = 4 rows.
-                    int i = Veltevex.MSBucketNum % 2;
-                    int j = Veltevex.MSBucketNum / 2;
+                    int i = Mtd.MSBucketNum % 2;
+                    int j = Mtd.MSBucketNum / 2;
                     if (i > 0)
                         j++;
                     // Rows are added to both grids in the same pass, so the two columns always
@@ -207,7 +209,7 @@ namespace AutoScale
                     // of this block also runs in the background, so the two may finish in either
                     // order.
                     BindBucketsInfo();
-                    if (Veltevex.MSEntryLock)
+                    if (Mtd.MSEntryLock)
                     {
                         // The scan control is only created when entry locking is configured. It
                         // starts hidden, and after bins are fed it refreshes the bin quantities.
@@ -222,7 +224,7 @@ namespace AutoScale
 
                     // The lock indicators are switched on only after every bin control exists,
                     // because these loops walk the children that were just added.
-                    if (Veltevex.MSDischargeLock)
+                    if (Mtd.MSDischargeLock)
                     {
                         for (int i1 = 0; i1 < Buckets1.Children.Count; i1++)
                         {
@@ -235,7 +237,7 @@ namespace AutoScale
                             uc.ShowDischargeBucketLock = true;
                         }
                     }
-                    if (Veltevex.MSEntryLock)
+                    if (Mtd.MSEntryLock)
                     {
                         for (int i1 = 0; i1 < Buckets1.Children.Count; i1++)
                         {
@@ -346,7 +348,7 @@ namespace AutoScale
         {
             try
             {
-                if (Veltevex.MSBucket)
+                if (Mtd.MSBucket)
                 {
                     GetBucketQty();
                 }
@@ -418,7 +420,7 @@ namespace AutoScale
                         return;
                     }
 
-                    if (Veltevex.BucketLowGaugeValue <= 0)
+                    if (Mtd.BucketLowGaugeValue <= 0)
                     {
                         return;
                     }
@@ -438,7 +440,7 @@ namespace AutoScale
                                 // Stock at or below the threshold is shown red. A bin with no
                                 // stock row is also shown red, and its quantity text is left
                                 // unchanged.
-                                if (decimal.Parse(dv[0]["Qty"].ToString()) <= Veltevex.BucketLowGaugeValue)
+                                if (decimal.Parse(dv[0]["Qty"].ToString()) <= Mtd.BucketLowGaugeValue)
                                 {
                                     uc.BucketStatusColor = UserControls.uc.BucketsColor.Red;
                                     IsShowTips = true;
@@ -461,7 +463,7 @@ namespace AutoScale
                             dv.RowFilter = "BucketNo='MT." + uc.Bucket_No.PadLeft(2, '0') + "'";
                             if (dv.Count > 0)
                             {
-                                if (decimal.Parse(dv[0]["Qty"].ToString()) <= Veltevex.BucketLowGaugeValue)
+                                if (decimal.Parse(dv[0]["Qty"].ToString()) <= Mtd.BucketLowGaugeValue)
                                 {
                                     uc.BucketStatusColor = UserControls.uc.BucketsColor.Red;
                                     IsShowTips = true;
@@ -706,10 +708,10 @@ namespace AutoScale
             {
                 //账号处理
                 #region 账号处理
-                UserAuthority.Common.Veltevex.IsUseFinger = Common.Veltevex.IsUseFinger;
+                UserAuthority.Common.Mtd.IsUseFinger = Common.Mtd.IsUseFinger;
                 // The fingerprint settings are copied into the authority library before its
                 // delegates and login are set up, so the login uses this station's options.
-                UserAuthority.Common.Veltevex.IsFingerLogin = Common.Veltevex.IsFingerLogin;
+                UserAuthority.Common.Mtd.IsFingerLogin = Common.Mtd.IsFingerLogin;
                 bu.SetFormAuthCheckDelegentEvent(new UserAuthority.DAL.D_Api.DelegEvent(deleg1));
                 bu.SetFormAuthInitDelegentEvent(new UserAuthority.DAL.D_Api.DelegEvent(deleg1));
                 #endregion
@@ -720,22 +722,22 @@ namespace AutoScale
                 // menus are always hidden, and M073 depends on barcode printing.
                 MenuItem mu = bu.GetMenu("M006");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSBucket ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.MSBucket ? Visibility.Visible : Visibility.Collapsed;
                 mu = bu.GetMenu("M007");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSEntryLock ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.MSEntryLock ? Visibility.Visible : Visibility.Collapsed;
                 mu = bu.GetMenu("M041");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSEntryLock ? Visibility.Collapsed : Visibility.Visible;
+                    mu.Visibility = Common.Mtd.MSEntryLock ? Visibility.Collapsed : Visibility.Visible;
                 mu = bu.GetMenu("M014");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSBucket ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.MSBucket ? Visibility.Visible : Visibility.Collapsed;
                 mu = bu.GetMenu("M016");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSBucket ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.MSBucket ? Visibility.Visible : Visibility.Collapsed;
                 mu = bu.GetMenu("M018");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.MSBucket ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.MSBucket ? Visibility.Visible : Visibility.Collapsed;
                 mu = bu.GetMenu("M046");
                 if (mu != null)
                     mu.Visibility = System.Windows.Visibility.Collapsed;
@@ -753,7 +755,7 @@ namespace AutoScale
                     mu.Visibility = System.Windows.Visibility.Collapsed;
                 mu = bu.GetMenu("M073");
                 if (mu != null)
-                    mu.Visibility = Common.Veltevex.PrintBarcode ? Visibility.Visible : Visibility.Collapsed;
+                    mu.Visibility = Common.Mtd.PrintBarcode ? Visibility.Visible : Visibility.Collapsed;
                 //显示登陆界面
                 bu.Login();
             }

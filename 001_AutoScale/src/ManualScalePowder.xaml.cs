@@ -3,6 +3,7 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.BLL.AWS;
+using B_WorkOrder = AutoScale.BLL.AWS.B_WorkOrder;
 using AutoScale.Model;
 using AutoScale.Forms;
 using AutoScale.UserControls;

@@ -780,7 +780,7 @@ namespace AutoScale
                 // Closing is refused while the scale is not Idle. When it is Idle, the operator
                 // must confirm, and the scale control is released before the process is forced to
                 // exit. Without a MicroScale instance, the window closes without any prompt.
-                if (ms.MState != Business.StationUI.MicroScale.Machine_State.Idle)
+                if (ms.MState != StateMachine.IDLE)
                 {
                     MessageBox.Show(Application.Current.FindResource("A0050").ToString());
                     e.Cancel = true;
