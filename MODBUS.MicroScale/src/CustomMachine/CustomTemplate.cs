@@ -1,5 +1,11 @@
 using System;
+using System.Linq;
 using System.Windows.Controls;
+using Common;
+using DriverServiceEx;
+using DriverServiceEx.Device;
+using MODBUS.MicroScale.Business.SystemConfig;
+using SubsystemSetting = CustomScale.Business.Common.SystemManage.SystemClass.SubsystemSetting;
 using MODBUS.MicroScale.Business.Common.SystemManage;
 using MODBUS.MicroScale.Business.Common.SystemManage.SystemClass;
 using MODBUS.MicroScale.Business.PropertyUI.DProperty;
@@ -76,6 +82,31 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
             if (MState == SystemEnum.RunningState.未连接 || (ELicense != null && !ELicense(this)))
                 return;
             EWorkOrderStateChange?.Invoke(this);
+        }
+
+        /// <summary>手动画面 (主程序的对话框 "Manual", 经 HostDialog 打开)</summary>
+        public void ONShowManual() { HostDialog.Open("Manual", this); }
+
+        /// <summary>
+        /// 震动喂料机参数写入 PLC: 产线通道 (LineNo 为 MachineID) 的 "MachineVATParameters" 分组中 Name 为本桶号的点位,
+        /// 按点位 Type (参数的属性名) 取值, 乘以 10^DecimalDigit 后写入 (与 TankRealTime 的读法相对)
+        /// </summary>
+        public void UpdateMachineVATParameters(object MachineVATParameter)
+        {
+            try
+            {
+                Channel<Group<Item>> channel = SubsystemSetting.IDeviceService.ListItems.First(c => c.LineNo == SystemSetting.MachineID.ToString());
+                ISubGroup group = SubsystemSetting.ISubServer.CreateGroup(channel, "MachineVATParameters");
+                Item[] items = group.DeviceGroup.ListItems.Where(i => i.Name == BucketNo.ToString() && MachineVATParameter.GetType().GetProperty(i.Type) != null).ToArray();
+                foreach (Item item in items)
+                    item.Value = (int)Math.Round(Convert.ToDecimal(MachineVATParameter.GetType().GetProperty(item.Type).GetValue(MachineVATParameter)) * (decimal)Math.Pow(10, item.DecimalDigit));
+                if (items.Length > 0)
+                    group.AsyncWrite(items, group.DeviceGroup.TransactionID);
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Communication);
+            }
         }
     }
 }
