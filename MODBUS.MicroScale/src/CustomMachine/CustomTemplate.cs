@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using MODBUS.MicroScale.Business.Common.SystemManage;
 using MODBUS.MicroScale.Business.Common.SystemManage.SystemClass;
 using MODBUS.MicroScale.Business.PropertyUI.DProperty;
+using MODBUS.MicroScale.Business.SystemConfig;
 
 namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
 {
@@ -77,5 +78,8 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
                 return;
             EWorkOrderStateChange?.Invoke(this);
         }
+
+        /// <summary>手动画面属于主程序 (经 HostDialog 打开, 名称 "Manual", 参数: 本工位)</summary>
+        public void ONShowManual() { HostDialog.Open("Manual", this); }
     }
 }
