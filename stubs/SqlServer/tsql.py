@@ -264,8 +264,8 @@ class Session:
         c.create_function('__todt', 2, _todt)
         self.attached = {}
         for n in self.server.databases():
-            if n != real:
-                self._attach(n)
+            if n != real and len(self.attached) < 9:
+                self._attach(n)  # SQLite attaches 10 at most; the rest are attached when a statement names them
         c.execute('CREATE TEMP TABLE sysdatabases (name TEXT COLLATE NOCASE, dbid INTEGER, filename TEXT, '
                   'crdate TEXT, database_id INTEGER, create_date TEXT, state INTEGER, state_desc TEXT)')
         c.execute("CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, rowid AS object_id, name, "
