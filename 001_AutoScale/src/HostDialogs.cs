@@ -33,6 +33,10 @@ namespace AutoScale
             Action saved = Args.OfType<Action>().FirstOrDefault();
             switch (Name)
             {
+                case "SystemConfig":
+                    Forms.frm_SystemConfig systemConfig = new Forms.frm_SystemConfig();
+                    systemConfig.ModifySystemConfig += () => saved?.Invoke();
+                    return systemConfig.ShowDialog();
                 case "FactoryConfig":
                     Forms.frm_FactoryConfig factoryConfig = new Forms.frm_FactoryConfig();
                     factoryConfig.ModifyFactoryConfig += () => saved?.Invoke();
