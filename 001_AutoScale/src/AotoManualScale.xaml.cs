@@ -1163,7 +1163,7 @@ namespace AutoScale
             {
                 // Closing is refused while the micro scale is not idle. A confirmed close ends the
                 // process with Environment.Exit right after the scale control unloads.
-                if (microScalePCMS.MState != MicroState.IDLE)
+                if (microScalePCMS.MState != StateMachine.IDLE)
                 {
                     MessageBox.Show(Application.Current.FindResource("A0050").ToString());
                     e.Cancel = true;

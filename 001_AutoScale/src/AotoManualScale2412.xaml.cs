@@ -1004,7 +1004,7 @@ namespace AutoScale
             if (microScalePCMS != null)
             {
                 //自动
-                if (microScalePCMS.MState != MicroScale_2412PCMS.MStatus.None)
+                if (microScalePCMS.MState != Business.StationUI.StateMachine.IDLE)
                 {
                     MessageBox.Show(App.Current.FindResource("A0050").ToString());
                     e.Cancel = true;

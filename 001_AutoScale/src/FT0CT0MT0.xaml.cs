@@ -1258,7 +1258,7 @@ namespace AutoScale
             if (ms != null)
             {
                 //当机台状态是停止的时候才可以关闭软件
-                if (ms.MState == Machine.Stoped)
+                if (ms.MState == StateMachine.IDLE)
                 {
                     MessageBoxResult b = MessageBox.Show(Application.Current.FindResource("A0051") + "?", Application.Current.FindResource("A0049").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question);
 
