@@ -9,7 +9,6 @@ using SubsystemSetting = CustomScale.Business.Common.SystemManage.SystemClass.Su
 using MODBUS.MicroScale.Business.Common.SystemManage;
 using MODBUS.MicroScale.Business.Common.SystemManage.SystemClass;
 using MODBUS.MicroScale.Business.PropertyUI.DProperty;
-using MODBUS.MicroScale.Business.SystemConfig;
 
 namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
 {
