@@ -4,6 +4,7 @@ using AutoScale.Business.Common.SystemClass;
 using AutoScale.Business.CustomModel;
 using AutoScale.Forms;
 using AutoScale.UserControls;
+using CustomControl;
 using CustomScale;
 using CustomScale.Business.Common.SystemManage.SystemClass;
 using CustomScale.Business.Common.SystemManage.SystemEnum;
