@@ -187,7 +187,7 @@ namespace AutoScale
                         // The wiring runs both ways: ct asks the manual scale for work-order
                         // details and to start weighing, and the manual scale reports batch
                         // completion and completed-barcode printing back to ct.
-                        ct.MSGetWorkOrderDetailEvent += manualScalePCMS.GetWorkOrderDetail;
+                        ct.MSGetWorkOrderDetailEvent += wom => manualScalePCMS.GetWorkOrderDetail((AutoScale.Model.ManualPC.WorkOrderModel)wom);
                         ct.MSStartWeighingEvent += manualScalePCMS.MeteringStart;
                         ct.MSWorkOrderBatchChangeEvent += MSWorkOrderBatchChange;
                         ct.MSResetEvent += MSReset;

@@ -167,7 +167,7 @@ namespace AutoScale
                         manualScalePCMS = new ManualScalePCMS_Big("MMicroScale01");
 
                     ct.MSWeightParamsEvent += manualScalePCMS.GetMSWeightParams;
-                    ct.MSGetWorkOrderDetailEvent += manualScalePCMS.GetWorkOrderDetail;
+                    ct.MSGetWorkOrderDetailEvent += wom => manualScalePCMS.GetWorkOrderDetail((AutoScale.Model.ManualPC.WorkOrderModel)wom);
                     ct.MSStartWeighingEvent += manualScalePCMS.MeteringStart;
                     ct.MSWorkOrderBatchChangeEvent += new CustomTemplate.MSWorkOrderBatchChangeEventArgs(MSWorkOrderBatchChange);
                     ct.MSResetEvent += new CustomTemplate.MSResetEventArgs(MSReset);

@@ -26,6 +26,8 @@ namespace OPC.MicroScale.Business.CustomMachine
         public delegate void WorkOrderBatchChangeEventArgs(string WorkOrderNo, int Batch);
         public delegate bool CustomActionEventArgs(object obj);
         public delegate void SystemResetEventArgs(object obj);
+        public delegate void MSWorkOrderBatchChangeEventArgs();
+        public delegate void MSResetEventArgs(object obj);
 
         /// <summary>料桶库存已修改</summary>
         public event MaterialStockChangeEventArgs MaterialStockChange;
@@ -38,12 +40,14 @@ namespace OPC.MicroScale.Business.CustomMachine
         public event CustomActionEventArgs LicenseEvent;
         /// <summary>PC 复位已送出</summary>
         public event SystemResetEventArgs SystemResetEvent;
+        /// <summary>线上手工秤: 本批手工称量的工单明细 (主程序的工单模型, 本库看不到其类型), 在开始称量之前</summary>
+        public event Action<object> MSGetWorkOrderDetailEvent;
         /// <summary>线上手工秤: 开始称量 (机台的手动计量信号写入 ON 后)</summary>
         public event Action MSStartWeighingEvent;
         /// <summary>线上手工秤: 批次完成, 画面刷新手工秤工单</summary>
-        public event Action MSWorkOrderBatchChangeEvent;
+        public event MSWorkOrderBatchChangeEventArgs MSWorkOrderBatchChangeEvent;
         /// <summary>线上手工秤: 复位</summary>
-        public event Action<object> MSResetEvent;
+        public event MSResetEventArgs MSResetEvent;
         /// <summary>线上手工秤: 打印工单的完成标签</summary>
         public event Action<string> WorkOrderBarcodePrintEvent;
 
