@@ -539,7 +539,7 @@ namespace AutoScale.Business.StationUI
 
 
 
-        private void PauseON()
+        public void PauseON()
         {
             try
             {
@@ -607,7 +607,7 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(exp, LogType.MicroScale);
             }
         }
-        private void PauseOFF()
+        public void PauseOFF()
         {
             try
             {
@@ -1052,6 +1052,80 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
             }
         }
+
+        #region 配方更新
+        /// <summary>
+        /// 更新配方（供外部调用）: as MicroScale_2412's, on this station's own queue and writers.
+        /// </summary>
+        public void UpdateScaleFormula(string WorkOrderNo, FormulaEntryParamModel fepm)
+        {
+            try
+            {
+                this.isFormulaUpt = false;
+                this.listUptFormulas.Clear();
+                this.uptWorkOrderNo = WorkOrderNo;
+                this.uptFepm = fepm;
+                int multiple = global::Common.Mtd.MeterDigits == 3 ? 1000 : 10000;
+                foreach (var scaleScheduling in qScaleSchedulingModels.Where(w => w.WorkOrderNo == WorkOrderNo && w.isUpdate))
+                {
+                    scaleScheduling.listFormulaModels.ForEach(fe =>
+                    {
+                        if (fe.ChannelNo_Sort == fepm.ChannelNo)
+                        {
+                            fe.Speed2 = fepm.Speed2; fe.Speed3 = fepm.Speed3; fe.Inch = fepm.Inching; fe.Drop = fepm.DropDiff; fe.Overproof = fepm.Tolerance;
+                        }
+                    });
+                }
+                var scaleScheduling_ = qScaleSchedulingModels.Where(w => w.WorkOrderNo == WorkOrderNo && w.isUpdate).FirstOrDefault();
+                var group = this.deviceService.listGroups.Where(n => n.Name == "FormulaNew").FirstOrDefault();
+                foreach (var device in group.listDevices)
+                {
+                    FatekProtocol fp = null;
+                    string[] s_value = null;
+                    switch (device.Title)
+                    {
+                        case "Speed2": fp = FpFormulaUptSpeed2; s_value = scaleScheduling_.listFormulaModels.Select(fm => Math.Floor(fm.Speed2 * multiple).ToString()).ToArray(); break;
+                        case "Speed3": fp = FpFormulaUptSpeed3; s_value = scaleScheduling_.listFormulaModels.Select(fm => Math.Floor(fm.Speed3 * multiple).ToString()).ToArray(); break;
+                        case "Inch": fp = FpFormulaUptInch; s_value = scaleScheduling_.listFormulaModels.Select(fm => Math.Floor(fm.Inch * multiple).ToString()).ToArray(); break;
+                        case "Drop": fp = FpFormulaUptDrop; s_value = scaleScheduling_.listFormulaModels.Select(fm => Math.Floor(fm.Drop * multiple).ToString()).ToArray(); break;
+                        case "Overproof": fp = FpFormulaUptOverproof; s_value = scaleScheduling_.listFormulaModels.Select(fm => Math.Floor(fm.Overproof * multiple).ToString()).ToArray(); break;
+                        case "Flag":
+                            fp = FpFormulaScaleFlag;
+                            s_value = new string[device.Length];
+                            // Queue entry i goes to slot Length-(i+1); slots past the queue stay "0".
+                            for (int i = device.Length - 1; i >= 0; i--)
+                            {
+                                s_value[device.Length - (i + 1)] = qScaleSchedulingModels.Count >= (i + 1) && qScaleSchedulingModels.ElementAt(i).WorkOrderNo == WorkOrderNo && qScaleSchedulingModels.ElementAt(i).isUpdate ? "1" : "0";
+                            }
+                            break;
+                        default: continue;
+                    }
+                    fp.WriteSeriesData(this.deviceService.IP, int.Parse(this.deviceService.Port), this.deviceService.StationNo, CommandCode.WriteDWord, device.IO_Address,
+                        s_value.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), device.Title == "Flag" ? 4 : 8)).ToArray());
+                    this.arrLog = new ArrayList();
+                    this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + s_value.Length + "  值" + string.Join(",", s_value) + "   Send");
+                    Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.WriteBack);
+                    listUptFormulas.Add(new WeighingModel() { IO_Address = device.IO_Address, ISWeighing = false });
+                }
+                // Waits up to 3000 ms for every write to be confirmed, else the whole update is resent.
+                for (int i = 0; i * 100 < 3000 && !this.isFormulaUpt; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                if (!this.isFormulaUpt)
+                {
+                    BackgroundWorker bgw = new BackgroundWorker();
+                    bgw.DoWork += (send, args) => this.UpdateScaleFormula(this.uptWorkOrderNo, this.uptFepm);
+                    bgw.RunWorkerCompleted += (send, args) => bgw.Dispose();
+                    bgw.RunWorkerAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+            }
+        }
+        #endregion
 
         private void FpFormulaUpt_WriteSeriesDataComplete(object sender, Dictionary<string, string> pointValue)
         {
