@@ -292,8 +292,9 @@ namespace AutoScale.Business.StationUI.Manual
         /// <summary>
         /// MachineID selects this station's device and printer entries by name. If no device entry
         /// matches, deviceService is null, and the exception in RealTimeValue is only logged.
+        /// deviceServiceName, when given, names the device entry instead (ManualAutoScale's positions).
         /// </summary>
-        public AutoScale(string MachineID)
+        public AutoScale(string MachineID, string deviceServiceName = null)
         {
             InitializeComponent();
             this.MachineID = MachineID;
@@ -301,7 +302,7 @@ namespace AutoScale.Business.StationUI.Manual
 
             // FirstOrDefault returns null when no entry matches. Every later device call depends
             // on this entry being present.
-            deviceService = LoadDeviceXml.listDeviceServices.Where(N => N.Name == MachineID).FirstOrDefault();
+            deviceService = LoadDeviceXml.listDeviceServices.Where(N => N.Name == (deviceServiceName ?? MachineID)).FirstOrDefault();
             // A missing printer entry is allowed, because PrintBarcode checks printService for
             // null.
             printService = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == MachineID).FirstOrDefault();
