@@ -905,43 +905,19 @@ def sql_error(e):
 def split_batch(sql):
     """Splits a batch at ';' and before statements T-SQL runs without one (BACKUP, RESTORE, DBCC,
     TRUNCATE, USE) outside quotes, brackets, parentheses and comments."""
-    out, start, i, depth, n = [], 0, 0, 0, len(sql)
+    out, start = [], 0
     starters = re.compile(r'(BACKUP|RESTORE|DBCC|TRUNCATE|USE|INSERT|UPDATE|DELETE|SELECT)\b', re.I)
-    while i < n:
-        c = sql[i]
-        if c in "'\"[":
-            close = ']' if c == '[' else c
-            j = i + 1
-            while j < n:
-                if sql[j] == close:
-                    if j + 1 < n and sql[j + 1] == close:
-                        j += 2
-                        continue
-                    break
-                j += 1
-            i = j + 1
+    for i, depth in _scan(sql):
+        if depth != 0:
             continue
-        if sql.startswith('--', i):
-            j = sql.find('\n', i)
-            i = n if j < 0 else j
-            continue
-        if sql.startswith('/*', i):
-            j = sql.find('*/', i + 2)
-            i = n if j < 0 else j + 2
-            continue
-        if c == '(':
-            depth += 1
-        elif c == ')':
-            depth -= 1
-        elif c == ';' and depth == 0:
+        if sql[i] == ';':
             out.append(sql[start:i])
             start = i + 1
-        elif depth == 0 and (i == 0 or not (sql[i - 1].isalnum() or sql[i - 1] in '_@#$.')) and starters.match(sql, i) \
-                and new_statement(sql[start:i], starters.match(sql, i).group(1).upper()):
-            if sql[start:i].strip():
+        elif i == 0 or not (sql[i - 1].isalnum() or sql[i - 1] in '_@#$.'):
+            m = starters.match(sql, i)
+            if m and new_statement(sql[start:i], m.group(1).upper()) and sql[start:i].strip():
                 out.append(sql[start:i])
                 start = i
-        i += 1
     out.append(sql[start:])
     return [s for s in (x.strip() for x in out) if s]
 
