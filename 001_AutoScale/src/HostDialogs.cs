@@ -1,7 +1,16 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using AutoScale.BLL;
+using AutoScale.BLL.Forms;
 using AutoScale.Business.CustomModel;
+using CustomScale.Business.Common.SystemManage.SystemClass;
+using CustomScale.Business.PropertyUI;
+using DriverServiceEx.Device;
+using OPC.MicroScale.Business.CustomMachine;
+using OPC.MicroScale.Business.MicroScale;
+using ModbusTemplate = MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS.CustomTemplate;
 
 namespace AutoScale
 {
@@ -26,6 +35,7 @@ namespace AutoScale
 
         /// <summary>
         /// Opens the dialog the library names; the Action among its arguments runs after a save.
+        /// MaterialTank and MaterialStock open nothing: they reload the machine's tanks from the database.
         /// A name the program has no dialog for opens nothing.
         /// </summary>
         static DialogResult Show(string Name, object[] Args)
@@ -43,9 +53,73 @@ namespace AutoScale
                     return factoryConfig.ShowDialog();
                 case "BucketParamConfig":
                     return new Forms.frm_BucketParamSetting().ShowDialog();
+                case "Manual":
+                    return Args[0] is SwitchScale manual ? new Forms.frm_LineState("Manual", Line(manual.SystemSetting), null, ManualGroups).ShowDialog() : ShowStationManual(Args[0]);
+                case "IOState":
+                    return new Forms.frm_LineState("IOState", Line(((SwitchScale)Args[0]).SystemSetting), null).ShowDialog();
+                case "UploadAlarm":
+                    return new Forms.frm_UploadAlarm(Args.OfType<AlarmNotify>().First(), Args.OfType<string>().FirstOrDefault()).ShowDialog();
+                case "MaterialTank":
+                    GetMaterialTank(((SwitchScale)Args[0]).TanksRealTime);
+                    return GetMaterialStock(((SwitchScale)Args[0]).TanksRealTime);
+                case "MaterialStock":
+                    return GetMaterialStock(((SwitchScale)Args[0]).TanksRealTime);
                 default:
                     return DialogResult.None;
             }
+        }
+
+        /// <summary>The manual-mode points: the control points and the manual measuring signals</summary>
+        static readonly string[] ManualGroups = { "ControlPoint", "ManualMeasuringSignal" };
+
+        /// <summary>
+        /// The line's channel: the one whose LineNo is the machine's MachineID
+        /// </summary>
+        static Channel<Group<Item>> Line(CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting Setting)
+        {
+            return SubsystemSetting.IDeviceService?.ListItems.FirstOrDefault(c => c.LineNo == Setting.MachineID.ToString());
+        }
+
+        /// <summary>
+        /// A manual-scale station's (MODBUS.MicroScale) manual page: its points are those named by its bucket number,
+        /// as its TankRealTime reads them. The station is a WPF control, so its type stays out of Show.
+        /// </summary>
+        static DialogResult ShowStationManual(object Station)
+        {
+            ModbusTemplate station = (ModbusTemplate)Station;
+            return new Forms.frm_LineState("Manual", Line(station.SystemSetting), station.BucketNo.ToString(), ManualGroups).ShowDialog();
+        }
+
+        /// <summary>
+        /// The material of each of this machine's buckets (t_BAS_Bucket) into its tank
+        /// </summary>
+        static void GetMaterialTank(TanksNotify Tanks)
+        {
+            foreach (DataRow row in new B_MainForm().GetBucketsInfo().Rows)
+            {
+                int no = int.Parse(row["BucketNo"].ToString());
+                if (no < 1 || no > 48) continue;
+                Tanks[no].MaterialNo = row["PartNo"].ToString();
+                Tanks[no].MaterialName = row["PartName"].ToString();
+            }
+        }
+
+        /// <summary>
+        /// The valid stock (kg) of each of this machine's buckets into its tank; a stock at or under
+        /// Mtd.BucketLowGaugeValue (when that is above 0) is low
+        /// </summary>
+        static DialogResult GetMaterialStock(TanksNotify Tanks)
+        {
+            BLL.Manual.B_WeighingRecord weighingRecord = new BLL.Manual.B_WeighingRecord();
+            foreach (DataRow row in new B_MaterialAndBucket().GetBuckets(global::Common.Mtd.MachineID).Rows)
+            {
+                int no = B_MainForm.BucketNumber(row["BucketNo"].ToString());
+                if (no < 1 || no > 48) continue;
+                decimal stock = weighingRecord.GetMaterialStock(row["BucketNo"].ToString());
+                Tanks[no].BucketNoStock = stock.ToString("0.###");
+                Tanks[no].LowLevel = global::Common.Mtd.BucketLowGaugeValue > 0 && stock <= global::Common.Mtd.BucketLowGaugeValue;
+            }
+            return DialogResult.OK;
         }
     }
 }

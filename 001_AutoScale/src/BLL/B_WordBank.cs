@@ -30,12 +30,12 @@ namespace AutoScale.BLL
         }
 
         /// <summary>
-        /// 词条代码的文字; 没有时为代码本身
+        /// 词条代码的文字; 没有时为代码本身; Language 为 null 时取 Mtd.Language
         /// </summary>
-        public string GetLanguageTextByWordCode(string WordCode)
+        public string GetLanguageTextByWordCode(string WordCode, string Language = null)
         {
             object o = DbHelperSQL.GetSingle("SELECT WordName FROM t_SYS_WordBank WHERE WordCode = @WordCode AND Language = @Language",
-                new SqlParameter("@WordCode", WordCode), new SqlParameter("@Language", Mtd.Language ?? ""));
+                new SqlParameter("@WordCode", WordCode), new SqlParameter("@Language", Language ?? Mtd.Language ?? ""));
             return o == null || o == DBNull.Value ? WordCode : o.ToString();
         }
 

@@ -262,7 +262,7 @@ namespace OPC.MicroScale.Business.CustomMachine
         public void ONS_ShowSystemConfig(string Language, List<WordCodeGroupModel> WordCodeGroups) { HostDialog.Open("SystemConfig", opcSystemSetting, null, Language, WordCodeGroups); }
         public void ONS_ShowFactoryConfig(string Language, List<WordCodeGroupModel> WordCodeGroups, string DogDate = null) { HostDialog.Open("FactoryConfig", opcSystemSetting, null, Language, WordCodeGroups, DogDate); }
         public void ONS_ShowBucketParamConfig(string Language, List<WordCodeGroupModel> WordCodeGroups) { HostDialog.Open("BucketParamConfig", opcSystemSetting, null, Language, WordCodeGroups); }
-        public void ONS_ShowUploadAlarm(string Language, List<WordCodeGroupModel> WordCodeGroups) { HostDialog.Open("UploadAlarm", opcSystemSetting, null, Language, WordCodeGroups); }
+        public void ONS_ShowUploadAlarm(string Language, List<WordCodeGroupModel> WordCodeGroups) { HostDialog.Open("UploadAlarm", opcSystemSetting, null, Language, WordCodeGroups, Alarm); }
         #endregion
     }
 
