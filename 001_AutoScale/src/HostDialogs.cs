@@ -54,16 +54,24 @@ namespace AutoScale
                 case "BucketParamConfig":
                     return new Forms.frm_BucketParamSetting().ShowDialog();
                 case "Manual":
-                    return Args[0] is SwitchScale manual ? new Forms.frm_LineState("Manual", Line(manual.SystemSetting), null, ManualGroups).ShowDialog() : ShowStationManual(Args[0]);
+                    return Args[0] is SwitchScale manual ? new Forms.frm_LineState("手动画面", Line(manual.SystemSetting), null, ManualGroups).ShowDialog() : ShowStationManual(Args[0]);
                 case "IOState":
-                    return new Forms.frm_LineState("IOState", Line(((SwitchScale)Args[0]).SystemSetting), null).ShowDialog();
+                    return new Forms.frm_LineState("IO 状态", Line(((SwitchScale)Args[0]).SystemSetting), null).ShowDialog();
                 case "UploadAlarm":
                     return new Forms.frm_UploadAlarm(Args.OfType<AlarmNotify>().First(), Args.OfType<string>().FirstOrDefault()).ShowDialog();
                 case "MaterialTank":
-                    GetMaterialTank(((SwitchScale)Args[0]).TanksRealTime);
-                    return GetMaterialStock(((SwitchScale)Args[0]).TanksRealTime);
                 case "MaterialStock":
-                    return GetMaterialStock(((SwitchScale)Args[0]).TanksRealTime);
+                    try
+                    {
+                        if (Name == "MaterialTank") GetMaterialTank(((SwitchScale)Args[0]).TanksRealTime);
+                        GetMaterialStock(((SwitchScale)Args[0]).TanksRealTime);
+                        return DialogResult.OK;
+                    }
+                    catch (Exception ex)
+                    {
+                        global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.DATABASE);
+                        return DialogResult.None;
+                    }
                 default:
                     return DialogResult.None;
             }
@@ -87,7 +95,7 @@ namespace AutoScale
         static DialogResult ShowStationManual(object Station)
         {
             ModbusTemplate station = (ModbusTemplate)Station;
-            return new Forms.frm_LineState("Manual", Line(station.SystemSetting), station.BucketNo.ToString(), ManualGroups).ShowDialog();
+            return new Forms.frm_LineState("手动画面", Line(station.SystemSetting), station.BucketNo.ToString(), ManualGroups).ShowDialog();
         }
 
         /// <summary>
@@ -108,7 +116,7 @@ namespace AutoScale
         /// The valid stock (kg) of each of this machine's buckets into its tank; a stock at or under
         /// Mtd.BucketLowGaugeValue (when that is above 0) is low
         /// </summary>
-        static DialogResult GetMaterialStock(TanksNotify Tanks)
+        static void GetMaterialStock(TanksNotify Tanks)
         {
             BLL.Manual.B_WeighingRecord weighingRecord = new BLL.Manual.B_WeighingRecord();
             foreach (DataRow row in new B_MaterialAndBucket().GetBuckets(global::Common.Mtd.MachineID).Rows)
@@ -119,7 +127,6 @@ namespace AutoScale
                 Tanks[no].BucketNoStock = stock.ToString("0.###");
                 Tanks[no].LowLevel = global::Common.Mtd.BucketLowGaugeValue > 0 && stock <= global::Common.Mtd.BucketLowGaugeValue;
             }
-            return DialogResult.OK;
         }
     }
 }
