@@ -282,6 +282,9 @@ namespace AutoScale
                 //清理文件
                 new Common.Mtd().ClearLogs();
 
+                //设备配置文件 XML\DeviceService.xml: 各工站的 PLC 点位, 标签, 词组 (读一次, 各画面查找)
+                Business.Common.SystemClass.LoadDeviceXml.InitDevice();
+
                 HostDialogs.Join();
                 var curApp = Application.Current;
                 // The screen is chosen from FunctionType first, then CommType or MachineType. An

@@ -749,6 +749,45 @@ namespace AutoScale
         }
 
         /// <summary>
+        /// 切单与结单: the station's current order (RealTimeValue) is switched (jump-marked) or
+        /// ended at its current batch, after the operator confirms.
+        /// </summary>
+        private void FunBtn_FuntionButtonClick(object obj)
+        {
+            try
+            {
+                string workOrderNo = RealTimeValue.CurrentWorkOrderNo;
+                int batch = RealTimeValue.CurrentBatch;
+                B_MainForm bm = new B_MainForm();
+                if (obj.ToString() == "WO_Switch" && !bm.CanJumpOrderQueue())
+                {
+                    new WMsgBox("ALARM", Application.Current.FindResource("A0044").ToString()).ShowDialog();
+                    return;
+                }
+                if (string.IsNullOrEmpty(workOrderNo))
+                {
+                    new WMsgBox("ALARM", Application.Current.FindResource("A0045").ToString()).ShowDialog();
+                    return;
+                }
+                if (MessageBox.Show(Application.Current.FindResource("A0046") + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                    return;
+                bool end = obj.ToString() == "WO_Ending";
+                if (!RealTimeValue.UpdateWorkOrderBatch(workOrderNo, batch, end))
+                    return;
+                if (end)
+                    new AutoScale.BLL.Forms.B_WorkOrder().UpdateWorkOrder(new AutoScale.Model.WorkOrderModel { WorkOrderNo = workOrderNo, TargetBatchNum = batch });
+                else
+                    bm.UpdateJumpState(workOrderNo);
+                WorkOrderSechdule_Refresh();
+                new WMsgBox("Message", Application.Current.FindResource("A0047").ToString()).ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.BUSINESS);
+            }
+        }
+
+        /// <summary>
         /// Unloading this window ends the whole application.
         /// </summary>
         private void Window_Unloaded(object sender, RoutedEventArgs e)

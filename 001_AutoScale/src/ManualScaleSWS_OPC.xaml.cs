@@ -164,8 +164,9 @@ namespace AutoScale
                     mp1.tbFormulaNo.DataContext = ct.CurrentWorkOrder;
                     mp1.tbSettingValue.DataContext = ct.CurrentWorkOrder;
                     // The path is built as TankNotify_NO_ plus the two-digit bucket number, so
-                    // bucket 3 binds to TankNotify_NO_03.ScaleRealValue. The binding names no
-                    // Source, so it resolves against the DataContext the panel inherits.
+                    // bucket 3 binds to TankNotify_NO_03.ScaleRealValue of the template's tanks,
+                    // the panel's DataContext.
+                    mp1.DataContext = ct.TanksRealTime;
                     mp1.SetBinding(ManualAutoScale_OPC.xRealTimeValue, new Binding(string.Format("TankNotify_NO_{0:00}.ScaleRealValue", (i + 1))));
 
                     // This uses the same TankNotify_NO_{00} naming as the weight binding above,

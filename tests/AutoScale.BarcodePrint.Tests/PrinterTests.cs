@@ -48,10 +48,20 @@ namespace AutoScale.BarcodePrint.Tests
         }
 
         [Fact]
-        public void StationWithoutALabelJobGetsNoPrinter()
+        public void StationWithoutALabelJobPrintsNothing()
         {
+            string dir = Path.Combine(Path.GetTempPath(), "TSCLib" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("TSCLIB_DIR", dir);
+            SysteSetting.IsPrint = true;
             LoadDeviceXml.InitDevice();
-            Assert.ThrowsAny<Exception>(() => new Printer("MMicroScale02"));
+            // As ManualScalePC ("PCManualScale") and frm_PrintBarcode: the printer comes first, whatever the file holds.
+            var printer = new Printer("MMicroScale02");
+
+            printer.PrintBarcode("WO001", "3", "P-01", 12500, "BC0001", null);
+            printer.PrintErrorBarcode(new WorkOrderCompletionBarcodeModel { WorkOrderNo = "WO001", Barcode = "BC0001" });
+
+            Assert.Empty(Directory.GetFiles(dir));
         }
     }
 }

@@ -6,17 +6,61 @@ namespace AutoScale.Tests
 {
     public class LoadDeviceXmlTests
     {
-        /// <summary>The device file shipped with 001 (XML/DeviceService.xml next to the program) loads as the stations read it.</summary>
+        /// <summary>
+        /// The device file shipped with 001 (XML/DeviceService.xml next to the program), read as App_Startup
+        /// reads it, holds the PLCs, groups, points and label jobs the windows App opens look up.
+        /// </summary>
         [Fact]
-        public void InitDeviceReadsTheShippedDeviceFile()
+        public void TheShippedDeviceFileHoldsWhatTheWindowsLookUp()
         {
             LoadDeviceXml.InitDevice();
-            AutoScale.Business.Common.SystemClass.DeviceService ds = LoadDeviceXml.listDeviceServices.Single(d => d.Name == "MMicroScale01");
-            Assert.Equal(new[] { "127.0.0.1", "500", "1" }, new[] { ds.IP, ds.Port, ds.StationNo });
-            Device auto = ds.listGroups.Single(g => g.Name == "Interaction").listDevices.Single(d => d.Title == "Auto");
-            Assert.Equal(("M0", 1, 1), (auto.IO_Address, auto.Length, auto.Step));
-            Assert.Equal(1, LoadDeviceXml.printBarcodes.Single(p => p.StationName == "MMicroScale01").PrintQty);
-            Assert.Empty(LoadDeviceXml.listWordCodeGroupModels);
+            // ManualScaleSWS: eight positions (StationUI.Manual.AutoScale, ManualAutoScale) on device services 11-18.
+            foreach (string name in new[] { "11", "12", "13", "14", "15", "16", "17", "18" })
+                AssertHolds(name,
+                    new[] { "Formula", "SetValue", "Batch", "StartBatch", "CurrentBatch", "WorkOrderNo", "FormulaNo", "MaterialNo" },
+                    new[] { "RealTimeValue", "Ready", "CurrentBatch", "RealScaleValue" },
+                    new[] { "Interaction", "Ready", "PCReceive" },
+                    new[] { "GetWeighing", "ActualValue", "Batch" },
+                    new[] { "BucketsAndBarcode", "IsBucketOpen" });
+            // M0804's MicroScale station "MMicroScale01": without its label job its constructor stops before the PLC groups.
+            Assert.Single(LoadDeviceXml.printBarcodes, p => p.StationName == "MMicroScale01");
+            string[] handshake = { "Start", "Request", "Receive", "Complete" };
+            AssertHolds("MMicroScale01",
+                new[] { "Interaction", "Auto", "PCRest", "INDownLoad", "DownLoadComplete", "INUpLoad", "UpLoadComplete", "PCPaused", "PCReady", "PCAlarm", "FoolProofing" },
+                new[] { "DownLoadReceive" }.Concat(handshake).ToArray(),
+                new[] { "UpLoadReceive" }.Concat(handshake).ToArray(),
+                new[] { "DeviceStartup" }.Concat(handshake).ToArray(),
+                new[] { "DeviceReset" }.Concat(handshake).ToArray(),
+                new[] { "FormulaUpt" }.Concat(handshake).ToArray(),
+                new[] { "AbnormalReceive" }.Concat(handshake).ToArray(),
+                new[] { "RepairReceive" }.Concat(handshake).ToArray(),
+                new[] { "SystemReset" },
+                new[] { "RealTimeWeighing", "ScaleValue_New", "Measurement" },
+                new[] { "PLCAlarm", "TotalAlarm" },
+                new[] { "GetWeighing", "01" },
+                new[] { "OtherParametersSetting", "NextMeasurementFlag", "Batch", "TargetBatch" },
+                new[] { "Formula", "SetValue", "Flag" },
+                new[] { "FormulaNew", "Flag" });
+            // M030 frm_FactoryConfig: the ManualMode group of MMicroScale01, or SMicroScale01 with FunctionType 1.
+            foreach (string name in new[] { "MMicroScale01", "SMicroScale01" })
+                AssertHolds(name, new[] { "ManualMode", "EmptyBarrelTest", "LastScaleNoUse", "MT0804" });
+            // M056 frm_PrintBarcode's label job.
+            Assert.Single(LoadDeviceXml.printBarcodes, p => p.StationName == "Scale012DBarcode");
+        }
+
+        /// <summary>The service on 127.0.0.1 with a numeric port, each group (first item) holding one point of each title.</summary>
+        static void AssertHolds(string service, params string[][] groups)
+        {
+            var ds = LoadDeviceXml.listDeviceServices.Single(d => d.Name == service);
+            Assert.Equal("127.0.0.1", ds.IP);
+            int.Parse(ds.Port);
+            foreach (string[] g in groups)
+            {
+                Group group = ds.listGroups.Single(x => x.Name == g[0]);
+                Assert.NotEmpty(group.listDevices);
+                foreach (string title in g.Skip(1))
+                    Assert.True(group.listDevices.Count(d => d.Title == title) == 1, service + " " + g[0] + " " + title);
+            }
         }
     }
 }

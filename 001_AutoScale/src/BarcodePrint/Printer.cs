@@ -19,14 +19,11 @@ namespace AutoScale.BarcodePrint
         private readonly PrintBarcode printErrorService;
 
         /// <summary>
-        /// Throws when the station has no label job; the stations then keep no printer (null) and
-        /// print no label.
+        /// A station without a label job gets a printer that prints nothing.
         /// </summary>
         public Printer(string stationName)
         {
             printService = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == stationName).FirstOrDefault();
-            if (printService == null)
-                throw new Exception(string.Format("打印工站未配置: {0}", stationName));
             printErrorService = LoadDeviceXml.printBarcodes.Where(sn => sn.StationName == stationName + "Error").FirstOrDefault();
         }
 
@@ -134,11 +131,11 @@ namespace AutoScale.BarcodePrint
 
         /// <summary>
         /// Fills the job's words (others are cleared, so nothing of the last label stays) and prints;
-        /// nothing is printed with PrintBarcode off (IsPrint is checked by TSCBarcodePrint).
+        /// nothing is printed with PrintBarcode off (IsPrint is checked by TSCBarcodePrint) or without a job.
         /// </summary>
         private void Print(PrintBarcode job, string barcode, Dictionary<string, string> values, DateTime time)
         {
-            if (!SysteSetting.PrintBarcode) return;
+            if (job == null || !SysteSetting.PrintBarcode) return;
             values["Barcode"] = barcode;
             values["MachineName"] = SysteSetting.MachineID.ToString();
             values["WeighingTime"] = time.ToString();
