@@ -68,7 +68,8 @@ namespace AutoScale.BarcodePrint
         }
 
         /// <summary>
-        /// 条码补印 (frm_PrintBarcode): a label from a stored weighing row.
+        /// 条码补印 (frm_PrintBarcode): a label from a stored weighing row; its batchWeight is kg, printed in g
+        /// as the batch label prints it.
         /// </summary>
         public void PrintBarcode(string barcode, string workOrderNo, string batch, string formulaName, string formulaNo, string productNo, string batchWeight, string weightTime)
         {
@@ -80,7 +81,7 @@ namespace AutoScale.BarcodePrint
                 { "FormulaName", formulaName },
                 { "FormulaNo", formulaNo },
                 { "ProductNo", productNo },
-                { "MaterialPackageWeight", batchWeight + " g" },
+                { "MaterialPackageWeight", ((double)(Convert.ToDecimal(batchWeight) * 1000)).ToString() + " g" },
             }, DateTime.TryParse(weightTime, out time) ? time : DateTime.Now);
         }
 
