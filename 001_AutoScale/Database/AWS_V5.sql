@@ -250,6 +250,13 @@ CREATE TABLE t_BAS_MachineVATTemplateParameters (
     InchingInertia DECIMAL(18, 4) NOT NULL DEFAULT 0
 )
 GO
+-- The templates M060's Add lists: the two kinds it saves, 螺旋 (screw) and 皮带 (belt)
+INSERT INTO t_BAS_MachineVATTemplateParameters (SpiralType, SpiralDiameter, BigMotorRPM, BigMotorHighFreouency, BigMotorLowFreouency, BigMotorReductionRatio, BigMotorAngle,
+    SmallMotorRPM, SmallMotorFreouency, SmallMotorReductionRatio, FirstSpeed, FirstAngle, FirstInertia, SecondSpeed, SecondAngle, SecondTime, SecondInertia,
+    ThirdSpeed, ThirdAngle, ThirdTime, ThirdInertia, InchingSpeed, InchingTime, InchingInertia) VALUES
+(N'螺旋', 32, 1400, 50, 10, 10, 30, 1400, 50, 30, 50, 90, 0, 30, 45, 2, 0, 10, 15, 1, 0, 5, 0.5, 0),
+(N'皮带', 0, 1400, 50, 10, 10, 30, 1400, 50, 30, 50, 90, 0, 30, 45, 2, 0, 10, 15, 1, 0, 5, 0.5, 0)
+GO
 
 -- System: alarms, operation log, interface (MES) log, word bank, screen texts, menu levels,
 -- factory IO configuration, default feeding parameters, barcode serials, scale checks
@@ -297,6 +304,50 @@ CREATE TABLE t_SYS_WordBank (
     Sort INT NOT NULL DEFAULT 0
 )
 GO
+-- Word bank: the date-range shortcuts of M011 and M056 (WordCode = days back, today included) and the
+-- alarm texts the 2412 lines read by code, in every language the language menu offers (no default in the code)
+INSERT INTO t_SYS_WordBank (WordCode, WordType, Language, WordName, Sort) VALUES
+(N'1', N'DateRange', 'zh-CN', N'今天', 1),
+(N'3', N'DateRange', 'zh-CN', N'最近3天', 2),
+(N'7', N'DateRange', 'zh-CN', N'最近7天', 3),
+(N'1', N'DateRange', 'zh-TW', N'今天', 1),
+(N'3', N'DateRange', 'zh-TW', N'最近3天', 2),
+(N'7', N'DateRange', 'zh-TW', N'最近7天', 3),
+(N'1', N'DateRange', 'en-US', N'Today', 1),
+(N'3', N'DateRange', 'en-US', N'Last 3 days', 2),
+(N'7', N'DateRange', 'en-US', N'Last 7 days', 3),
+(N'1', N'DateRange', 'es-ES', N'Hoy', 1),
+(N'3', N'DateRange', 'es-ES', N'Últimos 3 días', 2),
+(N'7', N'DateRange', 'es-ES', N'Últimos 7 días', 3),
+(N'1', N'DateRange', 'id-ID', N'Hari ini', 1),
+(N'3', N'DateRange', 'id-ID', N'3 hari terakhir', 2),
+(N'7', N'DateRange', 'id-ID', N'7 hari terakhir', 3),
+(N'1', N'DateRange', 'ko-KR', N'오늘', 1),
+(N'3', N'DateRange', 'ko-KR', N'최근 3일', 2),
+(N'7', N'DateRange', 'ko-KR', N'최근 7일', 3),
+(N'1', N'DateRange', 'th-TH', N'วันนี้', 1),
+(N'3', N'DateRange', 'th-TH', N'3 วันล่าสุด', 2),
+(N'7', N'DateRange', 'th-TH', N'7 วันล่าสุด', 3),
+(N'1', N'DateRange', 'vi-VN', N'Hôm nay', 1),
+(N'3', N'DateRange', 'vi-VN', N'3 ngày gần đây', 2),
+(N'7', N'DateRange', 'vi-VN', N'7 ngày gần đây', 3),
+(N'AE011', N'Alarm', 'zh-CN', N'11#秤体异常', 0),
+(N'AE012', N'Alarm', 'zh-CN', N'12#秤体异常', 0),
+(N'AE011', N'Alarm', 'zh-TW', N'11#秤體異常', 0),
+(N'AE012', N'Alarm', 'zh-TW', N'12#秤體異常', 0),
+(N'AE011', N'Alarm', 'en-US', N'Scale 11 fault', 0),
+(N'AE012', N'Alarm', 'en-US', N'Scale 12 fault', 0),
+(N'AE011', N'Alarm', 'es-ES', N'Fallo de la báscula 11', 0),
+(N'AE012', N'Alarm', 'es-ES', N'Fallo de la báscula 12', 0),
+(N'AE011', N'Alarm', 'id-ID', N'Timbangan 11 tidak normal', 0),
+(N'AE012', N'Alarm', 'id-ID', N'Timbangan 12 tidak normal', 0),
+(N'AE011', N'Alarm', 'ko-KR', N'11번 저울 이상', 0),
+(N'AE012', N'Alarm', 'ko-KR', N'12번 저울 이상', 0),
+(N'AE011', N'Alarm', 'th-TH', N'ตาชั่ง 11 ผิดปกติ', 0),
+(N'AE012', N'Alarm', 'th-TH', N'ตาชั่ง 12 ผิดปกติ', 0),
+(N'AE011', N'Alarm', 'vi-VN', N'Cân 11 bất thường', 0),
+(N'AE012', N'Alarm', 'vi-VN', N'Cân 12 bất thường', 0)
+GO
 CREATE TABLE t_SYS_MultiLanguage (
     id INT IDENTITY(1,1) PRIMARY KEY,
     FormName NVARCHAR(100) NOT NULL,
@@ -304,6 +355,78 @@ CREATE TABLE t_SYS_MultiLanguage (
     Language NVARCHAR(20) NOT NULL,
     ControlText NVARCHAR(500) NULL
 )
+GO
+-- Screen texts the code looks up by fixed code: the IsError texts of the scale-check reports (M054, M058) and
+-- the reports M055 lists (the tables of XML/ReportColumnDisplay.xml), in every language the language menu offers
+-- (no default in the code); the messages whose default in the code is Chinese, in zh-CN
+INSERT INTO t_SYS_MultiLanguage (FormName, ControlName, Language, ControlText) VALUES
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'zh-CN', N'超差'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'zh-CN', N'合格'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'zh-TW', N'超差'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'zh-TW', N'合格'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'en-US', N'Out of tolerance'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'en-US', N'Within tolerance'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'es-ES', N'Fuera de tolerancia'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'es-ES', N'Dentro de tolerancia'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'id-ID', N'Di luar toleransi'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'id-ID', N'Dalam toleransi'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'ko-KR', N'허용오차 초과'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'ko-KR', N'허용오차 이내'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'th-TH', N'เกินค่าคลาดเคลื่อน'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'th-TH', N'อยู่ในเกณฑ์'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1168', 'vi-VN', N'Vượt dung sai'),
+(N'frm_Rpt_RdlcEmptyBucketCheckScaleRecord', N'W1169', 'vi-VN', N'Trong dung sai'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'zh-CN', N'超差'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'zh-CN', N'合格'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'zh-TW', N'超差'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'zh-TW', N'合格'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'en-US', N'Out of tolerance'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'en-US', N'Within tolerance'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'es-ES', N'Fuera de tolerancia'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'es-ES', N'Dentro de tolerancia'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'id-ID', N'Di luar toleransi'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'id-ID', N'Dalam toleransi'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'ko-KR', N'허용오차 초과'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'ko-KR', N'허용오차 이내'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'th-TH', N'เกินค่าคลาดเคลื่อน'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'th-TH', N'อยู่ในเกณฑ์'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1168', 'vi-VN', N'Vượt dung sai'),
+(N'frm_Rpt_RdlcAutoCheckScaleRecord', N'W1169', 'vi-VN', N'Trong dung sai'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'zh-CN', N'完成工单'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'zh-TW', N'完成工單'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'en-US', N'Finished work orders'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'es-ES', N'Órdenes de trabajo terminadas'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'id-ID', N'Perintah kerja selesai'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'ko-KR', N'완료된 작업지시'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'th-TH', N'ใบสั่งงานที่เสร็จแล้ว'),
+(N'frm_ReportView', N'frm_FinishWorkOrderdgvWo', 'vi-VN', N'Lệnh sản xuất đã hoàn thành'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'zh-CN', N'条码补印'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'zh-TW', N'條碼補印'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'en-US', N'Barcode reprint'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'es-ES', N'Reimpresión de códigos de barras'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'id-ID', N'Cetak ulang barcode'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'ko-KR', N'바코드 재인쇄'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'th-TH', N'พิมพ์บาร์โค้ดซ้ำ'),
+(N'frm_ReportView', N'frm_PrintBarcodedgvWeighing', 'vi-VN', N'In lại mã vạch'),
+(N'frm_FinishWorkOrder', N'W0140', 'zh-CN', N'导出成功'),
+(N'frm_MaterialAndBucket', N'W0172', 'zh-CN', N'执行失败!'),
+(N'frm_MaterialAndBucket', N'W0018', 'zh-CN', N'各料桶中有重复料号'),
+(N'frm_MaterialAndBucket', N'W0674', 'zh-CN', N'料桶[{0}]中料号[{1}]还有存量，若存档存量将被清零，确认存档？'),
+(N'frm_WorkOrderAdd_B', N'W0120', 'zh-CN', N'批数格式必须为数字格式'),
+(N'frm_WorkOrderAdd_B', N'W0753', 'zh-CN', N'配方中至少包含一个微磅原料'),
+(N'frm_WorkOrderAdd_B', N'W0973', 'zh-CN', N'配方中至少包含一种原料'),
+(N'frm_ModifyParameter', N'W0048', 'zh-CN', N'请输入二段速'),
+(N'frm_ModifyParameter', N'W0049', 'zh-CN', N'请输入三段速'),
+(N'frm_ModifyParameter', N'W0050', 'zh-CN', N'请输入超差'),
+(N'frm_ModifyParameter', N'W0051', 'zh-CN', N'请输入落差'),
+(N'frm_ModifyParameter', N'W0052', 'zh-CN', N'请输入寸动'),
+(N'frm_ModifyParameter', N'W0164', 'zh-CN', N'三段速不可大于二段速'),
+(N'frm_SystemConfig', N'W0140', 'zh-CN', N'执行成功'),
+(N'frm_SystemConfig', N'W0172', 'zh-CN', N'执行失败'),
+(N'frm_SystemConfig', N'A0027', 'zh-CN', N'{0}必须为数字格式！'),
+(N'frm_FormulaAdd_B', N'W0055', 'zh-CN', N'请输入配方编号'),
+(N'frm_FormulaAdd_B', N'W0820', 'zh-CN', N'配方编号只能包含字母、数字、中线和下划线且必须以字母或数字开头'),
+(N'frm_FormulaAdd_B', N'W0056', 'zh-CN', N'该配方编号已存在,无法重复增加!')
 GO
 CREATE TABLE t_SYS_MenuLevel (
     id INT IDENTITY(1,1) PRIMARY KEY,
