@@ -163,7 +163,7 @@ namespace Microsoft.Reporting.WinForms
 
         /// <summary>
         /// Shows the parameters and the data sources' rows; a failed check is shown in place of
-        /// the report and thrown.
+        /// the report, as the real control shows its errors inside the viewer.
         /// </summary>
         public void RefreshReport()
         {
@@ -175,7 +175,7 @@ namespace Microsoft.Reporting.WinForms
             catch (Exception ex)
             {
                 page.Controls.Add(new Label { Text = ex.Message, AutoSize = true, ForeColor = Color.Red });
-                throw;
+                return;
             }
             if (!string.IsNullOrEmpty(LocalReport.DisplayName))
                 page.Controls.Add(new Label { Text = LocalReport.DisplayName, AutoSize = true, Font = new Font(Font, FontStyle.Bold) });

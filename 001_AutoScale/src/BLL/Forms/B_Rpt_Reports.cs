@@ -128,19 +128,22 @@ namespace AutoScale.BLL.Forms
         }
 
         /// <summary>
-        /// 空桶校秤记录: ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime
+        /// 空桶校秤记录: ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime, IsError (Y: 实测值超出标准值 ± 公差, 如校秤时所判)
         /// </summary>
         public DataTable GetEmptyBucketCheckScaleRecord(DateTime From, DateTime To, string WorkOrderNo)
         {
-            return Query("SELECT ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime FROM t_SYS_ScaleCheckRecord WHERE StartTime >= @From AND StartTime <= @To ORDER BY StartTime, id", From, To, WorkOrderNo);
+            return Query("SELECT ScaleNo, Tolerance, StandardValue, RealValue, StartTime, EndTime, " +
+                "CASE WHEN ABS(CAST(RealValue AS FLOAT) - CAST(StandardValue AS FLOAT)) > CAST(Tolerance AS FLOAT) THEN 'Y' ELSE 'N' END AS IsError " +
+                "FROM t_SYS_ScaleCheckRecord WHERE StartTime >= @From AND StartTime <= @To ORDER BY StartTime, id", From, To, WorkOrderNo);
         }
 
         /// <summary>
-        /// 自动校秤记录: ScaleNo, SetValue, Tolerance, CalibrateRealValue, CalibrateStartTime, CalibrateState (OK / NG)
+        /// 自动校秤记录: ScaleNo, SetValue, Tolerance, CalibrateRealValue, CalibrateStartTime, CalibrateState (OK / NG), IsError (Y / N)
         /// </summary>
         public DataTable GetAutoCheckScaleRecord(DateTime From, DateTime To, string WorkOrderNo)
         {
-            return Query("SELECT ScaleNo, SetValue, Tolerance, RealValue AS CalibrateRealValue, StartTime AS CalibrateStartTime, CASE WHEN IsError = 1 OR Abnormal = 1 THEN 'NG' ELSE 'OK' END AS CalibrateState " +
+            return Query("SELECT ScaleNo, SetValue, Tolerance, RealValue AS CalibrateRealValue, StartTime AS CalibrateStartTime, CASE WHEN IsError = 1 OR Abnormal = 1 THEN 'NG' ELSE 'OK' END AS CalibrateState, " +
+                "CASE WHEN IsError = 1 THEN 'Y' ELSE 'N' END AS IsError " +
                 "FROM t_SYS_AutoCheckScaleRecord WHERE StartTime >= @From AND StartTime <= @To ORDER BY StartTime, id", From, To, WorkOrderNo);
         }
     }
