@@ -304,8 +304,9 @@ CREATE TABLE t_SYS_WordBank (
     Sort INT NOT NULL DEFAULT 0
 )
 GO
--- Word bank: the date-range shortcuts of M011 and M056 (WordCode = days back, today included) and the
--- alarm texts the 2412 lines read by code, in every language the language menu offers (no default in the code)
+-- Word bank: the date-range shortcuts of M011 and M056 (WordCode = days back, today included), the units M003's
+-- material list offers and the alarm texts the 2412 lines read by code, in every language the language menu offers
+-- (no default in the code)
 INSERT INTO t_SYS_WordBank (WordCode, WordType, Language, WordName, Sort) VALUES
 (N'1', N'DateRange', 'zh-CN', N'今天', 1),
 (N'3', N'DateRange', 'zh-CN', N'最近3天', 2),
@@ -331,6 +332,22 @@ INSERT INTO t_SYS_WordBank (WordCode, WordType, Language, WordName, Sort) VALUES
 (N'1', N'DateRange', 'vi-VN', N'Hôm nay', 1),
 (N'3', N'DateRange', 'vi-VN', N'3 ngày gần đây', 2),
 (N'7', N'DateRange', 'vi-VN', N'7 ngày gần đây', 3),
+(N'kg', N'Units', 'zh-CN', N'kg', 1),
+(N'g', N'Units', 'zh-CN', N'g', 2),
+(N'kg', N'Units', 'zh-TW', N'kg', 1),
+(N'g', N'Units', 'zh-TW', N'g', 2),
+(N'kg', N'Units', 'en-US', N'kg', 1),
+(N'g', N'Units', 'en-US', N'g', 2),
+(N'kg', N'Units', 'es-ES', N'kg', 1),
+(N'g', N'Units', 'es-ES', N'g', 2),
+(N'kg', N'Units', 'id-ID', N'kg', 1),
+(N'g', N'Units', 'id-ID', N'g', 2),
+(N'kg', N'Units', 'ko-KR', N'kg', 1),
+(N'g', N'Units', 'ko-KR', N'g', 2),
+(N'kg', N'Units', 'th-TH', N'kg', 1),
+(N'g', N'Units', 'th-TH', N'g', 2),
+(N'kg', N'Units', 'vi-VN', N'kg', 1),
+(N'g', N'Units', 'vi-VN', N'g', 2),
 (N'AE011', N'Alarm', 'zh-CN', N'11#秤体异常', 0),
 (N'AE012', N'Alarm', 'zh-CN', N'12#秤体异常', 0),
 (N'AE011', N'Alarm', 'zh-TW', N'11#秤體異常', 0),

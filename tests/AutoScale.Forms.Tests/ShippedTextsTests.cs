@@ -20,12 +20,13 @@ namespace AutoScale.Forms.Tests
             xml.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML", "ReportColumnDisplay.xml"));
             try
             {
-                // Every language the language menu offers: the date-range shortcuts (M011, M056), the IsError
+                // Every language the language menu offers: the date-range shortcuts (M011, M056), M003's units, the IsError
                 // texts (M054, M058), the names M055 lists for the shipped column tables, the 2412 alarm texts.
                 foreach (string lang in new[] { "zh-CN", "zh-TW", "en-US", "id-ID", "vi-VN", "th-TH", "ko-KR", "es-ES" })
                 {
                     Mtd.Language = lang;
                     Assert.Equal(new[] { 1, 3, 7 }, bank.GetWords("DateRange", 3, null).Rows.Cast<DataRow>().Select(r => int.Parse(r["WordCode"].ToString())));
+                    Assert.Equal(2, bank.GetWords("Units", 3).Rows.Count);
                     foreach (string form in new[] { "frm_Rpt_RdlcEmptyBucketCheckScaleRecord", "frm_Rpt_RdlcAutoCheckScaleRecord" })
                         Assert.Equal(2, bank.GetMultiLanguageWords(form).Select("ControlName IN ('W1168', 'W1169')").Length);
                     var names = bank.GetMultiLanguageWords("frm_ReportView");
