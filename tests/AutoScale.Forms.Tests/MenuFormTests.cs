@@ -88,6 +88,7 @@ namespace AutoScale.Forms.Tests
                 zero["MaterialWeight"] = 30m;
                 Assert.Empty(Ui.Click(frm, "btnSave"));
                 Assert.Equal(2, ((DataTable)Ui.Find<DataGridView>(frm, "dgvEntry").DataSource).Rows.Count);
+                Assert.Equal(150.5m, Convert.ToDecimal(Rows(Ui.Find<DataGridView>(frm, "dgvFormula"), "FormulaCode", code).Single()["MaterialTotalWeight"]));
                 frm.Close();
             });
             Assert.Equal(150.5m, Convert.ToDecimal(Ui.Scalar("SELECT SUM(e.MaterialWeight) FROM t_BAS_FormulaEntry e JOIN t_BAS_Formula f ON f.GUID = e.GUID WHERE f.FormulaCode = @p0 AND f.FormulaName = 'red'", code)));

@@ -66,7 +66,7 @@ namespace AutoScale.Forms.Tests
         public static List<Form> Click(Form owner, string button, Action<Form> answer = null) =>
             Watch(() => Find<Button>(owner, button).PerformClick(), answer);
 
-        static List<Form> Watch(Action act, Action<Form> answer, Form self = null)
+        public static List<Form> Watch(Action act, Action<Form> answer = null, Form self = null)
         {
             var opened = new List<Form>();
             var known = new HashSet<Form>(Application.OpenForms.Cast<Form>());

@@ -79,8 +79,21 @@ namespace AutoScale.BLL
         /// </summary>
         public DataTable GetWorkOrderList(string Authority)
         {
-            return DbHelperSQL.Query(WorkOrderListSql + "WHERE w.OrderState IN (1, 2) AND (@Authority IS NULL OR w.Authority = @Authority) ORDER BY w.OrderState DESC, w.IsJump DESC, w.SortID, w.id",
-                new SqlParameter("@Authority", (object)Authority ?? DBNull.Value)).Tables[0];
+            return WorkOrderList(Authority, null);
+        }
+
+        /// <summary>
+        /// 本机台 (Mtd.MachineID) 未完成的工单 (工单画面 M010); Authority 同上
+        /// </summary>
+        public DataTable GetMachineWorkOrderList(string Authority)
+        {
+            return WorkOrderList(Authority, MachineID());
+        }
+
+        private DataTable WorkOrderList(string Authority, int? MachineID)
+        {
+            return DbHelperSQL.Query(WorkOrderListSql + "WHERE w.OrderState IN (1, 2) AND (@Authority IS NULL OR w.Authority = @Authority) AND (@MachineID IS NULL OR w.MachineID = @MachineID) ORDER BY w.OrderState DESC, w.IsJump DESC, w.SortID, w.id",
+                new SqlParameter("@Authority", (object)Authority ?? DBNull.Value), new SqlParameter("@MachineID", (object)MachineID ?? DBNull.Value)).Tables[0];
         }
 
         /// <summary>

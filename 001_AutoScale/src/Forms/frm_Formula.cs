@@ -172,8 +172,10 @@ namespace AutoScale.Forms
                         return;
                     }
                 }
+                string code = Convert.ToString(dgvFormula.CurrentRow.Cells["FormulaCode"].Value);
                 bf.SaveFormulaEntries(guid, dtEntry);
-                BindEntry();
+                BindFormula();
+                SelectFormula(code);
             }
             catch (Exception ex)
             {

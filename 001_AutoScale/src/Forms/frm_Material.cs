@@ -59,7 +59,7 @@ namespace AutoScale.Forms
                 string partNo = dgvPN.SelectedRows[0].Cells["PartNo"].Value.ToString();
                 // 料桶或未完成工单在用的原料不能删除; 删除在存档时写入
                 if (bll.CanBeDelete(partNo))
-                    dgvPN.Rows.RemoveAt(dgvPN.SelectedRows[0].Index);
+                    ((DataRowView)dgvPN.SelectedRows[0].DataBoundItem).Row.Delete();
                 else
                     MessageBox.Show("原料 " + partNo + " 使用中, 不能删除");
             }

@@ -70,7 +70,8 @@ namespace AutoScale.Forms
             try
             {
                 BLL.Forms.B_MaterialAndBucket bll = new BLL.Forms.B_MaterialAndBucket();
-                this.cbPartNo.DisplayMember = "PartName";
+                // The column (物料编号) shows the part no. it stores: Mono's combo cell stores the text it shows
+                this.cbPartNo.DisplayMember = "PartNo";
                 this.cbPartNo.ValueMember = "PartNo";
                 this.cbPartNo.DataSource = bll.GetPartNoList();
             }
@@ -135,7 +136,7 @@ namespace AutoScale.Forms
                     // reaches storage on the next Save.
                     if (bll.CanBeDelete(dgvPN.SelectedRows[0].Cells["PartNo"].Value.ToString()))
                     {
-                        dgvPN.Rows.RemoveAt(dgvPN.SelectedRows[0].Index);
+                        ((DataRowView)dgvPN.SelectedRows[0].DataBoundItem).Row.Delete();
                     }
                     else
                     {
@@ -226,6 +227,8 @@ namespace AutoScale.Forms
             try
             {
                 this.Validate();
+                // Mono's Validate does nothing: the row being edited is ended here, so its pick is in dtBucket
+                BindingContext[dtBucket].EndCurrentEdit();
 
                 DataRow[] dr;
                 String msgInfo = String.Empty;

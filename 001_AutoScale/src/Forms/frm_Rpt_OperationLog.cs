@@ -32,25 +32,32 @@ namespace AutoScale.Forms
 
         private void btnQuery_Click(object sender, EventArgs e)
         {
+            DoQuery();
+        }
+
+        private bool DoQuery()
+        {
             try
             {
                 if (dtpFrom.Value > dtpTo.Value)
                 {
                     MessageBox.Show("开始时间不能晚于结束时间");
-                    return;
+                    return false;
                 }
                 dtLog = new B_OperationLog().GetOperationLog(dtpFrom.Value, dtpTo.Value);
                 dgvLog.DataSource = dtLog;
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;
             }
         }
 
         private void btnReport_Click(object sender, EventArgs e)
         {
-            btnQuery_Click(sender, e);
+            if (!DoQuery()) return;
             ReportsForms.frm_Rpt_RdlcOperationLog frm = new ReportsForms.frm_Rpt_RdlcOperationLog(dtLog, dtLang);
             frm.ShowDialog();
         }

@@ -47,7 +47,7 @@ namespace AutoScale.Forms
         {
             try
             {
-                dgvWo.DataSource = new BLL.B_MainForm().GetWorkOrderList(Mtd.IsUseAB ? "B" : null);
+                dgvWo.DataSource = new BLL.B_MainForm().GetMachineWorkOrderList(Mtd.IsUseAB ? "B" : null);
             }
             catch (Exception ex)
             {

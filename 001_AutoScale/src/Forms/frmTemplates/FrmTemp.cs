@@ -99,6 +99,8 @@ namespace AutoScale.Forms.frmTemplates
         /// </summary>
         private void AfterLoad(object sender, EventArgs e)
         {
+            // The A+ A- toolbar docks first, at the very top, whatever order the derived form added its docked controls in
+            toolStrip1.SendToBack();
             SetLanguage();
             SetAuth();
         }

@@ -1,0 +1,115 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using AutoScale.Forms;
+using Common;
+using Xunit;
+
+namespace AutoScale.Forms.Tests
+{
+    // Faults seen when the menu forms were run as a user runs them (each through the form its menu code opens).
+    public class FormFaultTests
+    {
+        public FormFaultTests()
+        {
+            Mtd.MachineID = new Random().Next(100000, 900000).ToString();
+            Mtd.IsUseAB = false;
+        }
+
+        static DataGridViewRow Row(DataGridView dgv, string column, string value) =>
+            dgv.Rows.Cast<DataGridViewRow>().SingleOrDefault(r => Convert.ToString(r.Cells[column].Value) == value);
+
+        [Fact]
+        public void M010_lists_only_this_machines_orders_below_the_toolbar()
+        {
+            string mine = "WM" + Ui.Tag(), other = "WO" + Ui.Tag();
+            foreach (var wo in new[] { Tuple.Create(mine, Mtd.MachineID), Tuple.Create(other, Mtd.MachineID + "1") })
+                Ui.Exec("INSERT INTO t_MFG_WorkOrder (WorkOrderNo, TargetBatchNum, OrderState, SortID, MachineID, MachineCode) VALUES (@p0, 2, 1, 1, @p1, @p1)", wo.Item1, int.Parse(wo.Item2));
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_WorkOrder());
+                var dgv = Ui.Find<DataGridView>(frm, "dgvWo");
+                Assert.NotNull(Row(dgv, "WorkOrderNo", mine));
+                Assert.Null(Row(dgv, "WorkOrderNo", other));
+                Assert.True(dgv.Top >= frm.Controls.Find("toolStrip1", false).Single().Bottom);
+                frm.Close();
+            });
+        }
+
+        [Fact]
+        public void M072_report_with_from_after_to_is_refused_and_opens_no_viewer()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_Rpt_OperationLog());
+                Ui.Find<DateTimePicker>(frm, "dtpFrom").Value = DateTime.Today.AddDays(1);
+                Ui.Find<DateTimePicker>(frm, "dtpTo").Value = DateTime.Today;
+                var opened = Ui.Click(frm, "btnReport");
+                Assert.Contains("开始时间不能晚于结束时间", Ui.Describe(opened.Single()));
+                frm.Close();
+            });
+        }
+
+        [Fact]
+        public void M046_deleted_material_is_gone_after_save()
+        {
+            string part = "DEL" + Ui.Tag();
+            Ui.Exec("INSERT INTO t_BAS_Material (PartNo, PartName, ValidFlag) VALUES (@p0, 'to delete', 1)", part);
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_Material());
+                var dgv = Ui.Find<DataGridView>(frm, "dgvPN");
+                dgv.ClearSelection();
+                Row(dgv, "PartNo", part).Selected = true;
+                Assert.Empty(Ui.Click(frm, "btnDelete"));
+                Assert.Empty(Ui.Click(frm, "btnSave"));
+                Assert.Null(Row(dgv, "PartNo", part));
+                frm.Close();
+            });
+            Assert.Equal(0, Convert.ToInt32(Ui.Scalar("SELECT COUNT(*) FROM t_BAS_Material WHERE PartNo = @p0", part)));
+        }
+
+        [Fact]
+        public void M003_bucket_material_picked_in_its_combo_cell_is_saved_as_its_part_no()
+        {
+            string part = "CB" + Ui.Tag(), bucket = "B" + Ui.Tag();
+            Ui.Exec("INSERT INTO t_BAS_Material (PartNo, PartName, ValidFlag) VALUES (@p0, 'picked', 1)", part);
+            Ui.Exec("INSERT INTO t_BAS_Bucket (BucketNo, MachineID, MachineCode) VALUES (@p0, @p1, @p1)", bucket, int.Parse(Mtd.MachineID));
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_MaterialAndBucket());
+                var dgv = Ui.Find<DataGridView>(frm, "dgvBucket");
+                dgv.CurrentCell = dgv.Rows[0].Cells["cbPartNo"];
+                Assert.True(dgv.BeginEdit(false));
+                var combo = (ComboBox)dgv.EditingControl;
+                combo.SelectedIndex = combo.Items.Cast<DataRowView>().ToList().FindIndex(r => r["PartNo"].ToString() == part);
+                dgv.EndEdit();
+                var save = (ToolStripMenuItem)typeof(frm_MaterialAndBucket).GetField("tsmSaveBucket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frm);
+                Assert.Empty(Ui.Watch(save.PerformClick));
+                frm.Close();
+            });
+            Assert.Equal(part, Ui.Scalar("SELECT PartNo FROM t_BAS_Bucket WHERE BucketNo = @p0", bucket));
+        }
+
+        [Fact]
+        public void M004_A_group_user_adds_an_A_formula()
+        {
+            string code = "FA" + Ui.Tag();
+            string group = UserAuthority.Common.Mtd.UserGroupNo;
+            UserAuthority.Common.Mtd.UserGroupNo = "LEVEL-1A";
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var frm = Ui.Open(new frm_FormulaB());
+                    Ui.Find<TextBox>(frm, "txtFormulaCode").Text = code;
+                    Assert.Empty(Ui.Click(frm, "btnAdd"));
+                    frm.Close();
+                });
+            }
+            finally { UserAuthority.Common.Mtd.UserGroupNo = group; }
+            Assert.Equal("A", Ui.Scalar("SELECT Authority FROM t_BAS_Formula WHERE FormulaCode = @p0", code));
+        }
+    }
+}
