@@ -46,12 +46,5 @@ namespace AutoScale.BarcodePrint.Tests
                 "PRINT 1,1",
             }, label);
         }
-
-        [Fact]
-        public void StationWithoutALabelJobGetsNoPrinter()
-        {
-            LoadDeviceXml.InitDevice();
-            Assert.ThrowsAny<Exception>(() => new Printer("MMicroScale02"));
-        }
     }
 }

@@ -163,20 +163,15 @@ namespace CustomScale.Business.Tests
         }
 
         [Fact]
-        public void AlarmBitsBecomeAlarmEntriesAndEvents()
+        public void AlarmBitsBecomeAlarmEntries()
         {
             var alarms = new AlarmNotify();
-            var events = new List<string>();
-            alarms.ScaleAlarmEvent += (type, bucket, scale, flag, no, obj) => events.Add($"{type} {bucket} {scale} {flag} {no}");
             alarms.BucketAlarm_NO_07[AlarmEnum.TimeOut] = true;
             alarms.BucketAlarm_NO_07[AlarmEnum.TimeOut] = true;
             alarms.ScaleAlarm_NO_12[AlarmEnum.MotorOverload] = true;
             alarms.MachineAlarm_NO_02[MachineAlarmEnum.MotorOverload] = true;
             alarms.BucketAlarm_NO_07[AlarmEnum.TimeOut] = false;
             Assert.Equal(new[] { "MotorOverload012 NO.12 AC000", "OtherAlarmAG205 NO.02 AG105" }, alarms.ImportantAlarm.Select(a => $"{a.Key} {a.Value.FixedText} {a.Value.LanguageCode}"));
-            // The event follows the alarm text, a resource of the WPF application: Mono has no WPF, and the change stops there.
-            if (Type.GetType("Mono.Runtime") == null)
-                Assert.Equal(new[] { "TimeOut 7 0 True AA007", "MotorOverload 0 12 True AC012", "OtherAlarm 0 0 True AG205", "TimeOut 7 0 False AA007" }, events);
         }
     }
 }

@@ -27,17 +27,40 @@ namespace DBDataClear.Tests
         }
 
         [Fact]
-        public void TheListOffersTheUserDatabasesAndEachOneShrinks()
+        public void TheListOffersTheUserDatabasesAndAShrinkFreesTheDeletedSpace()
         {
             DB.DBIP = Server;
             var bm = new B_DBDataClear();
+            string db = "Shrink" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            new DB().ExecuteNonQuery("CREATE DATABASE [" + db + "]");
+            Exec(db, "CREATE TABLE t_Big (v NVARCHAR(MAX))");
+            Exec(db, "INSERT INTO t_Big (v) VALUES (@p0)", new string('x', 400000));
+            Exec(db, "DELETE FROM t_Big");
 
             var names = bm.GetSysDataBase().Rows.Cast<DataRow>().Select(r => r["DBName"].ToString()).ToList();
-
             Assert.Contains("AWS_V5", names);
             Assert.Contains("LineInventory", names);
+            Assert.Contains(db, names);
             Assert.DoesNotContain("master", names);
-            Assert.True(bm.DBFileClear(new ArrayList(names)));
+
+            // the database's size as its backup file shows it, before and after the shrink
+            string dir = Path.Combine(Path.GetTempPath(), db) + Path.DirectorySeparatorChar;
+            Func<string, long> size = sub =>
+            {
+                Directory.CreateDirectory(dir + sub);
+                Assert.True(bm.DBBackup(new ArrayList { db }, dir + sub + Path.DirectorySeparatorChar));
+                return new FileInfo(Directory.GetFiles(dir + sub).Single()).Length;
+            };
+            try
+            {
+                long before = size("before");
+                Assert.True(bm.DBFileClear(new ArrayList { db }));
+                Assert.True(size("after") < before / 4);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
