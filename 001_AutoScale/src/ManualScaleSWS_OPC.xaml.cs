@@ -117,6 +117,8 @@ namespace AutoScale
                         ModbusSystemSetting.PrintStationName = "Scale012DBarcode";
                     else
                         ModbusSystemSetting.PrintStationName = "Scale01";
+                    // The templates' TankRealTime reads SubsystemSetting: the driver host and the line's channel
+                    OPC.MicroScale.Business.Common.SystemManage.SystemClass.OPCSystemSetting.ConnectServer(modbusSystemSetting);
                 }
                 #region 建構八個子視窗
                 // Rows 0 and 2 share the height equally and hold the panels. Row 1 is a fixed

@@ -65,7 +65,7 @@ namespace Opc.Ua.Reference.Client
 
         /// <summary>
         /// 请求的点位 (null 为整组, 空位略过) 按 ClientHandle 取组内点位的 NodeId; 写入时 Value 转为节点的数据类型
-        /// ("1"/"0"/True 之类转为 Boolean)
+        /// ("1"/"0"/True 之类转为 Boolean), 并以写入优先 (WritePriority 1) 交给驱动: 各组轮询不停读取时, 写入也在下一轮即送出
         /// </summary>
         private Device.Item[] Nodes(DriverServiceEx.Device.Item[] ItemValues, bool write)
         {
@@ -75,7 +75,7 @@ namespace Opc.Ua.Reference.Client
                 ISubNode node = ZJDecice?.SubItems?.FirstOrDefault(n => n.NodeId.ToString() == item.NodeId);
                 return new Device.Item
                 {
-                    NodeId = item.NodeId, ClientHandle = item.ClientHandle, Name = item.Name, Type = item.Type, DecimalDigit = item.DecimalDigit, StationNo = item.StationNo,
+                    NodeId = item.NodeId, ClientHandle = item.ClientHandle, Name = item.Name, Type = item.Type, DecimalDigit = item.DecimalDigit, StationNo = item.StationNo, WritePriority = write ? 1 : 0,
                     Value = !write || node == null ? v.Value : node.DataType == TypeCode.Boolean ? v.BooleanValue : Convert.ChangeType(v.Value, node.DataType)
                 };
             }).ToArray();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using DriverServiceEx;
@@ -6,9 +7,9 @@ using DriverServiceEx.Handshake;
 namespace Opc.Ua.Reference.Client
 {
     /// <summary>
-    /// ZJ协议会话: 一台设备 (server.DeviceNo) 上的读写组; 也是 DriverServiceEx 的驱动服务端连接
+    /// ZJ协议会话: 一台设备 (server.DeviceNo) 上的读写组; 也是 DriverServiceEx 的驱动服务端连接. Dispose 停止其 ZJConfig 的设备
     /// </summary>
-    public class ZJSession : IOpcuaSession, ISubServer
+    public class ZJSession : IOpcuaSession, ISubServer, IDisposable
     {
         public ZJConfig ZJConfig { get; }
         public Device.Server server { get; }
@@ -47,6 +48,11 @@ namespace Opc.Ua.Reference.Client
         public IPCRequestHandshake CreatePCRequestHandshake(DriverServiceEx.Device.Channel<DriverServiceEx.Device.Group<DriverServiceEx.Device.Item>> DeviceChannel, string GroupName)
         {
             return new PCRequestHandshake(CreateGroup(DeviceChannel, GroupName));
+        }
+
+        public void Dispose()
+        {
+            ZJConfig.Dispose();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace Opc.Ua.Reference.Client.Device
 {
@@ -12,8 +13,10 @@ namespace Opc.Ua.Reference.Client.Device
     }
 
     /// <summary>
-    /// 信号 (节点) 及其读写结果 (Name, Type, Value, DecimalDigit, ClientHandle, ResultID 见 DriverServiceEx.Device.Item)
+    /// 信号 (节点) 及其读写结果 (Name, Type, Value, DecimalDigit, ClientHandle, ResultID 见 DriverServiceEx.Device.Item);
+    /// XML 中的类型名为 ZJItem (与 DriverServiceEx 的 Item 区分)
     /// </summary>
+    [XmlType("ZJItem")]
     public class Item : DriverServiceEx.Device.Item
     {
         /// <summary>

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
+using CustomScale.Business.Common.SystemManage.SystemClass;
+using CustomScale.Business.Common.SystemManage.SystemEnum;
 using CustomScale.Business.CustomScale;
 using CustomScale.Business.PropertyUI;
+using DriverServiceEx.Device;
 using OPC.MicroScale.Business.Common.SystemManage.SystemClass;
 using OPC.MicroScale.Business.CustomModel;
 using OPC.MicroScale.Business.MicroScale;
@@ -16,7 +19,8 @@ namespace OPC.MicroScale.Business.CustomMachine
     /// <summary>
     /// 自动线的机台: CustomScale.Business 的 VanScale (驱动服务端 SubsystemSetting 上的交握与读写组), 加上画面绑定的
     /// 机台、料桶、工单批次状态. PLC 要配方时以 FormualToChoose 请画面选配方, 画面以 ONS_ManualFormulaWrite 给出后写入;
-    /// PLC 上传称量时读出各桶重量, 记入料桶与批次, 批次加一
+    /// PLC 上传称量时读出各桶重量, 记入料桶与批次, 批次加一. 建立时先连接驱动服务端 (OPCSystemSetting.ConnectServer);
+    /// "Alarm" 分组的报警位设入 Alarm
     /// </summary>
     public class SwitchScale : VanScale
     {
@@ -51,9 +55,10 @@ namespace OPC.MicroScale.Business.CustomMachine
         private BaseFormula writingFormula;
         private bool formulaRequested;
 
-        public SwitchScale(BaseSetting systemSetting) : base(systemSetting)
+        public SwitchScale(BaseSetting systemSetting) : base(OPCSystemSetting.ConnectServer(systemSetting))
         {
             opcSystemSetting = systemSetting;
+            RealTimeValue += SwitchScale_RealTimeValue;
             ConnectionComplete += Value => MachineRealTime.Connected = Value;
             FormulaReceiveONComplete += SwitchScale_FormulaReceiveONComplete;
             FormulaAutoWriteComplete += SwitchScale_FormulaWriteComplete;
@@ -64,6 +69,24 @@ namespace OPC.MicroScale.Business.CustomMachine
             SystemRunComplete += () => MachineRealTime.Measurement = true;
             SystemResetComplete += SwitchScale_SystemResetComplete;
             SystemRestartComplete += SwitchScale_SystemResetComplete;
+        }
+
+        /// <summary>
+        /// "Alarm" 分组的点位 (以 ClientHandle 对应) 设定其 Name 所指的 Alarm 报警源 (BucketAlarm_NO_xx, ScaleAlarm_NO_xx 为 AlarmEnum,
+        /// MachineAlarm_NO_xx 为 MachineAlarmEnum) 中其 Type 所指的报警
+        /// </summary>
+        private void SwitchScale_RealTimeValue(string RealTimeTag, Dictionary<int, bool> dicValue)
+        {
+            if (RealTimeTag != "Alarm") return;
+            Group<Item> group = SubsystemSetting.IDeviceService.ListItems.First(c => c.LineNo == opcSystemSetting.MachineID.ToString()).ListItems.First(g => g.Name == "Alarm");
+            foreach (Item item in group.ListItems.Where(i => dicValue.ContainsKey(i.ClientHandle)))
+            {
+                object source = typeof(AlarmNotify).GetProperty(item.Name ?? "")?.GetValue(Alarm);
+                if (source is AlarmBits bits && Enum.TryParse(item.Type, out AlarmEnum alarm))
+                    bits[alarm] = dicValue[item.ClientHandle];
+                else if (source is MachineAlarm machine && Enum.TryParse(item.Type, out MachineAlarmEnum machineAlarm))
+                    machine[machineAlarm] = dicValue[item.ClientHandle];
+            }
         }
 
         #region 配方下载

@@ -1,7 +1,14 @@
 using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using Common;
 using DeviceServiceEx;
 using DeviceServiceEx.Device;
 using CustomScale.Business.Common.SystemManage.SystemClass;
+using Opc.Ua.Reference.Client;
+using BaseSetting = CustomScale.Business.Common.SystemManage.SystemClass.SystemSetting;
+using SubDeviceService = DriverServiceEx.Device.DeviceService<DriverServiceEx.Device.Channel<DriverServiceEx.Device.Group<DriverServiceEx.Device.Item>>>;
 
 namespace OPC.MicroScale.Business.Common.SystemManage.SystemClass
 {
@@ -25,7 +32,7 @@ namespace OPC.MicroScale.Business.Common.SystemManage.SystemClass
     }
 
     /// <summary>
-    /// OPC 连接 (DeviceServiceEx) 与各工站的标签打印; 驱动服务端连接见 CustomScale.Business 的 SubsystemSetting
+    /// OPC 连接 (DeviceServiceEx) 与各工站的标签打印; 驱动服务端连接 (CustomScale.Business 的 SubsystemSetting) 由 ConnectServer 建立
     /// </summary>
     public static class OPCSystemSetting
     {
@@ -35,6 +42,31 @@ namespace OPC.MicroScale.Business.Common.SystemManage.SystemClass
         public static object printBarcode { get; set; }
         /// <summary>异常标签</summary>
         public static object printErrorBarcode { get; set; }
+
+        /// <summary>
+        /// 连接驱动服务端 (已连接时略过), 画面建立机台 (SwitchScale) 时 VanScale 读 SubsystemSetting 之前执行:
+        /// ZJ 主机按程序目录的 SubView.xml 启动 1 号设备 (产线的 PLC), 各产线通道读自 XML\SubDeviceService.xml
+        /// (DriverServiceEx 设备类型的 XmlSerializer 形式, 点位为 ZJ 主机的 Item). 失败只记日志
+        /// </summary>
+        /// <returns>systemSetting (供建构式传给 VanScale)</returns>
+        public static BaseSetting ConnectServer(BaseSetting systemSetting)
+        {
+            try
+            {
+                if (SubsystemSetting.ISubServer == null)
+                {
+                    using (XmlReader reader = XmlReader.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML", "SubDeviceService.xml")))
+                        SubsystemSetting.IDeviceService = (SubDeviceService)new XmlSerializer(typeof(SubDeviceService), new[] { typeof(Opc.Ua.Reference.Client.Device.Item) }).Deserialize(reader);
+                    var server = new Opc.Ua.Reference.Client.Device.Server { DeviceNo = 1 };
+                    SubsystemSetting.ISubServer = new ZJSession(new ZJConfig(server), server);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Program);
+            }
+            return systemSetting;
+        }
 
         /// <summary>
         /// 断开 OPC 与驱动服务端的连接
