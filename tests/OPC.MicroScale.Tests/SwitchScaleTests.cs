@@ -29,10 +29,12 @@ namespace OPC.MicroScale.Tests
         // The lines of earlier tests keep their 500 ms scale reads, each holding a pool thread until the stopped host times it out
         static SwitchScaleTests() { ThreadPool.SetMinThreads(64, 64); }
 
+        /// <summary>Waits for done; a check that throws (the line's threads change what it reads) counts as not yet</summary>
         static bool Until(Func<bool> done, int ms = 10000)
         {
-            for (int t = 0; t < ms && !done(); t += 50) Thread.Sleep(50);
-            return done();
+            Func<bool> check = () => { try { return done(); } catch (InvalidOperationException) { return false; } };
+            for (int t = 0; t < ms && !check(); t += 50) Thread.Sleep(50);
+            return check();
         }
 
         static void Line(int port, Action<FatekPlc> run)
