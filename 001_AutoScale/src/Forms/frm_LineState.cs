@@ -13,7 +13,7 @@ namespace AutoScale.Forms
     /// <summary>
     /// 产线点位的状态 (自动线的 IOState 与手动画面 Manual, 经 HostDialogs 打开): 产线通道中所列分组 (不列时为全部分组)
     /// 的点位 (Station 不空时只取 Name 为该工位桶号的点位), 经驱动服务端 (SubsystemSetting.ISubServer) 读出的值
-    /// (数值除以 10^DecimalDigit); 载入时读一次, 刷新时重读
+    /// (数值除以 10^DecimalDigit); 载入时逐组读一次, 刷新时重读
     /// </summary>
     public partial class frm_LineState : FrmTemp1
     {
@@ -31,7 +31,12 @@ namespace AutoScale.Forms
             foreach (Group<Item> group in (Line?.ListItems ?? new List<Group<Item>>()).Where(g => GroupNames.Length == 0 || GroupNames.Contains(g.Name)))
             {
                 ISubGroup subGroup = SubsystemSetting.ISubServer.CreateGroup(group);
-                subGroup.AsyncReadComplete += (ItemValues, requestHandle) => ValuesRead(group.Name, ItemValues);
+                int next = groups.Count + 1;
+                subGroup.AsyncReadComplete += (ItemValues, requestHandle) =>
+                {
+                    ValuesRead(group.Name, ItemValues);
+                    ReadValues(next);
+                };
                 groups.Add(subGroup);
                 foreach (Item item in Items(group))
                     dtItems.Rows.Add(group.Name, item.Name, item.Type, item.ClientHandle, "");
@@ -51,18 +56,20 @@ namespace AutoScale.Forms
             ReadValues();
         }
 
-        private void ReadValues()
+        /// <summary>
+        /// 从第 Index 个分组起逐组读取: 一组读完 (AsyncReadComplete) 再读下一组, 驱动服务端每次只扫一组的点位
+        /// </summary>
+        private void ReadValues(int Index = 0)
         {
-            foreach (ISubGroup group in groups)
+            if (Index >= groups.Count || IsDisposed) return;
+            try
             {
-                try
-                {
-                    group.AsyncRead(Items(group.DeviceGroup).ToArray(), group.DeviceGroup.TransactionID);
-                }
-                catch (Exception ex)
-                {
-                    global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.Communication);
-                }
+                groups[Index].AsyncRead(Items(groups[Index].DeviceGroup).ToArray(), groups[Index].DeviceGroup.TransactionID);
+            }
+            catch (Exception ex)
+            {
+                global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.Communication);
+                ReadValues(Index + 1);
             }
         }
 
