@@ -52,6 +52,8 @@ namespace AutoScale.Forms.Tests
                     Application.DoEvents();
                     Thread.Sleep(50);
                     shown = ((DataTable)dgv.DataSource)?.Rows.Cast<DataRow>().Select(rows).ToArray();
+                    // A point the line polls at the same time may come back timed out (the driver's nodes are shared): refresh, as the operator would
+                    if (t % 3000 == 2950 && dlg.Controls.Find("btnRefresh", true).FirstOrDefault() is Button refresh) refresh.PerformClick();
                 }
                 Ui.Dismiss(dlg);
             })));
