@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using AutoScale.BLL.Forms;
@@ -29,8 +28,8 @@ namespace AutoScale.Forms.Tests
 
         static void Line(int port, Action<FatekPlc> run)
         {
-            string file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ZJConfig).Assembly.CodeBase).LocalPath), "SubView.xml");
-            File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "RemotePort=\"\\d+\"", $"RemotePort=\"{port}\""));
+            string dir = Path.GetDirectoryName(new Uri(typeof(ZJConfig).Assembly.CodeBase).LocalPath);
+            File.WriteAllText(Path.Combine(dir, "SubView.xml"), File.ReadAllText(Path.Combine(dir, "Shipped", "SubView.xml")).Replace("RemotePort=\"500\"", $"RemotePort=\"{port}\""));
             using (var plc = new FatekPlc(port))
             {
                 plc.Start();
@@ -52,8 +51,6 @@ namespace AutoScale.Forms.Tests
                     Application.DoEvents();
                     Thread.Sleep(50);
                     shown = ((DataTable)dgv.DataSource)?.Rows.Cast<DataRow>().Select(rows).ToArray();
-                    // A point the line polls at the same time may come back timed out (the driver's nodes are shared): refresh, as the operator would
-                    if (t % 3000 == 2950 && dlg.Controls.Find("btnRefresh", true).FirstOrDefault() is Button refresh) refresh.PerformClick();
                 }
                 Ui.Dismiss(dlg);
             })));
