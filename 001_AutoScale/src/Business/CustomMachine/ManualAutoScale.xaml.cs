@@ -36,7 +36,8 @@ namespace AutoScale.Business.CustomMachine
         BitmapImage UnLockBucketImageSource = new BitmapImage(new Uri(@"/AutoScale;component/Images/UnLock2.png", UriKind.Relative));
         public ManualAutoScaleAttribute manualAutoScaleAttribute = new ManualAutoScaleAttribute();
         /// <summary>
-        /// Raised after each saved batch of this position (on a background thread).
+        /// Raised after each saved batch of this position (on a background thread); ManualScaleEPLA
+        /// uploads it to MES.
         /// </summary>
         public event StationUI.Manual.AutoScale.BatchCompleteEventArgs BatchComplete;
         #endregion
@@ -98,7 +99,7 @@ namespace AutoScale.Business.CustomMachine
 
         /// <summary>
         /// 工单列表: the first three orders of this machine, coloured by OrderState (1 waiting,
-        /// 2 running, other finished); an idle position then starts metering.
+        /// 2 running, other finished). The station takes the orders itself when the PLC drops Ready.
         /// </summary>
         public void GetWorkOrderSchedule()
         {
@@ -134,10 +135,6 @@ namespace AutoScale.Business.CustomMachine
                     manualAutoScaleAttribute.WorkOrderState_03 = orderState[2];
                     manualAutoScaleAttribute.WorkColor_03 = OrderColor(orderState[2]);
                 });
-                // An idle position starts the first queued order (RunMetering does nothing while the
-                // PLC reports Ready, i.e. an order is still running).
-                if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 && string.IsNullOrEmpty(scale.workOrderFormula.WorkOrderNo))
-                    Task.Run(() => scale.RunMetering());
             }
             catch (Exception ex)
             {

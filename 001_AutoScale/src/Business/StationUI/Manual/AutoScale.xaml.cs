@@ -99,7 +99,8 @@ namespace AutoScale.Business.StationUI.Manual
         /// <summary>
         /// This value mirrors the controller's Ready bit, refreshed about once a second by
         /// FpRealTimeValue_ReadMixedDataComplete. Only a change acts, and a falling edge clears the
-        /// current formula.
+        /// current formula and starts fetching the next order (PCUnReadyGetWork). Ready rises
+        /// again only once that order is downloaded, so one fetch runs per falling edge.
         /// </summary>
         public bool PCReady
         {
@@ -121,6 +122,7 @@ namespace AutoScale.Business.StationUI.Manual
                         // When the controller drops Ready, the station's order data is discarded.
                         // This includes after a stop or after the last batch.
                         workOrderFormula.Dispose();
+                        PCUnReadyGetWork();
                     }
                 }
             }
