@@ -16,7 +16,7 @@ namespace AutoScale
 {
     /// <summary>
     /// What the scale-line libraries (OPC.MicroScale, MODBUS.MicroScale) ask of the program and can't
-    /// reference: its dialogs, by name, and the manual weighing parameters. App hands them over at start.
+    /// reference: its dialogs, by name (and its label printer), and the manual weighing parameters. App hands them over at start.
     /// </summary>
     static class HostDialogs
     {
@@ -72,6 +72,10 @@ namespace AutoScale
                         global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.DATABASE);
                         return DialogResult.None;
                     }
+                case "PrintBarcode":
+                    // the line's batch label (label job, work order, batch, weight in g), with its job's words
+                    new BarcodePrint.Printer((string)Args[0]).PrintBarcode((string)Args[1], (string)Args[2], "", (double)Args[3], "", null);
+                    return DialogResult.OK;
                 default:
                     return DialogResult.None;
             }

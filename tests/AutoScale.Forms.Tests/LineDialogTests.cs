@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using AutoScale.BLL.Forms;
+using AutoScale.Business.Common.SystemClass;
 using Common;
 using FatekPlcStandIn;
 using OPC.MicroScale.Business.Common.SystemManage.SystemClass;
@@ -87,6 +89,39 @@ namespace AutoScale.Forms.Tests
                 Assert.Equal(new[] { " AG105 AG105", "NO.01 AA000 timeout " + language },
                     Shown(() => ss.ONS_ShowUploadAlarm(language, null), "dgvAlarm", r => r["No"] + " " + r["AlarmCode"] + " " + r["AlarmMsg"]).OrderBy(r => r));
             });
+        }
+
+        [Fact]
+        public void Uploads_print_their_batch_labels_with_the_line_job_until_printing_is_off()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "TSCLib" + Ui.Tag());
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("TSCLIB_DIR", dir);
+            // Printing on (App.config PrintBarcode=Y, user.ini IsPrint=Y), 001's shipped device file read as at start, the job as AutoDAMachine loads
+            SysteSetting.PrintBarcode = SysteSetting.IsPrint = true;
+            LoadDeviceXml.InitDevice();
+            OPCSetting.PrintStationName = "Scale01";
+            Line(15353, plc =>
+            {
+                var setting = new OPCSetting { MachineID = 1, PrintBarcode = true, IsPrint = true };
+                var ss = new ASFABEx(setting);
+                var batches = new BlockingCollection<int>();
+                ss.WorkOrderBatchChange += (wo, batch) => batches.Add(batch);
+                ss.UpdateWorkOrderBatch("WO38", 3, true);
+                Assert.True(batches.TryTake(out _, 1000));
+                foreach (ushort weight in new ushort[] { 1234, 507, 99 })
+                {
+                    if (weight == 99) setting.IsPrint = false;   // M073 through OnChangePrintSetting
+                    plc.Words["D"][200] = weight;
+                    plc.Bits["M"][20] = true;
+                    Assert.True(batches.TryTake(out _, 10000));
+                    for (int t = 0; t < 10000 && !plc.Bits["M"][21]; t += 50) Thread.Sleep(50);
+                    plc.Bits["M"][20] = false;
+                    for (int t = 0; t < 10000 && plc.Bits["M"][21]; t += 50) Thread.Sleep(50);
+                }
+            });
+            Assert.Equal(new[] { "工单:WO38", "批次:1", "重量:12.34 g", "工单:WO38", "批次:2", "重量:5.07 g" },
+                File.ReadAllLines(Path.Combine(dir, "TSC.prn")).Where(l => l.StartsWith("WINDOWSFONT")).Select(l => l.Split('"')[3]));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace OPC.MicroScale.Business.CustomMachine
     /// <summary>
     /// 自动线的机台: CustomScale.Business 的 VanScale (驱动服务端 SubsystemSetting 上的交握与读写组), 加上画面绑定的
     /// 机台、料桶、工单批次状态. PLC 要配方时以 FormualToChoose 请画面选配方, 画面以 ONS_ManualFormulaWrite 给出后写入;
-    /// PLC 上传称量时读出各桶重量, 记入料桶与批次, 批次加一. 建立时先连接驱动服务端 (OPCSystemSetting.ConnectServer);
+    /// PLC 上传称量时读出各桶重量, 记入料桶与批次, 批次加一 (打印开着时打印其标签). 建立时先连接驱动服务端 (OPCSystemSetting.ConnectServer);
     /// "Alarm" 分组的报警位设入 Alarm
     /// </summary>
     public class SwitchScale : VanScale
@@ -177,6 +177,9 @@ namespace OPC.MicroScale.Business.CustomMachine
                 batch.ActualTotalValue = ((double.TryParse(batch.ActualTotalValue, out double sum) ? sum : 0) + total).ToString();
                 AddLog?.Invoke("SwitchScale", "DataUpLoad", string.Join(",", dicValue.Keys), true);
                 WorkOrderBatchChange?.Invoke(CurrentWorkOrder.WorkOrderNo, CurrentWorkOrder.CurrentBatch);
+                // 批次标签: 条码打印 (PrintBarcode) 与标签打印 (IsPrint, M073) 都开时, 由主程序以画面给出的标签工单 (PrintStationName) 打印
+                if (opcSystemSetting.PrintBarcode && opcSystemSetting.IsPrint)
+                    HostDialog.Open("PrintBarcode", Common.SystemManage.SystemClass.SystemSetting.PrintStationName, batch.WorkOrderNo, batch.Batch, total);
             }
             catch (Exception ex)
             {

@@ -5,7 +5,7 @@ namespace OPC.MicroScale.Business.SystemConfig
 {
     /// <summary>
     /// 机台画面要打开的对话框属于主程序 (系统参数 frm_SystemConfig, 工厂参数 frm_FactoryConfig, 料仓参数, 上传报警, IO 状态,
-    /// 手动画面, 料仓与库存): 主程序在启动时给出 Show (对话框名, 参数) → 打开它并返回结果; 没有给出时不打开
+    /// 手动画面, 料仓与库存), 批次标签也由主程序打印: 主程序在启动时给出 Show (对话框名, 参数) → 打开它并返回结果; 没有给出时不打开
     /// </summary>
     public static class HostDialog
     {
