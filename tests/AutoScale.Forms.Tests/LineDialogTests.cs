@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using AutoScale.BLL.Forms;
+using CustomScale.Business.Common.SystemManage.SystemClass;
 using Common;
 using FatekPlcStandIn;
 using OPC.MicroScale.Business.Common.SystemManage.SystemClass;
@@ -17,8 +18,8 @@ namespace AutoScale.Forms.Tests
 {
     // The automatic line's dialogs and reloads, reached as AutoDAMachine reaches them (SwitchScale's ONS_* ->
     // HostDialog -> the program's HostDialogs, joined as App joins it). The line connects itself over 001's shipped
-    // SubView.xml (its port pointed at the Fatek stand-in) and XML/SubDeviceService.xml: M0 PLC state, M80 control point,
-    // M81 manual measuring signal, D210 scale 1's live weight, M51 machine motor overload, M52 bucket 1 time-out.
+    // SubView.xml (its port pointed at the Fatek stand-in) and XML/SubDeviceService.xml: M0 PLC state, M200-M207 control points and
+    // M210-M217 manual measuring signals of buckets 1-8, D210 scale 1's live weight, M51 machine motor overload, M52 bucket 1 time-out.
     public class LineDialogTests
     {
         static LineDialogTests() { ThreadPool.SetMinThreads(64, 64); }
@@ -62,15 +63,20 @@ namespace AutoScale.Forms.Tests
         {
             Line(15350, plc =>
             {
-                plc.Bits["M"][0] = plc.Bits["M"][80] = true;
+                plc.Bits["M"][0] = plc.Bits["M"][202] = true;
                 plc.Words["D"][210] = 1234;
                 var ss = new HMI(new OPCSetting { MachineID = 1 });
                 for (int t = 0; t < 10000 && !ss.MachineRealTime.Connected; t += 50) Thread.Sleep(50);
                 string[] groups = { "DeviceState", "ControlPoint", "ManualMeasuringSignal", "ScaleRealValue" };
                 Func<DataRow, string> value = r => r["Value"].ToString() == "" ? "" : r["Group"] + " " + r["Name"] + r["Type"] + "=" + r["Value"];
-                Assert.Equal(new[] { "DeviceState =True", "ScaleRealValue 1=12.34", "ControlPoint =True", "ManualMeasuringSignal =False" },
-                    Shown(ss.ONS_ShowIOState, "dgvItems", value).Where(v => groups.Contains(v.Split(' ')[0])));
-                Assert.Equal(new[] { "ControlPoint =True", "ManualMeasuringSignal =False" }, Shown(ss.ONShowManual, "dgvItems", value));
+                Assert.Equal(new[] { "DeviceState =True", "ScaleRealValue 1=12.34", "ControlPoint 3=True" },
+                    Shown(ss.ONS_ShowIOState, "dgvItems", value).Where(v => groups.Contains(v.Split(' ')[0]) && !v.EndsWith("False")));
+                string[] manual = Shown(ss.ONShowManual, "dgvItems", value);
+                Assert.Equal(16, manual.Length);
+                Assert.Equal(new[] { "ControlPoint 3=True" }, manual.Where(v => v.EndsWith("True")));
+                // a manual-scale position's page (HostDialogs.ShowStationManual): the points named by its bucket number
+                Assert.Equal(new[] { "ControlPoint 3=True", "ManualMeasuringSignal 3=False" },
+                    Shown(() => new frm_LineState("手动画面", SubsystemSetting.IDeviceService.ListItems.Single(c => c.LineNo == "1"), "3", "ControlPoint", "ManualMeasuringSignal").ShowDialog(), "dgvItems", value));
             });
         }
 

@@ -48,6 +48,35 @@ namespace AutoScale.Tests
             Assert.Single(LoadDeviceXml.printBarcodes, p => p.StationName == "Scale012DBarcode");
         }
 
+        /// <summary>
+        /// What the stations look up beyond their windows' start: ManualScaleSWS's upload point and label jobs (by MachineID),
+        /// MicroScale's abnormal repair (steps 1..n) and batch label, M029's I/O tables (numeric Titles: those up to MachineType
+        /// are listed), and ManualScaleOffline's bucket station (MSBucket 1) under each of its three names.
+        /// </summary>
+        [Fact]
+        public void TheShippedDeviceFileHoldsWhatTheStationsLookUp()
+        {
+            LoadDeviceXml.InitDevice();
+            foreach (string id in new[] { "1", "2", "3", "4", "5", "6", "7", "8" })
+            {
+                AssertHolds("1" + id, new[] { "RealTimeValue", "Upload" });
+                Assert.NotEmpty(LoadDeviceXml.printBarcodes.Single(p => p.StationName == id).printWords);
+            }
+            Assert.NotEmpty(LoadDeviceXml.printBarcodes.Single(p => p.StationName == "MMicroScale012DBarcode").printCodes);
+            var micro = LoadDeviceXml.listDeviceServices.Single(d => d.Name == "MMicroScale01").listGroups;
+            var repair = micro.Single(g => g.Name == "AbnormalRepair").listDevices;
+            Assert.Equal(Enumerable.Range(1, repair.Count), repair.Select(d => d.Step));
+            foreach (string g in new[] { "INCH_ON_T", "INCH_OFF_T", "S_OV_T", "CancelLoad" })
+                Assert.Equal(Enumerable.Range(1, g == "CancelLoad" ? 8 : 12), micro.Single(x => x.Name == g).listDevices.Select(d => int.Parse(d.Title)));
+            Assert.All(micro.Single(x => x.Name == "OTHER").listDevices, d => Assert.False(string.IsNullOrEmpty(d.Description)));
+            string[] bucket = Enumerable.Range(1, 8).Select(i => i.ToString()).ToArray();
+            foreach (string name in new[] { "PCManualScale", "OfflineManualScale", "OfflineManualScaleLamp" })
+                AssertHolds(name,
+                    new[] { "RealTimeValue", "WeightConfirm" }.Concat(bucket.Select(i => "DischargeCoverInput" + i)).ToArray(),
+                    new[] { "WeighingLight", "RedLight", "GreenLight" },
+                    new[] { "DischargeCoverOutput" }.Concat(bucket.Select(i => "DischargeCoverOutput" + i)).ToArray());
+        }
+
         /// <summary>The service on 127.0.0.1 with a numeric port, each group (first item) holding one point of each title.</summary>
         static void AssertHolds(string service, params string[][] groups)
         {

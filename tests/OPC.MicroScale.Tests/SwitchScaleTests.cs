@@ -21,8 +21,8 @@ namespace OPC.MicroScale.Tests
     /// <summary>
     /// The automatic line as AutoDAMachine creates it: a SwitchScale kind that connects itself (OPCSystemSetting.ConnectServer)
     /// to the ZJ host over 001's shipped SubView.xml, its port pointed at the Fatek stand-in PLC, and to the line's channel in
-    /// 001's shipped XML/SubDeviceService.xml. Points as shipped: M0 PLC state, M10/M11 formula request/receive, D100 SET and
-    /// D101 SP2 of conduit 1, D120 measuring flag, M20/M21 upload, D200/D201 bucket weights, M30/M31 run, M35 pause, M50 emergency stop, M52 bucket 1 time-out.
+    /// 001's shipped XML/SubDeviceService.xml. Points as shipped: M0 PLC state, M10/M11 formula request/receive, D100-D105 SET/SP2/SP3/INC/DRO/OVE
+    /// of bucket NO.01, D120 measuring flag, M20/M21 upload, D200/D201 bucket weights, M30/M31 run, M35 pause, M50 emergency stop, M52 bucket 1 time-out.
     /// </summary>
     public class SwitchScaleTests
     {
@@ -55,8 +55,9 @@ namespace OPC.MicroScale.Tests
             Line(15300, plc =>
             {
                 var ss = new ASFABEx(new OPCSetting { MachineID = 1, ScaleNum = 6, EachScaleBucketNum = 2 });
+                // picked as AutoDAMachine builds it: ConduitNo is the bucket number, the serial its last two digits
                 ss.FormualToChoose += workOrder => ss.ONS_ManualFormulaWrite(new FormulaDetailModel
-                { ConduitNo = "1", ConduitSerialNo = 1, BucketNo = "A01", MaterialNo = "M-7", WorkOrderNo = "WO1", SetValue = 12.345m, Speed2 = 5.5m });
+                { ConduitNo = "NO.01", ConduitSerialNo = 1, BucketNo = "NO.01", MaterialNo = "M-7", WorkOrderNo = "WO1", SetValue = 12.345m, Speed2 = 5.5m, Speed3 = 2.5m, Inch = 0.7m, Drop = 0.12m });
                 var batches = new BlockingCollection<string>();
                 ss.WorkOrderBatchChange += (wo, batch) => batches.Add(wo + " " + batch);
                 Assert.False(ss.ONSystemRun());
@@ -70,7 +71,7 @@ namespace OPC.MicroScale.Tests
 
                 plc.Bits["M"][10] = true;
                 Assert.True(Until(() => plc.Bits["M"][11] && ss.TanksRealTime.TankNotify_NO_01.MaterialNo == "M-7"));
-                Assert.Equal(new ushort[] { 1234, 55 }, plc.Words["D"].Skip(100).Take(2));
+                Assert.Equal(new ushort[] { 1234, 55, 25, 7, 12, 0 }, plc.Words["D"].Skip(100).Take(6));
                 Assert.Equal(1, plc.Words["D"][120]);
                 plc.Bits["M"][10] = false;
                 Assert.True(Until(() => !plc.Bits["M"][11]));
@@ -99,7 +100,7 @@ namespace OPC.MicroScale.Tests
                 var ss = new HMI(new OPCSetting { MachineID = 1 });
                 int asked = 0;
                 ss.FormualToChoose += workOrder => asked++;
-                ss.ONS_ManualFormulaWrite(new FormulaDetailModel { ConduitNo = "1", ConduitSerialNo = 2, SetValue = 3.21m, Speed2 = 1.2m });
+                ss.ONS_ManualFormulaWrite(new FormulaDetailModel { ConduitNo = "NO.01", ConduitSerialNo = 2, SetValue = 3.21m, Speed2 = 1.2m });
                 Thread.Sleep(500);
                 Assert.Equal(0, plc.Words["D"][100]);   // nothing is written before the PLC asks
 
