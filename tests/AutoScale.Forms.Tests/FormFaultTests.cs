@@ -111,5 +111,47 @@ namespace AutoScale.Forms.Tests
             finally { UserAuthority.Common.Mtd.UserGroupNo = group; }
             Assert.Equal("A", Ui.Scalar("SELECT Authority FROM t_BAS_Formula WHERE FormulaCode = @p0", code));
         }
+
+        [Fact]
+        public void M008_quantity_typed_then_saved_is_booked_and_a_negative_one_refused()
+        {
+            string bucket = "B" + Ui.Tag();
+            Ui.Exec("INSERT INTO t_BAS_BucketStock (BucketNo, MaterialNo, Qty, Validflag, CreateTime) VALUES (@p0, 'M1', 10, 1, GETDATE())", bucket);
+            Ui.Run(() =>
+            {
+                var frm = Ui.Open(new frm_BucketStockAdjust());
+                var dgv = Ui.Find<DataGridView>(frm, "dgvStock");
+                Ui.Type(dgv, Row(dgv, "BucketNo", bucket).Index, "Qty", "-1");
+                Assert.Contains("库存数不能为空或负数", Ui.Describe(Ui.Click(frm, "btnSave").Single()));
+                Ui.Type(dgv, Row(dgv, "BucketNo", bucket).Index, "Qty", "25");
+                Assert.Empty(Ui.Click(frm, "btnSave"));
+                frm.Close();
+            });
+            Assert.Equal(25m, Convert.ToDecimal(Ui.Scalar("SELECT SUM(Qty) FROM t_BAS_BucketStock WHERE BucketNo = @p0", bucket)));
+        }
+
+        [Fact]
+        public void M055_column_hidden_is_hidden_in_M056()
+        {
+            string xml = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml"), shipped = System.IO.File.ReadAllText(xml);
+            Mtd.Language = "en-US";
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var m055 = Ui.Open(new frm_ReportView());
+                    Ui.Find<ComboBox>(m055, "cmbReportNames").SelectedValue = "frm_PrintBarcodedgvWeighing";
+                    var dgv = Ui.Find<DataGridView>(m055, "dgvReportColumnVisible");
+                    typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(dgv, new object[] { new DataGridViewCellEventArgs(dgv.Columns["ColumnVisible"].Index, Row(dgv, "ColumnName", "Barcode").Index) });
+                    m055.Close();
+                    var m056 = Ui.Open(new frm_PrintBarcode());
+                    Assert.False(Ui.Find<DataGridView>(m056, "dgvWeighing").Columns["Barcode"].Visible);
+                    Assert.True(Ui.Find<DataGridView>(m056, "dgvWeighing").Columns["Batch"].Visible);
+                    m056.Close();
+                });
+            }
+            finally { System.IO.File.WriteAllText(xml, shipped); Mtd.Language = null; }
+        }
     }
 }

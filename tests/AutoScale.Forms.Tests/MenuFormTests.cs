@@ -78,16 +78,15 @@ namespace AutoScale.Forms.Tests
                 Ui.Find<TextBox>(frm, "txtFormulaName").Text = "red";
                 Ui.Find<TextBox>(frm, "txtFormulaGroupNo").Text = "G" + code;
                 Assert.Empty(Ui.Click(frm, "btnAdd"));
-                var entries = (DataTable)Ui.Find<DataGridView>(frm, "dgvEntry").DataSource;
-                Assert.Empty(entries.Rows);
-                entries.Rows.Add(null, part, null, "NO.01", 120.5m, null, 0.2m, 0.1m, 0.01m, 0.005m, 0.002m);
-                // a detail without a weight is refused, nothing is written
-                var zero = entries.Rows.Add(null, part, null, "NO.02", 0m);
+                // two details typed into the grid's blank last row; a detail without a weight is refused, nothing is written
+                var dgv = Ui.Find<DataGridView>(frm, "dgvEntry");
+                Ui.Type(dgv, 0, "MaterialNo", part);
+                Ui.Type(dgv, 0, "MaterialWeight", "120.5");
+                Ui.Type(dgv, 1, "MaterialNo", part);
                 Assert.Single(Ui.Click(frm, "btnSave"));
                 Assert.Equal(0, Convert.ToInt32(Ui.Scalar("SELECT COUNT(*) FROM t_BAS_FormulaEntry e JOIN t_BAS_Formula f ON f.GUID = e.GUID WHERE f.FormulaCode = @p0", code)));
-                zero["MaterialWeight"] = 30m;
+                Ui.Type(dgv, 1, "MaterialWeight", "30");
                 Assert.Empty(Ui.Click(frm, "btnSave"));
-                Assert.Equal(2, ((DataTable)Ui.Find<DataGridView>(frm, "dgvEntry").DataSource).Rows.Count);
                 Assert.Equal(150.5m, Convert.ToDecimal(Rows(Ui.Find<DataGridView>(frm, "dgvFormula"), "FormulaCode", code).Single()["MaterialTotalWeight"]));
                 frm.Close();
             });

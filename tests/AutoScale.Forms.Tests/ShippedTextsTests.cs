@@ -29,6 +29,9 @@ namespace AutoScale.Forms.Tests
                     Assert.Equal(2, bank.GetWords("Units", 3).Rows.Count);
                     foreach (string form in new[] { "frm_Rpt_RdlcEmptyBucketCheckScaleRecord", "frm_Rpt_RdlcAutoCheckScaleRecord" })
                         Assert.Equal(2, bank.GetMultiLanguageWords(form).Select("ControlName IN ('W1168', 'W1169')").Length);
+                    // the titles of M011, M056 (whose grids take M055's column choices only with words here) and the M054/M058 viewers
+                    foreach (string form in new[] { "frm_FinishWorkOrder", "frm_PrintBarcode", "frm_Rpt_RdlcEmptyBucketCheckScaleRecord", "frm_Rpt_RdlcAutoCheckScaleRecord" })
+                        Assert.Single(bank.GetMultiLanguageWords(form).Select("ControlName='" + form + "'"));
                     var names = bank.GetMultiLanguageWords("frm_ReportView");
                     Assert.All(xml.Tables.Cast<DataTable>(), t => Assert.Single(names.Select("ControlName='" + t.TableName + "'")));
                     Assert.NotEqual("AE011", bank.GetLanguageTextByWordCode("AE011"));

@@ -95,6 +95,14 @@ namespace AutoScale.Forms.Tests
             return opened;
         }
 
+        /// <summary>Types text into a grid cell as the operator does: the cell made current and edited; the next move or Save ends the edit.</summary>
+        public static void Type(DataGridView dgv, int row, string column, string text)
+        {
+            dgv.CurrentCell = dgv.Rows[row].Cells[column];
+            Assert.True(dgv.BeginEdit(true));
+            dgv.EditingControl.Text = text;
+        }
+
         public static object Scalar(string sql, params object[] values) =>
             DbHelperSQL.GetSingle(sql, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray());
 

@@ -54,6 +54,8 @@ namespace AutoScale.Forms
             try
             {
                 dgvStock.EndEdit();
+                // the grid's EndEdit leaves the row being edited in edit (RowState Unchanged): its edit is ended here
+                BindingContext[dtStock].EndCurrentEdit();
                 foreach (DataRow row in dtStock.Rows)
                 {
                     decimal qty;

@@ -90,6 +90,9 @@ namespace AutoScale.Forms
             try
             {
                 dtEntry = bf.GetFormulaEntryParam(new FormulaEntryParamModel { MFormulaGUID = SelectedGUID });
+                // a blank row at the end to type the next detail into (the grid adds none: on Mono its own new row
+                // went into the table empty as it was entered, and the rows typed after it were lost)
+                dtEntry.Rows.Add();
                 dgvEntry.DataSource = dtEntry;
                 foreach (string c in new[] { "EntryID", "ParamID", "PartName", "UpdateTime", "CreateTime" })
                     if (dgvEntry.Columns.Contains(c)) dgvEntry.Columns[c].ReadOnly = true;
@@ -98,6 +101,14 @@ namespace AutoScale.Forms
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// A detail typed into the blank last row: another blank row for the next one
+        /// </summary>
+        private void dgvEntry_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex == dgvEntry.Rows.Count - 1) dtEntry.Rows.Add();
         }
 
         /// <summary>
@@ -149,7 +160,7 @@ namespace AutoScale.Forms
         }
 
         /// <summary>
-        /// 存档所选配方的明细: 每行须有原料, 重量须大于 0
+        /// 存档所选配方的明细: 每行须有原料, 重量须大于 0 (空白行不算明细, 不存)
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -162,9 +173,11 @@ namespace AutoScale.Forms
                     return;
                 }
                 dgvEntry.EndEdit();
+                BindingContext[dtEntry].EndCurrentEdit();
+                DataRow[] blank = dtEntry.Select("ISNULL(MaterialNo, '') = '' AND MaterialWeight IS NULL");
                 foreach (DataRow row in dtEntry.Rows)
                 {
-                    if (row.RowState == DataRowState.Deleted) continue;
+                    if (row.RowState == DataRowState.Deleted || Array.IndexOf(blank, row) >= 0) continue;
                     decimal w;
                     if (Convert.ToString(row["MaterialNo"]).Trim() == "" || !decimal.TryParse(Convert.ToString(row["MaterialWeight"]), out w) || w <= 0)
                     {
@@ -172,6 +185,7 @@ namespace AutoScale.Forms
                         return;
                     }
                 }
+                foreach (DataRow row in blank) row.Delete();
                 string code = Convert.ToString(dgvFormula.CurrentRow.Cells["FormulaCode"].Value);
                 bf.SaveFormulaEntries(guid, dtEntry);
                 BindFormula();
@@ -211,8 +225,9 @@ namespace AutoScale.Forms
             this.dgvFormula = new DataGridView { Name = "dgvFormula", Dock = DockStyle.Fill, AllowUserToAddRows = false, ReadOnly = true, MultiSelect = false,
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White };
             this.dgvFormula.SelectionChanged += new EventHandler(this.dgvFormula_SelectionChanged);
-            this.dgvEntry = new DataGridView { Name = "dgvEntry", Dock = DockStyle.Fill, AllowUserToAddRows = true, AllowUserToDeleteRows = true,
+            this.dgvEntry = new DataGridView { Name = "dgvEntry", Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = true,
                 AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, BackgroundColor = System.Drawing.Color.White };
+            this.dgvEntry.CellValueChanged += new DataGridViewCellEventHandler(this.dgvEntry_CellValueChanged);
             this.split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, Name = "split" };
             this.split.Panel1.Controls.Add(this.dgvFormula);
             this.split.Panel2.Controls.Add(this.dgvEntry);

@@ -38,9 +38,10 @@ namespace AutoScale.Forms
             try
             {
                 // With no file the data set stays empty, and the combo box is left unfilled.
-                if (File.Exists(Application.StartupPath + "/XML/ReportColumnDisplay.xml"))
+                // beside the program, where FrmTemp reads it
+                if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml")))
                 {
-                    dsReportColumnDisplay.ReadXml(Application.StartupPath + "/XML/ReportColumnDisplay.xml");
+                    dsReportColumnDisplay.ReadXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml"));
                 }
             }
             catch (Exception ex)
@@ -177,7 +178,7 @@ namespace AutoScale.Forms
 
                     // Every click writes the whole data set back to the file at once, all reports
                     // included, before the grid is rebuilt from it.
-                    dsReportColumnDisplay.WriteXml(Application.StartupPath + "/XML/ReportColumnDisplay.xml");  //保存修改
+                    dsReportColumnDisplay.WriteXml(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml"));  //保存修改
                     // The grid is rebound from the data set rather than edited in place, so it
                     // always shows what was just saved.
                     SetdgvReportColumnVisible();

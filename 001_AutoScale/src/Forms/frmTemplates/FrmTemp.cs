@@ -313,9 +313,10 @@ namespace AutoScale.Forms.frmTemplates
         {
             try
             {
-                if (System.IO.File.Exists(Application.StartupPath + "/XML/ReportColumnDisplay.xml"))
+                // beside the program (as Setting.ini): Application.StartupPath is the folder of whatever exe hosts the forms
+                if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml")))
                 {
-                    dsReportColumnDisplay.ReadXml(Application.StartupPath + "/XML/ReportColumnDisplay.xml");
+                    dsReportColumnDisplay.ReadXml(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "XML/ReportColumnDisplay.xml"));
                 }
             }
             catch (Exception ex)
