@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,12 +12,15 @@ using DriverServiceEx.Device;
 using OPC.MicroScale.Business.CustomMachine;
 using OPC.MicroScale.Business.MicroScale;
 using ModbusTemplate = MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS.CustomTemplate;
+using Metering = MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS.Metering;
+using WorkOrderNotify = MODBUS.MicroScale.Business.PropertyUI.DProperty.WorkOrderNotify;
 
 namespace AutoScale
 {
     /// <summary>
     /// What the scale-line libraries (OPC.MicroScale, MODBUS.MicroScale) ask of the program and can't
-    /// reference: its dialogs, by name, and the manual weighing parameters. App hands them over at start.
+    /// reference: its dialogs, by name, the manual weighing parameters, and a manual-scale position's orders and records
+    /// (its Metering). App hands them over at start.
     /// </summary>
     static class HostDialogs
     {
@@ -35,7 +39,8 @@ namespace AutoScale
 
         /// <summary>
         /// Opens the dialog the library names; the Action among its arguments runs after a save.
-        /// MaterialTank and MaterialStock open nothing: they reload the machine's tanks from the database.
+        /// MaterialTank and MaterialStock open nothing: they reload the machine's tanks from the database; nor do WorkOrder,
+        /// WeighingRecord and WorkOrderState (a manual-scale position's metering), OK when done.
         /// A name the program has no dialog for opens nothing.
         /// </summary>
         static DialogResult Show(string Name, object[] Args)
@@ -72,6 +77,19 @@ namespace AutoScale
                         global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.DATABASE);
                         return DialogResult.None;
                     }
+                case "WorkOrder":
+                case "WeighingRecord":
+                case "WorkOrderState":
+                    try
+                    {
+                        return Name == "WorkOrder" ? TakeWorkOrder((Metering)Args[0]) : Name == "WeighingRecord" ? AddWeighingRecord((Metering)Args[0], (decimal)Args[1])
+                            : new BLL.Manual.B_WorkOrder().UpdateWorkOrderState((string)Args[0], (int)Args[1]) ? DialogResult.OK : DialogResult.None;
+                    }
+                    catch (Exception ex)
+                    {
+                        global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.DATABASE);
+                        return DialogResult.None;
+                    }
                 default:
                     return DialogResult.None;
             }
@@ -96,6 +114,47 @@ namespace AutoScale
         {
             ModbusTemplate station = (ModbusTemplate)Station;
             return new Forms.frm_LineState("手动画面", Line(station.SystemSetting), station.BucketNo.ToString(), ManualGroups).ShowDialog();
+        }
+
+        /// <summary>
+        /// A manual-scale position's (MODBUS.MicroScale) next order: the first queued order whose MachineCode is its bucket
+        /// number, as its schedule reads them, becomes its current order (CurrentBatch: the batches done) and is marked producing
+        /// </summary>
+        static DialogResult TakeWorkOrder(Metering Position)
+        {
+            DataTable orders = new BLL.Manual.B_WorkOrder().GetWorkOrder(Position.BucketNo.ToString()).Tables[0];
+            if (orders.Rows.Count == 0) return DialogResult.None;
+            DataRow row = orders.Rows[0];
+            Position.Order = row;
+            Position.CurrentWorkOrder.WorkOrderNo = row["WorkOrderNo"].ToString();
+            Position.CurrentWorkOrder.FormulaNo = row["ProductNo"].ToString();
+            Position.CurrentWorkOrder.Batch = Convert.ToInt32(row["Batch"]);
+            Position.CurrentWorkOrder.CurrentBatch = Convert.ToInt32(row["CurrentBatch"]) - 1;
+            Position.CurrentWorkOrder.SettingValue = Convert.ToDecimal(row["SetValue"]);
+            Position.CurrentWorkOrder.Tolerance = Convert.ToDecimal(row["Tolerance"]);
+            new BLL.Manual.B_WorkOrder().UpdateWorkOrderState(Position.CurrentWorkOrder.WorkOrderNo, 2);
+            return DialogResult.OK;
+        }
+
+        /// <summary>
+        /// A manual-scale position's batch weighed (kg): its record and the batch's completion barcode (the order number and
+        /// the batch, as StationUI.Manual.AutoScale's), the label printed by the position's printer (ModbusSystemSetting.printBarcode)
+        /// </summary>
+        static DialogResult AddWeighingRecord(Metering Position, decimal Weight)
+        {
+            DataRow row = (DataRow)Position.Order;
+            WorkOrderNotify wo = Position.CurrentWorkOrder;
+            int batch = wo.CurrentBatch + 1;
+            var record = new Model.Manual.WeighingRecordModel { WorkOrderNo = wo.WorkOrderNo, Batch = batch, ChannelNo = row["ChannelNo"].ToString(),
+                MaterialNo = row["MaterialNo"].ToString(), MaterialName = row["MaterialName"].ToString(), SetValue = wo.SettingValue, WeighingValue = Weight };
+            var completion = new Model.Manual.WorkOrderCompletionBarcodeModel { WorkOrderNo = wo.WorkOrderNo, ProductNo = wo.FormulaNo, Barcode = wo.WorkOrderNo + batch.ToString("0000"),
+                MaterialNo = record.MaterialNo, MaterialName = record.MaterialName, Batch = wo.Batch, CurrentBatch = batch, listWeighingRecordModels = new List<Model.Manual.WeighingRecordModel> { record } };
+            BLL.Manual.B_WeighingRecord records = new BLL.Manual.B_WeighingRecord();
+            records.AddRealTimeWeighingRecord(record);
+            (Position.PrintBarcode as BarcodePrint.Printer)?.PrintBarcode(wo.WorkOrderNo, batch.ToString(), wo.FormulaNo, (double)(Weight * 1000), completion.Barcode, new Model.WorkOrderCompletionBarcodeModel
+            { listWeighingRecordModels = new List<Model.WeighingRecordModel> { new Model.WeighingRecordModel { MaterialNo = record.MaterialNo, MaterialName = record.MaterialName, SetValue = wo.SettingValue } } });
+            records.AddWeighingRecord(completion);
+            return DialogResult.OK;
         }
 
         /// <summary>

@@ -117,6 +117,8 @@ namespace AutoScale
                         ModbusSystemSetting.PrintStationName = "Scale012DBarcode";
                     else
                         ModbusSystemSetting.PrintStationName = "Scale01";
+                    // The positions' label printer: the label job of that station (none: nothing is printed)
+                    ModbusSystemSetting.printBarcode = new BarcodePrint.Printer(ModbusSystemSetting.PrintStationName);
                     // The templates' TankRealTime reads SubsystemSetting: the driver host and the line's channel
                     OPC.MicroScale.Business.Common.SystemManage.SystemClass.OPCSystemSetting.ConnectServer(modbusSystemSetting);
                 }

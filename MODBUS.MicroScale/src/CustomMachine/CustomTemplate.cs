@@ -13,7 +13,7 @@ using MODBUS.MicroScale.Business.PropertyUI.DProperty;
 namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
 {
     /// <summary>
-    /// 手工秤 (Modbus) 一个工位的模版, 放在工位画面的 PLCStateGrid 里: 料桶实时值 (TankRealTime), 当前工单, 运行状态
+    /// 手工秤 (Modbus) 一个工位的模版, 放在工位画面的 PLCStateGrid 里: 料桶实时值 (TankRealTime), 计量 (Metering: 当前工单, 运行状态)
     /// </summary>
     public class CustomTemplate : UserControl
     {
@@ -37,10 +37,11 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
         public object PrintBarcode { get; }
         public object PrintErrorBarcode { get; }
         public SystemSetting SystemSetting { get; }
-        public WorkOrderNotify CurrentWorkOrder { get; } = new WorkOrderNotify();
+        public WorkOrderNotify CurrentWorkOrder { get { return metering.CurrentWorkOrder; } }
         public PLCConnectionState MachineRealTime { get; } = new PLCConnectionState();
-        public SystemEnum.RunningState MState { get; set; } = SystemEnum.RunningState.未连接;
+        public SystemEnum.RunningState MState { get { return metering.MState; } set { metering.MState = value; } }
         private readonly TankRealTime tankRealTime;
+        private readonly Metering metering;
         public TanksNotify TanksRealTime { get { return tankRealTime.TanksRealTime; } }
 
         public CustomTemplate(object PrintBarcode, object PrintErrorBarcode, SystemSetting SystemSetting, int BucketNo)
@@ -51,6 +52,10 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
             this.BucketNo = BucketNo;
             tankRealTime = new TankRealTime(SystemSetting, BucketNo);
             tankRealTime.PLCStateChange += state => EPLCStateChange?.Invoke(state);
+            metering = new Metering(tankRealTime, PrintBarcode);
+            metering.License += obj => ELicense == null || ELicense(this);
+            metering.WorkOrderStateChange += obj => EWorkOrderStateChange?.Invoke(this);
+            metering.MaterialStockChange += obj => EMaterialStockChange?.Invoke(this);
             CurrentWorkOrder.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == "CurrentBatch" && !string.IsNullOrEmpty(CurrentWorkOrder.WorkOrderNo))
@@ -63,10 +68,7 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
         public void PLCStateChange(bool isState)
         {
             MachineRealTime.PLCState = isState;
-            if (!isState)
-                MState = SystemEnum.RunningState.未连接;
-            else if (MState == SystemEnum.RunningState.未连接)
-                MState = SystemEnum.RunningState.运行;
+            metering.PLCStateChange(isState);
         }
 
         public TankNotify OnS_GetTankRealTime(int BucketNo)
@@ -75,14 +77,9 @@ namespace MODBUS.MicroScale.Business.CustomMachine.ManualScaleSWS
         }
 
         /// <summary>
-        /// 工单结束后: 连着 PLC 且授权通过时请画面载入下一工单
+        /// 工单结束后: 连着 PLC 且授权通过时取下一张工单计量
         /// </summary>
-        public void NextMeteringJudge()
-        {
-            if (MState == SystemEnum.RunningState.未连接 || (ELicense != null && !ELicense(this)))
-                return;
-            EWorkOrderStateChange?.Invoke(this);
-        }
+        public void NextMeteringJudge() { metering.NextMeteringJudge(); }
 
         /// <summary>手动画面 (主程序的对话框 "Manual", 经 HostDialog 打开)</summary>
         public void ONShowManual() { HostDialog.Open("Manual", this); }

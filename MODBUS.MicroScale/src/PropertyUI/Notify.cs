@@ -98,7 +98,7 @@ namespace MODBUS.MicroScale.Business.PropertyUI.DProperty
     }
 
     /// <summary>
-    /// 工位当前的工单: 批次, 配方, 设定值, 计量中与结单
+    /// 工位当前的工单: 批次 (CurrentBatch 为已称的批数), 配方, 设定值与允差 (kg), 计量中与结单
     /// </summary>
     public class WorkOrderNotify : Notify, IDisposable
     {
@@ -112,6 +112,8 @@ namespace MODBUS.MicroScale.Business.PropertyUI.DProperty
         public int Batch { get { return _Batch; } set { _Batch = value; OnPropertyChanged("Batch"); } }
         private decimal _SettingValue;
         public decimal SettingValue { get { return _SettingValue; } set { _SettingValue = value; OnPropertyChanged("SettingValue"); } }
+        private decimal _Tolerance;
+        public decimal Tolerance { get { return _Tolerance; } set { _Tolerance = value; OnPropertyChanged("Tolerance"); } }
         private bool _Metering;
         public bool Metering { get { return _Metering; } set { _Metering = value; OnPropertyChanged("Metering"); } }
         private bool _isComplete;
@@ -127,6 +129,7 @@ namespace MODBUS.MicroScale.Business.PropertyUI.DProperty
             CurrentBatch = 0;
             Batch = 0;
             SettingValue = 0;
+            Tolerance = 0;
             Metering = false;
             isComplete = false;
             workOrderEnd = false;

@@ -359,6 +359,9 @@ namespace AutoScale.Business.CustomMachine
                                 break;
                         }
                     }
+                    // An idle position takes the first queued order (the template, a UI element, is added after the tile is built)
+                    if (ds.Tables[0].Rows.Count > 0)
+                        Dispatcher.BeginInvoke(new Action(() => (PLCStateGrid.Children.Count > 0 ? PLCStateGrid.Children[0] as CustomTemplate : null)?.NextMeteringJudge()));
                 }
             }
             catch (Exception ex)
