@@ -110,20 +110,23 @@ namespace DeviceService
         }
 
         /// <summary>
-        /// 混合写入 (49): Values[i, 0] 地址, Values[i, 1] 值 (位 "1"/"0", 寄存器十六进制文本)
+        /// 混合写入 (49): Values[i, 0] 地址, Values[i, 1] 值 (位 "1"/"0", 寄存器十六进制文本); 没有地址的行不写 (ucBarcodeScanMS 的全部锁盖多留一行)
         /// </summary>
         public void WriteMixedData(string IP, int Port, string StationNo, CommandCode Code, string[,] Values)
         {
             Dictionary<string, string> written = new Dictionary<string, string>();
-            StringBuilder body = new StringBuilder(Values.GetLength(0).ToString("X2"));
+            StringBuilder body = new StringBuilder();
+            int count = 0;
             for (int i = 0; i < Values.GetLength(0); i++)
             {
+                if (Values[i, 0] == null) continue;
+                count++;
                 Point p = Point.Parse(Values[i, 0]);
                 string value = Values[i, 1];
                 written[p.Key(0)] = value;
                 body.Append(p.Name(0, true)).Append(p.Bit ? (value == "1" ? "1" : "0") : value.PadLeft(p.Width, '0'));
             }
-            Send(IP, Port, StationNo, "49", body.ToString(), WriteMixedDataComplete, false, reply => written);
+            Send(IP, Port, StationNo, "49", count.ToString("X2") + body, WriteMixedDataComplete, false, reply => written);
         }
 
         /// <summary>

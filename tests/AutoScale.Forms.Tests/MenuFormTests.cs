@@ -124,6 +124,58 @@ namespace AutoScale.Forms.Tests
         }
 
         [Fact]
+        public void M010_orders_are_the_ones_the_PC_manual_scale_takes_weighs_and_ends()
+        {
+            string code = "W" + Ui.Tag(), guid = Guid.NewGuid().ToString(), first = "PR" + Ui.Tag(), second = "PR" + Ui.Tag();
+            Ui.Exec("INSERT INTO t_BAS_Formula (GUID, FormulaCode, FormulaName, FormulaGroupNo, FormulaVersion, Authority, IsVerify) VALUES (@p0, @p1, 'pc formula', 'WG', '1', 'B', 1)", guid, code);
+            Ui.Exec("INSERT INTO t_BAS_FormulaEntry (GUID, ChannelNo, BucketNo, MaterialNo, MaterialWeight, Tolerance) VALUES (@p0, 1, 'NO.01', 'M1', 2.5, 0.1)", guid);
+            // Orders other tests left unfinished would come first on the station's list.
+            Ui.Exec("UPDATE t_MFG_WorkOrder SET OrderState = 3 WHERE OrderState IN (1, 2)");
+            int functionType = Mtd.FunctionType, machineType = Mtd.MachineType;
+            Mtd.FunctionType = 3;
+            Mtd.MachineType = 99;
+            try
+            {
+                Ui.Run(() =>
+                {
+                    var frm = Ui.Open(new frm_WorkOrder());
+                    Ui.Find<ComboBox>(frm, "cmbFormula").SelectedValue = guid;
+                    foreach (string product in new[] { first, second })
+                    {
+                        Ui.Find<TextBox>(frm, "txtProductNo").Text = product;
+                        Ui.Find<TextBox>(frm, "txtBatch").Text = "2";
+                        Assert.Empty(Ui.Click(frm, "btnAdd"));
+                    }
+                    frm.Close();
+                });
+                string wo1 = Convert.ToString(Ui.Scalar("SELECT WorkOrderNo FROM t_MFG_WorkOrder WHERE ProductNo = @p0", first));
+                string wo2 = Convert.ToString(Ui.Scalar("SELECT WorkOrderNo FROM t_MFG_WorkOrder WHERE ProductNo = @p0", second));
+                // ManualScalePC takes "the first producible order" with GetWorkOrder("0"): the first on its list.
+                var orders = new AutoScale.BLL.ManualPC.B_WorkOrder();
+                DataRow taken = orders.GetWorkOrder("0").Tables[0].Rows[0];
+                Assert.Equal(wo1, taken["WorkOrderNo"]);
+                Assert.Equal(wo1, new AutoScale.BLL.Forms.Manual.B_ManualScalePC().GetWOSchedule().Rows[0]["WorkOrderNo"]);
+                Assert.Equal(2.5m, Convert.ToDecimal(taken["SetValue"]));
+
+                // Each batch as MeterJudge stores it: the last one ends the order, and the next order is taken.
+                for (int batch = 1; batch <= 2; batch++)
+                    new AutoScale.BLL.ManualPC.B_WeighingRecord().AddWeighingRecord(new AutoScale.Model.ManualPC.WorkOrderModel
+                    {
+                        WorkOrderNo = wo1, ProductNo = first, CurrentBatch = batch, State = batch >= 2 ? 3 : 2, Barcode = wo1 + batch.ToString("0000"),
+                        listFormulaDetails = { new AutoScale.Model.ManualPC.FormulaDetail { BucketNO = "NO.01", MaterialNO = "M1", SetValue = 2.5m, WeighingValue = 2.48m } }
+                    });
+                Assert.Equal(2, Convert.ToInt32(Ui.Scalar("SELECT COUNT(*) FROM t_MFG_WeighingRecordBarcode WHERE WorkOrderNo = @p0", wo1)));
+                Assert.Equal(2, Convert.ToInt32(Ui.Scalar("SELECT FinishBatchNum FROM t_MFG_WorkOrder WHERE WorkOrderNo = @p0 AND OrderState = 3", wo1)));
+                Assert.Equal(wo2, orders.GetWorkOrder("0").Tables[0].Rows[0]["WorkOrderNo"]);
+            }
+            finally
+            {
+                Mtd.FunctionType = functionType;
+                Mtd.MachineType = machineType;
+            }
+        }
+
+        [Fact]
         public void M011_finished_order_listed()
         {
             string wo = "FIN" + Ui.Tag();

@@ -51,7 +51,7 @@ namespace AutoScale.Tests
         /// <summary>
         /// What the stations look up beyond their windows' start: ManualScaleSWS's upload point and label jobs (by MachineID),
         /// MicroScale's abnormal repair (steps 1..n) and batch label, M029's I/O tables (numeric Titles: those up to MachineType
-        /// are listed), and ManualScaleOffline's bucket station (MSBucket 1) under each of its three names.
+        /// are listed), and ManualScaleOffline's bucket station (MSBucket 1) under each of its three names and its entry lock.
         /// </summary>
         [Fact]
         public void TheShippedDeviceFileHoldsWhatTheStationsLookUp()
@@ -75,6 +75,14 @@ namespace AutoScale.Tests
                     new[] { "RealTimeValue", "WeightConfirm" }.Concat(bucket.Select(i => "DischargeCoverInput" + i)).ToArray(),
                     new[] { "WeighingLight", "RedLight", "GreenLight" },
                     new[] { "DischargeCoverOutput" }.Concat(bucket.Select(i => "DischargeCoverOutput" + i)).ToArray());
+            // MSEntryLock: ucBarcodeScanMS("OfflineManualScale") reads the entry covers, unlocks one and writes the scan state,
+            // on points of their own on that PLC.
+            AssertHolds("OfflineManualScale",
+                new[] { "EntryCoverInput" }.Concat(bucket.Select(i => "EntryCoverInput" + i)).ToArray(),
+                new[] { "EntryCoverOutput" }.Concat(bucket.Select(i => "EntryCoverOutput" + i)).ToArray(),
+                new[] { "BarcodeScanState", "BarcodeScanState" });
+            var points = LoadDeviceXml.listDeviceServices.Single(d => d.Name == "OfflineManualScale").listGroups.SelectMany(g => g.listDevices).Select(d => d.IO_Address).ToList();
+            Assert.Equal(points.Count, points.Distinct().Count());
         }
 
         /// <summary>The service on 127.0.0.1 with a numeric port, each group (first item) holding one point of each title.</summary>

@@ -53,6 +53,11 @@ namespace DeviceService.Tests
                 Assert.Equal(100, plc.Words["D"][10]);
                 Assert.Equal(0xE240, plc.Words["D"][20]);
                 Assert.Equal(1, plc.Words["D"][21]);
+                // ucBarcodeScanMS relocks all its entry covers with one row more than it fills: that row is not written
+                plc.Bits["Y"][10] = plc.Bits["Y"][11] = true;
+                var relocked = Call(h => fp.WriteMixedDataComplete += h, () => fp.WriteMixedData("127.0.0.1", 15181, "1", CommandCode.W_CONT_STATUS, new string[,] { { "Y0010", "0" }, { "Y0011", "0" }, { null, null } }));
+                Assert.Equal("0", relocked["Y0010"]);
+                Assert.False(plc.Bits["Y"][10] || plc.Bits["Y"][11]);
             }
         }
 

@@ -11,7 +11,7 @@ namespace AutoScale.BLL.ManualPC
     public class B_WorkOrder
     {
         /// <summary>
-        /// 秤位 (MachineCode) 第一张可生产的工单的明细, FormulaDetail 的列: WorkOrderNo, FormulaNo, FormulaName, ProductNo, Batch, CurrentBatch,
+        /// 秤位 (MachineCode, "0" 为不分秤位) 第一张可生产的工单的明细, FormulaDetail 的列: WorkOrderNo, FormulaNo, FormulaName, ProductNo, Batch, CurrentBatch,
         /// OrderState, IsJump, Sort, DenseRank, MaterialNO, MaterialName, BucketNO, SetValue (kg), Tolerance
         /// </summary>
         public DataSet GetWorkOrder(string MachineCode)
@@ -20,7 +20,7 @@ namespace AutoScale.BLL.ManualPC
                 "w.OrderState, w.IsJump, ROW_NUMBER() OVER (ORDER BY wf.ChannelNo_Sort) AS Sort, DENSE_RANK() OVER (ORDER BY w.id) AS DenseRank, " +
                 "wf.MaterialNo AS MaterialNO, wf.MaterialName, wf.ChannelNo AS BucketNO, wf.SetValue, wf.Tolerance " +
                 "FROM t_MFG_WorkOrder w JOIN t_MFG_WorkOrderFormula wf ON wf.WorkOrderNo = w.WorkOrderNo AND wf.Authority = 'B' LEFT JOIN t_BAS_Formula f ON f.GUID = w.FormulaGUID " +
-                "WHERE w.id = (SELECT TOP 1 id FROM t_MFG_WorkOrder WHERE OrderState IN (1, 2) AND MachineCode = @MachineCode ORDER BY OrderState DESC, IsJump DESC, SortID, id) ORDER BY wf.ChannelNo_Sort",
+                "WHERE w.id = (SELECT TOP 1 id FROM t_MFG_WorkOrder WHERE OrderState IN (1, 2) AND (@MachineCode = 0 OR MachineCode = @MachineCode) ORDER BY OrderState DESC, IsJump DESC, SortID, id) ORDER BY wf.ChannelNo_Sort",
                 new SqlParameter("@MachineCode", int.Parse(MachineCode)));
         }
 
