@@ -9,7 +9,7 @@ namespace Opc.Ua.Reference.Client
 {
     /// <summary>
     /// ZJGroup 作为 DriverServiceEx 的读写组 (ISubGroup): 组内点位以 ClientHandle 对应 DeviceGroup 中的点位,
-    /// 写入值转为节点的数据类型; DataChanged 以设备扫描周期同步读取整组, 值有变化时通知
+    /// 写入值转为节点的数据类型; DataChanged 以设备扫描周期取整组的值 (点位订阅于设备的轮询, 不逐次请求读取), 值有变化时通知
     /// </summary>
     public partial class ZJGroup : ISubGroup
     {
@@ -82,7 +82,8 @@ namespace Opc.Ua.Reference.Client
         }
 
         /// <summary>
-        /// 订阅 DataChanged 后运行, 至设备停止 (ZJConfig.Dispose)
+        /// 订阅 DataChanged 后运行, 至设备停止 (ZJConfig.Dispose). 点位只订阅 (ReadTimeline), 由设备每轮读取: 各组每个扫描周期都请求读取 (Read)
+        /// 时, 设备总有请求中的位点位, 其轮询只读首个请求点位所在的区块, 其它区块 (如 D200 的称重值) 的读取便等过时限
         /// </summary>
         private void ReadDataChanged()
         {
@@ -91,7 +92,7 @@ namespace Opc.Ua.Reference.Client
             {
                 try
                 {
-                    Device.Item[] results = SyncRead(Nodes(null, false));
+                    Device.Item[] results = SyncRead(Nodes(null, false), false);
                     object[] values = results?.Select(v => v.Value).ToArray();
                     if (values != null && (last == null || !values.SequenceEqual(last)))
                     {

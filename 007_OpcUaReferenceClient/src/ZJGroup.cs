@@ -707,7 +707,11 @@ namespace Opc.Ua.Reference.Client
         /// <returns></returns>
         private delegate ZJCallBackResult OperationItemValues(List<KeyValuePair<ISubNode, Device.NodeValue>> Nodes, object requestHandle);
 
-        public Device.Item[] SyncRead(Device.Item[] ItemValues)
+        public Device.Item[] SyncRead(Device.Item[] ItemValues) { return SyncRead(ItemValues, true); }
+
+        /// <param name="request">false: the nodes are not asked for but kept in the device's read rounds (ReadTimeline), and
+        /// the values last read are returned at once</param>
+        private Device.Item[] SyncRead(Device.Item[] ItemValues, bool request)
         {
             try
             {
@@ -719,8 +723,8 @@ namespace Opc.Ua.Reference.Client
                 {
                     Device.Item itemValue = ItemValues.FirstOrDefault(v => v.NodeId == item.NodeId.ToString());
                     if (itemValue == null) { continue; }
-                    item.ReadTimeSpan = (long)ts1.TotalMilliseconds;
-                    item.Read = true;
+                    if (request) { item.ReadTimeSpan = (long)ts1.TotalMilliseconds; item.Read = true; }
+                    else item.ReadTimeline = (long)ts1.TotalMilliseconds;
                     if (itemValue.StationNo > 0)
                     {
                         item.StationNo = itemValue.StationNo;
