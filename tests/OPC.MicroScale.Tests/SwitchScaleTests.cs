@@ -32,7 +32,7 @@ namespace OPC.MicroScale.Tests
         /// <summary>Waits for done; a check that throws (the line's threads change what it reads) counts as not yet</summary>
         static bool Until(Func<bool> done, int ms = 10000)
         {
-            Func<bool> check = () => { try { return done(); } catch (InvalidOperationException) { return false; } };
+            Func<bool> check = () => { try { return done(); } catch (Exception) { return false; } };
             for (int t = 0; t < ms && !check(); t += 50) Thread.Sleep(50);
             return check();
         }
