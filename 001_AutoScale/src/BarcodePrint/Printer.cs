@@ -83,11 +83,11 @@ namespace AutoScale.BarcodePrint
         }
 
         /// <summary>
-        /// PC 手动秤标签.
+        /// PC 手动秤标签: the batch weight is the sum of the materials' weighed kg, printed in g.
         /// </summary>
         public void PrintPCScaleBarcode(WorkOrderModel wom)
         {
-            PrintBarcode(wom.WorkOrderNo, wom.CurrentBatch.ToString(), wom.ProductNo, (double)wom.WeighingValue, wom.Barcode, null);
+            PrintBarcode(wom.WorkOrderNo, wom.CurrentBatch.ToString(), wom.ProductNo, (double)(wom.listFormulaDetails.Sum(f => f.WeighingValue) * 1000), wom.Barcode, null);
         }
 
         /// <summary>
