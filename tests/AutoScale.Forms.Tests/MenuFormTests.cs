@@ -179,13 +179,14 @@ namespace AutoScale.Forms.Tests
         public void M011_finished_order_listed()
         {
             string wo = "FIN" + Ui.Tag();
-            Ui.Exec("INSERT INTO t_MFG_WorkOrder (WorkOrderNo, ProductNo, TargetBatchNum, FinishBatchNum, OrderWeight, OrderState, EndTime) VALUES (@p0, 'done', 3, 3, 12.5, 3, @p1)", wo, DateTime.Now.AddMinutes(-5));
+            DateTime today = DateTime.Today;
+            Ui.Exec("INSERT INTO t_MFG_WorkOrder (WorkOrderNo, ProductNo, TargetBatchNum, FinishBatchNum, OrderWeight, OrderState, EndTime) VALUES (@p0, 'done', 3, 3, 12.5, 3, @p1)", wo, today.AddHours(12));
             Ui.Run(() =>
             {
                 var frm = Ui.Open(new frm_FinishWorkOrder());
                 Assert.NotEqual("frm_FinishWorkOrder", frm.Text);
-                Ui.Find<DateTimePicker>(frm, "dtpFrom").Value = DateTime.Today;
-                Ui.Find<DateTimePicker>(frm, "dtpTo").Value = DateTime.Today.AddDays(1).AddSeconds(-1);
+                Ui.Find<DateTimePicker>(frm, "dtpFrom").Value = today;
+                Ui.Find<DateTimePicker>(frm, "dtpTo").Value = today.AddDays(1).AddSeconds(-1);
                 Assert.Empty(Ui.Click(frm, "btnQuery"));
                 var row = Rows(Ui.Find<DataGridView>(frm, "dgvWo"), "WorkOrderNo", wo).Single();
                 Assert.Equal(12.5m, Convert.ToDecimal(row["OrderWeight"]));

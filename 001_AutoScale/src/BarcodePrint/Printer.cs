@@ -83,11 +83,12 @@ namespace AutoScale.BarcodePrint
         }
 
         /// <summary>
-        /// PC 手动秤标签: the batch weight is the sum of the materials' weighed kg, printed in g.
+        /// PC 手动秤标签: the formula line shows the batch's formula code (FormulaNo); the batch weight is
+        /// the sum of the materials' weighed kg, printed in g.
         /// </summary>
         public void PrintPCScaleBarcode(WorkOrderModel wom)
         {
-            PrintBarcode(wom.WorkOrderNo, wom.CurrentBatch.ToString(), wom.ProductNo, (double)(wom.listFormulaDetails.Sum(f => f.WeighingValue) * 1000), wom.Barcode, null);
+            PrintBarcode(wom.WorkOrderNo, wom.CurrentBatch.ToString(), wom.FormulaNo, (double)(wom.listFormulaDetails.Sum(f => f.WeighingValue) * 1000), wom.Barcode, null);
         }
 
         /// <summary>
