@@ -433,14 +433,14 @@ namespace AutoScale
                         pstd = new ArrayList();
                         pstd.Add("bucketNo：" + bucketNo);
                         Log.GetIns().WriteReadmeLog(pstd, Log.LogType.BarcodeScan, "ScanBarcode");
-                        bs.QueryBarcode(data);
+                        if ((object)bs != null) bs.QueryBarcode(data);
                     }
 
 
                 }
                 else
                 {
-                    bs.QueryBarcode(data);
+                    if ((object)bs != null) bs.QueryBarcode(data);
                 }
 
 
@@ -572,9 +572,18 @@ namespace AutoScale
                     {
                         // The queue is shown in reverse: column 0 gets the last queued model,
                         // column 1 the one before it. With 3 queued models and 10 columns, columns
-                        // 3 to 9 have j < 0 and are skipped, so they keep their earlier text.
+                        // 3 to 9 have j < 0 and are cleared.
                         int j = MicroScalePCMS.qScaleSchedulingModels.Count - 1 - i;
-                        if (j < 0) continue;
+                        if (j < 0)
+                        {
+                            ucWorkingOrder ucEmpty = QueueGrid.Children[i] as ucWorkingOrder;
+                            ucEmpty.R0Text = string.Empty;
+                            ucEmpty.R1Text = string.Empty;
+                            ucEmpty.R2Text = string.Empty;
+                            ucEmpty.R3Text = string.Empty;
+                            ucEmpty.bindData();
+                            continue;
+                        }
                         ucWorkingOrder ucWD = QueueGrid.Children[i] as ucWorkingOrder;
                         ucWD.R0Text = MicroScalePCMS.qScaleSchedulingModels.ElementAt(j).WorkOrderNo;
                         ucWD.R1Text = MicroScalePCMS.qScaleSchedulingModels.ElementAt(j).CurrentBatch.ToString();
