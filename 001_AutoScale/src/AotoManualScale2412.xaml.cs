@@ -585,7 +585,7 @@ namespace AutoScale
 
                         try
                         {
-                            if (woSechduleTable.Rows[i]["WorkOrderNo"].ToString() == Business.Common.SystemClass.RealTimeValue.CurrentWorkOrderNo
+                            if (woSechduleTable.Rows[i]["WorkOrderNo"].ToString() == Business.Common.SystemClass.RealTimeValue_2412MS.CurrentWorkOrderNo
                                 && objs != null && Convert.ToBoolean(objs))
                             {
                                 Business.Common.SystemClass.RealTimeValue_2412MS.UpdateWorkOrderBatch(woSechduleTable.Rows[i]["WorkOrderNo"].ToString(),
