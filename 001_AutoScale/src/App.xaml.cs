@@ -261,9 +261,9 @@ namespace AutoScale
                     else
                     {
                         MessageBox.Show("Database service does not exist. Please contact your system administrator.");
-                        // The database service is missing, so startup stops here. No StartupUri is
-                        // set and the process is not exited, so the app stays running with no
-                        // window.
+                        // The database service is missing, so startup stops here and the process
+                        // exits.
+                        Environment.Exit(0);
                         return;
                     }
 
@@ -288,8 +288,8 @@ namespace AutoScale
                 HostDialogs.Join();
                 var curApp = Application.Current;
                 // The screen is chosen from FunctionType first, then CommType or MachineType. An
-                // unlisted FunctionType leaves StartupUri unset and opens no window, while an
-                // unlisted MachineType within a listed case exits the process.
+                // unlisted FunctionType, or an unlisted MachineType within a listed case, exits
+                // the process.
                 switch (Common.Mtd.FunctionType)
                 {
                     case 0:
@@ -297,7 +297,7 @@ namespace AutoScale
                         curApp.StartupUri = new Uri("AutoDAMachine.xaml", UriKind.RelativeOrAbsolute);
                         break;
                     case 2:
-                        // For manual mode a CommType other than 0 or 1 sets no StartupUri.
+                        // For manual mode a CommType other than 0 or 1 exits the process.
                         if (Common.Mtd.CommType == 0)
                         {
                             switch (Common.Mtd.MachineType)
@@ -312,6 +312,11 @@ namespace AutoScale
                         }
                         else if (Common.Mtd.CommType == 1)
                             curApp.StartupUri = new Uri("ManualScaleSWS_OPC.xaml", UriKind.RelativeOrAbsolute);
+                        else
+                        {
+                            Environment.Exit(0);
+                            return;
+                        }
                         break;
                     case 3:
                         switch (Common.Mtd.MachineType)
@@ -341,6 +346,9 @@ namespace AutoScale
                                 return;
                         }
                         break;
+                    default:
+                        Environment.Exit(0);
+                        return;
                 }
 
                 // A Modbus start failure is only shown, so the station still starts without the
@@ -444,9 +452,9 @@ namespace AutoScale
         /// </summary>
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            // The logged exception is a new one carrying only a fixed Source, so details of
-            // e.ExceptionObject are not recorded. This event cannot keep the process alive.
-            Common.Log.GetIns().WriteErrorLog(new Exception() { Source = "Unhandled exception." }, Common.Log.LogType.Error);
+            // The exception object is logged itself; a non-Exception object is wrapped with its
+            // text. This event cannot keep the process alive.
+            Common.Log.GetIns().WriteErrorLog(e.ExceptionObject as Exception ?? new Exception(Convert.ToString(e.ExceptionObject)) { Source = "Unhandled exception." }, Common.Log.LogType.Error);
         }
 
     }
