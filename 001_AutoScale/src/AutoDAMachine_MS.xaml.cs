@@ -321,8 +321,8 @@ namespace AutoScale
                     fm.Tolerance = fe.Tolerance;
                     // ConduitSerialNo is the last two characters of BucketNo read as a number. For
                     // example, "B07" gives 7 and "12" gives 12. An empty BucketNo gives 0. A
-                    // BucketNo of one character makes Substring throw.
-                    fm.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fm.BucketNo.Substring(fm.BucketNo.Length - 2))).ToString());
+                    // BucketNo of one character is read whole.
+                    fm.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fm.BucketNo.Substring(Math.Max(0, fm.BucketNo.Length - 2)))).ToString());
 
                     // The handler fires while the dialog is open. ss is checked again here because
                     // this runs inside a callback.
