@@ -664,9 +664,11 @@ namespace AutoScale
                 {
                     Action action = () =>
                     {
+                        try
+                        {
                         ocWorkOrderModel.Clear();
                         // Only the first six rows are shown. int.Parse throws on a non-numeric
-                        // BatchNum, and the outer catch logs that error.
+                        // BatchNum, and the catch below logs that error.
                         for (int i = 0; i < dt.Rows.Count; i++)
                         {
                             if (i < 6)
@@ -680,6 +682,11 @@ namespace AutoScale
                                     ForegroundColor = dt.Rows[i]["OrderState"].ToString() == "3" ? new SolidColorBrush(Colors.White) : dt.Rows[i]["OrderState"].ToString() == "2" ? new SolidColorBrush(Color.FromRgb(18, 250, 177)) : new SolidColorBrush(Color.FromRgb(230, 146, 4))
                                 });
                             }
+                        }
+                        }
+                        catch (Exception exAction)
+                        {
+                            Log.GetIns().WriteErrorLog(exAction, Log.LogType.指定主画面);
                         }
                         // Blank rows pad the list back to six when fewer than six orders are
                         // returned.
