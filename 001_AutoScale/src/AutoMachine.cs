@@ -1210,8 +1210,9 @@ namespace AutoScale
 
         protected override void OnChangePrintSetting(bool IsPrint)
         {
-            // This assumes the PLC settings exist. In other modes opcSystemSetting is null.
-            opcSystemSetting.IsPrint = IsPrint;
+            // The setting is stored only when the PLC settings exist. In other modes opcSystemSetting is null.
+            if (opcSystemSetting != null)
+                opcSystemSetting.IsPrint = IsPrint;
         }
 
         #endregion
