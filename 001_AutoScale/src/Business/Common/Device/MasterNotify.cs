@@ -98,7 +98,7 @@ namespace AutoScale.Business.Common.Device
                     // result arrives later through DeviceActionComplete.
                     using (var backgroundWorker = new BackgroundWorker())
                     {
-                        backgroundWorker.DoWork += (send, args) => { StartONAction(); };
+                        backgroundWorker.DoWork += (send, args) => { isStartON = false; StartONAction(); };
                         backgroundWorker.RunWorkerCompleted += (send, args) =>
                         {
                             backgroundWorker.Dispose();
@@ -139,9 +139,9 @@ namespace AutoScale.Business.Common.Device
         {
             try
             {
-                // The flag must be cleared before the write is sent, because the completion
-                // callback may fire before the wait loop starts.
-                isStartON = false;
+                // The flag is cleared by DeviceAction before the first write is sent, because the
+                // completion callback may fire before the wait loop starts. A retry leaves it
+                // cleared, so only one acknowledgement of any attempt starts the next step.
 
                 SystemClass.Device DeviceOperate = NotifyGroup.listDevices.Where(t => t.Title == "Start").FirstOrDefault();
 
@@ -190,7 +190,7 @@ namespace AutoScale.Business.Common.Device
 
         private void FpStartON_WriteSeriesDataComplete(object sender, Dictionary<string, string> pointValue)
         {
-            // The guard makes the acknowledgement count only once per attempt. A late callback
+            // The guard makes the acknowledgement count only once per run. A late callback
             // from an earlier write that arrives after a retry has already succeeded is ignored
             // instead of starting the request step a second time.
             if(!isStartON)
@@ -205,6 +205,7 @@ namespace AutoScale.Business.Common.Device
                 // The next step runs on the protocol's callback thread, so the whole chain
                 // (request, receive poll, request off, complete poll) keeps executing inside this
                 // handler.
+                isRequestON = false;
                 RequestONAction();
             }
         }
@@ -216,8 +217,6 @@ namespace AutoScale.Business.Common.Device
         {
             try
             {
-                isStartOFF = false;
-
                 SystemClass.Device DeviceOperate = NotifyGroup.listDevices.Where(t => t.Title == "Start").FirstOrDefault();
 
                 ((FatekProtocolYH)FpStartOFF).WriteSeriesData(IP, int.Parse(Port), StationNo, CommandCode.Force_ON, DeviceOperate.IO_Address, new string[] { "0" });
@@ -288,8 +287,6 @@ namespace AutoScale.Business.Common.Device
         {
             try
             {
-                isRequestON = false;
-
                 SystemClass.Device DeviceOperate = NotifyGroup.listDevices.Where(t => t.Title == "Request").FirstOrDefault();
 
                 ((FatekProtocolYH)FpRequestON).WriteSeriesData(IP, int.Parse(Port), StationNo, CommandCode.Force_ON, DeviceOperate.IO_Address, new string[] { "1" });
@@ -359,8 +356,6 @@ namespace AutoScale.Business.Common.Device
         {
             try
             {
-                isRequestOFF = false;
-
                 SystemClass.Device DeviceOperate = NotifyGroup.listDevices.Where(t => t.Title == "Request").FirstOrDefault();
 
                 ((FatekProtocolYH)FpRequestOFF).WriteSeriesData(IP, int.Parse(Port), StationNo, CommandCode.Force_ON, DeviceOperate.IO_Address, new string[] { "0" });
@@ -483,6 +478,7 @@ namespace AutoScale.Business.Common.Device
                         arrLog.Add(NotifyGroup.Name + "=>Request OFF");
                         Log.GetIns().WriteReadmeLog(arrLog, LogType.MasterNorify);
 
+                        isRequestOFF = false;
                         RequestOFFAction();
                     }
                 }
@@ -546,6 +542,7 @@ namespace AutoScale.Business.Common.Device
                         arrLog.Add(NotifyGroup.Name + "=>Start OFF");
                         Log.GetIns().WriteReadmeLog(arrLog, LogType.MasterNorify);
 
+                        isStartOFF = false;
                         StartOFFAction();
                     }
                 }
