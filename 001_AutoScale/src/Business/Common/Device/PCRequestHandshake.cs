@@ -102,6 +102,8 @@ namespace AutoScale.Business.Common.Device
             this.IP = IP;
             this.Port = Port;
             this.StationNo = StationNo;
+            handshakeValue = new HandshakeValue();
+            handshakeValue.ValueChange += HandshakeValue_ValueChange;
             // Each write step has its own protocol instance, so each completion event belongs to
             // exactly one step.
             FpStartON = new FatekProtocol();
