@@ -134,6 +134,8 @@ namespace AutoScale.Business
                                       
                     //下载请求确认
                     var DomloadRequest = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoad").FirstOrDefault();
+                    listWeighings = new List<WeighingModel>() { new WeighingModel() { IO_Address = DomloadRequest.IO_Address, ISWeighing = false } };
+                    listWeighings.AddRange(deviceService.listGroups.Where(n => n.Name == "FormulaNew").FirstOrDefault().listDevices.Where(d => d.Title == "SetValue" || d.Title == "Tolerance" || d.Title == "MaterialNo").Select(d => new WeighingModel() { IO_Address = d.IO_Address, ISWeighing = false }));
                     // Echoes the request by setting the DownLoad output before any recipe data is
                     // written.
                     FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.OutputStatus, DomloadRequest.IO_Address, new string[] { "1" });
@@ -210,10 +212,11 @@ namespace AutoScale.Business
                 var weighing = listWeighings.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
                 if (weighing != null) { weighing.ISWeighing = true; }
 
-                // The check passes when every tracked entry is marked. This includes the case
-                // where none are tracked. Only then is DownLoadComplete set to 1.
-                if (listWeighings.Where(iw => iw.ISWeighing == false).Count() == 0)
+                // The check passes when entries are tracked and every one is marked. Only then
+                // is DownLoadComplete set to 1.
+                if (listWeighings.Count > 0 && listWeighings.Where(iw => iw.ISWeighing == false).Count() == 0)
                 {
+                    listWeighings.Clear();
                     var DomloadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
                     FpDownLoad.WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.OutputStatus, DomloadComplete.IO_Address, new string[] { "1" });
                     arrLog = new ArrayList();
