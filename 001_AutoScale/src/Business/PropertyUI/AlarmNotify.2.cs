@@ -66,7 +66,7 @@ namespace AutoScale.Business.PropertyUI
                     // Written for both raise and clear, and before the backing field and the
                     // notification, so PropertyChanged listeners already see the live flag in its
                     // new state.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_17;
                     // The field is updated only after all side effects. If one of them throws, the
                     // alarm stays at its old value, and the next write retries the whole sequence.
                     _MeteringTimeout_NO_18 = value; OnPropertyChanged("MeteringTimeout_NO_18");
@@ -106,9 +106,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_10 is also written by MeteringTimeout_NO_20, so the flag follows
-                    // whichever of the two changed last.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_10 = value;
+                    // Alarm_NO_10 is also written by MeteringTimeout_NO_20, so the flag stays set
+                    // while either of the two is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_20;
                     _MeteringTimeout_NO_19 = value; OnPropertyChanged("MeteringTimeout_NO_19");
                 }
             }
@@ -145,9 +145,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with MeteringTimeout_NO_19. Clearing this alarm sets Alarm_NO_10 to
-                    // false even while alarm 19 is still raised.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_10 = value;
+                    // Shared with MeteringTimeout_NO_19. Clearing this alarm keeps Alarm_NO_10
+                    // set while alarm 19 is still raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_19;
                     _MeteringTimeout_NO_20 = value; OnPropertyChanged("MeteringTimeout_NO_20");
                 }
             }
@@ -187,9 +187,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_1 is shared with MeteringOverproof_NO_2 and holds whichever of the
-                    // pair changed last.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1 is shared with MeteringOverproof_NO_2 and stays set while either
+                    // of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_2;
                     _MeteringOverproof_NO_1 = value; OnPropertyChanged("MeteringOverproof_NO_1");
                 }
             }
@@ -225,8 +225,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 1; clearing either alarm clears the flag for both.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Shared with alarm 1; the flag clears only when both alarms are clear.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_1;
                     _MeteringOverproof_NO_2 = value; OnPropertyChanged("MeteringOverproof_NO_2");
                 }
             }
@@ -263,8 +263,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 4; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_2 = value;
+                    // Shared with alarm 4; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_4;
                     _MeteringOverproof_NO_3 = value; OnPropertyChanged("MeteringOverproof_NO_3");
                 }
             }
@@ -300,7 +300,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_3;
                     _MeteringOverproof_NO_4 = value; OnPropertyChanged("MeteringOverproof_NO_4");
                 }
             }
@@ -337,8 +337,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 6; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_3 = value;
+                    // Shared with alarm 6; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_6;
                     _MeteringOverproof_NO_5 = value; OnPropertyChanged("MeteringOverproof_NO_5");
                 }
             }
@@ -374,7 +374,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_5;
                     _MeteringOverproof_NO_6 = value; OnPropertyChanged("MeteringOverproof_NO_6");
                 }
             }
@@ -411,8 +411,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 8; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_4 = value;
+                    // Shared with alarm 8; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_8;
                     _MeteringOverproof_NO_7 = value; OnPropertyChanged("MeteringOverproof_NO_7");
                 }
             }
@@ -448,7 +448,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_7;
                     _MeteringOverproof_NO_8 = value; OnPropertyChanged("MeteringOverproof_NO_8");
                 }
             }
@@ -485,8 +485,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 10; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_5 = value;
+                    // Shared with alarm 10; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_10;
                     _MeteringOverproof_NO_9 = value; OnPropertyChanged("MeteringOverproof_NO_9");
                 }
             }
@@ -522,7 +522,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_9;
                     _MeteringOverproof_NO_10 = value; OnPropertyChanged("MeteringOverproof_NO_10");
                 }
             }
@@ -559,8 +559,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 12; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_6 = value;
+                    // Shared with alarm 12; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_12;
                     _MeteringOverproof_NO_11 = value; OnPropertyChanged("MeteringOverproof_NO_11");
                 }
             }
@@ -596,7 +596,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_11;
                     _MeteringOverproof_NO_12 = value; OnPropertyChanged("MeteringOverproof_NO_12");
                 }
             }
@@ -633,8 +633,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 14; the last change of the pair wins.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_7 = value;
+                    // Shared with alarm 14; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_14;
                     _MeteringOverproof_NO_13 = value; OnPropertyChanged("MeteringOverproof_NO_13");
                 }
             }
@@ -670,7 +670,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_13;
                     _MeteringOverproof_NO_14 = value; OnPropertyChanged("MeteringOverproof_NO_14");
                 }
             }
