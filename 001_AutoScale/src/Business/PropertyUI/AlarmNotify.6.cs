@@ -369,7 +369,7 @@ namespace AutoScale.Business.PropertyUI
                             RealTimeValue.MachineAlarm.ImportantAlarm.Add("ManualIllegal", Application.Current.FindResource("AG109").ToString());
                         }
                         RealTimeValue.MachineAlarm.ImportantMassage = "";
-                        AlarmMassage(0, "AG108", 0, "", 1);
+                        AlarmMassage(0, "AG109", 0, "", 1);
                     }
                     else
                     {
