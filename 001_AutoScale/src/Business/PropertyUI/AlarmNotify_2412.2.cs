@@ -71,9 +71,8 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // Alarm_NO_9 is shared by NO.17 and NO.18. The flag number is (alarm number -
                     // 16 + 1) / 2 for timeouts, so 17 and 18 give 9, and 23 and 24 give 12. The
-                    // flag holds whichever of the pair changed last, so clearing one sets it false
-                    // even while the other is still true.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value;
+                    // flag stays true while either alarm of the pair is still active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_18;
                     // The field is stored only after the list and the station log have been
                     // handled. If an earlier step throws, the old value stays and the same write
                     // is retried on the next change.
@@ -117,8 +116,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.17 or NO.18 decides Alarm_NO_9.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value;
+                    // Alarm_NO_9 stays true while NO.17 or NO.18 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_17;
                     _MeteringTimeout_NO_18 = value;
                     OnPropertyChanged("MeteringTimeout_NO_18");
                 }
@@ -159,7 +158,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
                     // This flag is shared with NO.20.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_20;
                     _MeteringTimeout_NO_19 = value;
                     OnPropertyChanged("MeteringTimeout_NO_19");
                 }
@@ -197,8 +196,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.19 or NO.20 decides Alarm_NO_10.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value;
+                    // Alarm_NO_10 stays true while NO.19 or NO.20 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_19;
                     _MeteringTimeout_NO_20 = value;
                     OnPropertyChanged("MeteringTimeout_NO_20");
                 }
@@ -241,7 +240,7 @@ namespace AutoScale.Business.PropertyUI
                     // PropertyChanged event still comes last, so bound screens see both values
                     // already updated.
                     _MeteringTimeout_NO_21 = value;
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value || _MeteringTimeout_NO_22;
                     OnPropertyChanged("MeteringTimeout_NO_21");
                 }
             }
@@ -279,8 +278,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
                     _MeteringTimeout_NO_22 = value;
-                    // The last write of NO.21 or NO.22 decides Alarm_NO_11.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value;
+                    // Alarm_NO_11 stays true while NO.21 or NO.22 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value || _MeteringTimeout_NO_21;
                     OnPropertyChanged("MeteringTimeout_NO_22");
                 }
             }
@@ -318,7 +317,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _MeteringTimeout_NO_24;
                     _MeteringTimeout_NO_23 = value;
                     OnPropertyChanged("MeteringTimeout_NO_23");
                 }
@@ -356,8 +355,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.23 or NO.24 decides Alarm_NO_12.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value;
+                    // Alarm_NO_12 stays true while NO.23 or NO.24 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _MeteringTimeout_NO_23;
                     _MeteringTimeout_NO_24 = value;
                     OnPropertyChanged("MeteringTimeout_NO_24");
                 }
@@ -403,7 +402,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
                     // Alarm_NO_1 is shared with NO.2.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_2;
                     OnPropertyChanged("MeteringOverproof_NO_1");
                 }
             }
@@ -441,8 +440,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.1 or NO.2 decides Alarm_NO_1.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1 stays true while NO.1 or NO.2 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_1;
                     _MeteringOverproof_NO_2 = value;
                     OnPropertyChanged("MeteringOverproof_NO_2");
                 }
@@ -481,7 +480,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_4;
                     _MeteringOverproof_NO_3 = value;
                     OnPropertyChanged("MeteringOverproof_NO_3");
                 }
@@ -519,8 +518,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.3 or NO.4 decides Alarm_NO_2.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value;
+                    // Alarm_NO_2 stays true while NO.3 or NO.4 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_3;
                     _MeteringOverproof_NO_4 = value;
                     OnPropertyChanged("MeteringOverproof_NO_4");
                 }
@@ -558,7 +557,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_6;
                     _MeteringOverproof_NO_5 = value;
                     OnPropertyChanged("MeteringOverproof_NO_5");
                 }
@@ -595,8 +594,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.5 or NO.6 decides Alarm_NO_3.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value;
+                    // Alarm_NO_3 stays true while NO.5 or NO.6 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_5;
                     _MeteringOverproof_NO_6 = value;
                     OnPropertyChanged("MeteringOverproof_NO_6");
                 }
@@ -635,7 +634,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_8;
                     _MeteringOverproof_NO_7 = value;
                     OnPropertyChanged("MeteringOverproof_NO_7");
                 }
@@ -672,8 +671,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // The last write of NO.7 or NO.8 decides Alarm_NO_4.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value;
+                    // Alarm_NO_4 stays true while NO.7 or NO.8 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_7;
                     _MeteringOverproof_NO_8 = value;
                     OnPropertyChanged("MeteringOverproof_NO_8");
                 }
@@ -714,7 +713,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_10;
                     _MeteringOverproof_NO_9 = value;
                     OnPropertyChanged("MeteringOverproof_NO_9");
                 }
