@@ -708,30 +708,26 @@ namespace AutoScale.Business.PropertyUI
                 {
                     if (value)
                     {
-                        // Unlike every other setter in this file, this one reads and writes
-                        // SystemClass.RealTimeValue.MachineAlarm rather than
+                        // Like every other setter in this file, this one reads and writes
                         // SystemClass.RealTimeValue_2412.MachineAlarm. Its entry goes into that
                         // object's ImportantAlarm and ImportantMassage.
-                        if (!SystemClass.RealTimeValue.MachineAlarm.ImportantAlarm.ContainsKey("StackingOutBarrels"))
+                        if (!SystemClass.RealTimeValue_2412.MachineAlarm.ImportantAlarm.ContainsKey("StackingOutBarrels"))
                         {
-                            SystemClass.RealTimeValue.MachineAlarm.ImportantAlarm.Add("StackingOutBarrels", Application.Current.FindResource("AG118").ToString());
+                            SystemClass.RealTimeValue_2412.MachineAlarm.ImportantAlarm.Add("StackingOutBarrels", Application.Current.FindResource("AG118").ToString());
                         }
-                        // This clears ImportantMassage on SystemClass.RealTimeValue, not on the
-                        // _2412 instance.
-                        SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
-                        // The log call is the same as for the other machine alarms, even though
-                        // the list update above goes to a different object.
+                        // This clears ImportantMassage on the _2412 instance.
+                        SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
+                        // The log call is the same as for the other machine alarms.
                         AlarmMassage(0, "AG118", 0, "", 1);   //保存报警信息
                     }
                     else
                     {
-                        // Clearing checks and removes the key in SystemClass.RealTimeValue's list,
-                        // so the state of the _2412 list is not touched here.
-                        if (SystemClass.RealTimeValue.MachineAlarm.ImportantAlarm.ContainsKey("StackingOutBarrels"))
+                        // Clearing checks and removes the key in the _2412 list.
+                        if (SystemClass.RealTimeValue_2412.MachineAlarm.ImportantAlarm.ContainsKey("StackingOutBarrels"))
                         {
-                            SystemClass.RealTimeValue.MachineAlarm.ImportantAlarm.Remove("StackingOutBarrels");
+                            SystemClass.RealTimeValue_2412.MachineAlarm.ImportantAlarm.Remove("StackingOutBarrels");
                         }
-                        SystemClass.RealTimeValue.MachineAlarm.ImportantMassage = "";
+                        SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
                     this._StackingOutBarrels = value;
                     this.OnPropertyChanged("StackingOutBarrels");
