@@ -891,12 +891,15 @@ namespace AutoScale.Business.PropertyUI
         #endregion
          
 
+        // Alarm codes already written for each scheduling entry's alarm list.
+        private readonly ConditionalWeakTable<object, HashSet<string>> alarmCodesByList = new ConditionalWeakTable<object, HashSet<string>>();
+
         /// <summary>
         /// Records an alarm against the scheduling entry at position indexScale, at most once per
         /// (ChannelNo, AlarmType) pair for that entry. If the queue holds indexScale entries or
         /// fewer, nothing is recorded and no error is raised. Every alarm setter in this class
-        /// passes type 0, scale 0, an empty channel and sort 1, so each of them shares one key and
-        /// only the first alarm raised for the current entry is stored and written to the database.
+        /// passes type 0, scale 0, an empty channel and sort 1, so they share one in-memory record,
+        /// while each distinct alarm code is still written to the database once for the entry.
         /// </summary>
         private void AlarmMassage(int AlarmType,string AlarmCode,int indexScale,string strChannelNo,int ChannelNoSort)
         {
@@ -910,11 +913,12 @@ namespace AutoScale.Business.PropertyUI
                     }
                     //查询对应通道号对应的报警记录
                     AlarmInformationModel alarmInformationModel = StationUI.MicroScale_2412.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels.Where(w => w.ChannelNo == strChannelNo && w.AlarmType == AlarmType).FirstOrDefault();
+                    bool isNewCode = alarmCodesByList.GetOrCreateValue(StationUI.MicroScale_2412.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels).Add(AlarmCode);
                     //如果无相应记录
-                    if (alarmInformationModel==null)
+                    if (alarmInformationModel==null || isNewCode)
                     {
                         //临时过滤
-                        if (AlarmType==3&&strChannelNo=="NO.01")
+                        if ((AlarmType==3&&strChannelNo=="NO.01") || alarmInformationModel!=null)
                         {
                             
                         }
@@ -932,9 +936,9 @@ namespace AutoScale.Business.PropertyUI
                         //报警数据入库
                         try
                         {
-                            // The database write happens only when no matching record existed, so
-                            // repeated rising edges of any setter do not add more rows while the
-                            // in-memory record stays. Note the fields are swapped by meaning: the
+                            // The database write happens only when no matching record existed or
+                            // the alarm code is new for this entry, so repeated rising edges of any
+                            // setter do not add more rows while the in-memory record stays. Note the fields are swapped by meaning: the
                             // numeric AlarmType goes into AlarmCode and the resource key goes into
                             // AlarmMsg. Work order and batch are read from the same queue entry
                             // the record was attached to.
