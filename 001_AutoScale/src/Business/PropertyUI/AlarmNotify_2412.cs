@@ -71,7 +71,8 @@ namespace AutoScale.Business.PropertyUI
         /// <summary>
         /// This is the metering timeout for head 1. Raising it adds an important alarm entry,
         /// records it through AlarmMassage when a scale is listed, and sets the shared channel
-        /// flag. Clearing it removes the entry and clears the flag.
+        /// flag. Clearing it removes the entry and clears the flag unless head 2 is still in
+        /// timeout.
         /// </summary>
         public bool MeteringTimeout_NO_1
         {
@@ -125,8 +126,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
                     // The channel flag follows the head's new state. Heads 1 and 2 share
-                    // Alarm_NO_1, so whichever of the pair changes last sets that channel.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1, which stays set while either head is still in timeout.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_2;
                     _MeteringTimeout_NO_1 = value;
                     OnPropertyChanged("MeteringTimeout_NO_1");
                 }
@@ -173,7 +174,7 @@ namespace AutoScale.Business.PropertyUI
                     }
 
                     _MeteringTimeout_NO_2 = value;
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_1;
 
                     OnPropertyChanged("MeteringTimeout_NO_2");
                 }
@@ -219,7 +220,7 @@ namespace AutoScale.Business.PropertyUI
 
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_4;
                     _MeteringTimeout_NO_3 = value;
                     OnPropertyChanged("MeteringTimeout_NO_3");
                 }
@@ -260,7 +261,7 @@ namespace AutoScale.Business.PropertyUI
 
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_3;
                     _MeteringTimeout_NO_4 = value;
                     OnPropertyChanged("MeteringTimeout_NO_4");
                 }
@@ -302,7 +303,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_6;
                     _MeteringTimeout_NO_5 = value;
                     OnPropertyChanged("MeteringTimeout_NO_5");
                 }
@@ -342,7 +343,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_5;
                     _MeteringTimeout_NO_6 = value;
                     OnPropertyChanged("MeteringTimeout_NO_6");
                 }
@@ -383,7 +384,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_8;
                     _MeteringTimeout_NO_7= value;
                     OnPropertyChanged("MeteringTimeout_NO_7");
                 }
@@ -423,7 +424,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_7;
                     _MeteringTimeout_NO_8 = value;
                     OnPropertyChanged("MeteringTimeout_NO_8");
                 }
@@ -465,7 +466,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_10;
                     _MeteringTimeout_NO_9 = value;
                     OnPropertyChanged("MeteringTimeout_NO_9");
                 }
@@ -505,7 +506,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_9;
                     _MeteringTimeout_NO_10 = value;
                     OnPropertyChanged("MeteringTimeout_NO_10");
                 }
@@ -546,7 +547,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_12;
                     _MeteringTimeout_NO_11 = value;
                     OnPropertyChanged("MeteringTimeout_NO_11");
                 }
@@ -587,7 +588,7 @@ namespace AutoScale.Business.PropertyUI
 
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_11;
                     _MeteringTimeout_NO_12 = value;
                     OnPropertyChanged("MeteringTimeout_NO_12");
                 }
@@ -628,7 +629,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_14;
                     _MeteringTimeout_NO_13 = value;
                     OnPropertyChanged("MeteringTimeout_NO_13");
                 }
@@ -668,7 +669,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_13;
                     _MeteringTimeout_NO_14 = value;
                     OnPropertyChanged("MeteringTimeout_NO_14");
                 }
@@ -709,7 +710,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_16;
                     _MeteringTimeout_NO_15 = value;
                     OnPropertyChanged("MeteringTimeout_NO_15");
                 }
@@ -751,7 +752,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // The last head pair drives channel flag Alarm_NO_8, so the sixteen heads map
                     // onto eight channels.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_15;
 
                     _MeteringTimeout_NO_16 = value;
                     OnPropertyChanged("MeteringTimeout_NO_16");
