@@ -72,7 +72,7 @@ namespace AutoScale.Business.PropertyUI
                     // The display flag is written before the backing field and before the
                     // notification, so a bound screen reacting to the event already sees the
                     // mirrored state.
-                    SystemClass.RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
                     _MeteringOverproof_NO_1 = value;
                     // Notification comes last, after the shared dictionary and the display state
                     // have been updated.
