@@ -78,7 +78,7 @@ namespace AutoScale.Business.PropertyUI
                     // The shared live flag and the dictionary are updated before the backing field
                     // and the notification. Anything that reacts to PropertyChanged therefore sees
                     // ImportantAlarm and RealTimeWeighing already in their new state.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_7;
                     // The backing field is stored last among the state changes. A throw in the
                     // steps above leaves the old value in place, so the next write of the same
                     // value runs the side effects again.
@@ -124,9 +124,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Channel 10 writes to this same flag as well, so whichever of the two
-                    // transitions most recently decides its value.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value;
+                    // Channel 10 writes to this same flag as well, so the flag stays set while
+                    // either of the two channels is in alarm.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_10;
                     _MeteringOverproof_NO_9 = value;
                     OnPropertyChanged("MeteringOverproof_NO_9");
                 }
@@ -166,7 +166,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 9 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_9;
                     _MeteringOverproof_NO_10 = value;
                     OnPropertyChanged("MeteringOverproof_NO_10");
                 }
@@ -207,7 +207,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 12 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_12;
                     _MeteringOverproof_NO_11 = value;
                     OnPropertyChanged("MeteringOverproof_NO_11");
                 }
@@ -245,7 +245,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 11 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_11;
                     _MeteringOverproof_NO_12 = value;
                     OnPropertyChanged("MeteringOverproof_NO_12");
                 }
@@ -283,7 +283,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 14 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_14;
                     _MeteringOverproof_NO_13 = value;
                     OnPropertyChanged("MeteringOverproof_NO_13");
                 }
@@ -320,7 +320,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 13 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_13;
                     _MeteringOverproof_NO_14 = value;
                     OnPropertyChanged("MeteringOverproof_NO_14");
                 }
@@ -362,7 +362,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 16 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_16;
                     _MeteringOverproof_NO_15 = value;
                     OnPropertyChanged("MeteringOverproof_NO_15");
                 }
@@ -399,7 +399,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 15 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_15;
                     _MeteringOverproof_NO_16 = value;
                     OnPropertyChanged("MeteringOverproof_NO_16");
                 }
@@ -440,7 +440,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 18 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_18;
                     _MeteringOverproof_NO_17 = value;
                     OnPropertyChanged("MeteringOverproof_NO_17");
                 }
@@ -477,7 +477,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 17 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_17;
                     _MeteringOverproof_NO_18 = value;
                     OnPropertyChanged("MeteringOverproof_NO_18");
                 }
@@ -515,7 +515,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 20 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_20;
                     _MeteringOverproof_NO_19 = value;
                     OnPropertyChanged("MeteringOverproof_NO_19");
                 }
@@ -552,7 +552,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 19 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_19;
                     _MeteringOverproof_NO_20 = value;
                     OnPropertyChanged("MeteringOverproof_NO_20");
                 }
@@ -593,7 +593,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 22 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value || _MeteringOverproof_NO_22;
                     _MeteringOverproof_NO_21 = value;
                     OnPropertyChanged("MeteringOverproof_NO_21");
                 }
@@ -630,7 +630,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Channel 21 writes to this same flag as well.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value || _MeteringOverproof_NO_21;
                     _MeteringOverproof_NO_22 = value;
                     OnPropertyChanged("MeteringOverproof_NO_22");
                 }
@@ -668,7 +668,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _MeteringOverproof_NO_24;
                     _MeteringOverproof_NO_23 = value;
                     OnPropertyChanged("MeteringOverproof_NO_23");
                 }
