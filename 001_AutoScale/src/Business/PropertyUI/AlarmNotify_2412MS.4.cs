@@ -68,10 +68,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_12 is also written by WeightCheckingOverproof_NO_12. Whichever of
-                    // the two properties changed last decides the flag, so clearing this alarm
-                    // sets Alarm_NO_12 to false even while NO_12 is still raised.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value;
+                    // Alarm_NO_12 is also written by WeightCheckingOverproof_NO_12. Clearing this
+                    // alarm keeps Alarm_NO_12 set while NO_12 is still raised.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _WeightCheckingOverproof_NO_12;
                     // The backing field is stored only after the list, the record and the weighing
                     // flag are updated. If any of those steps throws, the field keeps its old
                     // value and the next assignment retries the whole change.
@@ -121,9 +120,9 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Alarm_NO_1 is written here, by WeightCheckingOverproof_NO_1 and by
-                    // MotorOverload_NO_1. The flag always shows the value of the most recent
-                    // change among the three, not whether any of them is still active.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // MotorOverload_NO_1. Clearing this alarm keeps the flag set while either of
+                    // the other two is still active.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     _FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
@@ -168,7 +167,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // This writes the same Alarm_NO_1 flag as FailureBarrel and
-                    // MotorOverload_NO_1, so the last change among those three decides its value.
+                    // MotorOverload_NO_1, so the last change among those three decides its value,
+                    // except that clearing FailureBarrel keeps it set while another is active.
                     SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
                     _WeightCheckingOverproof_NO_1 = value;
                     OnPropertyChanged("WeightCheckingOverproof_NO_1");
@@ -570,7 +570,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // This writes the same Alarm_NO_12 flag as MeteringOverproof_NO_24, so the
-                    // last change of either decides its value.
+                    // last change of either decides its value, except that clearing
+                    // MeteringOverproof_NO_24 keeps it set while this alarm is active.
                     SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value;
                     _WeightCheckingOverproof_NO_12 = value;
                     OnPropertyChanged("WeightCheckingOverproof_NO_12");
@@ -613,7 +614,8 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // This writes the same Alarm_NO_1 flag as FailureBarrel and
                     // WeightCheckingOverproof_NO_1, so the last change among those three decides
-                    // its value.
+                    // its value, except that clearing FailureBarrel keeps it set while another
+                    // is active.
                     SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
                     _MotorOverload_NO_1 = value;
                     OnPropertyChanged("MotorOverload_NO_1");
