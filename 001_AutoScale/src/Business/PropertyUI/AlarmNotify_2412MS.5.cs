@@ -668,9 +668,10 @@ namespace AutoScale.Business.PropertyUI
                             Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantAlarm.Remove("Abnormal_NO_5");
                         }
 
-                        // When this flag clears, only ErrorMassage is touched, by turning null
-                        // into an empty string. ImportantMassage keeps its current text.
+                        // When this flag clears, ErrorMassage turns null into an empty string
+                        // and ImportantMassage is emptied as for every other flag.
                         Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ErrorMassage = Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ErrorMassage ?? "";
+                        Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
 
 
                     }
