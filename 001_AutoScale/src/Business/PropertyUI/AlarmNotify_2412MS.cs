@@ -144,9 +144,9 @@ namespace AutoScale.Business.PropertyUI
                         // raised when an alarm clears.
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Written with this station's own value. Station 2 writes the same flag, so
-                    // the flag reflects whichever station of the pair changed last.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Station 2 writes the same flag, so the flag stays set while either
+                    // station of the pair is in timeout.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_2;
                     // The backing field is updated only after all side effects. If any step above
                     // throws, the field keeps its old value, and the next identical write retries
                     // the whole sequence.
@@ -186,7 +186,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Station 2 shares Alarm_NO_1 and ScaleIndex[0] with station 1.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_1;
                     _MeteringTimeout_NO_2 = value;
                     OnPropertyChanged("MeteringTimeout_NO_2");
                 }
@@ -226,7 +226,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shared with station 4.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_4;
                     _MeteringTimeout_NO_3 = value;
                     OnPropertyChanged("MeteringTimeout_NO_3");
                 }
@@ -262,7 +262,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_3;
                     _MeteringTimeout_NO_4 = value;
                     OnPropertyChanged("MeteringTimeout_NO_4");
                 }
@@ -300,7 +300,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_6;
                     _MeteringTimeout_NO_5 = value;
                     OnPropertyChanged("MeteringTimeout_NO_5");
                 }
@@ -336,7 +336,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_5;
                     _MeteringTimeout_NO_6 = value;
                     OnPropertyChanged("MeteringTimeout_NO_6");
                 }
@@ -374,7 +374,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_8;
                     _MeteringTimeout_NO_7 = value;
                     OnPropertyChanged("MeteringTimeout_NO_7");
                 }
@@ -410,7 +410,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_7;
                     _MeteringTimeout_NO_8 = value;
                     OnPropertyChanged("MeteringTimeout_NO_8");
                 }
@@ -448,7 +448,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_10;
                     _MeteringTimeout_NO_9 = value;
                     OnPropertyChanged("MeteringTimeout_NO_9");
                 }
@@ -484,7 +484,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_9;
                     _MeteringTimeout_NO_10 = value;
                     OnPropertyChanged("MeteringTimeout_NO_10");
                 }
@@ -521,7 +521,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_12;
                     _MeteringTimeout_NO_11 = value;
                     OnPropertyChanged("MeteringTimeout_NO_11");
                 }
@@ -558,7 +558,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_11;
                     _MeteringTimeout_NO_12 = value;
                     OnPropertyChanged("MeteringTimeout_NO_12");
                 }
@@ -596,7 +596,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_14;
                     _MeteringTimeout_NO_13 = value;
                     OnPropertyChanged("MeteringTimeout_NO_13");
                 }
@@ -633,7 +633,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_13;
                     _MeteringTimeout_NO_14 = value;
                     OnPropertyChanged("MeteringTimeout_NO_14");
                 }
@@ -671,8 +671,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_8 is written only by station 15.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value;
+                    // Station 16 shares Alarm_NO_8, so the flag stays set while either is in timeout.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_16;
                     _MeteringTimeout_NO_15 = value;
                     OnPropertyChanged("MeteringTimeout_NO_15");
                 }
