@@ -519,7 +519,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                         // When metering is switched off, one station-status read of length 1 is
                         // issued at this bin's configured address on this bin's protocol object.
                         // Its result arrives asynchronously through
@@ -588,7 +588,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_2.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -652,7 +652,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_3.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -713,7 +713,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_4.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -775,7 +775,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_5.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -836,7 +836,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_6.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -898,7 +898,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_7.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -959,7 +959,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_8.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1021,7 +1021,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_9.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1082,7 +1082,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_10.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1144,7 +1144,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_11.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1205,7 +1205,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_12.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1267,7 +1267,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "13").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "13").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_13.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1328,7 +1328,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "14").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "14").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_14.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1390,7 +1390,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "15").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "15").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_15.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1451,7 +1451,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "16").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "16").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_16.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1513,7 +1513,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "17").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "17").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_17.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1574,7 +1574,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "18").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "18").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_18.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1637,7 +1637,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "19").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "19").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_19.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
@@ -1699,7 +1699,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         //开启密炼线反馈信号
-                        var ddi = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "20").FirstOrDefault();
+                        var ddi = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "20").FirstOrDefault();
                         if (ddi != null)
                             FpWeighing_20.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.读站状态, ddi.IO_Address, 1);
 
