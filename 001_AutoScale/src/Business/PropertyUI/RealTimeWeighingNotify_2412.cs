@@ -383,7 +383,7 @@ namespace AutoScale.Business.PropertyUI
                         // "01" selects this channel's PLC address. The reply for channel 01 is
                         // expected under the key DD02300 and is handled in
                         // FpWeighing_ReadSeriesDataComplete.
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                         // With no device entry for "01", no final weight is read and nothing is
                         // recorded for this stop, but the target is still cleared below.
                         if (device != null)//投料完成
@@ -451,7 +451,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 02秤投料开关
                         // Title "02" selects the address. The reply is expected under the key
                         // DD02302.
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_2 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -516,7 +516,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 03秤投料开关
                         // Title "03" selects the address. The reply is expected under the key
                         // DD02304 and is recorded against ScaleIndex[1].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_3 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -576,7 +576,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 04秤投料开关
                         // Title "04" selects the address. The reply is expected under the key
                         // DD02306 and is recorded against ScaleIndex[1].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_4 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -642,7 +642,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 05秤投料开关
                         // Title "05" selects the address. The reply is expected under the key
                         // DD02308 and is recorded against ScaleIndex[2].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_5 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -702,7 +702,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 06秤投料开关
                         // Title "06" selects the address. The reply is expected under the key
                         // DD02310 and is recorded against ScaleIndex[2].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_6 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -767,7 +767,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 07秤投料开关
                         // Title "07" selects the address. The reply is expected under the key
                         // DD02312 and is recorded against ScaleIndex[3].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_7 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -827,7 +827,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 08秤投料开关
                         // Title "08" selects the address. The reply is expected under the key
                         // DD02314 and is recorded against ScaleIndex[3].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_8 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -892,7 +892,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 09秤投料开关
                         // Title "09" selects the address. The reply is expected under the key
                         // DD02316 and is recorded against ScaleIndex[4].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_9 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -952,7 +952,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 10秤投料开关
                         // Title "10" selects the address. The reply is expected under the key
                         // DD02318 and is recorded against ScaleIndex[4].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_10 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1017,7 +1017,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 11秤投料开关
                         // Title "11" selects the address. The reply is expected under the key
                         // DD02320 and is recorded against ScaleIndex[5].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_11 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1077,7 +1077,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 12秤投料开关
                         // Title "12" selects the address. The reply is expected under the key
                         // DD02322 and is recorded against ScaleIndex[5].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_12 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1142,7 +1142,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 13秤投料开关
                         // Title "13" selects the address. The reply is expected under the key
                         // DD02324 and is recorded against ScaleIndex[6].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "13").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "13").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_13 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1201,7 +1201,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 14秤投料开关
                         // Title "14" selects the address. The reply is expected under the key
                         // DD02326 and is recorded against ScaleIndex[6].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "14").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "14").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_14 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1265,7 +1265,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 15秤投料开关
                         // Title "15" selects the address. The reply is expected under the key
                         // DD02328 and is recorded against ScaleIndex[7].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "15").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "15").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_15 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1325,7 +1325,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 16秤投料开关
                         // Title "16" selects the address. The reply is expected under the key
                         // DD02330 and is recorded against ScaleIndex[7].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "16").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "16").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_16 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1390,7 +1390,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 17秤投料开关
                         // Title "17" selects the address. The reply is expected under the key
                         // DD02332 and is recorded against ScaleIndex[8].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "17").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "17").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_17 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1450,7 +1450,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 18秤投料开关
                         // Title "18" selects the address. The reply is expected under the key
                         // DD02334 and is recorded against ScaleIndex[8].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "18").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "18").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_18 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1515,7 +1515,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 19秤投料开关
                         // Title "19" selects the address. The reply is expected under the key
                         // DD02336 and is recorded against ScaleIndex[9].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "19").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "19").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_19 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1575,7 +1575,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 20秤投料开关
                         // Title "20" selects the address. The reply is expected under the key
                         // DD02338 and is recorded against ScaleIndex[9].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "20").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "20").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_20 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1639,7 +1639,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 21秤投料开关
                         // Title "21" selects the address. The reply is expected under the key
                         // DD02340 and is recorded against ScaleIndex[10].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "21").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "21").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_21 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1699,7 +1699,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 22秤投料开关
                         // Title "22" selects the address. The reply is expected under the key
                         // DD02342 and is recorded against ScaleIndex[10].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "22").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "22").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_22 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1764,7 +1764,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 23秤投料开关
                         // Title "23" selects the address. The reply is expected under the key
                         // DD02344 and is recorded against ScaleIndex[11].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "23").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "23").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_23 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
@@ -1823,7 +1823,7 @@ namespace AutoScale.Business.PropertyUI
                         #region 24秤投料开关
                         // Title "24" selects the address. The reply is expected under the key
                         // DD02346 and is recorded against ScaleIndex[11].
-                        var device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "24").FirstOrDefault();
+                        var device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "24").FirstOrDefault();
                         if (device != null)//投料完成
                         {
                             (FpWeighing_24 as FatekProtocolYH).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadDoublewordDataAddress, device.IO_Address, 1);//投料完成
