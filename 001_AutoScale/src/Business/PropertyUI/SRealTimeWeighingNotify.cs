@@ -370,7 +370,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "02".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 0)
+                        if (SMicroScale.ScaleIndex.Count() > 1)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count())
                             {
@@ -420,7 +420,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "03".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 1)
+                        if (SMicroScale.ScaleIndex.Count() > 2)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 1)
                             {
@@ -471,7 +471,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "04".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 1)
+                        if (SMicroScale.ScaleIndex.Count() > 3)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 1)
                             {
@@ -522,7 +522,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "05".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 2)
+                        if (SMicroScale.ScaleIndex.Count() > 4)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 2)
                             {
@@ -573,7 +573,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "06".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 2)
+                        if (SMicroScale.ScaleIndex.Count() > 5)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 2)
                             {
@@ -624,7 +624,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "07".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 3)
+                        if (SMicroScale.ScaleIndex.Count() > 6)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 3)
                             {
@@ -675,7 +675,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "08".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 3)
+                        if (SMicroScale.ScaleIndex.Count() > 7)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count()- 3)
                             {
@@ -726,7 +726,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "09".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 4)
+                        if (SMicroScale.ScaleIndex.Count() > 8)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 4)
                             {
@@ -777,7 +777,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "10".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 4)
+                        if (SMicroScale.ScaleIndex.Count() > 9)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 4)
                             {
@@ -828,7 +828,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "11".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 5)
+                        if (SMicroScale.ScaleIndex.Count() > 10)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 5)
                             {
@@ -879,7 +879,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "12".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 5)
+                        if (SMicroScale.ScaleIndex.Count() > 11)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 5)
                             {
