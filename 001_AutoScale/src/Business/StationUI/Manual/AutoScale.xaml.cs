@@ -376,6 +376,8 @@ namespace AutoScale.Business.StationUI.Manual
                 // can then set it to true without being overwritten afterwards.
                 isFormula = false;
                 //先下载 配方文件
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
                 Group group = deviceService.listGroups.Where(n => n.Name == "Formula").FirstOrDefault();
                 foreach (Device device in group.listDevices)
@@ -439,6 +441,7 @@ namespace AutoScale.Business.StationUI.Manual
                             break;
                     }
                 }
+                }
 
                 using (Task task = new Task(() =>
                 {
@@ -500,15 +503,20 @@ namespace AutoScale.Business.StationUI.Manual
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.DEVICE, MachineID);
                 // An acknowledgement is matched only by the first key of the returned dictionary.
                 // Each write therefore has to report its own start address first to be ticked off.
-                var N = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-                if (N != null)
+                bool allAcknowledged;
+                lock (listFormulas)
                 {
-                    N.ISWeighing = true;
+                    var N = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                    if (N != null)
+                    {
+                        N.ISWeighing = true;
+                    }
+                    allAcknowledged = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
                 // The download counts as complete only when every address queued in listFormulas
                 // is acknowledged. Only then is the Ready bit written and the order set to state
                 // 2.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allAcknowledged)
                 {
                     isFormula = true;
 
@@ -546,7 +554,7 @@ namespace AutoScale.Business.StationUI.Manual
             try
             {
                 Device device = deviceService.listGroups.Where(g => g.Name == "RealTimeValue").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "CurrentBatch").FirstOrDefault();
-                FpCurrentBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.COMWRB, device.IO_Address, new string[] { CurrentBatch.ToString() });
+                FpCurrentBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.COMWRB, device.IO_Address, new string[] { Function.GetIns().Convert10To16(CurrentBatch, 4) });
             }
             catch (Exception ex)
             {
@@ -847,7 +855,7 @@ namespace AutoScale.Business.StationUI.Manual
                 // The local batch count changes before the write is sent, whether or not the write
                 // later succeeds.
                 workOrderFormula.Batch = Batch;
-                FpChangeBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.COMWRB, device.IO_Address, new string[] { Batch.ToString() });
+                FpChangeBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.COMWRB, device.IO_Address, new string[] { Function.GetIns().Convert10To16(Batch, 4) });
             }
             catch (Exception ex)
             {
@@ -1158,7 +1166,11 @@ namespace AutoScale.Business.StationUI.Manual
             {
 
                 // The flag is set first, so GetWeighing's retry stops even if building the record
-                // fails later.
+                // fails later. A reply that arrives when no read is pending is ignored.
+                if (isWeighingComplete)
+                {
+                    return;
+                }
                 isWeighingComplete = true;
                 Group group = deviceService.listGroups.Where(n => n.Name == "GetWeighing").FirstOrDefault();
 
