@@ -26,6 +26,7 @@ namespace AutoScale.Business.StationUI.Manual
         public PLCConnectionState plcConnectionState = new PLCConnectionState();
         private bool isState = false;//是否知道PLC状况
         private int sleepTime = 0;
+        private CancellationTokenSource pollCts;
         public ConnectionState(string MachineID)
         {
             InitializeComponent();
@@ -36,7 +37,24 @@ namespace AutoScale.Business.StationUI.Manual
                 return;
             this.FpConnectionStatus = new DeviceService.FatekProtocol();
             this.FpConnectionStatus.LoopBackComplete += FpConnectionStatus_LoopBackComplete;
+            this.Loaded += ConnectionState_Loaded;
+            this.Unloaded += ConnectionState_Unloaded;
             TestPLCState();
+        }
+
+        private void ConnectionState_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (pollCts == null)
+                TestPLCState();
+        }
+
+        private void ConnectionState_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (pollCts != null)
+            {
+                pollCts.Cancel();
+                pollCts = null;
+            }
         }
 
         /// <summary>
@@ -48,11 +66,13 @@ namespace AutoScale.Business.StationUI.Manual
             // ends polling without being logged here.
             try
             {
+                pollCts = new CancellationTokenSource();
+                CancellationToken token = pollCts.Token;
                 Task newTask = new Task(() =>
                 {
-                    // The loop never exits, so polling lasts for the life of the process, and
+                    // The loop runs until the control is unloaded, and
                     // listeners are called on this worker thread.
-                    while (true)
+                    while (!token.IsCancellationRequested)
                     {
                         Thread.Sleep(sleepTime);
 
