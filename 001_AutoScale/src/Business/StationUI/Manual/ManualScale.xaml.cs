@@ -917,8 +917,8 @@ public partial class ManualScale : System.Windows.Controls.UserControl
 
 
     /// <summary>
-    /// Updates the batch count locally and in the controller. This write sends the decimal string
-    /// unchanged, whereas DownLoad converts the batch to 4-digit hex first.
+    /// Updates the batch count locally and in the controller. Like DownLoad, this write converts
+    /// the batch to 4-digit hex first.
     /// </summary>
     public void ChangeBatch(int Batch)
     {
@@ -926,7 +926,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
         {
             Device d = deviceService.listGroups.Where(g => g.Name == "Formula").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "Batch").FirstOrDefault();
             workOrderFormula.Batch = Batch;
-            FpChangeBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.D, d.IO_Address, new string[] { Batch.ToString() });
+            FpChangeBatch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.D, d.IO_Address, new string[] { Function.GetIns().Convert10To16(Batch, 4) });
         }
         catch (Exception ex)
         {
