@@ -1275,7 +1275,8 @@ namespace AutoScale.Business.StationUI.Manual
                 // The output device is matched by title, "DischargeCoverOutput" plus the bucket
                 // number. For example, bucket 3 uses "DischargeCoverOutput3".
                 Common.SystemClass.Device BucketDevice = gDischargeCoverOutput.listDevices.Where(p => p.Title == "DischargeCoverOutput" + BucketNO.ToString()).FirstOrDefault();
-                if (BucketDevice!=null)
+                if (BucketDevice == null)
+                    return;
                 fpDischargeCoverOpen.WriteMixedData(
                     ds.IP,
                     int.Parse(ds.Port),
