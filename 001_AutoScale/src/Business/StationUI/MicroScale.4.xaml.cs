@@ -305,15 +305,15 @@ namespace AutoScale.Business.StationUI
                     t.Wait();
                 }
 
-                // A retry always resends with Batch 0, so an unconfirmed first attempt ends with 0
-                // written to both Batch and TargetBatch instead of the caller's value.
+                // A retry resends with the same Batch, so an unconfirmed first attempt writes the
+                // caller's value to both Batch and TargetBatch again.
                 if (!isNextFlag)
                 {
                     using (BackgroundWorker bw = new BackgroundWorker())
                     {
                         bw.DoWork += new DoWorkEventHandler((send, args) =>
                         {
-                            WriteNextFlag(0);
+                            WriteNextFlag(Batch);
                         });
 
                         bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((send, args) =>
