@@ -193,8 +193,9 @@ namespace AutoScale.Business.StationUI
             {
                 #region 根据订单编号工位作业组合信息
                 DataSet ds = b_WorkOrder.GetWorkOrder();
-                // When no table comes back, listWorkCommandModels is left as it was. The result
-                // below then reflects its earlier contents.
+                // listWorkCommandModels is emptied first. When no table or no rows come back, the
+                // result below is false.
+                listWorkCommandModels.Clear();
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     List<FormulaModel> listAllFormulaModels = chFormulaModel.ConvertToList(ds.Tables[0]);
@@ -435,6 +436,7 @@ namespace AutoScale.Business.StationUI
                                 FormulaModel rowFormulaModel = new FormulaModel();
                                 rowFormulaModel.WorkOrderNo = item.WorkOrderNo;
                                 rowFormulaModel.Materialid = item.Materialid;
+                                rowFormulaModel.Tolerance = item.Tolerance;
                                 rowFormulaModel.SetValue = item.SetValue;
                                 rowFormulaModel.Speed2 = item.Speed2;
                                 rowFormulaModel.Speed3 = item.Speed3;
