@@ -48,9 +48,11 @@ namespace AutoScale.Business.StationUI
             {
                 //正常保存队列
                 EntityHelper entityHelper = new EntityHelper();
-                // Only the scheduling queue is written here. WorkCommand.dat keeps whatever
-                // ard_SaveComplete last wrote.
+                // The scheduling queue, work orders and metering mode are all written here before
+                // the flag.
                 entityHelper.SaveEntity(qScaleSchedulingModels, AppDomain.CurrentDomain.BaseDirectory + "qScaleScheduling.dat");
+                entityHelper.SaveEntity(listWorkCommandModels, AppDomain.CurrentDomain.BaseDirectory + "WorkCommand.dat");
+                INIHelper.Write("AR", "M", ((int)meteringControl).ToString(), AppDomain.CurrentDomain.BaseDirectory + "AbnormalRepairState.ini");
                 Queue<AutoScale.Business.PropertyUI.ScaleSchedulingNotify> queue = entityHelper.GetEntity(AppDomain.CurrentDomain.BaseDirectory + "qScaleScheduling.dat") as Queue<AutoScale.Business.PropertyUI.ScaleSchedulingNotify>;
                 List<WorkCommandModel> WorkCommand = entityHelper.GetEntity(AppDomain.CurrentDomain.BaseDirectory + "WorkCommand.dat") as List<WorkCommandModel>;
 
@@ -375,7 +377,7 @@ namespace AutoScale.Business.StationUI
                 UpdateQueue();
                 if (WinAr != null)
                 {
-                    WinAr.Close();
+                    Application.Current.Dispatcher.Invoke(new Action(() => WinAr.Close()));
                 }
 
             }
@@ -400,6 +402,8 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(e, Log.LogType.ImportantError);
             }
         }
+
+        private bool winArClosed = false;
 
         /// <summary>
         /// 异常修复状态改变
@@ -427,7 +431,7 @@ namespace AutoScale.Business.StationUI
             {
             }
 
-            if (res)
+            if (res || winArClosed)
             {
                 // The window must be created on the UI thread. Callers such as device callbacks
                 // may not be on it.
@@ -441,6 +445,8 @@ namespace AutoScale.Business.StationUI
                         WinAr.ActionTest += WinAr_ActionTest;
                         WinAr.GiveUpSave += WinAr_GiveUpSave;
                         WinAr.SaveComplete += WinAr_SaveComplete;
+                        WinAr.Closed += (s, ev) => winArClosed = true;
+                        winArClosed = false;
                         WinAr.Show();
                     }
                     catch (Exception e)
