@@ -624,12 +624,18 @@ namespace AutoScale.Business.StationUI
 
                 Task task = new Task(() =>
                 {
-                    // There is no stop condition, and an exception ends the loop for good because
-                    // the catch below only covers starting the task.
+                    // There is no stop condition; an exception in one read is logged and the loop
+                    // goes on with the next read.
                     while (true)
                     {
-
-                        ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.AB_ReadData, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        try
+                        {
+                            ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.AB_ReadData, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.AutoScaleLog);
+                        }
 
                         Thread.Sleep(1500);
                     }
