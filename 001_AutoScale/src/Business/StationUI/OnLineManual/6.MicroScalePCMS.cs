@@ -364,10 +364,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             workOrderModel.listFormulaDetails.Add(formulaDetail);
                         }
 
-                        // listFormulaModels is read without a null check. It is only created on
-                        // demand in GetWeighingValue, so an order that never had a channel value
-                        // recorded throws here, and the outer catch only logs it.
-                        foreach (var item in scaleStart.listFormulaModels)
+                        // listFormulaModels is only created on demand in GetWeighingValue, so an
+                        // order that never had a channel value recorded adds no automatic lines.
+                        foreach (var item in scaleStart.listFormulaModels ?? new List<FormulaModel>())
                         {
                             if (item.SetValue > 0)
                             {
@@ -447,10 +446,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 if (Value > 0)
                 {
                 }
-                else
+                else if (qMSScaleSchedulingModels != null && qMSScaleSchedulingModels.Count > 0)
                 {
-                    // Dequeue runs before any check, so a zero or negative value with an empty
-                    // queue throws InvalidOperationException, and the catch below rethrows it. The
+                    // A zero or negative value with an empty queue does nothing. The
                     // item taken off is the one MSScaleMetering last sent, because metering always
                     // reads the head of the queue.
                     var msScaleStart = qMSScaleSchedulingModels.Dequeue();
