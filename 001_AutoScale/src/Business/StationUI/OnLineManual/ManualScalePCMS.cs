@@ -492,8 +492,17 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         Thread.Sleep(300);
                         // This condition runs on a background thread against the live formula
                         // list, which the UI thread clears in WorkBatchCommandEndClear.
+                        bool noneFinished = false;
+                        try
+                        {
+                            noneFinished = CurrentWorkOrder.listFormulaDetails.Where(ms => ms.MaterialMeteringState == MaterialMeteringStateEnum.Finish).Count() < 1;
+                        }
+                        catch (Exception ee)
+                        {
+                            Log.GetIns().WriteErrorLog(ee, LogType.Error);
+                        }
                         if (!RealTimeValueMS.manualWeightingParameter.IsManualTare &&
-                            CurrentWorkOrder.listFormulaDetails.Where(ms => ms.MaterialMeteringState == MaterialMeteringStateEnum.Finish).Count() < 1 &&
+                            noneFinished &&
                             CurrentWorkOrder.CurrentState.SystemMetering &&
                             CurrentWorkOrder.CurrentState.RealWeight < RealTimeValueMS.manualWeightingParameter.ZeroLowerlimit)
                         {
