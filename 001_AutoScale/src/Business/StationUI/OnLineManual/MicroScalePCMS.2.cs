@@ -447,7 +447,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 										// Error batches label the total of set values, not the
 										// measured total. Measured values on the good channels are
 										// ignored for the label weight.
-										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										// AlarmStation starts as the alarm position in brackets.
 										// For example, a position of 4 gives [4].
 										workOrderCompletionBarcodeModel.AlarmStation = $"[{num3}]";
@@ -551,7 +551,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
 											Batch = workOrderCompletionBarcodeModel.Batch
 										});
-										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										if (this.barcodePrinter != null)
 										{
 											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -621,7 +621,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
 											Batch = workOrderCompletionBarcodeModel.Batch
 										});
-										num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										if (this.barcodePrinter != null)
 										{
 											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
