@@ -79,7 +79,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 else
                 {
                     // With an empty queue a blank schedule is enqueued. It has zero formula
-                    // models, so count is 0 and every Datas index below is out of range.
+                    // models, so no model matches any channel below.
                     ssModels = new ScaleSchedulingNotify();
                     ssModels.listFormulaModels = new List<FormulaModel>();
                     ssModels.listOutsideFormulaModels = new List<FormulaModel>();
@@ -90,12 +90,12 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // the list alongside the new ones.
                 listFormulas.Clear();
                 int count = ssModels.listFormulaModels.Count;
-                // One row per formula model, holding the address and the value. A device Title
-                // must be a number from 1 to count. Any other title throws, and the outer catch
+                // One row per device of the group, holding the address and the value. A device Title
+                // must be a number from 1 to the group's device count. Any other title throws, and the outer catch
                 // logs it and ends this attempt without retrying.
-                var Datas = new string[count, 2];
                 //配方设定值
                 Group grSetValue = deviceService.listGroups.Where(n => n.Name == "Formula_SetValue").FirstOrDefault();
+                var Datas = new string[grSetValue.listDevices.Count, 2];
                 // Only the first device of each group is tracked, so a group counts as confirmed
                 // by the callback whose first key contains that device's address.
                 int Index = 0;
@@ -118,11 +118,11 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 (FpDownLoadSetValue as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
                 //下载二段速
-                Datas = new string[count, 2];
                 // Each group below repeats the same pattern with its own writer, and each writer's
                 // callback marks its own tracking entry. A group missing from the device
-                // configuration makes FirstOrDefault return null, and the loop then throws.
+                // configuration makes FirstOrDefault return null, and the next line then throws.
                 Group grSpeedFirst = deviceService.listGroups.Where(n => n.Name == "Formula_Speed2").FirstOrDefault();
+                Datas = new string[grSpeedFirst.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grSpeedFirst.listDevices)
                 {
@@ -143,8 +143,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
                 //下载三段速
-                Datas = new string[count, 2];
                 Group grSpeedSecond = deviceService.listGroups.Where(n => n.Name == "Formula_Speed3").FirstOrDefault();
+                Datas = new string[grSpeedSecond.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grSpeedSecond.listDevices)
                 {
@@ -165,8 +165,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                 //寸动
 
-                Datas = new string[count, 2];
                 Group grInch = deviceService.listGroups.Where(n => n.Name == "Formula_Inch").FirstOrDefault();
+                Datas = new string[grInch.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grInch.listDevices)
                 {
@@ -187,8 +187,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
 
-                Datas = new string[count, 2];
                 Group grDrop = deviceService.listGroups.Where(n => n.Name == "Formula_Drop").FirstOrDefault();
+                Datas = new string[grDrop.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grDrop.listDevices)
                 {
@@ -208,8 +208,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 (FpDownLoadDrop as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
-                Datas = new string[count, 2];
                 Group grOver = deviceService.listGroups.Where(n => n.Name == "Formula_Overproof").FirstOrDefault();
+                Datas = new string[grOver.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grOver.listDevices)
                 {
