@@ -540,10 +540,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                                 new WeighingErrorNotify() { ErrorBarcode = model.Barcode });
 
                                             // In the alarm branches the label total uses set
-                                            // values, not weighed ones. Recorded set values are
-                                            // scaled by 1000, but outside set values are added
-                                            // without scaling.
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            // values, not weighed ones. Recorded set values and
+                                            // outside set values are both scaled by 1000.
+                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             // The alarm station is shown as the bracketed sort
                                             // position, for example "[3]".
@@ -633,7 +632,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             SystemClass.RealTimeValue_2412MS.listWeighingErrorNotifys.Add(
                                                 new WeighingErrorNotify() { ErrorBarcode = model.Barcode });
 
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             if (!isOutsideWeighing)
                                             {
@@ -689,7 +688,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             SystemClass.RealTimeValue_2412MS.listWeighingErrorNotifys.Add(
                                                 new WeighingErrorNotify() { ErrorBarcode = model.Barcode });
 
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             if (!isOutsideWeighing)
                                             {
