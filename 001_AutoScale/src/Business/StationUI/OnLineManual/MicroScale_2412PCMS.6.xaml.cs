@@ -182,7 +182,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         // The in-bucket records have already been saved, so the list is emptied
                         // before the second save. That save then writes only the outside-material
                         // records and does not duplicate the in-bucket ones.
-                        workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
+                        if (workOrderCompletionBarcodeModel.listWeighingRecordModels != null) workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
                         workOrderCompletionBarcodeModel.listWeighingRecordModels = new List<WeighingRecordModel>();
                         AddWeighingRecordMS(workOrderCompletionBarcodeModel, true);
                         arrLog.Clear();
@@ -506,7 +506,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                             #region 插入微磅称量记录
                             //由于桶内料 加上手工料插入WeightRecord时 桶内料Channelsort 出现1 2 2 3的情况，所以为了优雅的插入记录，将手工料数据重新插入WeightRecord
-                            model.listWeighingRecordModels.Clear();
+                            if (model.listWeighingRecordModels != null) model.listWeighingRecordModels.Clear();
                             model.listWeighingRecordModels = new List<WeighingRecordModel>();
                             AddWeighingRecordMS(model, true);
                             arrLog.Clear();
