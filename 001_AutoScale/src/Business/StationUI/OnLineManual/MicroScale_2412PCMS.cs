@@ -24,12 +24,14 @@ namespace AutoScale.Business.StationUI.OnLineManual
     /// </summary> 
     public partial class MicroScale_2412PCMS : UserControl
     {
+        private volatile bool isPCAlarmRequestedOn;
         public void PCAlarmON()
         {
             try
             {
                 // The flag is cleared before writing, so only a confirmation for this write can
                 // end the wait below.
+                this.isPCAlarmRequestedOn = true;
                 this.isPCAlarmON = false;
                 // This throws if there is no "Interaction" group. The catch below logs the error,
                 // and no retry is made.
@@ -70,14 +72,18 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     task.Dispose();
                 }
                 // An unconfirmed write is retried on a background thread by calling this method
-                // again. There is no retry limit, and each retry again blocks for up to 5 s.
+                // again while the alarm is still requested on. There is no retry limit, and each
+                // retry again blocks for up to 5 s.
                 if (!this.isPCAlarmON)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
                         backgroundWorker.DoWork += delegate (object send, DoWorkEventArgs args)
                         {
-                            this.PCAlarmON();
+                            if (this.isPCAlarmRequestedOn)
+                            {
+                                this.PCAlarmON();
+                            }
                         };
                         backgroundWorker.RunWorkerCompleted += delegate (object send, RunWorkerCompletedEventArgs args)
                         {
@@ -112,6 +118,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 // This is the same confirm-and-retry pattern as PCAlarmON, writing "0" to every
                 // point of the PCAlarm device.
+                this.isPCAlarmRequestedOn = false;
                 this.isPCAlarmOFF = false;
                 var device = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCAlarm").FirstOrDefault();
                 if (device != null)
@@ -317,6 +324,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
             try
             {
                 this.isFormulaUpt = false;
+                lock (this.listUptFormulas)
+                {
                 // Clearing the pending list starts each attempt fresh. Confirmations left over
                 // from an earlier attempt cannot complete this one.
                 this.listUptFormulas.Clear();
@@ -448,6 +457,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             break;
                     }
                 }
+                }
                 // This blocks the calling thread for up to 3 s, polling every 100 ms for the
                 // completion handler to set isFormulaUpt.
                 using (Task task = new Task(() =>
@@ -504,15 +514,20 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // first returned key contains the entry's IO_Address. If one address is a
                 // substring of another, the wrong entry can be marked. If nothing matches, no
                 // entry is marked and the handshake waits.
-                var weighings = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (weighings != null)
+                bool allConfirmed;
+                lock (this.listUptFormulas)
                 {
-                    weighings.ISWeighing = true;
+                    var weighings = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (weighings != null)
+                    {
+                        weighings.ISWeighing = true;
+                    }
+                    allConfirmed = this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
                 // The handshake starts only after every point queued in this pass has confirmed. A
                 // point that never confirms leaves isFormulaUpt false, and the whole update is
                 // resent after the wait.
-                if (this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
