@@ -281,9 +281,9 @@ namespace AutoScale.Business.StationUI
                                         }
                                     }
                                     SystemClass.SRealTimeValue.RealTimeWeighing.CorrectBarcode = weighingBarcode.Barcode;
-                                    // In the alarm-free path, the label weight is only the sum of
-                                    // weighed inside channels, with no outside materials added.
-                                    weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000);
+                                    // In the alarm-free path, outside set values are added, scaled
+                                    // by 1000 as well, to the weighed inside total.
+                                    weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                     if (barcodePrinter != null)
                                     {
                                         barcodePrinter.PrintBarcode(weighingBarcode.WorkOrderNo, scaleSchedulingModel.CurrentBatch.ToString(), weighingBarcode.ProductNo, weight, weighingBarcode.Barcode, weighingBarcode);
