@@ -40,6 +40,10 @@ namespace AutoScale.Business.UControl
                 else
                     e.Handled = false;
             }
+            else if (e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Up || e.Key == Key.Down)
+            {
+                e.Handled = false;
+            }
             else
             {
                 e.Handled = true;
