@@ -855,10 +855,10 @@ namespace AutoScale
                                         }
 
                                         // isLowLevel is shared by both loops and is never reset
-                                        // inside them. After the first low bucket, every later
-                                        // LowLevel_ property is also set true.
+                                        // inside them. Each LowLevel_ property follows the color
+                                        // of its own bucket.
                                         PropertyInfo Model = bucketsType.GetProperties().Where(w => w.Name == string.Format("LowLevel_{0}", ub.Bucket_No)).FirstOrDefault();
-                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, isLowLevel);
+                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, ub.BucketStatusColor == BucketsColor.Red);
 
 
                                     }
@@ -891,7 +891,7 @@ namespace AutoScale
                                         }
 
                                         PropertyInfo Model = bucketsType.GetProperties().Where(w => w.Name == string.Format("LowLevel_{0}", ub.Bucket_No)).FirstOrDefault();
-                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, isLowLevel);
+                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, ub.BucketStatusColor == BucketsColor.Red);
                                     }
 
                                     // The PLC alarm is switched only on a change of state, on and
