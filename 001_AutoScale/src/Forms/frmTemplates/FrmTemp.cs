@@ -209,10 +209,9 @@ namespace AutoScale.Forms.frmTemplates
                 {
                     case "ContextMenuStrip":
                         ContextMenuStrip cms = (ContextMenuStrip)fieldinfo[i].GetValue(this);
-                        // The cast inside foreach expects every top-level item to be a
-                        // ToolStripMenuItem; any other item type throws and goes to SetLanguage's
-                        // catch. Sub-menu items are not translated.
-                        foreach (ToolStripMenuItem tsmi in cms.Items)
+                        // Only top-level ToolStripMenuItem items are translated; separators and
+                        // other item types are skipped. Sub-menu items are not translated.
+                        foreach (ToolStripMenuItem tsmi in cms.Items.OfType<ToolStripMenuItem>())
                         {
                             DataRow[] drs = dt.Select("ControlName='" + tsmi.Name + "'");
                             if (drs.Length > 0)
@@ -278,7 +277,7 @@ namespace AutoScale.Forms.frmTemplates
                     {
                         case "ContextMenuStrip":
                             ContextMenuStrip cms = (ContextMenuStrip)fieldinfo[i].GetValue(this);
-                            foreach (ToolStripMenuItem tsmi in cms.Items)
+                            foreach (ToolStripMenuItem tsmi in cms.Items.OfType<ToolStripMenuItem>())
                             {
                                 if (tsmi.Tag != null && tsmi.Tag.ToString().Trim() != "")
                                 {
