@@ -66,16 +66,15 @@ namespace AutoScale.Forms
         {
             btnQuery.Enabled = false;
 
-            // Control values are read inside the task, off the UI thread; the grid update below is
+            // Control values are read here on the UI thread before the task starts; the grid update below is
             // marshalled back with Invoke because controls may only be touched on the thread that
             // created them.
+            string sWo = txtWorkOrderNo.Text.Trim();
+            DateTime? sDtf = dtpFrom.Value;
+            DateTime? sDtt = dtpTo.Value;
+            string sFc = txtFormulaCode.Text.Trim();
             var task = new Task(() =>
                 {
-                    string sWo = txtWorkOrderNo.Text.Trim();
-                    DateTime? sDtf = dtpFrom.Value;
-                    DateTime? sDtt = dtpTo.Value;
-                    string sFc = txtFormulaCode.Text.Trim();
-
                     try
                     {
                         frmWaitingBox frmWB = new frmWaitingBox(delegate
@@ -96,8 +95,8 @@ namespace AutoScale.Forms
                             // SetLanguage is called again after rebinding so the column headers
                             // are re-applied to the refreshed grid.
                             SetLanguage();
-                            // The Query button is re-enabled only on this success path; the catch
-                            // block leaves it disabled.
+                            // The Query button is re-enabled here on success; the catch
+                            // block re-enables it on failure.
                             btnQuery.Enabled = true;
                         }));
                     }
@@ -105,6 +104,7 @@ namespace AutoScale.Forms
                     {
                         MessageBox.Show(ex.Message);
                         Log.GetIns().WriteErrorLog(ex, Log.LogType.打印条码);
+                        btnQuery.Invoke(new Action(() => btnQuery.Enabled = true));
                     }
                 });
             task.Start();
