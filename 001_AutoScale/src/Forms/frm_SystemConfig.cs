@@ -92,11 +92,10 @@ namespace AutoScale.Forms
                     // The designer adds the tabs in the order tabPage1, tabPage2, tabPage3,
                     // tabPage5, tabPage4, tabManualScale, so index 5 is the manual-scale tab. This
                     // index must change if tabs are added or reordered.
-                    tabControl1.TabPages.RemoveAt(5);
-                    // Values below 2 show no manual parameters. The tab was already removed above,
-                    // so nothing else is needed here.
+                    // Values below 2 show no manual parameters, so the manual-scale tab is removed.
                     if (Common.Mtd.OnLineManualScaleType < 2)//管理信息系统类型为手工磅，不显示手工称参数设置界面
                     {
+                        tabControl1.TabPages.RemoveAt(5);
                     }
                     else
                     {
