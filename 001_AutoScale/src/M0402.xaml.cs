@@ -206,12 +206,20 @@ namespace AutoScale
                 {
                     // Queue slots are filled from the tail of the scheduling list: slot 0 shows
                     // the last model, slot 1 the one before it. With 1 queued job, slot 0 gets
-                    // index 0 and slot 1 breaks out (index -1), so slot 1 keeps whatever it last
-                    // showed.
+                    // index 0 and slot 1 (index -1) is cleared.
                     int listIndex =
                         MicroScale.qScaleSchedulingModels.Count - 1 - i;
                     if (listIndex < 0)
-                        break;
+                    {
+                        UserControls.ucWorkingOrder emptyItem =
+                            (UserControls.ucWorkingOrder)QueueGrid.Children[i];
+                        emptyItem.R0Text = string.Empty;
+                        emptyItem.R1Text = string.Empty;
+                        emptyItem.R2Text = string.Empty;
+                        emptyItem.R3Text = string.Empty;
+                        emptyItem.bindData();
+                        continue;
+                    }
                     UserControls.ucWorkingOrder uiItem =
                         (UserControls.ucWorkingOrder)QueueGrid.Children[i];
 
