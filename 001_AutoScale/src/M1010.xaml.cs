@@ -437,7 +437,7 @@ namespace AutoScale
                     {
                         // The queue is shown newest first. Column i shows item Count-1-i. For
                         // example, with 3 items, column 0 shows item 2, column 1 shows item 1 and
-                        // column 2 shows item 0. Columns with no matching item are not touched in
+                        // column 2 shows item 0. Columns with no matching item are cleared in
                         // this pass.
                         int index = SMicroScale.qScaleSchedulingModels.Count - 1 - i;
                         if (index >= 0)
@@ -480,6 +480,15 @@ namespace AutoScale
                                 uo.R2Text = "0";
                                 uo.R3Text = "0";
                             }
+                            uo.bindData();
+                        }
+                        else
+                        {
+                            ucWorkingOrder uo = (ucWorkingOrder)QueueGrid.Children[i];
+                            uo.R0Text = string.Empty;
+                            uo.R1Text = string.Empty;
+                            uo.R2Text = string.Empty;
+                            uo.R3Text = string.Empty;
                             uo.bindData();
                         }
                     }
@@ -770,9 +779,21 @@ namespace AutoScale
                     // flag that the refresh methods check before touching the database.
                     IAsyncResult result = clientSocket.BeginConnect(_DBIP, 1433, null, null);
                     result.AsyncWaitHandle.WaitOne(2000, true);
-                    if (!result.IsCompleted)
+                    bool connected = false;
+                    if (result.IsCompleted)
                     {
-                        clientSocket.Close();
+                        try
+                        {
+                            clientSocket.EndConnect(result);
+                            connected = true;
+                        }
+                        catch (SocketException)
+                        {
+                        }
+                    }
+                    clientSocket.Close();
+                    if (!connected)
+                    {
                         Mtd.DatabaseConnectionOK = false;
                         Log.GetIns().WriteErrorLog(new Exception("数据库连接失败"), Log.LogType.WriteAndSend);
                     }
@@ -1214,6 +1235,7 @@ namespace AutoScale
                         }
                     }
                 });
+                t.Start();
                 mal.ShowDialog();
             }
             catch (Exception ex)
