@@ -892,6 +892,8 @@ namespace AutoScale
                 // isFormula stays false until every address in listFormulas has been acknowledged.
                 // The 3 s wait loop below polls this flag.
                 isFormula = false;
+                lock (listFormulas)
+                {
                 listFormulaDetails.Clear();
                 listFormulas.Clear();
                 if (Common.Mtd.FunctionType == 0 && Common.Mtd.MachineType == 24)
@@ -1213,6 +1215,7 @@ namespace AutoScale
                     IO_Address = strSource,
                     ISWeighing = true
                 });
+                }
 
                 //等待一段时间
                 Task task1 = new Task(() =>
@@ -1274,15 +1277,22 @@ namespace AutoScale
                 Common.Log.GetIns().WriteReadmeLog(l65);
                 // A series acknowledgement is matched by its first key equalling the start
                 // address. Replies whose first key is a different register mark nothing as done.
-                WeighingModel wwa = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-                if (wwa != null)
+                bool allAcked;
+                bool fromSave;
+                lock (listFormulas)
                 {
-                    wwa.ISWeighing = true;
+                    WeighingModel wwa = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                    if (wwa != null)
+                    {
+                        wwa.ISWeighing = true;
+                    }
+                    allAcked = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
+                    fromSave = listFormulas.Where(w => w.IO_Address == "btnSaveParameter").Count() > 0;
                 }
                 // Once every tracked address has been acknowledged, the chain moves on to
                 // DownLoadComplete ON. Because isFormula is also set, the wait loop does not send
                 // a retry.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allAcked)
                 {
                     isFormula = true;
                     l65.Add("手动模式配方下载完成 ");
@@ -1290,7 +1300,7 @@ namespace AutoScale
                     if (!IsStopClick)
                         WriteFpDownLoadCompleteON();
 
-                    if (listFormulas.Where(w => w.IO_Address == "btnSaveParameter").Count() > 0)
+                    if (fromSave)
                     {
                         MessageBox.Show(Application.Current.FindResource("A0059") != null ? Application.Current.FindResource("A0059").ToString() : "保存成功");
                     }
@@ -1316,12 +1326,17 @@ namespace AutoScale
                 // A mixed write answers with many keys. The entry whose address appears in the
                 // first key is marked done; a plain Contains is used, so a shorter address can
                 // also match a longer key.
-                WeighingModel wwa = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (wwa != null)
+                bool allAcked;
+                lock (listFormulas)
                 {
-                    wwa.ISWeighing = true;
+                    WeighingModel wwa = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (wwa != null)
+                    {
+                        wwa.ISWeighing = true;
+                    }
+                    allAcked = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allAcked)
                 {
                     isFormula = true;
                     l65.Add("手动模式配方下载完成 ");
@@ -1453,7 +1468,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isDownLoadCompleteON && !IsStopClick)
+                if (!isDownLoadCompleteON && !IsStopClick && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -1537,7 +1552,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isDownLoadCompleteOFF)
+                if (!isDownLoadCompleteOFF && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -1634,7 +1649,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isWeighingON && !IsStopClick)
+                if (!isWeighingON && !IsStopClick && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -1707,7 +1722,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isWeighingOFF)
+                if (!isWeighingOFF && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -1794,7 +1809,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isMaterialWeighed)
+                if (!isMaterialWeighed && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -1975,7 +1990,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isStopWeighingON)
+                if (!isStopWeighingON && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2050,7 +2065,7 @@ namespace AutoScale
                 task1.Wait();
 
                 //写入没有成功
-                if (!isStopWeighingOFF)
+                if (!isStopWeighingOFF && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2359,7 +2374,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isReadScaleNo)
+                if (!isReadScaleNo && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2451,7 +2466,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isReadScaleWeight)
+                if (!isReadScaleWeight && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2634,7 +2649,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isScaleCheckHandshakeON)
+                if (!isScaleCheckHandshakeON && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2711,7 +2726,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isScaleCheckHandshakeOFF)
+                if (!isScaleCheckHandshakeOFF && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2785,7 +2800,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isScaleCheckON)
+                if (!isScaleCheckON && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
@@ -2861,7 +2876,7 @@ namespace AutoScale
                 task1.Start();
                 task1.Wait();
 
-                if (!isScaleCheckOFF)
+                if (!isScaleCheckOFF && IsWindowOpened)
                 {
                     BackgroundWorker bw = new BackgroundWorker();
                     bw.DoWork += (send, args) =>
