@@ -531,9 +531,9 @@ namespace AutoScale
                         ScaleCheckHandshakeOFFWrite();
 
                         // The run counts as complete, with the UI re-enabled and the record saved,
-                        // only when every entry is Finish. Entries still in NoStart or Start keep
-                        // it open.
-                        if (listAutoCalibrateScaleModel.Where(w => w.CalibrateState != CalibrateStateEnum.Finish).Count() == 0)
+                        // only when every selected entry is Finish. Entries still in Start or Stop
+                        // keep it open; unselected NoStart entries are ignored.
+                        if (listAutoCalibrateScaleModel.Where(w => w.CalibrateState != CalibrateStateEnum.Finish && w.CalibrateState != CalibrateStateEnum.NoStart).Count() == 0)
                         {
                             // The finish step touches controls and can be reached from worker
                             // threads, so it is marshalled to the UI thread.
@@ -601,7 +601,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isScaleCheckON)
+                if (!isScaleCheckON && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
@@ -678,7 +678,7 @@ namespace AutoScale
                 tsk.Start();
                 tsk.Wait();
             }
-            if (!isBucketWeight)
+            if (!isBucketWeight && IsWindowOpened)
             {
                 using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                 {
@@ -749,7 +749,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isScaleCheckOFF)
+                if (!isScaleCheckOFF && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
@@ -827,7 +827,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isScaleCheckHandshakeON)
+                if (!isScaleCheckHandshakeON && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
@@ -905,7 +905,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isScaleCheckHandshakeOFF)
+                if (!isScaleCheckHandshakeOFF && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
@@ -983,7 +983,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isReadScaleNo)
+                if (!isReadScaleNo && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
@@ -1090,7 +1090,7 @@ namespace AutoScale
                     tsk.Start();
                     tsk.Wait();
                 }
-                if (!isReadScaleWeight)
+                if (!isReadScaleWeight && IsWindowOpened)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
