@@ -279,6 +279,7 @@ namespace AutoScale
                     if (MessageBox.Show(System.Windows.Application.Current.FindResource("A0051").ToString() + "?", System.Windows.Application.Current.FindResource("A0049").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                     {
                         e.Cancel = true;
+                        return;
                     }
                     ms.WriteRedGreenLightOff();
                     ms.WriteDischargeCoverClose();
