@@ -37,6 +37,14 @@ namespace DeviceService
             }
         }
 
+        /// <summary>
+        /// 关闭串口; 接收线程随之结束
+        /// </summary>
+        public void Close()
+        {
+            port.Close();
+        }
+
         private void Receive()
         {
             byte[] bytes = new byte[256];

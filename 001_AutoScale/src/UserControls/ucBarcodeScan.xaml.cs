@@ -525,12 +525,17 @@ namespace AutoScale.UserControls
             }
         }
         /// <summary>
-        /// Stops only the polling loop. The serial port and event subscriptions are left as they
-        /// are.
+        /// Stops the polling loop and closes the serial port so that a later load can open it again.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             ReadBucketState = false;
+            if (nrs != null)
+            {
+                nrs.DataReceived -= nrs_DataReceived;
+                nrs.Close();
+                nrs = null;
+            }
         }
     }
 }
