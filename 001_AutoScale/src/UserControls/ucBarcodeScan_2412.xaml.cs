@@ -41,6 +41,8 @@ namespace AutoScale.UserControls
         FatekProtocol fpBarcodeRead, fpBarcodeWrite1, fpBarcodeWrite2;
         NetRs232 nrs;
         bool WaitingScan = true; //接收來自RS232條碼且向PLC請求開桶編號回覆
+        int ScanSeq = 0; //每次寫入掃碼回傳時遞增
+        bool nrsOpened = false; //RS232端口已開啟
         /// <summary>
         /// 0 means no bucket is open. 1 to 24 is the single open bucket from the last poll.
         /// </summary>
@@ -59,8 +61,8 @@ namespace AutoScale.UserControls
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Set before scan() starts the worker, which exits as soon as it sees this false.
-            // Loading again after an unload creates new protocol objects and a new port and worker
-            // each time.
+            // Loading again after an unload creates new protocol objects and a new worker each
+            // time, and reuses the port once it has opened.
             ReadBucketState = true; //繼續讀取開啟桶狀態
             gg = ds.listGroups.Where(d => d.Name == "BucketsAndBarcode").FirstOrDefault();
             grpIsBucketOpen = ds.listGroups.Where(d => d.Name == "BucketsAndBarcodeIsBucketOpen").FirstOrDefault();
@@ -87,11 +89,15 @@ namespace AutoScale.UserControls
 
                 // A non-numeric field makes int.Parse throw. The catch below only logs it, and
                 // polling is not started.
-                nrs = new NetRs232(strScanConfig[0], int.Parse(strScanConfig[1]), (Parity)int.Parse(strScanConfig[2]), int.Parse(strScanConfig[3]), (StopBits)int.Parse(strScanConfig[4]));
+                if (!nrsOpened)
+                {
+                    nrs = new NetRs232(strScanConfig[0], int.Parse(strScanConfig[1]), (Parity)int.Parse(strScanConfig[2]), int.Parse(strScanConfig[3]), (StopBits)int.Parse(strScanConfig[4]));
+                    bool res = nrs.Open();
+                    nrsOpened = res;
+                    listLog.Add("条码扫描RS232端口开启结果:" + res.ToString().ToUpper());
+                    Log.GetIns().WriteReadmeLog(listLog, LogType.SCAN);
+                }
                 nrs.DataReceived += new StringDataReceivedHandler(nrs_DataReceived);
-                bool res = nrs.Open();
-                listLog.Add("条码扫描RS232端口开启结果:" + res.ToString().ToUpper());
-                Log.GetIns().WriteReadmeLog(listLog, LogType.SCAN);
                 #region 啟動讀取開啟桶狀態
                 // The poll asks for contacts in this group's device order. The reply is keyed by
                 // address, so the order does not matter to the handler.
@@ -745,6 +751,7 @@ namespace AutoScale.UserControls
                             { _deviceWritten.IO_Address , "1" },
                             { _deviceNo.IO_Address , new Function().Convert10To16(i, 4) }
                         };
+                Interlocked.Increment(ref ScanSeq);
                 fpBarcodeWrite1.WriteMixedData(this.ds.IP, int.Parse(this.ds.Port), this.ds.StationNo, CommandCode.FORCE_MULTIPLE_HOLDING_REGISTER, Scan);
                 // Cleared after every write, including alarm codes. This cancels any clear still
                 // pending from an earlier write.
@@ -770,13 +777,14 @@ namespace AutoScale.UserControls
                     // lets a new scan during the wait below cancel the pending clear, so a fresh
                     // bucket number is not wiped out.
                     WaitingScan = true;
+                    int seq = ScanSeq;
                     // 啟動一個線程等8秒再清零
                     using (Task oTask = new Task(() =>
                     {
                         int i = 0;
                         // Polls once per second for up to 8 seconds and stops early as soon as
                         // WaitingScan turns false, so a scan at 3 s ends the wait after about 3 s.
-                        while (i < 8 && WaitingScan)
+                        while (i < 8 && WaitingScan && seq == ScanSeq)
                         {
                             Thread.Sleep(1000);
                             i++;
@@ -792,7 +800,7 @@ namespace AutoScale.UserControls
 
                     // Still true means no scan came in during the wait. The flag is reset to "0"
                     // and the bucket number to 0 so the controller sees the handshake end.
-                    if (WaitingScan)
+                    if (WaitingScan && seq == ScanSeq)
                     {
                         Device _deviceWritten = gg.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                         Device _deviceNo     = gg.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
@@ -821,6 +829,8 @@ namespace AutoScale.UserControls
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             ReadBucketState = false;
+            if (nrs != null)
+                nrs.DataReceived -= new StringDataReceivedHandler(nrs_DataReceived);
         }
     }
 }
