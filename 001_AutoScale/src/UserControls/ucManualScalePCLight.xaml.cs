@@ -63,15 +63,15 @@ namespace AutoScale.UserControls
                 new PropertyMetadata("", StateContentChanged));
 
         /// <summary>
-        /// Mirrors StateContent into the text block. A null value throws here, since ToString is
-        /// called on it.
+        /// Mirrors StateContent into the text block. A null value leaves the text block
+        /// empty.
         /// </summary>
         private static void StateContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // The cast yields null if the property is set on another type, and the next line then
             // throws.
             var ucpcLight = d as ucManualScalePCLight;//上位机灯
-            ucpcLight.txtContent.Text = e.NewValue.ToString();
+            ucpcLight.txtContent.Text = e.NewValue as string;
         }
 
         /// <summary>
