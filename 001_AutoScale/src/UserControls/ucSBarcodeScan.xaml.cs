@@ -372,6 +372,7 @@ namespace AutoScale.UserControls
             {
                 //异常记录
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.ScanBarcode);
+                throw;
             }
         }
         void fpBarcodeWrite1_WriteMixedDataComplete(object sender, Dictionary<string, string> pointValue)
