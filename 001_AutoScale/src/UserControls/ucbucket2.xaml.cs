@@ -18,9 +18,11 @@ namespace AutoScale.UserControls
         /// </summary>
         private BitmapImage LockBucketImageSource = new BitmapImage(new Uri(@"/AutoScale;component/Images/Lock2.png", UriKind.Relative));
         private BitmapImage UnLockBucketImageSource = new BitmapImage(new Uri(@"/AutoScale;component/Images/UnLock2.png", UriKind.Relative));
+        private CancellationTokenSource _weighCts;
         public ucBucket2()
         {
             InitializeComponent();
+            Unloaded += (s, e) => _weighCts?.Cancel();
         }
         //GradeProperty
         public static readonly DependencyProperty GradeProperty =
@@ -171,9 +173,11 @@ namespace AutoScale.UserControls
         {
             try
             {
+                _weighCts?.Cancel();
+                var cts = _weighCts = new CancellationTokenSource();
                 Task ts = new Task(() =>
                 {
-                    while (true)
+                    while (!cts.IsCancellationRequested)
                     {
                         if (isWeighing)
                         {
@@ -205,7 +209,7 @@ namespace AutoScale.UserControls
         public uc.UserControlStyles TbStyle { get; set; }
         /// <summary>
         /// Layout follows the same rules as ucBucket. This version starts the timer on load. A
-        /// second Loaded event, such as after the tile is re-parented, starts another loop.
+        /// second Loaded event, such as after the tile is re-parented, replaces the previous loop.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
