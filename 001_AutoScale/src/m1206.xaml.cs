@@ -267,10 +267,19 @@ namespace AutoScale
                     {
                         // Queue slots are filled newest-first. Slot i shows element Count-1-i, so
                         // with 4 queued items slot 0 shows index 3 and slot 3 shows index 0. When
-                        // vi is negative the slot is skipped without being cleared, so slots
-                        // beyond the queue length keep whatever text they showed before.
+                        // vi is negative the slot is blanked, so slots beyond the queue length
+                        // do not keep text they showed before.
                         int vi = MicroScale.qScaleSchedulingModels.Count - 1 - i;
-                        if (vi < 0) { continue; }
+                        if (vi < 0)
+                        {
+                            UserControls.ucWorkingOrder eg = (UserControls.ucWorkingOrder)QueueGrid.Children[i];
+                            eg.R0Text = String.Empty;
+                            eg.R1Text = String.Empty;
+                            eg.R2Text = String.Empty;
+                            eg.R3Text = String.Empty;
+                            eg.bindData();
+                            continue;
+                        }
                         UserControls.ucWorkingOrder subg = (UserControls.ucWorkingOrder)QueueGrid.Children[i];
                         subg.R0Text = MicroScale.qScaleSchedulingModels.ElementAt<ScaleSchedulingNotify>(vi).WorkOrderNo;
                         subg.R1Text = MicroScale.qScaleSchedulingModels.ElementAt<ScaleSchedulingNotify>(vi).CurrentBatch.ToString();
