@@ -703,7 +703,6 @@ namespace CustomScale.Business.CustomScale
 
                         // The gate stays closed after AsyncWrite returns. Only the write-complete
                         // callback, the timeout or an exception reopens it.
-                        isPCControlReset = false;
 
                         //日志
                         arrLog = new ArrayList();
