@@ -786,9 +786,23 @@ namespace CustomScale.Business.CustomScale
         /// <param name="requestHandle"></param>
         private void ISubGroupAbnormalRepairT_AsyncWriteComplete(Item[] ItemValues, object requestHandle)
         {
-            // The last restore step reports completion whatever the result; there is no success
-            // check or retry here, unlike M, D and R.
-            RepairStateProcessChange(false, 4);
+            try
+            {
+                // The last restore step reports completion only when every item succeeds;
+                // otherwise T is written again, as with M, D and R.
+                if (ItemValues != null && ItemValues.Where(v => v.ResultID == false).Count() == 0)
+                {
+                    RepairStateProcessChange(false, 4);
+                }
+                else
+                {
+                    WriteAbnormalRepair("T");
+                }
+            }
+            catch (Exception e)
+            {
+                Log.GetIns().WriteErrorLog(e, Log.LogType.Error);
+            }
         }
 
         /// <summary>
