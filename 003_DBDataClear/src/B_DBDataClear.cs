@@ -314,10 +314,10 @@ namespace DBDataClear
                         if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
-                        // This join has no date condition, so every routing row whose work order
-                        // still exists is deleted, not only old ones.
+                        // Routing rows are deleted only for work orders created before the cutoff.
                         deleteSql.AppendLine(" delete t1 from AMMWS.dbo.t_MFG_WorkOrderBlowdownRouting t1,AMMWS.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
+                        deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
                         if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
 
