@@ -96,7 +96,7 @@ namespace DBDataClear
             // Names go inside quotes in the filter expression, so a name must not contain a single
             // quote. Only the first matching row is used.
             DataRow[] drAry = dt.Select("ControlName='" + cName + "'");
-            if (drAry.Length > 0) ctl.Text = drAry[0]["ControlText"].ToString();
+            if (drAry.Length > 0) ctl.Text = drAry[0]["ControlText"].ToString().Replace("\\r\\n", "\r\n");
 
             foreach (Control item in ctl.Controls)
             {
@@ -165,7 +165,7 @@ namespace DBDataClear
                 {
                     case "ContextMenuStrip":
                         ContextMenuStrip ctms = (ContextMenuStrip)temp[i].GetValue(this);
-                        foreach (ToolStripMenuItem ti in ctms.Items)
+                        foreach (ToolStripItem ti in ctms.Items)
                         {
                             DataRow[] drAry = dt.Select("ControlName='" + ti.Name + "'");
                             if (drAry.Length > 0)
