@@ -45,9 +45,12 @@ namespace ModbusInterface
         private bool isRun = true;//启动扫描线程
         /// <summary>
         /// Index of the group being read. Only the read-complete handler advances it, and ReadPLC
-        /// resets it to 0 after the last group. The scan loop starts a new pass only while it is 0.
+        /// resets it to 0 after the last group. The scan loop starts a new pass only while it is 0
+        /// and no pass is in progress.
         /// </summary>
         private int iFlag = 0;
+        //一轮读取是否进行中
+        private volatile bool isReading = false;
         //定义此类对象是否可以释放的标识位
         private bool _disposed = false;
 
@@ -240,7 +243,11 @@ namespace ModbusInterface
                 while (isRun)
                 {
                     if (dsm.ListDeviceGroup.Count <= 0) break;
-                    if (iFlag == 0) ReadPLC();
+                    if (iFlag == 0 && !isReading)
+                    {
+                        isReading = true;
+                        ReadPLC();
+                    }
                     Thread.Sleep(1000);
                 }
             }
@@ -259,6 +266,7 @@ namespace ModbusInterface
                 if (iFlag >= dsm.ListDeviceGroup.Count)
                 {
                     iFlag = 0;
+                    isReading = false;
                     return;
                 }
                 if (dsm.ListDeviceGroup[iFlag].IOType == "M")
@@ -272,8 +280,11 @@ namespace ModbusInterface
             }
             catch (Exception ex)
             {
-                // A failure here is only logged, and no read is sent for this group.
+                // A failure here is logged, no read is sent for this group, and the pass ends so
+                // the scan loop can start a new one.
                 ModbusTCP.DTC.Log.GetIns().WriteErrorLog(ex, ModbusTCP.DTC.Log.LogType.BusinessLogic);
+                iFlag = 0;
+                isReading = false;
             }
         }
         /// <summary>
