@@ -41,7 +41,7 @@ namespace Opc.Ua.Reference.Client
                         StoreType = @"Directory",
                         StorePath = System.IO.Path.Combine(baseDirectory, @"OPC/CertificateStores/RejectedCertificates")
                     },
-                    AutoAcceptUntrustedCertificates = true,
+                    AutoAcceptUntrustedCertificates = false,
                     AddAppCertToTrustedStore = true
                 },
                 TransportConfigurations = new TransportConfigurationCollection(),
