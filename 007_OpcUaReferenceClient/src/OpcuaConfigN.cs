@@ -14,7 +14,7 @@ namespace Opc.Ua.Reference.Client
                 if (ServiceResult.IsGood(eventArgs.Error)) //validation quality is good, accept certificate
                     eventArgs.Accept = true;
                 else if (eventArgs.Error.StatusCode.Code == StatusCodes.BadCertificateUntrusted)
-                    eventArgs.Accept = true; //all certificates are trusted
+                    eventArgs.Accept = false; //untrusted certificates are rejected
                 else throw new Exception(string.Format("Failed to validate certificate with error code {0}: {1}",
                     eventArgs.Error.Code, eventArgs.Error.AdditionalInfo));
             };
@@ -33,7 +33,7 @@ namespace Opc.Ua.Reference.Client
                 },
                 SecurityConfiguration = new SecurityConfiguration
                 {
-                    AutoAcceptUntrustedCertificates = true
+                    AutoAcceptUntrustedCertificates = false
                 },
                 TransportQuotas = new TransportQuotas()
                 {
