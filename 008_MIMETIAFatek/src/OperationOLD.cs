@@ -1544,14 +1544,14 @@ namespace MIMETIA.Fatek
         /// </summary>
         public void Dispose()
         {
-            // Aborts each polling thread that is in the Running state at the moment of the check,
-            // then releases the four TCP clients.
+            // Aborts each polling thread that is still alive at the moment of the check, including
+            // one in its sleep, then releases the four TCP clients.
             try
             {
-                if (threadReadBit != null && threadReadBit.ThreadState == System.Threading.ThreadState.Running) { threadReadBit.Abort(); }
-                if (threadReadRegsiter != null && threadReadRegsiter.ThreadState == System.Threading.ThreadState.Running) { threadReadRegsiter.Abort(); }
-                if (threadWriteBit != null && threadWriteBit.ThreadState == System.Threading.ThreadState.Running) { threadWriteBit.Abort(); }
-                if (threadWriteRegsiter != null && threadWriteRegsiter.ThreadState == System.Threading.ThreadState.Running) { threadWriteRegsiter.Abort(); }
+                if (threadReadBit != null && threadReadBit.IsAlive) { threadReadBit.Abort(); }
+                if (threadReadRegsiter != null && threadReadRegsiter.IsAlive) { threadReadRegsiter.Abort(); }
+                if (threadWriteBit != null && threadWriteBit.IsAlive) { threadWriteBit.Abort(); }
+                if (threadWriteRegsiter != null && threadWriteRegsiter.IsAlive) { threadWriteRegsiter.Abort(); }
                 // The null-conditional calls cover construction with a null device, where no
                 // clients were created.
                 netTcpClientReadBit?.Dispose();
