@@ -38,9 +38,9 @@ namespace MIMETIA.FreePortComm.NetWork
         {
             try
             {
-                // The client is only closed and cleared while connected. A client that is already
-                // disconnected stays referenced.
-                if (TcpClient != null && TcpClient.Connected)
+                // The client is closed and cleared whenever it is set, whether or not it is
+                // still connected.
+                if (TcpClient != null)
                 {
                     TcpClient.Close();
                     TcpClient = null;
