@@ -146,6 +146,7 @@ namespace MIMETIA.FreePortComm.NetWork
         void Acceptor(IAsyncResult o)
         {
             TcpListener listener = o.AsyncState as TcpListener;
+            bool rearmed = false;
             try
             {
                 //清空连接失败
@@ -173,14 +174,32 @@ namespace MIMETIA.FreePortComm.NetWork
                     newClient.ActionRun();
                 }
                 // The next accept is queued only after this connection is handled. If anything
-                // above throws, the catch skips this line and the server stops accepting.
+                // throws before this point, the catch queues it instead.
                 listener.BeginAcceptTcpClient(Acceptor, listener);
+                rearmed = true;
 
                 ArrayList list = new ArrayList();
                 list.Add($"connect ->Count{lstClient.Count},client:{String.Join(",", lstClient.Select(c => c.RemoteIP))}");
                 LogWrite.WriteReadmeLog(list, Log.LogType.Info, "ClientCount");
             }
-            catch (ObjectDisposedException oe) { LogWrite.WriteErrorLog(oe, Log.LogType.Error); }
+            catch (ObjectDisposedException oe)
+            {
+                LogWrite.WriteErrorLog(oe, Log.LogType.Error);
+                if (!rearmed) Rearm(listener);
+            }
+            catch (Exception e)
+            {
+                LogWrite.WriteErrorLog(e, Log.LogType.Error);
+                if (!rearmed) Rearm(listener);
+            }
+        }
+
+        private void Rearm(TcpListener listener)
+        {
+            try
+            {
+                listener.BeginAcceptTcpClient(Acceptor, listener);
+            }
             catch (Exception e)
             {
                 LogWrite.WriteErrorLog(e, Log.LogType.Error);
