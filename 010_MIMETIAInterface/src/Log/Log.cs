@@ -66,8 +66,11 @@ namespace MIMETIA.Interface.Log
                 LogPath = LogPath + System.DateTime.Now.ToString("yyyyMM") + "\\";
                 string LogFileName = System.DateTime.Now.ToString("yyyy-MM-dd") + ".log";
                 //写数据
-                FilesOperation fOperate = new FilesOperation();
-                fOperate.SaveFile(LogPath, LogFileName, LogStr, "UTF-8");
+                lock (lockHelper)
+                {
+                    FilesOperation fOperate = new FilesOperation();
+                    fOperate.SaveFile(LogPath, LogFileName, LogStr, "UTF-8");
+                }
             }
             catch
             {
@@ -112,8 +115,11 @@ namespace MIMETIA.Interface.Log
                 // caller name gets its own daily file.
                 LogFileName = LogFileName + "_" + System.DateTime.Now.ToString("yyyy-MM-dd") + ".log";
                 //写数据
-                FilesOperation fOperate = new FilesOperation();
-                fOperate.SaveFile(LogPath, LogFileName, LogStr, "UTF-8");
+                lock (lockHelper)
+                {
+                    FilesOperation fOperate = new FilesOperation();
+                    fOperate.SaveFile(LogPath, LogFileName, LogStr, "UTF-8");
+                }
             }
             catch
             {
