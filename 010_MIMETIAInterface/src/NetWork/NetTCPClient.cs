@@ -119,6 +119,10 @@ namespace MIMETIA.Interface.NetWork
                             // Enabled.
                             IAsyncResult iAsyncResult = op.BeginInvoke(netCallback, netServer.ReceiveTimeout, data, ScanRate, null, SendFinishedCallback, null);
                         }
+                        else
+                        {
+                            Enabled = true;
+                        }
                     }
                     else
                     {
@@ -129,6 +133,11 @@ namespace MIMETIA.Interface.NetWork
             }
             catch (Exception ex)
             {
+                Enabled = true;
+                if (Receive && NetComplete != null)
+                {
+                    NetComplete(null, null, null, true);
+                }
                 if (tcpClient != null)
                 {
                     tcpClient.Dispose();
