@@ -102,9 +102,6 @@ namespace MIMETIA.Interface.NetWork
                 if (tcpClient != null)
                 {
                     tcpClient.Dispose();
-                    // A socket that failed (reset, refused) reports Connected false and is not
-                    // closed by Dispose; dropped here so the next Send connects a new one.
-                    tcpClient.TcpClient?.Close(); tcpClient.TcpClient = null;
                 }
                 MIMETIA.Interface.Log.Log.GetIns().WriteErrorLog(ex, MIMETIA.Interface.Log.Log.LogType.Error);
             }

@@ -48,9 +48,8 @@ namespace MIMETIA.Interface.NetWork
             try
             {
 
-                // Only a still-connected client is closed; otherwise Name and the TcpClient
-                // reference are kept.
-                if (TcpClient != null && TcpClient.Connected)
+                // Any existing client is closed, whether or not it is still connected.
+                if (TcpClient != null)
                 {
 
                     TcpClient.Close();
