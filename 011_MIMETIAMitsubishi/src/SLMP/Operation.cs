@@ -387,6 +387,11 @@ namespace MIMETIA.Mitsubishi.SLMP
                 {
                     StartItem.OperationLength = 0;
                 }
+                if (StartItem.OperationLength <= 0)
+                {
+                    StartItem.OperationFlag = !RFlag;
+                    return;
+                }
                 //调整部分如果超出范围去掉，导致读取时长与实际时长不匹配
                 if (readMax < (StartItem.QAddressNumber + StartItem.OperationLength - 1))
                 {
@@ -651,6 +656,11 @@ namespace MIMETIA.Mitsubishi.SLMP
                     StartItem.OperationLength = 0;
                 }
 
+                if (StartItem.OperationLength <= 0)
+                {
+                    StartItem.OperationFlag = !RFlag;
+                    return;
+                }
                 //构造对象
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
                 netCallBack.ComCodes = new byte[] { 0x01, 0x04, 0x00, 0x00 };
@@ -794,7 +804,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                                 if (BItem_temp != null && BItem_temp.Count > 0)
                                 {
                                     // Items with a type other than Int16, UInt16, Int32, UInt32 or
-                                    // Single are skipped and stay pending.
+                                    // Single are not decoded; they are only marked done for this round.
                                     if (item.DataType == TypeCode.Int16)
                                     {
                                         // Each type checks that its 2 or 4 bytes lie inside the
@@ -869,6 +879,10 @@ namespace MIMETIA.Mitsubishi.SLMP
                                             });
                                         }
                                     }
+                                    else
+                                    {
+                                        BItem_temp.ForEach(vu => vu.OperationFlag = !RFlag);
+                                    }
                                 }
                             }
                         }
@@ -940,7 +954,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                         // A null value is written as 0. "True"/"False" map to 1/0. Any other text
                         // maps to 1 only if it is exactly "1".
                         bool parsed = bool.TryParse(n.WriteValue == null ? "0" : n.WriteValue.ToString(), out bolTemp);
-                        n_2.WriteValue = parsed ? (bolTemp == true ? 1 : 0) : ((n.WriteValue.ToString() == "1") ? 1 : 0);
+                        n_2.WriteValue = parsed ? (bolTemp == true ? 1 : 0) : ((n.WriteValue != null && n.WriteValue.ToString() == "1") ? 1 : 0);
                         netCallBack.ItemValues.Add(n_2);
                     }
                     else
@@ -1285,13 +1299,15 @@ namespace MIMETIA.Mitsubishi.SLMP
                                 {
                                     BItem_temp.ForEach(vu =>
                                     {
-                                        // Items that matched no case were not sent, yet they are
-                                        // still marked as written here along with the rest of the
-                                        // batch.
+                                        // Items that matched no case were not sent. They only
+                                        // leave this write round and keep their pending write.
                                         vu.OperationFlag = !WFlag;
-                                        vu.WritePriority = 0;
-                                        vu.Value = item.WriteValue;
-                                        vu.Write = false;
+                                        if (item.DataType == TypeCode.Int16 || item.DataType == TypeCode.UInt16 || item.DataType == TypeCode.Int32 || item.DataType == TypeCode.UInt32 || item.DataType == TypeCode.Single)
+                                        {
+                                            vu.WritePriority = 0;
+                                            vu.Value = item.WriteValue;
+                                            vu.Write = false;
+                                        }
                                     });
                                 }
                             }
