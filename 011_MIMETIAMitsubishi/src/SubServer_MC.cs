@@ -40,8 +40,7 @@ namespace MIMETIA.Mitsubishi
         }
         
         /// <summary>
-        /// Neither thread is stopped by Dispose, and LogRun is never cleared here, so the refresh
-        /// loop runs for the life of the process.
+        /// Dispose clears LogRun, so the refresh loop ends after its current pass.
         /// </summary>
         private System.Threading.Thread thread;
         private System.Threading.Thread threadLog;
