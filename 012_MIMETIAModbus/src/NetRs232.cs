@@ -130,6 +130,8 @@ namespace MIMETIA.Modbus
                 }
                 else
                 {
+                    m_IsTryToClosePort = false;
+
                     ComDevice.Open();
 
                     try
