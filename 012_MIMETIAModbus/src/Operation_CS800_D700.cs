@@ -205,10 +205,10 @@ namespace MIMETIA.Modbus
                                         // Keeps items of the current station that are due:
                                         // ReadTimeline inside the timeout window and last
                                         // Timestamp older than ReadInterval. It also keeps any
-                                        // item whose ReadTimeSpan is inside the timeout window,
-                                        // whatever its station. With ReadInterval 1000, an item
+                                        // item of the current station whose ReadTimeSpan is
+                                        // inside the timeout window. With ReadInterval 1000, an item
                                         // read 400 ms ago is not due.
-                                        RNodes = Nodes.Cast<Node>().Where(item => !(item.StationNo != Ind_Station || item.ReadTimeline < CurrentTimes - DeviceItem.Timeout || item.Timestamp > CurrentTimes - item.ReadInterval) || !(item.ReadTimeSpan < CurrentTimes - DeviceItem.Timeout)).ToList(); //去掉没到读取时间的
+                                        RNodes = Nodes.Cast<Node>().Where(item => item.StationNo == Ind_Station && (!(item.StationNo != Ind_Station || item.ReadTimeline < CurrentTimes - DeviceItem.Timeout || item.Timestamp > CurrentTimes - item.ReadInterval) || !(item.ReadTimeSpan < CurrentTimes - DeviceItem.Timeout))).ToList(); //去掉没到读取时间的
                                         // An item is read when Read forces it or its ReadFlag
                                         // still equals RFlag. A successful read sets ReadFlag to
                                         // the opposite value, so each item is read once per round
@@ -224,8 +224,8 @@ namespace MIMETIA.Modbus
                                                 Logrecord.Add("当前站号:" + Ind_Station);
                                                 Log.GetIns().WriteReadmeLog(Logrecord, Log.LogType.Input, DeviceItem.Name + DeviceItem.DeviceNo + "Send");
                                             }
-                                            // The read request is sent to Ind_Station even if some
-                                            // selected items belong to another station.
+                                            // The read request is sent to Ind_Station, which owns
+                                            // every selected item.
                                             SendReadHoldingRegsiter(RNodesG, duROW.LiFlag++, Ind_Station);
                                         }
                                         else
