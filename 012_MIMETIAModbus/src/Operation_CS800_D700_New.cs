@@ -199,7 +199,7 @@ namespace MIMETIA.Modbus
 
                                         var RItems = RSubItem
                                                         .Where(item => item.SoftElement == SoftElementEnum.HoldingRegister
-                                                                        && (item.Read || item.ReadFlag == duROW.RFlag)
+                                                                        && item.ReadFlag == duROW.RFlag
                                                                         ).ToList();
                                         if (RItems != null && RItems.Count() > 0)
                                         {
