@@ -68,8 +68,7 @@ namespace MIMETIA.Modbus
                     else if (OperationFlag[0] == 2)
                     {
                         // For a timed-out read, the nodes get ReadFlag = !RFlag so the ReadFlag ==
-                        // RFlag test skips them in this pass. A node with Read set is still
-                        // selected.
+                        // RFlag test skips them in this pass. Read stays set until a reply comes.
                         List<Node> RItems = FHItems.ToList();
                         RItems.ForEach(r => r.ReadFlag = !RFlag);
                     }
@@ -242,9 +241,10 @@ namespace MIMETIA.Modbus
                                 // A node is readable if its ReadTimeline is recent or its
                                 // ReadTimeSpan is not older than the Timeout window.
                                 List<Node> RSItems = FHItems.Where(item => item.ReadTimeline >= CurrentTimes - DeviceItem.Timeout || !(item.ReadTimeSpan < (CurrentTimes - DeviceItem.Timeout))).Cast<Node>().ToList();
-                                // A node is chosen if Read asks for it, or if it has not yet been
-                                // read in this pass (ReadFlag == RFlag).
-                                List<Node> RItems = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && (item.Read || item.ReadFlag == RFlag)).ToList();
+                                // A node is chosen if it has not yet been read in this pass
+                                // (ReadFlag == RFlag). A node with Read set waits for the next pass
+                                // like the rest, so a station that does not answer holds up no other.
+                                List<Node> RItems = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && item.ReadFlag == RFlag).ToList();
 
                                 if ((RItems != null) && (RItems.Count() > 0))
                                 {
