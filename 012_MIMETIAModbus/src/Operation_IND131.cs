@@ -313,14 +313,14 @@ namespace MIMETIA.Modbus
                 // Sorting by address is what makes the contiguity test below work.
                 foreach (Node item in Nodes.OrderBy(ma => ma.AddressNumber))
                 {
-                    item.Value = item.WriteValue;
-                    // Each node visited is marked as written and cleared from the queue before its
-                    // value is packed.
-                    item.WriteFlag = !duROW.WFlag;
-                    item.WritePriority = 0;
-                    item.Write = false;
                     if (DByte.Count == 0)
                     {
+                        item.Value = item.WriteValue;
+                        // Each node packed into the request is marked as written and cleared from
+                        // the queue.
+                        item.WriteFlag = !duROW.WFlag;
+                        item.WritePriority = 0;
+                        item.Write = false;
                         netCallback.StartItem.AddressNumber = item.AddressNumber;
                         EndAddressNumber = item.AddressNumber;
                         // A detached copy goes into the callback, so the reply can later be
@@ -521,6 +521,10 @@ namespace MIMETIA.Modbus
                         {
                             if ((EndAddressNumber + AddNumber) == item.AddressNumber)
                             {
+                                item.Value = item.WriteValue;
+                                item.WriteFlag = !duROW.WFlag;
+                                item.WritePriority = 0;
+                                item.Write = false;
                                 EndAddressNumber = item.AddressNumber;
                                 Node IItem = new Node()
                                 {
@@ -704,6 +708,11 @@ namespace MIMETIA.Modbus
                             }
                             else if (EndAddressNumber == item.AddressNumber)
                             {
+                                // A second node at the same address counts as written with the first.
+                                item.Value = item.WriteValue;
+                                item.WriteFlag = !duROW.WFlag;
+                                item.WritePriority = 0;
+                                item.Write = false;
                                 continue;
                             }
                             else
