@@ -293,13 +293,11 @@ namespace MIMETIA.Modbus
                 // write, with 0x10 as the function code.
                 foreach (Node node in Nodes.OrderBy(ma => ma.AddressNumber))
                 {
-                    // The node is marked as written and dequeued before the frame is built or
-                    // sent. If sending fails, only the timeout handler or a new write request sets
-                    // it pending again.
-                    node.Value = node.WriteValue;
+                    // The node is moved out of the current write pass before the frame is built.
+                    // Write stays set until the station's reply confirms it, so a node that is not
+                    // sent or not answered is tried again in a later pass.
                     node.WriteFlag = !duROW.WFlag;
                     node.WritePriority = 0;
-                    node.Write = false;
                     if (Datashow.Count == 0)
                     {
                         temp.StartItem.AddressNumber = node.AddressNumber;
@@ -459,7 +457,7 @@ namespace MIMETIA.Modbus
                             int IndexC = DeviceItem.Format.ToList().IndexOf(2);
                             int IndexD = DeviceItem.Format.ToList().IndexOf(3);
 
-                            if (IndexA < IndexC)
+                            if (IndexA > IndexC)
                             {
                                 if (IndexA > IndexB)
                                 {
@@ -671,7 +669,12 @@ namespace MIMETIA.Modbus
                             {
                                 //表示之前状态下的只有开始的地址为之后传输的
                                 if (Addnumber_Old == node.AddressNumber)
+                                {
+                                    // A second node at the same address counts as written with the first.
+                                    node.Value = node.WriteValue;
+                                    node.Write = false;
                                     continue;
+                                }
                                 //如果地址不连续了 那么就直接下发全部
                                 else
                                     Stop = true;
