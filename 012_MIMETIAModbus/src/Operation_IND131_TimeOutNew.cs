@@ -381,8 +381,10 @@ namespace MIMETIA.Modbus
                     foreach (var item in Nodes.OrderBy(ma => ma.AddressNumber))
                     {
                         // These flags are cleared before the node is checked for batching. They
-                        // change even for a node that is skipped as a duplicate or that ends the
-                        // batch.
+                        // change even for a node that is skipped as a duplicate; a node that ends
+                        // the batch gets its earlier state back below.
+                        var oldValue = item.Value;
+                        var oldPriority = item.WritePriority;
                         item.Value = item.WriteValue;
                         item.WriteFlag = !WFlag;
                         item.WritePriority = 0;
@@ -783,7 +785,13 @@ namespace MIMETIA.Modbus
                             }
                         }
                         if (writeInEnd)
+                        {
+                            item.Value = oldValue;
+                            item.WriteFlag = WFlag;
+                            item.WritePriority = oldPriority;
+                            item.Write = true;
                             break;
+                        }
                     }
                     if (netCallback.ItemValues.Count > 0)
                     {
