@@ -782,7 +782,7 @@ namespace AutoScale
                                 // The batch is rewritten only for the work order currently
                                 // running, and only when the caller passed true. Calls with no
                                 // argument, or with null, never change the batch.
-                                if ((dt.Rows[i]["WorkOrderNo"].ToString() == RealTimeValue.CurrentWorkOrderNo) && (objs != null && Convert.ToBoolean(objs) == true))
+                                if ((dt.Rows[i]["WorkOrderNo"].ToString() == RealTimeValueMS.CurrentWorkOrderNo) && (objs != null && Convert.ToBoolean(objs) == true))
                                 {
                                     RealTimeValueMS.UpdateWorkOrderBatch(dt.Rows[i]["WorkOrderNo"].ToString(), Convert.ToInt32(dt.Rows[i]["BatchNum"].ToString()), true);
                                 }
