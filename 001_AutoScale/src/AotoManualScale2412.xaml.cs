@@ -400,6 +400,15 @@ namespace AutoScale
                             }
                             sss.bindData();
                         }
+                        else
+                        {
+                            var sss = (ucWorkingOrder)QueueGrid.Children[i];
+                            sss.R0Text = string.Empty;
+                            sss.R1Text = string.Empty;
+                            sss.R2Text = string.Empty;
+                            sss.R3Text = string.Empty;
+                            sss.bindData();
+                        }
                     }
                 }
                 catch (Exception ex)
