@@ -457,10 +457,18 @@ namespace AutoScale
                     for (int i = 0; i < QueueGrid.Children.Count; i++)
                     {
                         // Queue column i shows the i-th schedule counted from the end of the
-                        // queue. Columns beyond the queue length are skipped and keep their old
-                        // text.
+                        // queue. Columns beyond the queue length are cleared.
                         int ii = MicroScale.qScaleSchedulingModels.Count - 1 - i;
-                        if (ii < 0) continue;
+                        if (ii < 0)
+                        {
+                            var uEmpty = (ucWorkingOrder)QueueGrid.Children[i];
+                            uEmpty.R0Text = string.Empty;
+                            uEmpty.R1Text = string.Empty;
+                            uEmpty.R2Text = string.Empty;
+                            uEmpty.R3Text = string.Empty;
+                            uEmpty.bindData();
+                            continue;
+                        }
                         var ud = (ucWorkingOrder)QueueGrid.Children[i];
                         ud.R0Text = MicroScale.qScaleSchedulingModels.ElementAt(ii).WorkOrderNo;
                         ud.R1Text = MicroScale.qScaleSchedulingModels.ElementAt(ii).CurrentBatch.ToString();
