@@ -268,12 +268,20 @@ namespace AutoScale
                 {
                     // Row i shows the queue entry counted from the end: i=0 is the last model. If
                     // the queue has 2 entries, rows 0 and 1 show entries 1 and 0, and rows 2 and 3
-                    // keep their old text because of the continue.
+                    // are cleared.
                     for (int i = 0; i < QueueGrid.Children.Count; i++)
                     {
                         int index = MicroScale.qScaleSchedulingModels.Count - 1 - i;
                         if (index < 0)
+                        {
+                            ucWorkingOrder empty = (ucWorkingOrder)QueueGrid.Children[i];
+                            empty.R0Text = string.Empty;
+                            empty.R1Text = string.Empty;
+                            empty.R2Text = string.Empty;
+                            empty.R3Text = string.Empty;
+                            empty.bindData();
                             continue;
+                        }
                         ucWorkingOrder wo = (ucWorkingOrder)QueueGrid.Children[i];
                         wo.R0Text = MicroScale.qScaleSchedulingModels.ElementAt(index).WorkOrderNo;
                         wo.R1Text = MicroScale.qScaleSchedulingModels.ElementAt(index).CurrentBatch.ToString();
