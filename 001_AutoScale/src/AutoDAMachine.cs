@@ -333,9 +333,9 @@ namespace AutoScale
                     fdm.Tolerance = fe.Tolerance;
 
                     // The conduit serial is taken from the last two characters of the bucket
-                    // number, for example "A05" gives 5. A bucket number shorter than two
-                    // characters throws in Substring, and the exception is caught and logged.
-                    fdm.ConduitSerialNo = Int32.Parse(string.IsNullOrEmpty(fdm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdm.BucketNo.Substring(fdm.BucketNo.Length - 2))).ToString());//值为木桶序号。
+                    // number, for example "A05" gives 5. A bucket number of one character is
+                    // read whole.
+                    fdm.ConduitSerialNo = Int32.Parse(string.IsNullOrEmpty(fdm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdm.BucketNo.Substring(Math.Max(0, fdm.BucketNo.Length - 2)))).ToString());//值为木桶序号。
                     if (ss != null)
                     {
                         ss.ONS_ManualFormulaWrite(fdm);
