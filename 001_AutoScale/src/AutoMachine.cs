@@ -615,9 +615,9 @@ namespace AutoScale
                     fd.Tolerance = fe.Tolerance;
                     // The conduit serial number is taken from the last two characters of the
                     // bucket number. For example, "B07" gives 7. An empty bucket number gives 0. A
-                    // bucket number shorter than two characters or not ending in digits makes
-                    // Substring or Parse throw.
-                    fd.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fd.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fd.BucketNo.Substring(fd.BucketNo.Length - 2))).ToString());
+                    // bucket number of one character is read whole; one not ending in digits
+                    // makes Parse throw.
+                    fd.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fd.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fd.BucketNo.Substring(Math.Max(0, fd.BucketNo.Length - 2)))).ToString());
 
                     // The nested null check is redundant but harmless. The write happens only when
                     // a machine template exists.
