@@ -579,9 +579,9 @@ namespace AutoScale
                 fdl.Drop = fe.DropDiff;
                 fdl.Tolerance = fe.Tolerance;
                 // ConduitSerialNo comes from the last two characters of BucketNo, for example
-                // "B07" gives 7. An empty BucketNo gives 0, and a BucketNo shorter than two
-                // characters makes Substring throw. ConduitNo is copied from BucketNo.
-                fdl.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fdl.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdl.BucketNo.Substring(fdl.BucketNo.Length - 2))).ToString());
+                // "B07" gives 7. An empty BucketNo gives 0, and a BucketNo of one character is
+                // read whole. ConduitNo is copied from BucketNo.
+                fdl.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fdl.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdl.BucketNo.Substring(Math.Max(0, fdl.BucketNo.Length - 2)))).ToString());
                 if (ct != null) //选择的配方信息发送至控件
                     ct.ON_CM_FormulaWrite(fdl);
             };
