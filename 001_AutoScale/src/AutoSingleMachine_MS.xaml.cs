@@ -659,8 +659,8 @@ namespace AutoScale
                         f.Tolerance = fe.Tolerance;
                         // ConduitSerialNo comes from the last two characters of BucketNo. For
                         // example, "xx12" gives 12, and an empty BucketNo gives 0. A BucketNo of
-                        // one character, or a non-numeric suffix, throws.
-                        f.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(f.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(f.BucketNo.Substring(f.BucketNo.Length - 2))).ToString());
+                        // one character is read whole; a non-numeric suffix throws.
+                        f.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(f.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(f.BucketNo.Substring(Math.Max(0, f.BucketNo.Length - 2)))).ToString());
                         if (ct != null)
                         {
                             ct.ON_CM_FormulaWrite(f);
