@@ -663,9 +663,9 @@ namespace AutoScale
                     fdm.Drop = fe.DropDiff;
                     fdm.Tolerance = fe.Tolerance;
                     // The serial number comes from the last two characters of the bin number, so
-                    // "B12" gives 12. An empty bin number gives 0, and a bin number shorter than
-                    // two characters throws inside the handler.
-                    fdm.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fdm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdm.BucketNo.Substring(fdm.BucketNo.Length - 2))).ToString());
+                    // "B12" gives 12. An empty bin number gives 0, and a bin number of one
+                    // character is read whole.
+                    fdm.ConduitSerialNo = int.Parse(string.IsNullOrEmpty(fdm.BucketNo) ? "0" : Math.Ceiling(decimal.Parse(fdm.BucketNo.Substring(Math.Max(0, fdm.BucketNo.Length - 2)))).ToString());
 
                     if (ct != null)
                     {
@@ -1232,9 +1232,9 @@ namespace AutoScale
 
         protected override void OnChangePrintSetting(bool IsPrint)
         {
-            // Throws if called before a CommType 1 load, because opcSystemSetting is null until
-            // then.
-            opcSystemSetting.IsPrint = IsPrint;
+            // The setting is stored only when the PLC settings exist. In other modes opcSystemSetting is null.
+            if (opcSystemSetting != null)
+                opcSystemSetting.IsPrint = IsPrint;
         }
 
         private void SomeCommandAction(object sender, ExecutedRoutedEventArgs e)
