@@ -140,9 +140,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Each RealTimeWeighing flag is shared by a pair of timeouts, here 1 and 2.
-                    // Whichever of the pair was written last decides the flag, so clearing one
-                    // timeout clears the flag even while its partner is still raised.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Clearing timeout 1 keeps the flag set while timeout 2 is still raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_2;
                     // The backing field is set only after every side effect above. During
                     // AlarmMassage and the rebuild, the getter still returns the previous state.
                     _MeteringTimeout_NO_1 = value;
@@ -184,9 +183,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // This flag is shared with timeout 1, so the last write from either timeout
-                    // wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // This flag is shared with timeout 1 and stays set while either timeout is
+                    // raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringTimeout_NO_1;
                     _MeteringTimeout_NO_2 = value;
                     OnPropertyChanged("MeteringTimeout_NO_2");
                 }
@@ -225,7 +224,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_4;
                     _MeteringTimeout_NO_3 = value;
                     OnPropertyChanged("MeteringTimeout_NO_3");
                 }
@@ -263,7 +262,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringTimeout_NO_3;
                     _MeteringTimeout_NO_4 = value;
                     OnPropertyChanged("MeteringTimeout_NO_4");
                 }
@@ -302,7 +301,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_6;
                     _MeteringTimeout_NO_5 = value;
                     OnPropertyChanged("MeteringTimeout_NO_5");
                 }
@@ -340,7 +339,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringTimeout_NO_5;
                     _MeteringTimeout_NO_6 = value;
                     OnPropertyChanged("MeteringTimeout_NO_6");
                 }
@@ -378,7 +377,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_8;
                     _MeteringTimeout_NO_7 = value;
                     OnPropertyChanged("MeteringTimeout_NO_7");
                 }
@@ -416,7 +415,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringTimeout_NO_7;
                     _MeteringTimeout_NO_8 = value;
                     OnPropertyChanged("MeteringTimeout_NO_8");
                 }
@@ -454,7 +453,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_10;
                     _MeteringTimeout_NO_9 = value;
                     OnPropertyChanged("MeteringTimeout_NO_9");
                 }
@@ -492,7 +491,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringTimeout_NO_9;
                     _MeteringTimeout_NO_10 = value;
                     OnPropertyChanged("MeteringTimeout_NO_10");
                 }
@@ -530,7 +529,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_12;
                     _MeteringTimeout_NO_11 = value;
                     OnPropertyChanged("MeteringTimeout_NO_11");
                 }
@@ -568,7 +567,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringTimeout_NO_11;
                     _MeteringTimeout_NO_12 = value;
                     OnPropertyChanged("MeteringTimeout_NO_12");
                 }
@@ -606,7 +605,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_14;
                     _MeteringTimeout_NO_13 = value;
                     OnPropertyChanged("MeteringTimeout_NO_13");
                 }
@@ -644,7 +643,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringTimeout_NO_13;
                     _MeteringTimeout_NO_14 = value;
                     OnPropertyChanged("MeteringTimeout_NO_14");
                 }
@@ -682,7 +681,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_16;
                     _MeteringTimeout_NO_15 = value;
                     OnPropertyChanged("MeteringTimeout_NO_15");
                 }
@@ -720,7 +719,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_15;
                     _MeteringTimeout_NO_16 = value;
                     OnPropertyChanged("MeteringTimeout_NO_16");
                 }
@@ -728,8 +727,8 @@ namespace AutoScale.Business.PropertyUI
         }
 
         /// <summary>
-        /// This is the last timeout and has no partner. It uses entry 8 of ScaleIndex and resource
-        /// AA017, and is the only one writing Alarm_NO_9.
+        /// This follows the same pattern. It uses entry 8 of ScaleIndex and resource AA017, and
+        /// shares Alarm_NO_9 with timeout 18.
         /// </summary>
         public bool MeteringTimeout_NO_17
         {
@@ -759,9 +758,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // No other timeout writes Alarm_NO_9, so this flag always matches timeout 17's
-                    // state.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value;
+                    // Shared with timeout 18; the flag stays set while either is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_18;
                     _MeteringTimeout_NO_17 = value;
                     OnPropertyChanged("MeteringTimeout_NO_17");
                 }
