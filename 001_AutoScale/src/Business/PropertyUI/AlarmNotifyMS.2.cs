@@ -67,7 +67,7 @@ namespace AutoScale.Business.PropertyUI
                     // Written for both raise and clear, and before the backing field and the
                     // notification, so PropertyChanged listeners already see the live flag in its
                     // new state.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_17;
                     // The field is updated only after all side effects. If one of them throws, the
                     // alarm stays at its old value, and the next write retries the whole sequence.
                     _MeteringTimeout_NO_18 = value; OnPropertyChanged("MeteringTimeout_NO_18");
@@ -107,9 +107,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_10 is also written by MeteringTimeout_NO_20, so the flag follows
-                    // whichever of the two changed last.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value;
+                    // Alarm_NO_10 is also written by MeteringTimeout_NO_20, so the flag stays set
+                    // while either of the two is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_20;
                     _MeteringTimeout_NO_19 = value; OnPropertyChanged("MeteringTimeout_NO_19");
                 }
             }
@@ -146,9 +146,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with MeteringTimeout_NO_19. Clearing this alarm sets Alarm_NO_10 to
-                    // false even while alarm 19 is still raised.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value;
+                    // Shared with MeteringTimeout_NO_19. Clearing this alarm keeps Alarm_NO_10
+                    // set while alarm 19 is still raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_19;
                     _MeteringTimeout_NO_20 = value; OnPropertyChanged("MeteringTimeout_NO_20");
                 }
             }
@@ -188,9 +188,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_1 is shared with MeteringOverproof_NO_2 and holds whichever of the
-                    // pair changed last.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1 is shared with MeteringOverproof_NO_2 and stays set while either
+                    // of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_2;
                     _MeteringOverproof_NO_1 = value; OnPropertyChanged("MeteringOverproof_NO_1");
                 }
             }
@@ -226,8 +226,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 1; clearing either alarm clears the flag for both.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Shared with alarm 1; the flag clears only when both alarms are clear.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_1;
                     _MeteringOverproof_NO_2 = value; OnPropertyChanged("MeteringOverproof_NO_2");
                 }
             }
@@ -264,8 +264,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 4; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value;
+                    // Shared with alarm 4; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_4;
                     _MeteringOverproof_NO_3 = value; OnPropertyChanged("MeteringOverproof_NO_3");
                 }
             }
@@ -301,7 +301,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_3;
                     _MeteringOverproof_NO_4 = value; OnPropertyChanged("MeteringOverproof_NO_4");
                 }
             }
@@ -338,8 +338,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 6; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value;
+                    // Shared with alarm 6; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_6;
                     _MeteringOverproof_NO_5 = value; OnPropertyChanged("MeteringOverproof_NO_5");
                 }
             }
@@ -375,7 +375,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_5;
                     _MeteringOverproof_NO_6 = value; OnPropertyChanged("MeteringOverproof_NO_6");
                 }
             }
@@ -412,8 +412,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 8; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value;
+                    // Shared with alarm 8; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_8;
                     _MeteringOverproof_NO_7 = value; OnPropertyChanged("MeteringOverproof_NO_7");
                 }
             }
@@ -449,7 +449,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_7;
                     _MeteringOverproof_NO_8 = value; OnPropertyChanged("MeteringOverproof_NO_8");
                 }
             }
@@ -486,8 +486,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 10; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value;
+                    // Shared with alarm 10; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_10;
                     _MeteringOverproof_NO_9 = value; OnPropertyChanged("MeteringOverproof_NO_9");
                 }
             }
@@ -523,7 +523,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_9;
                     _MeteringOverproof_NO_10 = value; OnPropertyChanged("MeteringOverproof_NO_10");
                 }
             }
@@ -560,8 +560,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 12; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value;
+                    // Shared with alarm 12; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_12;
                     _MeteringOverproof_NO_11 = value; OnPropertyChanged("MeteringOverproof_NO_11");
                 }
             }
@@ -597,7 +597,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_11;
                     _MeteringOverproof_NO_12 = value; OnPropertyChanged("MeteringOverproof_NO_12");
                 }
             }
@@ -634,8 +634,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Shared with alarm 14; the last change of the pair wins.
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value;
+                    // Shared with alarm 14; the flag stays set while either of the pair is raised.
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_14;
                     _MeteringOverproof_NO_13 = value; OnPropertyChanged("MeteringOverproof_NO_13");
                 }
             }
@@ -671,7 +671,7 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValueMS.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_13;
                     _MeteringOverproof_NO_14 = value; OnPropertyChanged("MeteringOverproof_NO_14");
                 }
             }
