@@ -64,10 +64,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Scales 15 and 16 both write Alarm_NO_8, which WeightCheckingOverproof_NO_8
-                    // also writes. The flag holds whatever the most recent of these setters
-                    // stored, so clearing one of them sets it false while another may still be
-                    // raised.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value;
+                    // also writes. The flag stays set while either of the pair is raised;
+                    // otherwise it holds whatever the most recent of these setters stored.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_16;
                     // The backing field is stored after the dictionary, message and flag updates.
                     // An exception in those steps therefore leaves the old value in place.
                     this._MeteringOverproof_NO_15 = value;
@@ -114,8 +113,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_8 with MeteringOverproof_NO_15 and
-                    // WeightCheckingOverproof_NO_8, so the last setter to run decides the flag.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value;
+                    // WeightCheckingOverproof_NO_8; the flag stays set while either of the pair
+                    // is raised, otherwise the last setter to run decides it.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_15;
                     this._MeteringOverproof_NO_16 = value;
                     OnPropertyChanged("MeteringOverproof_NO_16");
                 }
@@ -158,9 +158,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Scales 17 and 18 both write Alarm_NO_9, as does
-                    // WeightCheckingOverproof_NO_9, so the flag follows the most recent of the
-                    // three writes.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value;
+                    // WeightCheckingOverproof_NO_9. The flag stays set while either of the pair
+                    // is raised; otherwise it follows the most recent of the three writes.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_18;
                     this._MeteringOverproof_NO_17 = value;
                     OnPropertyChanged("MeteringOverproof_NO_17");
                 }
@@ -201,8 +201,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_9 with MeteringOverproof_NO_17 and
-                    // WeightCheckingOverproof_NO_9, so the last setter to run decides the flag.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value;
+                    // WeightCheckingOverproof_NO_9; the flag stays set while either of the pair
+                    // is raised, otherwise the last setter to run decides it.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_17;
                     this._MeteringOverproof_NO_18 = value;
                     OnPropertyChanged("MeteringOverproof_NO_18");
                 }
@@ -245,9 +246,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Scales 19 and 20 both write Alarm_NO_10, as does
-                    // WeightCheckingOverproof_NO_10, so the flag follows the most recent of the
-                    // three writes.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value;
+                    // WeightCheckingOverproof_NO_10. The flag stays set while either of the pair
+                    // is raised; otherwise it follows the most recent of the three writes.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_20;
                     this._MeteringOverproof_NO_19 = value;
                     OnPropertyChanged("MeteringOverproof_NO_19");
                 }
@@ -288,8 +289,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_10 with MeteringOverproof_NO_19 and
-                    // WeightCheckingOverproof_NO_10, so the last setter to run decides the flag.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value;
+                    // WeightCheckingOverproof_NO_10; the flag stays set while either of the pair
+                    // is raised, otherwise the last setter to run decides it.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_19;
                     this._MeteringOverproof_NO_20 = value;
                     OnPropertyChanged("MeteringOverproof_NO_20");
                 }
