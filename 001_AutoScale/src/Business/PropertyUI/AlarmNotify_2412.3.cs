@@ -71,9 +71,9 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // The indicator is written before the backing field and before
                     // PropertyChanged, so a listener reacting to the notification already sees it.
-                    // Head 9 shares this slot, and the indicator holds whichever of the two was
-                    // written last.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value;
+                    // Head 9 shares this slot, and the indicator stays set while either of the two
+                    // is raised.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_5 = value || _MeteringOverproof_NO_9;
                     // The backing field is set after all side effects, so a throw above leaves the
                     // property unchanged.
                     _MeteringOverproof_NO_10 = value;
@@ -119,9 +119,9 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    // Heads 11 and 12 both write Alarm_NO_6, and the last transition of either
-                    // sets it.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value;
+                    // Heads 11 and 12 both write Alarm_NO_6, which stays set while either is
+                    // raised.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_12;
                     _MeteringOverproof_NO_11 = value;
                     OnPropertyChanged("MeteringOverproof_NO_11");
                 }
@@ -164,9 +164,9 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    // This shares indicator 6 with head 11. Clearing this head sets it false even
-                    // while head 11 is still raised.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value;
+                    // This shares indicator 6 with head 11. Clearing this head keeps it set while
+                    // head 11 is still raised.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_6 = value || _MeteringOverproof_NO_11;
                     _MeteringOverproof_NO_12 = value;
                     OnPropertyChanged("MeteringOverproof_NO_12");
                 }
@@ -209,7 +209,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_14;
                     _MeteringOverproof_NO_13 = value;
                     OnPropertyChanged("MeteringOverproof_NO_13");
                 }
@@ -251,8 +251,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    // The last write of head 13 or 14 decides Alarm_NO_7.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value;
+                    // Alarm_NO_7 stays true while head 13 or 14 is active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_7 = value || _MeteringOverproof_NO_13;
                     _MeteringOverproof_NO_14 = value;
                     OnPropertyChanged("MeteringOverproof_NO_14");
                 }
@@ -295,7 +295,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_16;
                     _MeteringOverproof_NO_15 = value;
                     OnPropertyChanged("MeteringOverproof_NO_15");
                 }
@@ -337,7 +337,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_8 = value || _MeteringOverproof_NO_15;
                     _MeteringOverproof_NO_16 = value;
                     OnPropertyChanged("MeteringOverproof_NO_16");
                 }
@@ -379,7 +379,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_18;
                     _MeteringOverproof_NO_17 = value;
                     OnPropertyChanged("MeteringOverproof_NO_17");
                 }
@@ -421,7 +421,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_9 = value || _MeteringOverproof_NO_17;
                     _MeteringOverproof_NO_18 = value;
                     OnPropertyChanged("MeteringOverproof_NO_18");
                 }
@@ -466,7 +466,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_20;
                     _MeteringOverproof_NO_19 = value;
                     OnPropertyChanged("MeteringOverproof_NO_19");
                 }
@@ -512,7 +512,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_10 = value || _MeteringOverproof_NO_19;
                     _MeteringOverproof_NO_20 = value;
                     OnPropertyChanged("MeteringOverproof_NO_20");
                 }
@@ -557,7 +557,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value || _MeteringOverproof_NO_22;
                     _MeteringOverproof_NO_21 = value;
                     OnPropertyChanged("MeteringOverproof_NO_21");
                 }
@@ -600,7 +600,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_11 = value || _MeteringOverproof_NO_21;
                     _MeteringOverproof_NO_22 = value;
                     OnPropertyChanged("MeteringOverproof_NO_22");
                 }
@@ -645,7 +645,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _MeteringOverproof_NO_24;
                     _MeteringOverproof_NO_23 = value;
                     OnPropertyChanged("MeteringOverproof_NO_23");
                 }
@@ -688,7 +688,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _MeteringOverproof_NO_23;
                     _MeteringOverproof_NO_24 = value;
                     OnPropertyChanged("MeteringOverproof_NO_24");
                 }
