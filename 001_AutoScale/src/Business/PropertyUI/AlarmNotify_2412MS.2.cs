@@ -72,7 +72,7 @@ namespace AutoScale.Business.PropertyUI
                     // The display flag is written before the backing field and before the
                     // notification, so a bound screen reacting to the event already sees the
                     // mirrored state.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_2;
                     _MeteringOverproof_NO_1 = value;
                     // Notification comes last, after the shared dictionary and the display state
                     // have been updated.
@@ -114,9 +114,8 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Details 1 and 2 share the Alarm_NO_1 display flag in this pattern. The flag
-                    // holds whichever of the pair changed last, so clearing one clears the flag
-                    // even if the other is still on.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // stays set while either of the pair is on.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MeteringOverproof_NO_1;
                     _MeteringOverproof_NO_2 = value;
                     OnPropertyChanged("MeteringOverproof_NO_2");
                 }
@@ -155,9 +154,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Details 3 and 4 share Alarm_NO_2. The flag follows the last of the pair to
-                    // change.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value;
+                    // Details 3 and 4 share Alarm_NO_2. The flag stays set while either of the pair
+                    // is on.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_4;
                     _MeteringOverproof_NO_3 = value;
                     OnPropertyChanged("MeteringOverproof_NO_3");
                 }
@@ -196,7 +195,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_2 with detail 3.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_2 = value || _MeteringOverproof_NO_3;
                     _MeteringOverproof_NO_4 = value;
                     OnPropertyChanged("MeteringOverproof_NO_4");
                 }
@@ -236,7 +235,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Details 5 and 6 share Alarm_NO_3.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_6;
                     _MeteringOverproof_NO_5 = value;
                     OnPropertyChanged("MeteringOverproof_NO_5");
                 }
@@ -275,7 +274,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_3 with detail 5.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_3 = value || _MeteringOverproof_NO_5;
                     _MeteringOverproof_NO_6 = value;
                     OnPropertyChanged("MeteringOverproof_NO_6");
                 }
@@ -314,8 +313,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Detail 7 has no partner in this group, so Alarm_NO_4 follows only this flag.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value;
+                    // Detail 8 shares Alarm_NO_4, so the flag stays set while either is on.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_4 = value || _MeteringOverproof_NO_8;
                     _MeteringOverproof_NO_7 = value;
                     OnPropertyChanged("MeteringOverproof_NO_7");
                 }
@@ -366,9 +365,8 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Detail 16 has no partner in this pattern, so Alarm_NO_8 follows only this
-                    // flag.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value;
+                    // Detail 15 shares Alarm_NO_8, so the flag stays set while either is on.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_8 = value || _MeteringTimeout_NO_15;
                     _MeteringTimeout_NO_16 = value;
                     OnPropertyChanged("MeteringTimeout_NO_16");
                 }
@@ -408,9 +406,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Details 17 and 18 share Alarm_NO_9. The flag follows the last of the pair to
-                    // change.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value;
+                    // Details 17 and 18 share Alarm_NO_9. The flag stays set while either of the
+                    // pair is on.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_18;
                     _MeteringTimeout_NO_17 = value;
                     OnPropertyChanged("MeteringTimeout_NO_17");
                 }
@@ -449,7 +447,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_9 with detail 17.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_9 = value || _MeteringTimeout_NO_17;
                     _MeteringTimeout_NO_18 = value;
                     OnPropertyChanged("MeteringTimeout_NO_18");
                 }
@@ -489,7 +487,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Details 19 and 20 share Alarm_NO_10.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_20;
                     _MeteringTimeout_NO_19 = value;
                     OnPropertyChanged("MeteringTimeout_NO_19");
                 }
@@ -528,7 +526,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_10 with detail 19.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_10 = value || _MeteringTimeout_NO_19;
                     _MeteringTimeout_NO_20 = value;
                     OnPropertyChanged("MeteringTimeout_NO_20");
                 }
@@ -568,7 +566,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Details 21 and 22 share Alarm_NO_11.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value || _MeteringTimeout_NO_22;
                     _MeteringTimeout_NO_21 = value;
                     OnPropertyChanged("MeteringTimeout_NO_21");
                 }
@@ -607,7 +605,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_11 with detail 21.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_11 = value || _MeteringTimeout_NO_21;
                     _MeteringTimeout_NO_22 = value;
                     OnPropertyChanged("MeteringTimeout_NO_22");
                 }
@@ -648,7 +646,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Details 23 and 24 share Alarm_NO_12.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _MeteringTimeout_NO_24;
                     _MeteringTimeout_NO_23 = value;
                     OnPropertyChanged("MeteringTimeout_NO_23");
                 }
@@ -687,7 +685,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_12 with detail 23.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value;
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _MeteringTimeout_NO_23;
                     _MeteringTimeout_NO_24 = value;
                     OnPropertyChanged("MeteringTimeout_NO_24");
                 }
