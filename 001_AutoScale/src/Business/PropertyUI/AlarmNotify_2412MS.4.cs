@@ -68,9 +68,10 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_12 is also written by WeightCheckingOverproof_NO_12. Clearing this
-                    // alarm keeps Alarm_NO_12 set while NO_12 is still raised.
-                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _WeightCheckingOverproof_NO_12;
+                    // Alarm_NO_12 is also written by WeightCheckingOverproof_NO_12 and
+                    // MeteringOverproof_NO_23. Clearing this alarm keeps Alarm_NO_12 set while
+                    // either is still raised.
+                    SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_12 = value || _WeightCheckingOverproof_NO_12 || _MeteringOverproof_NO_23;
                     // The backing field is stored only after the list, the record and the weighing
                     // flag are updated. If any of those steps throws, the field keeps its old
                     // value and the next assignment retries the whole change.
