@@ -65,8 +65,9 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
 
-                    // Abnormal_NO_1 writes this same view flag, so the flag shows whichever of the
-                    // two alarms changed last.
+                    // Abnormal_NO_1 writes this same view flag. Clearing that alarm keeps the flag
+                    // set while this one is active; otherwise the flag shows whichever of the two
+                    // alarms changed last.
                     RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
 
                     // The backing field is stored before the change notice, so handlers that read
@@ -542,9 +543,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // This shares Alarm_NO_1 with MotorOverload_NO_1. Clearing either alarm sets
-                    // the flag false even while the other is still listed.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // This shares Alarm_NO_1 with MotorOverload_NO_1. Clearing this alarm leaves
+                    // the flag set while MotorOverload_NO_1 is still active.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
 
                     // The field is stored before the notice, so handlers see the new value.
                     _Abnormal_NO_1 = value;
