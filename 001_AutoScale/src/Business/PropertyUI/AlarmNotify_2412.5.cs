@@ -321,9 +321,9 @@ namespace AutoScale.Business.PropertyUI
                         }
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                     }
-                    // Alarm_NO_1 through Alarm_NO_6 are written only by the fault setters here, so
-                    // each of those marks follows its fault state alone.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1 is also written by MotorOverload_NO_1. Clearing this fault leaves
+                    // the flag set while MotorOverload_NO_1 is still active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
                     this._Abnormal_NO_1 = value;
                     OnPropertyChanged("Abnormal_NO_1");
                 }
