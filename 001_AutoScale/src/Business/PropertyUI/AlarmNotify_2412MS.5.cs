@@ -498,8 +498,9 @@ namespace AutoScale.Business.PropertyUI
                         Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
 
-                    // Only this flag writes Alarm_NO_1, so the live view follows it alone.
-                    Common.SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // MotorOverload_NO_1 also writes Alarm_NO_1. Clearing this fault leaves the flag
+                    // set while MotorOverload_NO_1 is still active.
+                    Common.SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
                     _Abnormal_NO_1 = value;
                     OnPropertyChanged("Abnormal_NO_1");
                 }
