@@ -339,9 +339,10 @@ namespace AutoScale.Business.PropertyUI
                         }
                         RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
-                    // FailureBarrel writes Alarm_NO_1, which WeightCheckingOverproof_NO_1 also
-                    // writes, so the two setters overwrite each other's flag.
-                    RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    // FailureBarrel writes Alarm_NO_1, which WeightCheckingOverproof_NO_1 and
+                    // MotorOverload_NO_1 also write. Clearing this alarm keeps the flag set while
+                    // either of the other two is still active.
+                    RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     this._FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
@@ -392,7 +393,8 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValue.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_1 with FailureBarrel, so the last setter to run decides the
-                    // flag.
+                    // flag, except that clearing FailureBarrel keeps it set while this alarm is
+                    // active.
                     RealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
                     this._WeightCheckingOverproof_NO_1 = value;
                     OnPropertyChanged("WeightCheckingOverproof_NO_1");
