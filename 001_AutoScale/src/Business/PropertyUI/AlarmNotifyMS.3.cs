@@ -340,9 +340,10 @@ namespace AutoScale.Business.PropertyUI
                         }
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
-                    // FailureBarrel writes Alarm_NO_1, which WeightCheckingOverproof_NO_1 also
-                    // writes, so the two setters overwrite each other's flag.
-                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // FailureBarrel writes Alarm_NO_1, which WeightCheckingOverproof_NO_1 and
+                    // MotorOverload_NO_1 also write. Clearing this alarm keeps the flag set while
+                    // either of the other two is still active.
+                    RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     this._FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
@@ -393,7 +394,8 @@ namespace AutoScale.Business.PropertyUI
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
                     }
                     // Shares Alarm_NO_1 with FailureBarrel, so the last setter to run decides the
-                    // flag.
+                    // flag, except that clearing FailureBarrel keeps it set while this alarm is
+                    // active.
                     RealTimeValueMS.RealTimeWeighing.Alarm_NO_1 = value;
                     this._WeightCheckingOverproof_NO_1 = value;
                     OnPropertyChanged("WeightCheckingOverproof_NO_1");
