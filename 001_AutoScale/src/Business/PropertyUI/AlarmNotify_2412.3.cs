@@ -688,7 +688,7 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _MeteringOverproof_NO_23;
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_12 = value || _WeightCheckingOverproof_NO_12 || _MeteringOverproof_NO_23;
                     _MeteringOverproof_NO_24 = value;
                     OnPropertyChanged("MeteringOverproof_NO_24");
                 }
@@ -735,9 +735,10 @@ namespace AutoScale.Business.PropertyUI
                         SystemClass.RealTimeValue_2412.MachineAlarm.ImportantMassage = "";
                         #endregion
                     }
-                    // Alarm_NO_1 is also written by WeightCheckingOverproof_NO_1, and whichever of
-                    // the two changes last sets it.
-                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Alarm_NO_1 is also written by WeightCheckingOverproof_NO_1 and
+                    // MotorOverload_NO_1. Clearing this alarm keeps the flag set while either of the
+                    // other two is still active.
+                    SystemClass.RealTimeValue_2412.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     _FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
