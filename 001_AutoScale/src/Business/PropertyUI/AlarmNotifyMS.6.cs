@@ -370,7 +370,7 @@ namespace AutoScale.Business.PropertyUI
                             RealTimeValueMS.MachineAlarm.ImportantAlarm.Add("ManualIllegal", Application.Current.FindResource("AG109").ToString());
                         }
                         RealTimeValueMS.MachineAlarm.ImportantMassage = "";
-                        AlarmMassage(0, "AG108", 0, "", 1);
+                        AlarmMassage(0, "AG109", 0, "", 1);
                     }
                     else
                     {
