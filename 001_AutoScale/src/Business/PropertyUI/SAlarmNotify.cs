@@ -2301,15 +2301,13 @@ namespace AutoScale.Business.PropertyUI
                 {
                     if (value)
                     {
-                        // Uses the same message key as DeliveryLocation, so clearing either one
-                        // removes the shared text while the other may still be raised.
-                        if (!ImportantMassageList.Contains(Application.Current.FindResource("AG108").ToString()))
-                            ImportantMassageList.Add(Application.Current.FindResource("AG108").ToString());
-                        AlarmMassage(0, "AG108", 0, "", 1);
+                        if (!ImportantMassageList.Contains(Application.Current.FindResource("AG109").ToString()))
+                            ImportantMassageList.Add(Application.Current.FindResource("AG109").ToString());
+                        AlarmMassage(0, "AG109", 0, "", 1);
                     }
                     else
                     {
-                        if (ImportantMassageList.Contains(Application.Current.FindResource("AG108").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AG108").ToString());
+                        if (ImportantMassageList.Contains(Application.Current.FindResource("AG109").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AG109").ToString());
                     }
                     Refresh_ShowErrorMassage();
                     _ManualIllegal = value;
