@@ -1731,7 +1731,7 @@ namespace AutoScale.Business.PropertyUI
                         if (ImportantMassageList.Contains(Application.Current.FindResource("AE001").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AE001").ToString());
                     }
                     Refresh_ShowErrorMassage();
-                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
                     _Abnormal_NO_1 = value;
                     OnPropertyChanged("Abnormal_NO_1");
                 }
