@@ -926,8 +926,9 @@ namespace AutoScale.Business.PropertyUI
                         if (ErrorMassageList.Contains(Application.Current.FindResource("AG101").ToString())) ErrorMassageList.Remove(Application.Current.FindResource("AG101").ToString());
                     }
                     Refresh_ShowErrorMassage();
-                    // Drives the same flag as scale No.1's own alarms.
-                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Drives the same flag as scale No.1's own alarms, and keeps it set while the
+                    // check-weight alarm or the motor overload of scale No.1 is still active.
+                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     _FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
