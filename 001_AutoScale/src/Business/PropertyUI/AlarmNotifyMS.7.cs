@@ -4,6 +4,7 @@ using AutoScale.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.ComponentModel;
 using SystemClass = AutoScale.Business.Common.SystemClass;
@@ -555,6 +556,9 @@ namespace AutoScale.Business.PropertyUI
         }
 
 
+        // Alarm codes already written for each scheduling entry's alarm list.
+        private readonly ConditionalWeakTable<object, HashSet<string>> alarmCodesByList = new ConditionalWeakTable<object, HashSet<string>>();
+
         /// <summary>
         /// 临时用
         /// </summary>
@@ -575,15 +579,16 @@ namespace AutoScale.Business.PropertyUI
 
                     // An alarm counts as already present when the same channel and alarm type are
                     // already attached. The setters above always pass type 0 and channel "". So
-                    // only the first of them to fire adds an entry and a database row. Later ones
-                    // are skipped until that entry leaves the list.
+                    // only the first of them to fire adds an entry; each distinct alarm code still
+                    // gets one database row for the entry.
                     AlarmInformationModel alarmInformation = StationUI.OnLineManual.MicroScalePCMS.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels.Where(w => w.ChannelNo == strChannelNo && w.AlarmType == AlarmType).FirstOrDefault();
-                    // Only a new type-and-channel pair is recorded. This keeps a repeated raise
-                    // from stacking list entries or database rows.
-                    if (alarmInformation == null)
+                    bool isNewCode = alarmCodesByList.GetOrCreateValue(StationUI.OnLineManual.MicroScalePCMS.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels).Add(AlarmCode);
+                    // Only a new type-and-channel pair or a new alarm code is recorded. This keeps
+                    // a repeated raise from stacking list entries or database rows.
+                    if (alarmInformation == null || isNewCode)
                     {
                         //秤0（G编号的机械结构）为空料斗超时锁料 不产生空斗报警
-                        if (AlarmType == (int)GenMethod.EmErrorMessageCode.DisruptionOfEmptyTankTimeoutLock && strChannelNo == "NO.01")
+                        if ((AlarmType == (int)GenMethod.EmErrorMessageCode.DisruptionOfEmptyTankTimeoutLock && strChannelNo == "NO.01") || alarmInformation != null)
                         {
 
                         }
@@ -599,8 +604,8 @@ namespace AutoScale.Business.PropertyUI
                         }
 
                         // The database write has its own try. A failure is logged as ERROR and
-                        // does not undo the list entry added just above. Keep it inside the null
-                        // check, so one alarm gives at most one row per new pair.
+                        // does not undo the list entry added just above. Keep it inside the check
+                        // above, so one alarm gives at most one row per new pair or code.
                         try
                         {
                             // AlarmCode receives the numeric type and AlarmMsg receives the
