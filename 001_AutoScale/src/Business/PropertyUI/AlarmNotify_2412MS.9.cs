@@ -907,6 +907,9 @@ namespace AutoScale.Business.PropertyUI
 
         #region 方法
 
+        // Alarm codes already written for each scheduling entry's alarm list.
+        private readonly ConditionalWeakTable<object, HashSet<string>> alarmCodesByList = new ConditionalWeakTable<object, HashSet<string>>();
+
         /// <summary>
         ///  扔桶记录不正常信号
         /// </summary>
@@ -929,13 +932,14 @@ namespace AutoScale.Business.PropertyUI
                         MicroScale_2412PCMS.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels = new List<Business.StationUI.AlarmInformationModel>();
                     }
                     // Dedup key is channel plus type; a second call with the same pair while the
-                    // record remains reports nothing.
+                    // record remains reports nothing, unless its alarm code is new for the entry.
                     AlarmInformationModel AlarmModel = MicroScale_2412PCMS.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels.Where<AlarmInformationModel>(w => w.ChannelNo == strChannelNo && w.AlarmType == AlarmType).FirstOrDefault();
-                    if (AlarmModel == null)
+                    bool isNewCode = alarmCodesByList.GetOrCreateValue(MicroScale_2412PCMS.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels).Add(AlarmCode);
+                    if (AlarmModel == null || isNewCode)
                     {
                         // Type 3 on channel "NO.01" is never stored, so it has no dedup record and
                         // is reported to the log on every call.
-                        if (AlarmType == 3 && strChannelNo == "NO.01")
+                        if ((AlarmType == 3 && strChannelNo == "NO.01") || AlarmModel != null)
                         {
                         }
                         else
