@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.SystemClass;
@@ -3403,6 +3404,9 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
+        // Alarm codes already written for each scheduling entry's alarm list.
+        private readonly ConditionalWeakTable<object, HashSet<string>> alarmCodesByList = new ConditionalWeakTable<object, HashSet<string>>();
+
         /// <summary>
         /// 写入普通报警到数据库
         /// </summary>
@@ -3421,15 +3425,17 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // At most one entry per channel and alarm type is kept per scale, so a
                     // repeated alarm of the same kind is not stored or written to the database
-                    // again while that entry stays.
+                    // again while that entry stays; a new alarm code is still written once.
                     AlarmInformationModel model = SMicroScale.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels.Where(w => w.ChannelNo == strChannelNo && w.AlarmType == AlarmType).FirstOrDefault();
+                    bool isNewCode = alarmCodesByList.GetOrCreateValue(SMicroScale.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels).Add(AlarmCode);
 
                     // A new database row is written only for the first alarm of a given channel
-                    // and type; later raises of the same pair are dropped here.
-                    if (model == null)
+                    // and type, or of a new alarm code; later raises of the same pair are dropped
+                    // here.
+                    if (model == null || isNewCode)
                     {
                         //添加排除滤桶超重重复记录
-                        if (AlarmType == 3 && strChannelNo == "NO.01")
+                        if ((AlarmType == 3 && strChannelNo == "NO.01") || model != null)
                         {
 
                         }
