@@ -72,8 +72,8 @@ namespace AutoScale.Business.PropertyUI
             bWeighingRecord = new B_WeighingRecord();
             deviceService = LoadDeviceXml.listDeviceServices.Where(N => N.Name == StationName).FirstOrDefault();
             // Without a matching device entry the constructor stops here. FpWeighing_1 to
-            // FpWeighing_24 stay null and no handler is attached, while the stop branch of every
-            // metering setter relies on deviceService and these instances.
+            // FpWeighing_24 stay null and no handler is attached, so the stop branch of every
+            // metering setter sends no read.
             if (deviceService == null)
             {
                 return;
@@ -405,10 +405,10 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        // This branch needs deviceService and a "GetWeighing" group; the first
-                        // group with that name is used. The device is found by Title "01", and
-                        // Port must parse as an int.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                        // This branch reads only with deviceService and a "GetWeighing" group; the
+                        // first group with that name is used. The device is found by Title "01",
+                        // and Port must parse as an int.
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                         // When no device has this title, no read is sent and no weight is recorded
                         // for the channel.
                         if (item != null)
@@ -471,7 +471,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         // The result comes back keyed by address and is matched to channel 2 by
                         // the completion handler.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_2.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -528,7 +528,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "03" is read through FpWeighing_3.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_3.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -582,7 +582,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_4.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -638,7 +638,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "05" is read through FpWeighing_5.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_5.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -690,7 +690,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_6.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -746,7 +746,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "07" is read through FpWeighing_7.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_7.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -797,7 +797,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_8.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -853,7 +853,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "09" is read through FpWeighing_9.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_9.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -905,7 +905,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_10.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -961,7 +961,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "11" is read through FpWeighing_11.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_11.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1013,7 +1013,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_12.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1069,7 +1069,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "13" is read through FpWeighing_13.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "13").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "13").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_13.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1121,7 +1121,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "14").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "14").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_14.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1177,7 +1177,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "15" is read through FpWeighing_15.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "15").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "15").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_15.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1229,7 +1229,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "16").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "16").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_16.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1285,7 +1285,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "17" is read through FpWeighing_17.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "17").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "17").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_17.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1337,7 +1337,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "18").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "18").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_18.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1393,7 +1393,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "19" is read through FpWeighing_19.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "19").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "19").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_19.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1445,7 +1445,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "20").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "20").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_20.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1501,7 +1501,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "21" is read through FpWeighing_21.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "21").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "21").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_21.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1554,7 +1554,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "22").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "22").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_22.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1610,7 +1610,7 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Device "23" is read through FpWeighing_23.
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "23").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "23").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_23.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
@@ -1662,7 +1662,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        var item = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "24").FirstOrDefault();
+                        var item = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "24").FirstOrDefault();
                         if (item != null)
                         {
                             FpWeighing_24.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, DeviceService.CommandCode.Read, item.IO_Address, 1);
