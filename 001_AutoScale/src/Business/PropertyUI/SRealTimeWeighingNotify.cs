@@ -62,7 +62,7 @@ namespace AutoScale.Business.PropertyUI
             deviceService = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(N =>
                 N.Name == StationName).FirstOrDefault();
             // Without a matching device service, no reader is created and no handler is attached.
-            // Clearing any metering flag later would then throw at the deviceService lookup.
+            // Clearing a metering flag then sends no read.
             if (deviceService == null)
                 return;
             FpWeighing_1 = new FatekProtocol();
@@ -331,10 +331,9 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Register addresses come from the device service's "GetWeighing" group,
-                        // matched by the two-digit device Title "01". A missing group throws here,
-                        // and the exception leaves this setter with the backing field already
-                        // changed and no change notification raised.
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                        // matched by the two-digit device Title "01". Without the service or the
+                        // group no read is sent.
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                         if (device != null)
                         {
                             // Starts an asynchronous read of one D register. The result arrives
@@ -391,7 +390,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_2.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -441,7 +440,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_3.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -492,7 +491,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_4.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -543,7 +542,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_5.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -594,7 +593,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_6.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -645,7 +644,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_7.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -696,7 +695,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_8.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -747,7 +746,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_9.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -798,7 +797,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_10.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -849,7 +848,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_11.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -900,7 +899,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_12.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
