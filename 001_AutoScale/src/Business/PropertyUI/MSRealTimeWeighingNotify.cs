@@ -673,10 +673,9 @@ namespace AutoScale.Business.PropertyUI
                         // path.
                         if (Mtd.MachineType != 99)//手动
                         {
-                            // The station's device service must contain a "GetWeighing" group. A
-                            // missing group throws out of the setter. A missing device titled "01"
+                            // A missing device service, "GetWeighing" group or device titled "01"
                             // only skips the read.
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                             if (device != null)
                             {
                                 // The request is asynchronous. One word at device.IO_Address is
@@ -744,7 +743,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_2.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -808,7 +807,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_3.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -868,7 +867,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_4.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -928,7 +927,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_5.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -987,7 +986,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_6.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1047,7 +1046,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_7.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1106,7 +1105,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_8.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1166,7 +1165,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_9.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1225,7 +1224,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_10.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1285,7 +1284,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_11.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1344,7 +1343,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_12.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1404,7 +1403,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "13").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "13").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_13.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1463,7 +1462,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "14").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "14").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_14.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1523,7 +1522,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "15").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "15").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_15.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1582,7 +1581,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "16").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "16").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_16.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1642,7 +1641,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "17").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "17").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_17.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1701,7 +1700,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "18").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "18").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_18.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1761,7 +1760,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "19").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "19").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_19.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
@@ -1820,7 +1819,7 @@ namespace AutoScale.Business.PropertyUI
                     {
                         if (Mtd.MachineType != 99)//手动
                         {
-                            Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "20").FirstOrDefault();
+                            Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "20").FirstOrDefault();
                             if (device != null)
                             {
                                 FpWeighing_20.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, device.IO_Address, 1);
