@@ -173,6 +173,8 @@ public partial class ManualScale : System.Windows.Controls.UserControl
             isDownLoad = false;
             // listFormulas gets one entry per Formula device written below. Download counts as
             // complete only when every entry has been acknowledged.
+            lock (listFormulas)
+            {
             listFormulas.Clear();
             Group g = deviceService.listGroups.Where(n => n.Name == "Formula").FirstOrDefault();
             foreach (Device d in g.listDevices)
@@ -229,6 +231,7 @@ public partial class ManualScale : System.Windows.Controls.UserControl
                         break;
                 }
             }
+            }
             // Task.Wait blocks the calling thread, so calling this from the UI thread freezes the
             // control for up to 3 seconds.
             using (Task task = new Task(() =>
@@ -282,14 +285,19 @@ public partial class ManualScale : System.Windows.Controls.UserControl
 
             // Each acknowledgement is matched by the first address in its reply, so every series
             // write must start at the device's own IO_Address for its entry to be marked.
-            var v = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-            if (v != null)
+            bool allAcknowledged;
+            lock (listFormulas)
             {
-                v.ISWeighing = true;
+                var v = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                if (v != null)
+                {
+                    v.ISWeighing = true;
+                }
+                allAcknowledged = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
             }
             // Runs only once all entries are acknowledged. With no Formula devices the list stays
             // empty and this branch never runs from here.
-            if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+            if (allAcknowledged)
             {
                 isDownLoad = true;
                 arrLog = new ArrayList();
@@ -490,6 +498,11 @@ public partial class ManualScale : System.Windows.Controls.UserControl
     {
         try
         {
+            // A reply that arrives when no read is pending is ignored.
+            if (isWeighingComplete)
+            {
+                return;
+            }
             isWeighingComplete = true;
             Group g = deviceService.listGroups.Where(n => n.Name == "GetWeighing").FirstOrDefault();
             WorkOrderCompletionBarcodeModel workOrderCompletionBarcodeModel = new WorkOrderCompletionBarcodeModel();
