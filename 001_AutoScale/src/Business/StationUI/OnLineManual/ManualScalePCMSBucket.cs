@@ -607,14 +607,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 isWriteDischargeCoverOpen = false;
 
                 // The output device Title is "DischargeCoverOutput" plus the bucket number. If no
-                // device matches, nothing is written, but the wait and retry below still run.
+                // device matches, nothing is written and nothing is retried.
                 Device device = this.gDischargeCoverOutput.listDevices.Where(p => p.Title == ("DischargeCoverOutput" + BucketNO.ToString())).FirstOrDefault();
 
-                if (device != null)
-                {
-                    fpDischargeCoverOpen.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo,
-                        DeviceService.CommandCode.M1_8, new string[,] { { device.IO_Address, "1" } });
-                }
+                if (device == null)
+                    return;
+                fpDischargeCoverOpen.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo,
+                    DeviceService.CommandCode.M1_8, new string[,] { { device.IO_Address, "1" } });
 
                 // Blocks the caller up to 3000 ms (30 polls of 100 ms) waiting for the
                 // acknowledgement.
