@@ -54,11 +54,10 @@ namespace AutoScale.Business.StationUI.Manual
                             // Net weight subtracts PreSumWeight from the gross reading.
                             CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
                         }));
-                        // Runs on the receiving thread and reads RealWeight before the queued
-                        // dispatcher update has run, so the limit flag is judged against the
-                        // previous reading, not this one.
-                        stWeighingTimes.stableTimesModel.StableTimesFlag = CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit
-                            && CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
+                        // Runs on the receiving thread, so the limit flag is judged against this
+                        // reading, not RealWeight, which the queued dispatcher update sets later.
+                        stWeighingTimes.stableTimesModel.StableTimesFlag = weight <= CurrentWorkOrder.CurrentState.WeightUpperLimit
+                            && weight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
                     }
                 }
             }
