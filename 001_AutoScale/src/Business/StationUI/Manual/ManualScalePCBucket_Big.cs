@@ -47,7 +47,7 @@ namespace AutoScale.Business.StationUI.Manual
                             CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
                         }));
                         // 判断此时重量是否处于称量上下限之间，若是则auto放料按钮高亮
-                        this.stWeighingTimes.stableTimesModel.StableTimesFlag = CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
+                        this.stWeighingTimes.stableTimesModel.StableTimesFlag = weight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && weight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
                     }
                 }
             }
