@@ -29,9 +29,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
                     }
                 ));
-                // Evaluated before the queued UI update runs, so it may use the previous
-                // RealWeight; both limits are inclusive.
-                stWeighingTimes.stableTimesModel.StableTimesFlag = ((CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit) && (CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit));
+                // Judged on the weight just received, not RealWeight, which the queued UI update
+                // sets later; both limits are inclusive.
+                stWeighingTimes.stableTimesModel.StableTimesFlag = ((weight <= CurrentWorkOrder.CurrentState.WeightUpperLimit) && (weight >= CurrentWorkOrder.CurrentState.WeightLowerLimit));
             }
             catch (Exception ex)
             {
