@@ -26,7 +26,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     if (decimal.TryParse(data, out weight))
                     {
                         // State is updated on the UI thread, while the stability flag below is
-                        // computed at once, so it can compare against the previous weight.
+                        // computed at once from the weight just received.
                         this.Dispatcher.BeginInvoke(new Action
                         (
                             () =>
@@ -38,7 +38,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
                             }
                         ));
-                        stWeighingTimes.stableTimesModel.StableTimesFlag = ((CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit) && (CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit));
+                        stWeighingTimes.stableTimesModel.StableTimesFlag = ((weight <= CurrentWorkOrder.CurrentState.WeightUpperLimit) && (weight >= CurrentWorkOrder.CurrentState.WeightLowerLimit));
                     }
                 }
             }
