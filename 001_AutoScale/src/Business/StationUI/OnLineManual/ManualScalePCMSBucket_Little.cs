@@ -39,9 +39,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     CurrentWorkOrder.CurrentState.RealWeight = weight;
                     CurrentWorkOrder.CurrentState.RealWeightValue = weight - PreSumWeight;
                 }), null);
-                // Evaluated before the BeginInvoke update has run, so the stable flag may reflect
-                // the previous weight.
-                stWeighingTimes.stableTimesModel.StableTimesFlag = CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
+                // Judged on the weight just received, not RealWeight, which the BeginInvoke update
+                // sets later.
+                stWeighingTimes.stableTimesModel.StableTimesFlag = weight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && weight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
 
             }
             catch (Exception ex)
