@@ -48,9 +48,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             CurrentWorkOrder.CurrentState.RealWeightValue = decWeight - PreSumWeight;
                         }), null);
 
-                        // Uses RealWeight before the queued dispatcher update has run, so the
-                        // stable flag can lag one frame behind.
-                        stWeighingTimes.stableTimesModel.StableTimesFlag = CurrentWorkOrder.CurrentState.RealWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && CurrentWorkOrder.CurrentState.RealWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
+                        // Uses the weight just received, not RealWeight, which the queued
+                        // dispatcher update sets later.
+                        stWeighingTimes.stableTimesModel.StableTimesFlag = decWeight <= CurrentWorkOrder.CurrentState.WeightUpperLimit && decWeight >= CurrentWorkOrder.CurrentState.WeightLowerLimit;
                     }
                 }
             }
