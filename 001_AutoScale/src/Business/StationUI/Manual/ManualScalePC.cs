@@ -394,7 +394,18 @@ namespace AutoScale.Business.StationUI.Manual
                         // tare is off, no ingredient has finished weighing in this batch, metering
                         // is running, and the reading has fallen below the lower zero limit. This
                         // keeps drift from being zeroed away once material weights start to count.
-                        if (!SystemClass.RealTimeValueMS.manualWeightingParameter.IsManualTare && CurrentWorkOrder.listFormulaDetails.Where(ms => ms.MaterialMeteringState == MaterialMeteringStateEnum.MackingExp).Count() < 1 &&
+                        // The formula list is read on this background thread while the UI thread
+                        // may clear it, so a failed read is logged and skips this round.
+                        bool noneFinished = false;
+                        try
+                        {
+                            noneFinished = CurrentWorkOrder.listFormulaDetails.Where(ms => ms.MaterialMeteringState == MaterialMeteringStateEnum.MackingExp).Count() < 1;
+                        }
+                        catch (Exception ee)
+                        {
+                            Log.GetIns().WriteErrorLog(ee, Log.LogType.Level);
+                        }
+                        if (!SystemClass.RealTimeValueMS.manualWeightingParameter.IsManualTare && noneFinished &&
                             CurrentWorkOrder.CurrentState.SystemMetering && CurrentWorkOrder.CurrentState.RealWeight <
                             SystemClass.RealTimeValueMS.manualWeightingParameter.ZeroLowerlimit)
                         {
