@@ -166,7 +166,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         global::Common.Log.GetIns().WriteReadmeLog(arrLog, LogType.Station, MSStationName);
 
                         //重置投入記錄
-                        workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
+                        if (workOrderCompletionBarcodeModel.listWeighingRecordModels != null) workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
                         workOrderCompletionBarcodeModel.listWeighingRecordModels = new List<WeighingRecordModel>();
                         AddWeighingRecordMS(workOrderCompletionBarcodeModel, true);
 
