@@ -174,6 +174,8 @@ namespace AutoScale.Business.StationUI
 
                         // The list is emptied before the new download starts. Otherwise completion
                         // flags left from the previous cycle would count toward this one.
+                        lock (listFormulas)
+                        {
                         listFormulas.Clear();
                         foreach (Device d in g.listDevices)
                         {
@@ -214,6 +216,7 @@ namespace AutoScale.Business.StationUI
                                     break;
                             }
                         }
+                        }
                     }
                 }
             }
@@ -234,15 +237,20 @@ namespace AutoScale.Business.StationUI
             // Each completed series write is matched to its formula entry by the first key of the
             // completion dictionary. For that to work, the key has to be the same address recorded
             // in listFormulas.
-            WeighingModel m = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-            if (m != null)
+            bool allAcknowledged;
+            lock (listFormulas)
             {
-                m.ISWeighing = true;
+                WeighingModel m = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                if (m != null)
+                {
+                    m.ISWeighing = true;
+                }
+                allAcknowledged = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
             }
             // The download flags are cleared only once every SetValue, Tolerance and MaterialNo
             // write has reported completion. If the Formula group holds none of these titles, no
             // series write is sent, so this reset never runs.
-            if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+            if (allAcknowledged)
             {
                 Device d2 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoad").FirstOrDefault();
                 Device d3 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
