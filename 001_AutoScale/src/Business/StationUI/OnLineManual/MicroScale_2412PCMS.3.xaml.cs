@@ -88,6 +88,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // listFormulas tracks one entry per group and must be emptied on every attempt.
                 // Otherwise entries left from an earlier attempt, already marked, would remain in
                 // the list alongside the new ones.
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
                 int count = ssModels.listFormulaModels.Count;
                 // One row per device of the group, holding the address and the value. A device Title
@@ -227,6 +229,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 }
                 (FpDownLoadOverproof as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
+                }
 
 
                 // Polls every 100 ms, 30 times, for about 3 s in total, and returns early once the
@@ -291,15 +294,20 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.FatekProtocolYHData);
                 // Only the first key of the reply is used to find the group. A reply whose address
                 // matches no tracked entry is logged but does not count toward completion.
-                var Weighing = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (Weighing != null)
+                bool allConfirmed;
+                lock (listFormulas)
                 {
-                    Weighing.ISWeighing = true;
+                    var Weighing = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (Weighing != null)
+                    {
+                        Weighing.ISWeighing = true;
+                    }
+                    allConfirmed = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // Completion requires every tracked entry to be marked. An empty listFormulas also
                 // passes this check.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     // Set before the work-order update, so the waiting loop stops even if the
                     // database call below fails.
