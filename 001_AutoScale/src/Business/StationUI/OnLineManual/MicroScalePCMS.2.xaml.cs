@@ -57,6 +57,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // listFormulas is rebuilt on every attempt. This ensures each retry waits for
                 // confirmations of the writes it just issued, not the ones from an earlier
                 // attempt.
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
 
                 // There must be a device group named "Formula". If it is missing, gformula is null
@@ -170,6 +172,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             break;
                     }
                 }
+                }
 
 
                 // This blocks the calling thread for up to 3000 ms, polling isFormula every 100
@@ -235,16 +238,21 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                 // Only the first key of the reply is matched, so each write reply is assumed to
                 // confirm one register block, identified by its start address.
-                WeighingModel wAddress = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-                if (wAddress != null)
+                bool allConfirmed;
+                lock (listFormulas)
                 {
-                    wAddress.ISWeighing = true;
+                    WeighingModel wAddress = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                    if (wAddress != null)
+                    {
+                        wAddress.ISWeighing = true;
+                    }
+                    allConfirmed = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // The download counts as complete only when every registered address has been
                 // confirmed. Setting isFormula here is what stops the waiting loop in
                 // WriteFormulaDetail from retrying.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     isFormula = true;
                     //更新工单状态为下载完成，并指定库存
