@@ -63,6 +63,8 @@ namespace AutoScale.Business.StationUI
                 // Rebuilt on every attempt. Each field written adds one unconfirmed entry, and
                 // download counts as done only once the write-complete handler has marked every
                 // entry.
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
                 // If no group named "Formula" exists, the loop throws, the catch below logs it,
                 // nothing is written and no retry is scheduled.
@@ -154,6 +156,7 @@ namespace AutoScale.Business.StationUI
                             break;
                     }
                 }
+                }
                 //等待配方下载 
                 using (Task w = new Task(() =>
                 {
@@ -214,14 +217,19 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                 // A completion is matched to its field only by the first key in the returned
                 // dictionary, so that key must be the field's start address.
-                WeighingModel wm = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
-                if (wm != null)
+                bool allConfirmed;
+                lock (listFormulas)
                 {
-                    wm.ISWeighing = true;
+                    WeighingModel wm = listFormulas.Where(ia => ia.IO_Address == pointValue.Keys.First()).FirstOrDefault();
+                    if (wm != null)
+                    {
+                        wm.ISWeighing = true;
+                    }
+                    allConfirmed = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
                 // Reached only when every field written in this round has been confirmed. Setting
                 // isFormula ends the wait loop in WriteFormulaDetail and stops its retries.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     isFormula = true;
                     #region 修改工单情况
