@@ -80,7 +80,8 @@ namespace AutoScale.Business.StationUI
                 // 配方详细
                 ScaleSchedulingNotify scalemdl;
                 // The newest entry in the queue (the last element) supplies the recipe. If the
-                // queue is empty, an empty model is enqueued instead, so maxChannel becomes 0.
+                // queue is empty, an empty model is enqueued instead, and no model matches any
+                // channel below.
                 if (qScaleSchedulingModels.Count > 0)
                 {
                     scalemdl = qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1);
@@ -95,18 +96,20 @@ namespace AutoScale.Business.StationUI
 
                 // Cleared so that a retry does not stack a second set of pending confirmations on
                 // top of the first.
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
 
-                // Rows are indexed by Title - 1. A device Title larger than the number of formula
-                // rows throws IndexOutOfRange, which is logged at the outer catch and stops this
-                // attempt without a retry.
-                int maxChannel = scalemdl.listFormulaModels.Count;//最大通道数量
-                string[,] mixedData = new string[maxChannel, 2];
+                // Rows are indexed by Title - 1, one row per device of the group. A device Title
+                // larger than the group's device count throws IndexOutOfRange, which is logged at
+                // the outer catch and stops this attempt without a retry.
+                string[,] mixedData;
 
                 #region 【设定值】
 
                 // 配方下载【设定值】FP
                 var updownLoadSetValue = deviceService.listGroups.Where(n => n.Name == "Formula_SetValue").FirstOrDefault();
+                mixedData = new string[updownLoadSetValue.listDevices.Count, 2];
                 // Each group adds only its first device to listFormulas. That gives six pending
                 // entries, one per group write, and download completion waits for all six.
                 int i = 0;
@@ -138,9 +141,9 @@ namespace AutoScale.Business.StationUI
 
                 // A fresh array is needed per group so that no address from the previous group is
                 // written again.
-                mixedData = new string[maxChannel, 2];
                 // 配方下载【二段速】FP
                 var updownLoadSpeed2 = deviceService.listGroups.Where(n => n.Name == "Formula_Speed2").FirstOrDefault();
+                mixedData = new string[updownLoadSpeed2.listDevices.Count, 2];
                 i = 0;
                 foreach (var item in updownLoadSpeed2.listDevices)
                 {
@@ -165,9 +168,9 @@ namespace AutoScale.Business.StationUI
 
                 #region 【三段速】
 
-                mixedData = new string[maxChannel, 2];
                 // 配方下载【三段速】FP
                 var updownLoadSpeed3 = deviceService.listGroups.Where(n => n.Name == "Formula_Speed3").FirstOrDefault();
+                mixedData = new string[updownLoadSpeed3.listDevices.Count, 2];
                 i = 0;
                 foreach (var item in updownLoadSpeed3.listDevices)
                 {
@@ -192,9 +195,9 @@ namespace AutoScale.Business.StationUI
 
                 #region 【寸动】
 
-                mixedData = new string[maxChannel, 2];
                 // 配方下载【寸动】FP
                 var updownLoadInch = deviceService.listGroups.Where(n => n.Name == "Formula_Inch").FirstOrDefault();
+                mixedData = new string[updownLoadInch.listDevices.Count, 2];
                 i = 0;
                 foreach (var item in updownLoadInch.listDevices)
                 {
@@ -219,9 +222,9 @@ namespace AutoScale.Business.StationUI
 
                 #region 【落差】
 
-                mixedData = new string[maxChannel, 2];
                 // 配方下载【落差】FP
                 var updownLoadDrop = deviceService.listGroups.Where(n => n.Name == "Formula_Drop").FirstOrDefault();
+                mixedData = new string[updownLoadDrop.listDevices.Count, 2];
                 i = 0;
                 foreach (var item in updownLoadDrop.listDevices)
                 {
@@ -247,9 +250,9 @@ namespace AutoScale.Business.StationUI
 
                 #region 【超差】
 
-                mixedData = new string[maxChannel, 2];
                 // 配方下载【超差】FP
                 var updownLoadOverproof = deviceService.listGroups.Where(n => n.Name == "Formula_Overproof").FirstOrDefault();
+                mixedData = new string[updownLoadOverproof.listDevices.Count, 2];
                 i = 0;
                 foreach (var item in updownLoadOverproof.listDevices)
                 {
@@ -271,6 +274,7 @@ namespace AutoScale.Business.StationUI
                 ((FatekProtocolYH)this.FpDownLoadOverproof).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WR, mixedData);
 
                 #endregion
+                }
 
                 // 连续监控 等待 isFormula = true
                 using (Task task = new Task(() =>
@@ -339,11 +343,16 @@ namespace AutoScale.Business.StationUI
                 global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.配方上下发消息);
                 // Only the first returned key is matched, by substring, against the pending
                 // addresses. The group whose first address it contains is marked confirmed.
-                var listFind = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (listFind != null) listFind.ISWeighing = true;
+                bool allConfirmed;
+                lock (listFormulas)
+                {
+                    var listFind = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (listFind != null) listFind.ISWeighing = true;
+                    allConfirmed = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
+                }
                 // Completion needs every group from WriteFormulaDetail to be confirmed. An empty
                 // listFormulas also counts as complete.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     // Set before the work-order update so that the waiting poll in
                     // WriteFormulaDetail ends even if the database calls fail.
