@@ -24,6 +24,7 @@ namespace AutoScale.Business.StationUI
     public partial class MicroScale_2412 : UserControl
     {
         #region 系统信号
+        private volatile bool isPCAlarmRequestedOn;
         /// <summary>
         /// PC 进入警报状态
         /// </summary>
@@ -32,6 +33,7 @@ namespace AutoScale.Business.StationUI
             try
             {
                 //PC进入警报状态
+                this.isPCAlarmRequestedOn = true;
                 this.isPCAlarmON = false;
                 // FirstOrDefault on the group list returns null when no "Interaction" group
                 // exists. The exception that follows is caught and logged, and no retry happens.
@@ -83,14 +85,18 @@ namespace AutoScale.Business.StationUI
                 task.Dispose();
 
                 // If there is still no confirmation after the wait, the whole method runs again on
-                // a background worker, so it keeps retrying until the PLC confirms.
+                // a background worker, so it keeps retrying until the PLC confirms, while the alarm
+                // is still requested on.
                 if (!this.isPCAlarmON)
                 {
                     using (BackgroundWorker bgw = new BackgroundWorker())
                     {
                         bgw.DoWork += (send, args) =>
                         {
-                            this.PCAlarmON();
+                            if (this.isPCAlarmRequestedOn)
+                            {
+                                this.PCAlarmON();
+                            }
                         };
                         bgw.RunWorkerCompleted += (send, args) =>
                         {
@@ -126,6 +132,7 @@ namespace AutoScale.Business.StationUI
         {
             try
             {
+                this.isPCAlarmRequestedOn = false;
                 this.isPCAlarmOFF = false;
 
                 Device Device = this.deviceService.listGroups
@@ -373,6 +380,8 @@ namespace AutoScale.Business.StationUI
                 // The completion flag and the list of pending writes are reset, so confirmations
                 // from an earlier run cannot satisfy this one.
                 this.isFormulaUpt = false;
+                lock (this.listUptFormulas)
+                {
                 this.listUptFormulas.Clear();
                 // The arguments are kept in fields so that a retry from the background worker
                 // resends the same work order and settings.
@@ -529,6 +538,7 @@ namespace AutoScale.Business.StationUI
                             break;
                     }
                 }
+                }
 
                 Task task = new Task(() =>
                 {
@@ -586,16 +596,21 @@ namespace AutoScale.Business.StationUI
                 // The completed write is matched to its pending entry by checking whether the
                 // first returned key contains the entry's IO_Address. If no entry matches, none is
                 // marked, and the handshake waits for a later completion.
-                WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (iawm != null)
+                bool allConfirmed;
+                lock (this.listUptFormulas)
                 {
-                    iawm.ISWeighing = true;
+                    WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (iawm != null)
+                    {
+                        iawm.ISWeighing = true;
+                    }
+                    allConfirmed = this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // The handshake starts only once every pending write in listUptFormulas has been
                 // confirmed. Any write that is never confirmed keeps isFormulaUpt false, so the
                 // caller's wait times out and retries.
-                if (this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
