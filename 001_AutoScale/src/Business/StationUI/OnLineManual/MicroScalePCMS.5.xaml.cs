@@ -589,12 +589,14 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.UI);
             }
         }
+        private volatile bool isPCAlarmRequestedOn;
         public void PCAlarmON()
         {
             try
             {
                 // The flag is cleared before writing, so only a confirmation for this write can
                 // end the wait below.
+                this.isPCAlarmRequestedOn = true;
                 this.isPCAlarmON = false;
                 // This throws if there is no "Interaction" group. The catch below logs the error,
                 // and no retry is made.
@@ -635,14 +637,18 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     task.Dispose();
                 }
                 // An unconfirmed write is retried on a background thread by calling this method
-                // again. There is no retry limit, and each retry again blocks for up to 5 s.
+                // again while the alarm is still requested on. There is no retry limit, and each
+                // retry again blocks for up to 5 s.
                 if (!this.isPCAlarmON)
                 {
                     using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                     {
                         backgroundWorker.DoWork += delegate (object send, DoWorkEventArgs args)
                         {
-                            this.PCAlarmON();
+                            if (this.isPCAlarmRequestedOn)
+                            {
+                                this.PCAlarmON();
+                            }
                         };
                         backgroundWorker.RunWorkerCompleted += delegate (object send, RunWorkerCompletedEventArgs args)
                         {
@@ -677,6 +683,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 // This is the same confirm-and-retry pattern as PCAlarmON, writing "0" to every
                 // point of the PCAlarm device.
+                this.isPCAlarmRequestedOn = false;
                 this.isPCAlarmOFF = false;
                 var device = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCAlarm").FirstOrDefault();
                 if (device != null)
@@ -886,6 +893,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
             try
             {
                 this.isFormulaUpt = false;
+                lock (this.listUptFormulas)
+                {
                 this.listUptFormulas.Clear();
                 this.uptWorkOrderNo = WorkOrderNo;
                 this.uptFepm = fepm;
@@ -931,6 +940,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
                     listUptFormulas.Add(new WeighingModel() { IO_Address = device.IO_Address, ISWeighing = false });
                 }
+                }
                 // Waits up to 3000 ms for every write to be confirmed, else the whole update is resent.
                 for (int i = 0; i * 100 < 3000 && !this.isFormulaUpt; i++)
                 {
@@ -965,15 +975,20 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // first returned key contains the entry's IO_Address. If one address is a
                 // substring of another, the wrong entry can be marked. If nothing matches, no
                 // entry is marked and the handshake waits.
-                var weighings = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (weighings != null)
+                bool allConfirmed;
+                lock (this.listUptFormulas)
                 {
-                    weighings.ISWeighing = true;
+                    var weighings = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (weighings != null)
+                    {
+                        weighings.ISWeighing = true;
+                    }
+                    allConfirmed = this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
                 // The handshake starts only after every point queued in this pass has confirmed. A
                 // point that never confirms leaves isFormulaUpt false, and the whole update is
                 // resent after the wait.
-                if (this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
