@@ -354,10 +354,10 @@ namespace AutoScale.Business.StationUI
                                             SystemClass.SRealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify() { ErrorBarcode = weighingBarcode.Barcode, });
                                             // The label weight for an alarm batch is built from
                                             // set values, not weighed ones. Inside set values are
-                                            // summed and multiplied by 1000, then outside set
-                                            // values are added as they are. For example, inside
-                                            // 1.2 and 0.8 plus outside 300 gives 2300.
-                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            // summed and multiplied by 1000, and so are outside set
+                                            // values. For example, inside 1.2 and 0.8 plus outside
+                                            // 0.3 gives 2300.
+                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             weighingBarcode.AlarmStation = string.Format("[{0}]", alarm_station);
                                             if (barcodePrinter != null)
                                             {
@@ -419,7 +419,7 @@ namespace AutoScale.Business.StationUI
                                                 SystemClass.SRealTimeValue.listWeighingErrorNotifys.RemoveAt(0);
                                             }
                                             SystemClass.SRealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify() { ErrorBarcode = weighingBarcode.Barcode, });
-                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(weighingBarcode.WorkOrderNo, scaleSchedulingModel.CurrentBatch.ToString(), weighingBarcode.ProductNo, weight, weighingBarcode.Barcode, weighingBarcode);
@@ -465,7 +465,7 @@ namespace AutoScale.Business.StationUI
                                                 SystemClass.SRealTimeValue.listWeighingErrorNotifys.RemoveAt(0);
                                             }
                                             SystemClass.SRealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify() { ErrorBarcode = weighingBarcode.Barcode, });
-                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.SetValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(weighingBarcode.WorkOrderNo, scaleSchedulingModel.CurrentBatch.ToString(), weighingBarcode.ProductNo, weight, weighingBarcode.Barcode, weighingBarcode);
@@ -497,9 +497,9 @@ namespace AutoScale.Business.StationUI
                                             }
                                         }
                                         SystemClass.SRealTimeValue.RealTimeWeighing.CorrectBarcode = weighingBarcode.Barcode;
-                                        // In this path, outside set values are added unscaled to
-                                        // the weighed inside total.
-                                        weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                        // In this path, outside set values are added, scaled by
+                                        // 1000 as well, to the weighed inside total.
+                                        weight = (double)(weighingBarcode.listWeighingRecordModels == null ? 0 : weighingBarcode.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000) + (double)(weighingBarcode.listOutsideWeighingRecordModels.Count > 0 ? weighingBarcode.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                         if (barcodePrinter != null)
                                         {
                                             barcodePrinter.PrintBarcode(weighingBarcode.WorkOrderNo, scaleSchedulingModel.CurrentBatch.ToString(), weighingBarcode.ProductNo, weight, weighingBarcode.Barcode, weighingBarcode);
