@@ -341,8 +341,8 @@ namespace AutoScale.Business.StationUI
                             }
                             // TrueValue is the total passed to the label printer. Record weights
                             // are stored divided by 1000, so they are multiplied by 1000 again for
-                            // the label, while outside materials are added from their set values
-                            // unscaled.
+                            // the label, and outside materials are added from their set values,
+                            // scaled by 1000 as well.
                             double TrueValue = 0;
                             // Outside materials are not weighed on this station, so their record
                             // weight is always taken from the set value, and they are never
@@ -394,10 +394,11 @@ namespace AutoScale.Business.StationUI
                                         }
                                     }
                                     SystemClass.RealTimeValue_2412.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
-                                    // Unlike the other totals, this one leaves out outside
+                                    // Like the other totals, this one adds the outside
                                     // materials. The listWeighingRecordModels list was created
                                     // above, so the null test never applies here.
-                                    TrueValue = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000);
+                                    TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000)
+                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                     if (barcodePrinter != null)
                                     {
                                         barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -470,10 +471,10 @@ namespace AutoScale.Business.StationUI
                                             SystemClass.RealTimeValue_2412.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
                                             // In the alarm paths, the label total is built from
                                             // set values rather than measured weights. For
-                                            // example, set values 1.2 and 0.8 plus an outside 50
-                                            // give 1.2*1000 + 0.8*1000 + 50 = 2050.
+                                            // example, set values 1.2 and 0.8 plus an outside 0.05
+                                            // give 1.2*1000 + 0.8*1000 + 0.05*1000 = 2050.
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             // AlarmStation lists the alarm position in brackets,
                                             // for example "[3]".
                                             workOrderCompletionBarcodeModel.AlarmStation = string.Format("[{0}]", errorIndex);
@@ -572,7 +573,7 @@ namespace AutoScale.Business.StationUI
                                             SystemClass.RealTimeValue_2412.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
 
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -625,7 +626,7 @@ namespace AutoScale.Business.StationUI
                                             }
                                             SystemClass.RealTimeValue_2412.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -663,7 +664,7 @@ namespace AutoScale.Business.StationUI
 
                                         SystemClass.RealTimeValue_2412.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
                                         TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000)
-                                            + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                            + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                         if (barcodePrinter != null)
                                         {
                                             barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
