@@ -1370,11 +1370,11 @@ namespace AutoScale.Business.StationUI.HMI
                                             {
                                                 ErrorBarcode = workOrderCompletionBarcodeModel.Barcode
                                             });
-                                            // Auto set values are multiplied by 1000, while manual
-                                            // set values are added unscaled. Example: auto 1.2 +
-                                            // 0.8 with manual 0.5 gives 2000.5.
+                                            // Auto and manual set values are both multiplied by
+                                            // 1000. Example: auto 1.2 + 0.8 with manual 0.5 gives
+                                            // 2500.
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             workOrderCompletionBarcodeModel.AlarmStation = string.Format("[{0}]", AlarmValue);
                                             if (barcodePrinter != null)
                                             {
@@ -1459,7 +1459,7 @@ namespace AutoScale.Business.StationUI.HMI
                                                 ErrorBarcode = workOrderCompletionBarcodeModel.Barcode
                                             });
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                               (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                               (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleModel.CurrentBatch.ToString(),
@@ -1514,7 +1514,7 @@ namespace AutoScale.Business.StationUI.HMI
                                                 ErrorBarcode = workOrderCompletionBarcodeModel.Barcode
                                             });
                                             double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000 +
-                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                                (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                             // Same rule as the clean path: the storage-error
                                             // labels are only printed when the batch has no manual
                                             // materials.
@@ -1557,10 +1557,10 @@ namespace AutoScale.Business.StationUI.HMI
 
                                         }
                                         RealTimeValue.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
-                                        // Auto weights are rescaled by 1000, but manual set values
-                                        // are added as they are.
+                                        // Auto weights and manual set values are both scaled by
+                                        // 1000.
                                         double BatchWeight = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : (double)workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000 +
-                                            (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0);
+                                            (double)(workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
                                         if (scaleModel.listOutsideFormulaModels == null || scaleModel.listOutsideFormulaModels.Count == 0)
                                         {
                                             if (barcodePrinter != null)
