@@ -204,6 +204,7 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(exp, LogType.MicroScale);
             }
         }
+        private volatile bool isPCAlarmRequestedOn;
         /// <summary>
         /// PC 进入警报状态
         /// </summary>
@@ -212,6 +213,7 @@ namespace AutoScale.Business.StationUI
             try
             {
                 //PC进入警报状态
+                this.isPCAlarmRequestedOn = true;
                 this.isPCAlarmON = false;
                 // FirstOrDefault on the group list returns null when no "Interaction" group
                 // exists. The exception that follows is caught and logged, and no retry happens.
@@ -263,14 +265,18 @@ namespace AutoScale.Business.StationUI
                 task.Dispose();
 
                 // If there is still no confirmation after the wait, the whole method runs again on
-                // a background worker, so it keeps retrying until the PLC confirms.
+                // a background worker, so it keeps retrying until the PLC confirms, while the alarm
+                // is still requested on.
                 if (!this.isPCAlarmON)
                 {
                     using (BackgroundWorker bgw = new BackgroundWorker())
                     {
                         bgw.DoWork += (send, args) =>
                         {
-                            this.PCAlarmON();
+                            if (this.isPCAlarmRequestedOn)
+                            {
+                                this.PCAlarmON();
+                            }
                         };
                         bgw.RunWorkerCompleted += (send, args) =>
                         {
@@ -306,6 +312,7 @@ namespace AutoScale.Business.StationUI
         {
             try
             {
+                this.isPCAlarmRequestedOn = false;
                 this.isPCAlarmOFF = false;
 
                 Device Device = this.deviceService.listGroups
@@ -548,6 +555,8 @@ namespace AutoScale.Business.StationUI
             try
             {
                 this.isFormulaUpt = false;
+                lock (this.listUptFormulas)
+                {
                 this.listUptFormulas.Clear();
                 this.uptWorkOrderNo = WorkOrderNo;
                 this.uptFepm = fepm;
@@ -593,6 +602,7 @@ namespace AutoScale.Business.StationUI
                     Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.WriteBack);
                     listUptFormulas.Add(new WeighingModel() { IO_Address = device.IO_Address, ISWeighing = false });
                 }
+                }
                 // Waits up to 3000 ms for every write to be confirmed, else the whole update is resent.
                 for (int i = 0; i * 100 < 3000 && !this.isFormulaUpt; i++)
                 {
@@ -627,16 +637,21 @@ namespace AutoScale.Business.StationUI
                 // The completed write is matched to its pending entry by checking whether the
                 // first returned key contains the entry's IO_Address. If no entry matches, none is
                 // marked, and the handshake waits for a later completion.
-                WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (iawm != null)
+                bool allConfirmed;
+                lock (this.listUptFormulas)
                 {
-                    iawm.ISWeighing = true;
+                    WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (iawm != null)
+                    {
+                        iawm.ISWeighing = true;
+                    }
+                    allConfirmed = this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // The handshake starts only once every pending write in listUptFormulas has been
                 // confirmed. Any write that is never confirmed keeps isFormulaUpt false, so the
                 // caller's wait times out and retries.
-                if (this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
@@ -1377,8 +1392,8 @@ namespace AutoScale.Business.StationUI
                             }
                             // TrueValue is the total passed to the label printer. Record weights
                             // are stored divided by 1000, so they are multiplied by 1000 again for
-                            // the label, while outside materials are added from their set values
-                            // unscaled.
+                            // the label, and outside materials are added from their set values,
+                            // scaled by 1000 as well.
                             double TrueValue = 0;
                             // Outside materials are not weighed on this station, so their record
                             // weight is always taken from the set value, and they are never
@@ -1430,10 +1445,11 @@ namespace AutoScale.Business.StationUI
                                         }
                                     }
                                     SystemClass.RealTimeValue.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
-                                    // Unlike the other totals, this one leaves out outside
+                                    // Like the other totals, this one adds the outside
                                     // materials. The listWeighingRecordModels list was created
                                     // above, so the null test never applies here.
-                                    TrueValue = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000);
+                                    TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000)
+                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                     if (barcodePrinter != null)
                                     {
                                         barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -1506,10 +1522,10 @@ namespace AutoScale.Business.StationUI
                                             SystemClass.RealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
                                             // In the alarm paths, the label total is built from
                                             // set values rather than measured weights. For
-                                            // example, set values 1.2 and 0.8 plus an outside 50
-                                            // give 1.2*1000 + 0.8*1000 + 50 = 2050.
+                                            // example, set values 1.2 and 0.8 plus an outside 0.05
+                                            // give 1.2*1000 + 0.8*1000 + 0.05*1000 = 2050.
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             // AlarmStation lists the alarm position in brackets,
                                             // for example "[3]".
                                             workOrderCompletionBarcodeModel.AlarmStation = string.Format("[{0}]", errorIndex);
@@ -1608,7 +1624,7 @@ namespace AutoScale.Business.StationUI
                                             SystemClass.RealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
 
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                        + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -1661,7 +1677,7 @@ namespace AutoScale.Business.StationUI
                                             }
                                             SystemClass.RealTimeValue.listWeighingErrorNotifys.Add(new WeighingErrorNotify { ErrorBarcode = workOrderCompletionBarcodeModel.Barcode });
                                             TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.SetValue) * 1000)
-                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                                + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                             if (barcodePrinter != null)
                                             {
                                                 barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
@@ -1699,7 +1715,7 @@ namespace AutoScale.Business.StationUI
 
                                         SystemClass.RealTimeValue.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
                                         TrueValue = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0 : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(w => w.WeighingValue) * 1000)
-                                            + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) : 0));
+                                            + (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count > 0 ? workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0));
                                         if (barcodePrinter != null)
                                         {
                                             barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, TrueValue, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
