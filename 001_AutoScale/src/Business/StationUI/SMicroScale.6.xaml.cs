@@ -217,7 +217,7 @@ namespace AutoScale.Business.StationUI
                 UpdateQueue();
                 if (WinAr != null)
                 {
-                    WinAr.Close();
+                    Application.Current.Dispatcher.Invoke(new Action(() => WinAr.Close()));
                 }
 
             }
@@ -242,6 +242,8 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(e, Log.LogType.ImportantError);
             }
         }
+
+        private bool winArClosed = false;
 
         /// <summary>
         /// 异常修复状态改变
@@ -269,7 +271,7 @@ namespace AutoScale.Business.StationUI
             {
             }
 
-            if (res)
+            if (res || winArClosed)
             {
                 // The window must be created on the UI thread. Callers such as device callbacks
                 // may not be on it.
@@ -283,6 +285,8 @@ namespace AutoScale.Business.StationUI
                         WinAr.ActionTest += WinAr_ActionTest;
                         WinAr.GiveUpSave += WinAr_GiveUpSave;
                         WinAr.SaveComplete += WinAr_SaveComplete;
+                        WinAr.Closed += (s, ev) => winArClosed = true;
+                        winArClosed = false;
                         WinAr.Show();
                     }
                     catch (Exception e)
@@ -718,6 +722,7 @@ namespace AutoScale.Business.StationUI
                 Log.GetIns().WriteErrorLog(exp, LogType.MicroScale);
             }
         }
+        private volatile bool isPCAlarmRequestedOn;
         /// <summary>
         /// PC 进入警报状态
         /// </summary>
@@ -726,6 +731,7 @@ namespace AutoScale.Business.StationUI
             try
             {
                 //PC进入警报状态
+                this.isPCAlarmRequestedOn = true;
                 this.isPCAlarmON = false;
                 // FirstOrDefault on the group list returns null when no "Interaction" group
                 // exists. The exception that follows is caught and logged, and no retry happens.
@@ -777,14 +783,18 @@ namespace AutoScale.Business.StationUI
                 task.Dispose();
 
                 // If there is still no confirmation after the wait, the whole method runs again on
-                // a background worker, so it keeps retrying until the PLC confirms.
+                // a background worker, so it keeps retrying until the PLC confirms, while the alarm
+                // is still requested on.
                 if (!this.isPCAlarmON)
                 {
                     using (BackgroundWorker bgw = new BackgroundWorker())
                     {
                         bgw.DoWork += (send, args) =>
                         {
-                            this.PCAlarmON();
+                            if (this.isPCAlarmRequestedOn)
+                            {
+                                this.PCAlarmON();
+                            }
                         };
                         bgw.RunWorkerCompleted += (send, args) =>
                         {
@@ -820,6 +830,7 @@ namespace AutoScale.Business.StationUI
         {
             try
             {
+                this.isPCAlarmRequestedOn = false;
                 this.isPCAlarmOFF = false;
 
                 Device Device = this.deviceService.listGroups
@@ -1062,6 +1073,8 @@ namespace AutoScale.Business.StationUI
             try
             {
                 this.isFormulaUpt = false;
+                lock (this.listUptFormulas)
+                {
                 this.listUptFormulas.Clear();
                 this.uptWorkOrderNo = WorkOrderNo;
                 this.uptFepm = fepm;
@@ -1107,6 +1120,7 @@ namespace AutoScale.Business.StationUI
                     Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.WriteBack);
                     listUptFormulas.Add(new WeighingModel() { IO_Address = device.IO_Address, ISWeighing = false });
                 }
+                }
                 // Waits up to 3000 ms for every write to be confirmed, else the whole update is resent.
                 for (int i = 0; i * 100 < 3000 && !this.isFormulaUpt; i++)
                 {
@@ -1141,16 +1155,21 @@ namespace AutoScale.Business.StationUI
                 // The completed write is matched to its pending entry by checking whether the
                 // first returned key contains the entry's IO_Address. If no entry matches, none is
                 // marked, and the handshake waits for a later completion.
-                WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (iawm != null)
+                bool allConfirmed;
+                lock (this.listUptFormulas)
                 {
-                    iawm.ISWeighing = true;
+                    WeighingModel iawm = this.listUptFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (iawm != null)
+                    {
+                        iawm.ISWeighing = true;
+                    }
+                    allConfirmed = this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // The handshake starts only once every pending write in listUptFormulas has been
                 // confirmed. Any write that is never confirmed keeps isFormulaUpt false, so the
                 // caller's wait times out and retries.
-                if (this.listUptFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
@@ -1612,8 +1631,9 @@ namespace AutoScale.Business.StationUI
             try
             {
                 DataSet ds = b_WorkOrder.GetWorkOrder();
-                // When no table comes back, listWorkCommandModels is left as it was. The result
-                // below then reflects its earlier contents.
+                // listWorkCommandModels is emptied first. When no table or no rows come back, the
+                // result below is false.
+                listWorkCommandModels.Clear();
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     List<FormulaModel> listAllFormulaModels = chFormulaModel.ConvertToList(ds.Tables[0]);
@@ -1846,6 +1866,7 @@ namespace AutoScale.Business.StationUI
                                 FormulaModel rowFormulaModel = new FormulaModel();
                                 rowFormulaModel.WorkOrderNo = item.WorkOrderNo;
                                 rowFormulaModel.Materialid = item.Materialid;
+                                rowFormulaModel.Tolerance = item.Tolerance;
                                 rowFormulaModel.SetValue = item.SetValue;
                                 rowFormulaModel.Speed2 = item.Speed2;
                                 rowFormulaModel.Speed3 = item.Speed3;
