@@ -372,12 +372,20 @@ namespace AutoScale.Business.StationUI
                 // Otherwise FirstOrDefault gives null and the lookup throws into the catch below.
                 Device RealTimeWeighing = deviceService.listGroups.Where(g => g.Name == "RealTimeWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "ScaleValue").FirstOrDefault();
                 // Endless poll, one register read per second. Values are not returned here; they
-                // arrive through FpRealTimeWeighing_ReadSeriesDataComplete.
+                // arrive through FpRealTimeWeighing_ReadSeriesDataComplete. An exception in one read
+                // is logged and the loop goes on with the next read.
                 Task task = new Task(() => 
                 {
                     while (true)
                     {
-                        ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.READREGISTERS, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        try
+                        {
+                            ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.READREGISTERS, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.GetIns().WriteErrorLog(ex);
+                        }
                         Thread.Sleep(1000);
                     }                
                 });
