@@ -300,14 +300,20 @@ namespace AutoScale.Business.StationUI
                 Device RealTimeWeighing = deviceService.listGroups.Where(g => g.Name == "RealTimeWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "ScaleValue").FirstOrDefault();
 
                 // This is an endless background poll with roughly one second between reads. The
-                // values are handled in ReadSeriesDataComplete. An exception inside the loop is
-                // not caught by the surrounding catch, because that catch only sees the task
-                // start.
+                // values are handled in ReadSeriesDataComplete. An exception in one read is logged
+                // and the loop goes on with the next read.
                 Task taskRealTimeWeighing = new Task(() =>
                 {
                     while (true)
                     {
-                        ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadRegister, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        try
+                        {
+                            ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.ReadRegister, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.UILog);
+                        }
                         Thread.Sleep(1000);
                     }
                 });
@@ -523,6 +529,8 @@ namespace AutoScale.Business.StationUI
             try
             {
                 DataSet ds = b_WorkOrder.GetWorkOrder();
+                // Emptied first, so an empty result leaves no stale work command behind.
+                listWorkCommandModels.Clear();
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     List<FormulaModel> listFormulaModels = chFormulaModel.ConvertToList(ds.Tables[0]);
