@@ -99,7 +99,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                     }
                                 }
                                 //清空 插入磅数据
-                                workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
+                                if (workOrderCompletionBarcodeModel.listWeighingRecordModels != null) workOrderCompletionBarcodeModel.listWeighingRecordModels.Clear();
                                 // The bin list is reset before saving. From here on, only the
                                 // outside list holds this batch's weighings.
                                 workOrderCompletionBarcodeModel.listWeighingRecordModels = new List<WeighingRecordModel>();
@@ -373,13 +373,20 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Device RealTimeWeighing = deviceService.listGroups.Where(g => g.Name == "RealTimeWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "ScaleValue").FirstOrDefault();
 
                 // The loop never ends, so the task runs for the life of the process and reads
-                // about once a second. The surrounding try only covers creating and starting it;
-                // exceptions inside the loop are not caught there.
+                // about once a second. An exception in one read is logged and the loop goes on
+                // with the next read.
                 Task task = new Task(() =>
                 {
                     while (true)
                     {
-                        ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.DRD, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        try
+                        {
+                            ((FatekProtocolYH)FpRealTimeWeighing).ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.DRD, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.GetIns().WriteErrorLog(ex, Log.LogType.ERROR);
+                        }
                         System.Threading.Thread.Sleep(1000);
                     }
                 });
@@ -550,8 +557,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 #region 数据分组
 
                 // This is re-run each time recipes are loaded. It rebuilds the command list from
-                // the first table of the result.
+                // the first table of the result; the list is emptied first, so an empty result
+                // leaves no stale command behind.
                 var queryFormulaData = b_WorkOrder.GetWorkOrder();
+                listWorkCommandModels.Clear();
 
                 if (queryFormulaData != null && queryFormulaData.Tables.Count > 0)
                 {
