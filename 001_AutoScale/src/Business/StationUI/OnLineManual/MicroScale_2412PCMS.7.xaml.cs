@@ -140,9 +140,16 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Task task = new Task(() => {
                     while (true)
                     {
-                        // The port is parsed on every pass. An exception inside the task is not
-                        // caught by the surrounding try and ends the polling silently.
-                        FpRealTimeWeighing.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        // The port is parsed on every pass. An exception in one read is logged and
+                        // the loop goes on with the next read.
+                        try
+                        {
+                            FpRealTimeWeighing.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RD, RealTimeWeighing.IO_Address, RealTimeWeighing.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+                        }
 
                         Thread.Sleep(1000);
                     }
@@ -396,6 +403,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
 
                 DataSet ds = b_WorkOrder.GetWorkOrder();
+                // Emptied first, so an empty result leaves no stale work command behind.
+                listWorkCommandModels.Clear();
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     List<FormulaModel> listFormulaModel = chFormulaModel.ConvertToList(ds.Tables[0]);
