@@ -164,6 +164,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                     MaterialName = Data.MaterialName,
                                     ChannelNo_Sort = Data.ChannelNo_Sort,
                                     Inch = Data.Inch,
+                                    Tolerance = Data.Tolerance,
                                     Overproof = Data.Overproof,
                                     Drop = Data.Drop
                                 };
