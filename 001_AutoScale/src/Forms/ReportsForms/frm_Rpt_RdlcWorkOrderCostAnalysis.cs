@@ -22,6 +22,7 @@ namespace AutoScale.Forms.ReportsForms
         Dictionary<string, string> colNames = new Dictionary<string, string>();//使用给定模板修改后获取的列名称作为键，随机生成其他字母作为值
         Dictionary<string, string> colTitle = new Dictionary<string, string>();//模板列名作为键，替换的列名称作为值
         List<string> randNameLsit = new List<string>();
+        Random colNameRand = new Random();
         public frm_Rpt_RdlcWorkOrderCostAnalysis()
         {
             InitializeComponent();
@@ -202,14 +203,14 @@ namespace AutoScale.Forms.ReportsForms
             string RandomCode = "";
             int temp = -1;
 
-            Random rand = new Random();
+            Random rand = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
                 if (temp != -1)
                 {
-                    // Reseeds from the previous letter, the index and the clock, so successive
-                    // letters differ from a single Random.
-                    rand = new Random(temp * i * ((int)DateTime.Now.Ticks));
+                    // Reseeds from the previous letter, the index and the form's shared generator,
+                    // so successive letters differ from a single Random.
+                    rand = new Random(temp * i * colNameRand.Next());
                 }
 
                 // Next(25) yields 0–24, so "z" is never chosen.
