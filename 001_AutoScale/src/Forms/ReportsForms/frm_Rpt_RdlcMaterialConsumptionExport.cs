@@ -34,6 +34,7 @@ namespace AutoScale.Forms.ReportsForms
         /// 随机列表
         /// </summary>
         private List<string> randNameLsit = new List<string>();
+        private Random colNameRand = new Random();
 
         private System.ComponentModel.IContainer components = null;
 
@@ -261,14 +262,14 @@ namespace AutoScale.Forms.ReportsForms
             string[] arr = str.Split(',');
             string RandomCode = "";
             int temp = -1;
-            Random rand = new Random();
+            Random rand = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
                 if (temp != -1)
                 {
                     // From the second letter on, the generator is reseeded from the previous
-                    // index, the position and the clock ticks.
-                    rand = new Random(temp * i * ((int)DateTime.Now.Ticks));
+                    // index, the position and the form's shared generator.
+                    rand = new Random(temp * i * colNameRand.Next());
                 }
                 int t = rand.Next(arr.Length - 1);
                 while (temp == t)
