@@ -49,6 +49,7 @@ namespace AutoScale.UserControls
         DeviceService.FatekProtocol fpBarcodeWrite2;
         DeviceService.NetRs232 nrs;
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
         int OpenedBucketNo = 0;
         int OpenedBucketQty = 0;
         bool ReadBucketState = false;
@@ -457,6 +458,7 @@ namespace AutoScale.UserControls
 
                 // The write is asynchronous. Its result arrives in
                 // fpBarcodeWrite1_WriteMixedDataComplete.
+                Interlocked.Increment(ref ScanSeq);
                 fpBarcodeWrite1.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WDD, sss);
                 WaitingScan = false;
             }
@@ -483,6 +485,7 @@ namespace AutoScale.UserControls
                 if (pointValue[pointValue.Keys.First()] == "0")
                 {
                     WaitingScan = true;
+                    int seq = ScanSeq;
                     // Blocks this callback for up to 8 one-second steps (about 8 s) or until
                     // WaitingScan turns false. WriteScanData sets it false when another barcode's
                     // result is written in the meantime, and that cancels the reset.
@@ -490,7 +493,7 @@ namespace AutoScale.UserControls
                     {
                         int num = 0;
 
-                        while (num < 8 && WaitingScan)
+                        while (num < 8 && WaitingScan && seq == ScanSeq)
                         {
                             Thread.Sleep(1000);
                             num++;
@@ -506,7 +509,7 @@ namespace AutoScale.UserControls
                     // scan-complete flag and writes bucket number 0 as four hex digits through the
                     // second protocol object, which has no completion handler, so this write never
                     // re-enters this method.
-                    if (WaitingScan)
+                    if (WaitingScan && seq == ScanSeq)
                     {
                         Device d1 = gg.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                         Device d2 = gg.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
