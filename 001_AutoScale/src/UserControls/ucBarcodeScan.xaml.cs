@@ -465,6 +465,7 @@ namespace AutoScale.UserControls
             catch (Exception ex)
             {
                 Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.DB);
+                throw;
             }
         }
 
