@@ -739,8 +739,8 @@ namespace AutoScale.UserControls
             try
             {
                 // Both devices must exist in the "BucketsAndBarcode" group. If either is missing,
-                // the FirstOrDefault null makes the array build throw, the error is logged, and
-                // nothing is written.
+                // the FirstOrDefault null makes the array build throw, the error is logged and
+                // passed on, and nothing is written.
                 Device _deviceWritten = gg.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                 Device _deviceNo = gg.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
                 // Two registers go out in one write: the scan-complete flag set to "1" and the
@@ -760,6 +760,7 @@ namespace AutoScale.UserControls
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, LogType.SCAN);
+                throw;
             }
         }
 
