@@ -34,6 +34,7 @@ namespace AutoScale.UserControls
         /// then waits up to 8 seconds for a new result before clearing the controller signal.
         /// </summary>
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
         /// <summary>
         /// Updated by each poll. OpenedBucketNo is the last open bin found, or 0 when none is open.
         /// </summary>
@@ -365,6 +366,7 @@ namespace AutoScale.UserControls
                 // Sets the complete flag and writes the code as 4 hex digits. Example: 95 becomes
                 // "005F".
                 string[,] c = { { mm.IO_Address, "1" }, { nn.IO_Address, new Function().Convert10To16(i, 4) } };
+                Interlocked.Increment(ref ScanSeq);
                 fpBarcodeWrite1.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, CommandCode.WriteMixedPointCommand, c);
                 WaitingScan = false;
             }
@@ -383,12 +385,13 @@ namespace AutoScale.UserControls
                 if (pointValue[pointValue.Keys.First()] == "0")
                 {
                     WaitingScan = true;
+                    int seq = ScanSeq;
                     // Blocks the write-complete callback thread for up to 8 seconds, exiting early
                     // if a new result write clears WaitingScan.
                     using (Task t = new Task(() =>
                     {
                         int i = 0;
-                        while (i < 8 && WaitingScan)
+                        while (i < 8 && WaitingScan && seq == ScanSeq)
                         {
                             Thread.Sleep(1000);
                             i++;
@@ -399,7 +402,7 @@ namespace AutoScale.UserControls
                     }
                     // No new result arrived within the wait, so the complete flag is reset and the
                     // bin number is set to 0.
-                    if (WaitingScan)
+                    if (WaitingScan && seq == ScanSeq)
                     {
                         Device mm = gg.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                         Device nn = gg.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
