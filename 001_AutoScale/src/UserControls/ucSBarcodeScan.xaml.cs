@@ -419,12 +419,18 @@ namespace AutoScale.UserControls
         }
 
         /// <summary>
-        /// Stops the polling loop after its current one-second sleep. The serial port and its
-        /// handler are left as they are.
+        /// Stops the polling loop after its current one-second sleep and closes the serial port so
+        /// that a later load can open it again.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             ReadBucketState = false;
+            if (nrs != null)
+            {
+                nrs.DataReceived -= nrs_DataReceived;
+                nrs.Close();
+                nrs = null;
+            }
         }
     }
 }
