@@ -30,6 +30,7 @@ namespace AutoScale.UserControls
         int OpenedBucketQty = 0;
         int OpenedBucketNo = 0;
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
 
         public ucBarcodeScanSWS()
         {
@@ -174,6 +175,7 @@ namespace AutoScale.UserControls
                 // The scan-done flag is written as "1". The result code is converted by
                 // Convert10To16(i, 4), for example 91 as four hex digits.
                 string[,] cc = new string[,] { { d1.IO_Address ,"1"}, { d2.IO_Address, new Function().Convert10To16(i, 4) } };
+                Interlocked.Increment(ref ScanSeq);
                 ((FatekProtocolYH)fpBarcodeWrite11).WriteMixedData(ds1.IP, int.Parse(ds1.Port), ds1.StationNo, CommandCode.通讯对象存储器字数据, cc);
                 // Tells a pending 4 s wait in fpBarcodeWrite11_WriteMixedDataComplete that a new
                 // scan arrived.
@@ -196,13 +198,14 @@ namespace AutoScale.UserControls
                 // Arms the wait. Any WriteScanData call from this point on cancels the pending
                 // reset.
                 WaitingScan = true;
+                int seq = ScanSeq;
                 // Blocks the thread that raised the write-complete event for up to 4 s, polling
                 // WaitingScan once a second. A new scan sets WaitingScan to false through
                 // WriteScanData, which ends the wait early and skips the reset below.
-                using (Task t1 = new Task(() => { int i = 0; while (i < 4 && WaitingScan) { Thread.Sleep(1000); i++; } })) { t1.Start(); t1.Wait(); }
+                using (Task t1 = new Task(() => { int i = 0; while (i < 4 && WaitingScan && seq == ScanSeq) { Thread.Sleep(1000); i++; } })) { t1.Start(); t1.Wait(); }
                 // Reached only when no scan arrived within the 4 s window. BarcodeScanComplete is
                 // then cleared to "0" and BucketOpenNo to Convert10To16(0, 4).
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     Device d1 = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     Device d2 = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
