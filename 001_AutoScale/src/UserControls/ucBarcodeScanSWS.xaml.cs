@@ -218,6 +218,12 @@ namespace AutoScale.UserControls
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (nrs != null)
+            {
+                nrs.DataReceived -= nrs_DataReceived;
+                nrs.Close();
+                nrs = null;
+            }
         }
 
 
