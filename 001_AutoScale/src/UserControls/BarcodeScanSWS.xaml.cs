@@ -22,6 +22,7 @@ namespace AutoScale.UserControls
         private int OpenedBucketQty = 0;    //已开筐的个数
         private int OpenedBucketNo = 0;     //已开筐的筐号
         private bool WaitingScan = true; //等待电子秤完成扫描
+        private int ScanSeq = 0; //每次写入扫码结果时递增
         /// <summary>
         /// 构造方法
         /// </summary>
@@ -180,6 +181,7 @@ namespace AutoScale.UserControls
                     { deviceScanComplete.IO_Address, "1" }, 
                     { deviceOpenNo.IO_Address, new Common.Function().Convert10To16(i, 4) } 
                 };
+                System.Threading.Interlocked.Increment(ref ScanSeq);
                 fpBarcodeWrite11.WriteMixedData(ds1.IP,
                                                int.Parse(ds1.Port),
                                                ds1.StationNo,
@@ -209,12 +211,13 @@ namespace AutoScale.UserControls
                 // Cleared here and set false again by any later WriteScanData, so a new scan
                 // during the wait below cancels the reset.
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (var task = new System.Threading.Tasks.Task(() =>
                 {
                     int i = 0;
                     // Polls once a second for at most four seconds; the loop leaves early as soon
                     // as a new scan clears WaitingScan.
-                    while ((i < 4) && WaitingScan)
+                    while ((i < 4) && WaitingScan && seq == ScanSeq)
                     {
                         System.Threading.Thread.Sleep(1000);
                         i++;
@@ -228,7 +231,7 @@ namespace AutoScale.UserControls
                 }
                 // Only resets the controller when no new scan arrived during the wait; otherwise
                 // the newer result is left in place.
-                if ((WaitingScan))
+                if (WaitingScan && seq == ScanSeq)
                 {
                     Device deviceScanComplete = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     Device deviceOpenNo = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
