@@ -33,11 +33,24 @@ namespace AutoScale.UserControls
 
         /// <summary>
         /// Loaded can fire more than once, and each time a new port object is created and the
-        /// handler is attached again.
+        /// handler is attached again; Unloaded closes the previous one.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             scan();
+        }
+
+        /// <summary>
+        /// Closes the serial port so that a later load can open it again.
+        /// </summary>
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (nrs != null)
+            {
+                nrs.DataReceived -= nrs_DataReceived;
+                nrs.Close();
+                nrs = null;
+            }
         }
         private void scan()
         {
