@@ -143,7 +143,7 @@ namespace AutoScale.Forms.frmTemplates
             strCtlName = ctl.Name;
             DataRow[] drs = dt.Select("ControlName='" + strCtlName + "'");
             if (drs.Length > 0)
-                ctl.Text = drs[0]["ControlText"].ToString();
+                ctl.Text = drs[0]["ControlText"].ToString().Replace("\\r\\n", "\r\n");
             foreach (Control cl in ctl.Controls)
             {
                 // Exact type checks are used, so a subclass of Label, Button or DataGridView gets
