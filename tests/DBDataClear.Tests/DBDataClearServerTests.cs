@@ -135,5 +135,22 @@ namespace DBDataClear.Tests
                 Count("LineInventory", "SELECT COUNT(*) FROM t_BAS_MaterialBarcode WHERE Barcode = @p0", b)));
             Assert.Equal(0, Count("AWS_V5", "SELECT COUNT(*) FROM t_SYS_InterfaceLog"));
         }
+
+        [Fact]
+        public void ClearKeepsTheRoutingOfAnAMMWSWorkOrderAfterTheMonthCut()
+        {
+            DB.DBIP = Server;
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 12);
+            foreach (var wo in new[] { Tuple.Create("O" + tag, DateTime.Now.AddMonths(-7)), Tuple.Create("N" + tag, DateTime.Now.AddMonths(-5)) })
+            {
+                Exec("AMMWS", "INSERT INTO t_MFG_WorkOrder (WorkOrderNo, CreateTime) VALUES (@p0, @p1)", wo.Item1, wo.Item2);
+                Exec("AMMWS", "INSERT INTO t_MFG_WorkOrderBlowdownRouting (WorkOrderNo) VALUES (@p0)", wo.Item1);
+            }
+
+            Assert.True(new B_DBDataClear().DBDataClear(new ArrayList { "AMMWS" }, 6));
+
+            Assert.Equal(new[] { 0, 1 }, new[] { "O" + tag, "N" + tag }.Select(wo =>
+                Count("AMMWS", "SELECT COUNT(*) FROM t_MFG_WorkOrderBlowdownRouting WHERE WorkOrderNo = @p0", wo)));
+        }
     }
 }
