@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using FatekPlcStandIn;
 using ModbusTCP;
@@ -92,6 +95,53 @@ namespace ModbusInterface.Tests
                 // input registers 10..15: WorkOrder x3, FormulaCode, PlanBatch, ActualBatch
                 Assert.Equal(new byte[] { 0x04, 12, (byte)'W', (byte)'O', (byte)'1', (byte)'2', (byte)'3', (byte)'4', (byte)'F', (byte)'1', 0, 10, 0, 3 },
                     Request(client.GetStream(), 0x04, 0, 10, 0, 6));
+            }
+        }
+
+        [Fact]
+        public void APlcSlowerThanTheScanTickIsReadOneGroupAfterTheOther()
+        {
+            plc.Words["D"][200] = 11;
+            plc.Words["D"][201] = 22;
+            // AWS02's PLC: the stand-in, answering each request 1.5 s late (the scan ticks once a second)
+            var requests = new ConcurrentQueue<string>();
+            var listener = new TcpListener(IPAddress.Loopback, 15162);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient c = listener.AcceptTcpClient())
+                    {
+                        NetworkStream s = c.GetStream();
+                        var frame = new StringBuilder();
+                        for (int b; (b = s.ReadByte()) >= 0;)
+                        {
+                            frame.Append((char)b);
+                            if (b != 3) continue;
+                            requests.Enqueue(frame.ToString());
+                            Thread.Sleep(1500);
+                            byte[] reply = plc.Answer(frame.ToString());
+                            s.Write(reply, 0, reply.Length);
+                            frame.Clear();
+                        }
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            IOModel second = RealTimeValueClass.blHoldingReg.Single(o => o.Title == "Group2");
+            try
+            {
+                using (new ModbusTcpInf(2, "AWS02"))
+                {
+                    for (int t = 0; t < 8000 && second.Int16Value != 22; t += 100) Thread.Sleep(100);
+                    Assert.Equal(22, second.Int16Value);
+                    Assert.Equal(new[] { "D00200", "D00201" }, requests.Take(2).Select(r => r.Substring(7, 6)));
+                }
+            }
+            finally
+            {
+                listener.Stop();
             }
         }
     }
