@@ -90,7 +90,10 @@ namespace RedisService
                 }
                 strPath += DateTime.Now.ToString("yyyyMM") + "\\";
                 string strFileName = DateTime.Now.ToString("yyyy-MM-dd") + ".log";
-                new FilesOperation().SaveFile(strPath, strFileName, LogStr);
+                lock (lockHelper)
+                {
+                    new FilesOperation().SaveFile(strPath, strFileName, LogStr);
+                }
             }
             catch
             {
@@ -126,7 +129,10 @@ namespace RedisService
                 // The caller's name prefixes the daily file. For example, "Line1" gives
                 // Line1_2024-03-05.log, so each handshake gets its own file per day.
                 string strFileName = LogFileName + "_" + DateTime.Now.ToString("yyyy-MM-dd") + ".log";
-                new FilesOperation().SaveFile(strPath, strFileName, LogStr);
+                lock (lockHelper)
+                {
+                    new FilesOperation().SaveFile(strPath, strFileName, LogStr);
+                }
             }
             catch
             {
