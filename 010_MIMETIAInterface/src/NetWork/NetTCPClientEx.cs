@@ -51,7 +51,7 @@ namespace MIMETIA.Interface.NetWork
             try
             {
                 // Cleared before the lock is taken; it is set back by SendFinishedCallback, or at
-                // once when the link is not connected. If Receive is false, or Send throws,
+                // once when the link is not connected or Receive is false. If Send throws,
                 // nothing sets it back.
                 Enabled = false;
                 lock (lockTCPClient)
@@ -89,6 +89,10 @@ namespace MIMETIA.Interface.NetWork
                             // the bytes are written; the result comes back through
                             // SendFinishedCallback.
                             IAsyncResult ar = ao.BeginInvoke(netCallback, netServer.ReceiveTimeout, data, ScanRate, null, SendFinishedCallback, null);
+                        }
+                        else
+                        {
+                            Enabled = true;
                         }
                     }
                     else
