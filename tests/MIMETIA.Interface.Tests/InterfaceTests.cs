@@ -73,4 +73,46 @@ namespace MIMETIA.Interface.Tests
             client.Dispose();
         }
     }
+
+    public class NetTCPClientTests
+    {
+        [Fact]
+        public void SendAfterThePeerResetTheLinkReportsItAndTheNextSendConnectsAgain()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = new NetServer { RemoteIP = "127.0.0.1", RemotePort = ((IPEndPoint)listener.LocalEndpoint).Port, ReceiveTimeout = 2000 };
+            var client = new NetTCPClient<int>();
+            bool error = false;
+            byte[] reply = null;
+            var done = new AutoResetEvent(false);
+            client.NetComplete += (sender, netCallback, data, Error) => { error = Error; reply = data; done.Set(); };
+            client.Send(server, new NetCallback<int>(), new byte[] { 1 }, 30, false);
+            Assert.True(client.Enabled);
+            using (var first = listener.AcceptTcpClient())
+                first.Client.LingerState = new LingerOption(true, 0);
+            Thread.Sleep(100);
+            client.Send(server, new NetCallback<int>(), new byte[] { 2 });
+            Assert.True(done.WaitOne(1000));
+            Assert.True(error);
+            Assert.True(client.Enabled);
+            Task.Run(() =>
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    var buf = new byte[16];
+                    s.Read(buf, 0, buf.Length);
+                    s.Write(new byte[] { 0xAA, buf[0] }, 0, 2);
+                    Thread.Sleep(500);
+                }
+            });
+            client.Send(server, new NetCallback<int>(), new byte[] { 3 });
+            Assert.True(done.WaitOne(3000));
+            Assert.False(error);
+            Assert.Equal(new byte[] { 0xAA, 3 }, reply);
+            client.Dispose();
+            listener.Stop();
+        }
+    }
 }
