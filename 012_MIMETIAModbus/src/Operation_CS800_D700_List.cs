@@ -180,9 +180,9 @@ namespace MIMETIA.Modbus
                                         // works as an explicit read request.
                                         var RItems = Nodes.Where(item => (item.ReadTimeline >= (CurrentTimes - DeviceItem.Timeout) && item.Timestamp <= CurrentTimes - item.ReadInterval) || (item.ReadTimeSpan >= (CurrentTimes - DeviceItem.Timeout))).Cast<Node>().ToList();//获取间隔时间到达，读一次
                                         // A node that still carries the current RFlag has not been
-                                        // read yet in this round; Read forces the node into the
-                                        // read regardless of the flag.
-                                        var nRItems = RItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && (item.Read || item.ReadFlag == duROW.RFlag)).ToList();
+                                        // read yet in this round; a node with Read set waits for the
+                                        // next round like the rest.
+                                        var nRItems = RItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && item.ReadFlag == duROW.RFlag).ToList();
 
 
                                         if (nRItems != null && nRItems.Count() > 0)//获取公共头
