@@ -185,10 +185,10 @@ namespace MIMETIA.Modbus
                                           .Where(item => (((item.ReadTimeline >= CurrentTimes - DeviceItem.Timeout) &&
                                           (item.Timestamp <= CurrentTimes - item.ReadInterval)) ||
                                           (item.ReadTimeSpan >= CurrentTimes - DeviceItem.Timeout))).Cast<Node>().ToList();
-                                        // A due node is sent if it is explicitly marked Read or
-                                        // still carries the current RFlag generation, meaning it
-                                        // has not been answered in this round.
-                                        var read = RNodes.Where(item => (item.SoftElement == SoftElementEnum.HoldingRegister) && (item.Read || (item.ReadFlag == duROW.RFlag))).ToList();
+                                        // A due node is sent if it still carries the current RFlag
+                                        // generation, meaning it has not been answered in this
+                                        // round; a node with Read set waits for the next round.
+                                        var read = RNodes.Where(item => (item.SoftElement == SoftElementEnum.HoldingRegister) && (item.ReadFlag == duROW.RFlag)).ToList();
                                         if (read != null && read.Count() > 0)
                                         {
                                             var FristNode = read.FirstOrDefault();
