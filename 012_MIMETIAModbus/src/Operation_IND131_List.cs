@@ -170,10 +170,10 @@ namespace MIMETIA.Modbus
                                         // recent and its last value is older than its
                                         // ReadInterval, or when its ReadTimeSpan is recent.
                                         List<MIMETIA.Modbus.Node> Nodes_HoldingRegsiter = Nodes.Cast<MIMETIA.Modbus.Node>().Where(item => (item.ReadTimeline >= CurrentTimes - DeviceItem.Timeout && item.Timestamp <= (CurrentTimes - item.ReadInterval)) || item.ReadTimeSpan >= CurrentTimes - DeviceItem.Timeout).ToList();
-                                        // Explicit Read requests are included, as are nodes still
-                                        // carrying the current RFlag, meaning not yet read in this
-                                        // pass.
-                                        List<MIMETIA.Modbus.Node> RItemsHoldingRegsiter = Nodes_HoldingRegsiter.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && (item.Read == true || item.ReadFlag == duROW.RFlag)).ToList();
+                                        // Nodes still carrying the current RFlag, meaning not yet
+                                        // read in this pass, are included; a node with Read set
+                                        // waits for the next pass.
+                                        List<MIMETIA.Modbus.Node> RItemsHoldingRegsiter = Nodes_HoldingRegsiter.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && item.ReadFlag == duROW.RFlag).ToList();
                                         if (RItemsHoldingRegsiter != null && RItemsHoldingRegsiter.Count() > 0)
                                         {
                                             MIMETIA.Modbus.Node FristNode = RItemsHoldingRegsiter.FirstOrDefault();
