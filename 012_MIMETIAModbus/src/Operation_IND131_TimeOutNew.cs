@@ -251,11 +251,12 @@ namespace MIMETIA.Modbus
                                         // second test is written as a negation, so it holds for
                                         // any ReadTimeSpan that is not older than the window.
                                         List<Node> RSItems = StationNodes.Where(item => (item.ReadTimeline >= (CurrentTimes - DeviceItem.Timeout)) || !(item.ReadTimeSpan < (CurrentTimes - DeviceItem.Timeout))).Cast<Node>().ToList();
-                                        // A holding register qualifies when Read is set or when
-                                        // its ReadFlag still equals the current RFlag. A
-                                        // successful parse sets ReadFlag to !RFlag, which drops
-                                        // the node until RFlag flips at the end of the round.
-                                        List<Node> Items_ReadHoldingRegsiter = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && (item.Read == true || item.ReadFlag == RFlag)).ToList();
+                                        // A holding register qualifies when its ReadFlag still
+                                        // equals the current RFlag, also when Read is set. A
+                                        // successful parse or a timeout sets ReadFlag to !RFlag,
+                                        // which drops the node until RFlag flips at the end of
+                                        // the round.
+                                        List<Node> Items_ReadHoldingRegsiter = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && item.ReadFlag == RFlag).ToList();
                                         if ((Items_ReadHoldingRegsiter != null) && Items_ReadHoldingRegsiter.Count() > 0)
                                         {
                                             Node FristNode = Items_ReadHoldingRegsiter.FirstOrDefault();
