@@ -105,6 +105,17 @@ namespace MIMETIA.Mitsubishi.Tests
             Assert.True(f.Plc.Y[15]);
             Assert.Equal(true, n.Value);
         }
+
+        [Fact]
+        public void ReadOfAnUndecodedTypeHoldsUpNoWrite()
+        {
+            Node d = f.Node(5);
+            d.ReadTimeSpan = PlcFixture.Now;
+            d.Read = true;
+            Thread.Sleep(500);
+            f.Write(3, (short)77);
+            Assert.Equal(77, f.Plc.D[100]);
+        }
     }
 
     public class SubServerMcTests : IClassFixture<McFixture>
