@@ -144,6 +144,25 @@ namespace MIMETIA.Modbus.Tests
         }
     }
 
+    public class ModbusInd131Tests
+    {
+        [Fact]
+        public void WritesTwoRegistersApart_TheSlaveHoldsBoth()
+        {
+            using (new Slave(15022))
+            using (var modbus = new ModbusDevice(4, 23, "Ind131"))
+            {
+                modbus.Write(1, (short)11);
+                modbus.Write(2, (short)22);
+                Assert.True(modbus.Until(() => !modbus[1].Write && !modbus[2].Write));
+                modbus.Read(3, 4);
+                Assert.True(modbus.Until(() => !modbus[3].Read && !modbus[4].Read));
+                Assert.Equal((short)11, modbus[3].Value);
+                Assert.Equal((short)22, modbus[4].Value);
+            }
+        }
+    }
+
     /// <summary>Mono cannot open a serial port (pty: "Inappropriate ioctl for device"), so the
     /// RTU device runs without its port and the slave's replies are handed to its receive handler.</summary>
     public class ModbusRtuTests
