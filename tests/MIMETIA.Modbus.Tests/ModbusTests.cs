@@ -163,6 +163,22 @@ namespace MIMETIA.Modbus.Tests
         }
     }
 
+    public class ModbusD700Tests
+    {
+        [Fact]
+        public void AStationThatNeverAnswersHoldsUpNoOther()
+        {
+            using (new Slave(15023))
+            using (var modbus = new ModbusDevice(5, 24, "D700"))
+            {
+                modbus.Read(1, 2);
+                Assert.True(modbus.Until(() => !modbus[1].Read));
+                Assert.Equal((short)-2, modbus[1].Value);
+                Assert.True(modbus[2].Read);   // no answer: the read stays asked for
+            }
+        }
+    }
+
     /// <summary>Mono cannot open a serial port (pty: "Inappropriate ioctl for device"), so the
     /// RTU device runs without its port and the slave's replies are handed to its receive handler.</summary>
     public class ModbusRtuTests
