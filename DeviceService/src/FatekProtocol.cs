@@ -17,7 +17,7 @@ namespace DeviceService
     /// 每次调用立即返回, 回复在线程池中以 *Complete 事件送出: 地址 (与调用时写法相同) → 值,
     /// 位为 "0"/"1", 寄存器为十六进制文本 (16 位 4 位, 32 位 8 位).
     /// 读取与回路测试失败 (PLC 错误码、连不上、超时) 时事件送出空字典; 写入只在 PLC 接受后送出事件,
-    /// 调用者以事件未到判定写入失败. 失败记入日志 (LogType.DeviceService).
+    /// 值为 PLC 回复的错误码 "0" (正常), 调用者以事件未到判定写入失败. 失败记入日志 (LogType.DeviceService).
     /// 地址: 位 X Y M S T C ("M0010"), 寄存器 D R F RT RC 及位组成的字 WX WY WM WS WT WC ("D00100"),
     /// 寄存器名前加 "D" 为 32 位 ("DD00100", 低字在该地址).
     /// </summary>
@@ -72,12 +72,12 @@ namespace DeviceService
             {
                 if (p.Bit)
                 {
-                    written[p.Key(data.Length)] = value;
+                    written[p.Key(data.Length)] = "0";
                     data.Append(value == "1" ? '1' : '0');
                     continue;
                 }
                 int offset = data.Length / 4;
-                written[p.Key(p.Step == 16 ? offset * 16 : offset)] = value;
+                written[p.Key(p.Step == 16 ? offset * 16 : offset)] = "0";
                 if (p.DWord || value.Length > 4)
                 {
                     string v = value.PadLeft(8, '0');
@@ -123,7 +123,7 @@ namespace DeviceService
                 count++;
                 Point p = Point.Parse(Values[i, 0]);
                 string value = Values[i, 1];
-                written[p.Key(0)] = value;
+                written[p.Key(0)] = "0";
                 body.Append(p.Name(0, true)).Append(p.Bit ? (value == "1" ? "1" : "0") : value.PadLeft(p.Width, '0'));
             }
             Send(IP, Port, StationNo, "49", count.ToString("X2") + body, WriteMixedDataComplete, false, reply => written);

@@ -46,7 +46,8 @@ namespace DeviceService.Tests
             {
                 plc.Start();
                 var written = Call(h => fp.WriteSeriesDataComplete += h, () => ((FatekProtocolYH)fp).WriteSeriesData("127.0.0.1", 15181, "1", CommandCode.Force_ON, "Y0005", new[] { "1" }));
-                Assert.Equal("1", written["Y0005"]);
+                // each written address with the PLC's reply code: "0", which the callers take as OK
+                Assert.Equal("0", written["Y0005"]);
                 Assert.True(plc.Bits["Y"][5]);
                 // frm_SystemConfig / ManualMode write registers with mixed writes
                 Call(h => fp.WriteMixedDataComplete += h, () => fp.WriteMixedData("127.0.0.1", 15181, "1", CommandCode.WriteMixData, new[,] { { "D00010", "0064" }, { "DD00020", "0001E240" } }));
