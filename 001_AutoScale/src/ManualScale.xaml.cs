@@ -79,6 +79,7 @@ namespace AutoScale
         /// both PLCs.
         /// </summary>
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
 
         public ManualScale()
         {
@@ -944,6 +945,7 @@ namespace AutoScale
                 // example, 95 becomes "005F" and bucket 3 becomes "0003".
                 string[,] w1 = { { dd11.IO_Address, "1" }, { dd12.IO_Address, new Function().Convert10To16(i, 4) } };
                 string[,] w2 = { { dd21.IO_Address, "1" }, { dd22.IO_Address, new Function().Convert10To16(i, 4) } };
+                Interlocked.Increment(ref ScanSeq);
                 // The write to PLC 1 is skipped for codes above 4, so buckets 5 to 8 and the alarm
                 // codes 91 to 96 reach only PLC 2. PLC 2 receives every code.
                 if (i <= 4) 
@@ -968,13 +970,14 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 // This blocks the callback thread for up to 4 s, polling once a second. If
                 // WriteScanData runs in the meantime it sets WaitingScan false, the loop ends
                 // early, and the reset is skipped.
                 using (Task task = new Task(() =>
                 {
                     int waitingTime = 0;
-                    while (waitingTime < 4 && WaitingScan)
+                    while (waitingTime < 4 && WaitingScan && seq == ScanSeq)
                     {
                         Thread.Sleep(1000);
                         waitingTime++;
@@ -989,7 +992,7 @@ namespace AutoScale
                 // back to 0 so the next scan starts from a cleared state. The reset uses a
                 // separate FatekProtocol instance that has no completion handler, so it cannot
                 // re-enter this method.
-                if (WaitingScan == true)
+                if (WaitingScan == true && seq == ScanSeq)
                 {
                     Device dd11 = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     Device dd12 = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
@@ -1007,10 +1010,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int waitingTime = 0;
-                    while (waitingTime < 4 && WaitingScan)
+                    while (waitingTime < 4 && WaitingScan && seq == ScanSeq)
                     {
                         Thread.Sleep(1000);
                         waitingTime++;
@@ -1021,7 +1025,7 @@ namespace AutoScale
                     task.Start();
                     task.Wait();
                 }
-                if (WaitingScan == true)
+                if (WaitingScan == true && seq == ScanSeq)
                 {
                     Device dd21 = gg2.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     Device dd22 = gg2.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
