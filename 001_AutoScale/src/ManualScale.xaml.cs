@@ -961,6 +961,7 @@ namespace AutoScale
             catch (Exception e)
             {
                 Log.GetIns().WriteErrorLog(e, Log.LogType.防呆装置);
+                throw;
             }
         }
 
