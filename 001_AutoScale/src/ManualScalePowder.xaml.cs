@@ -65,6 +65,7 @@ namespace AutoScale
         private TcpTxRx.DR dr;
         private NetRs232 nrs;
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
         private B_Api bu = new B_Api();
 
         public ManualScalePowder()
@@ -849,6 +850,7 @@ namespace AutoScale
                                                     , { d2.IO_Address, new Function().Convert10To16(i, 4) } };
                 string[,] PCWriteForShow2 = { { d3.IO_Address, "1" }
                                                     , { d4.IO_Address, new Function().Convert10To16(i, 4) } };
+                System.Threading.Interlocked.Increment(ref ScanSeq);
                 // Zone 1 only receives codes up to 4, which are its own buckets. Zone 2 is written
                 // for every code, including the 9x result codes and buckets 1 to 4.
                 if (i <= 4)
@@ -877,10 +879,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int ms = 0;
-                    while (ms < 4 && WaitingScan)
+                    while (ms < 4 && WaitingScan && seq == ScanSeq)
                     {
                         System.Threading.Thread.Sleep(1000);
                         ms++;
@@ -892,7 +895,7 @@ namespace AutoScale
                     // seconds.
                     task.Wait();
                 }
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     // The reset goes through fpBarcodeWrite12, which has no completion handler, so
                     // the reset does not start another wait.
@@ -913,10 +916,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int ms = 0;
-                    while (ms < 4 && WaitingScan)
+                    while (ms < 4 && WaitingScan && seq == ScanSeq)
                     {
                         System.Threading.Thread.Sleep(1000);
                         ms++;
@@ -926,7 +930,7 @@ namespace AutoScale
                     task.Start();
                     task.Wait();
                 }
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     Device d1 = gg2.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     Device d2 = gg2.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
