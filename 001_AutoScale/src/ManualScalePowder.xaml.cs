@@ -868,6 +868,7 @@ namespace AutoScale
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.扫码枪);
+                throw;
             }
         }
         /*接收分区写入是否完成*/
