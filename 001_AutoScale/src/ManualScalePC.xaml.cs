@@ -74,9 +74,11 @@ namespace AutoScale
 
         /// <summary>
         /// This is set to true when a write completes, and to false by WriteScanData. While it
-        /// stays true, the pending flag reset on the controller goes ahead.
+        /// stays true and no newer scan was written, the pending flag reset on the controller
+        /// goes ahead.
         /// </summary>
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
 
         public ManualScalePC()
         {
@@ -867,6 +869,7 @@ namespace AutoScale
                 string[,] paramValue1 = new string[,] { { dveice1.IO_Address, "1" }, { dveice2.IO_Address, new Function().Convert10To16(i, 4) } };
                 string[,] paramValue2 = new string[,] { { dveice3.IO_Address, "1" }, { dveice4.IO_Address, new Function().Convert10To16(i, 4) } };
                 
+                System.Threading.Interlocked.Increment(ref ScanSeq);
                 // Codes up to 4 (buckets 1-4 and below) also go to SWS1. Every code, including
                 // alarms and buckets 1-4, is always sent to SWS2.
                 if (i <=4)
@@ -903,10 +906,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int i = 0;
-                    while (i < 4 && WaitingScan)
+                    while (i < 4 && WaitingScan && seq == ScanSeq)
                     {
                         System.Threading.Thread.Sleep(1000);
                         i++;
@@ -919,7 +923,7 @@ namespace AutoScale
                     task.Wait();
                 }
 
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     both.Device dveice1 = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     both.Device dveice2 = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
@@ -941,10 +945,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int i = 0;
-                    while (i < 4 && WaitingScan)
+                    while (i < 4 && WaitingScan && seq == ScanSeq)
                     {
                         System.Threading.Thread.Sleep(1000);
                         i++;
@@ -955,7 +960,7 @@ namespace AutoScale
                     task.Wait();
                 }
 
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     both.Device dveice1 = gg2.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     both.Device dveice2 = gg2.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
