@@ -894,6 +894,7 @@ namespace AutoScale
             catch (Exception ex)
             {
                 Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.SystemRuning);
+                throw;
             }
         }
 
