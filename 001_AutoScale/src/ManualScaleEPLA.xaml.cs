@@ -56,6 +56,7 @@ namespace AutoScale
         bool SWS1OnLine = true;
         bool SWS2OnLine = true;
         bool WaitingScan = true;
+        int ScanSeq = 0; //每次写入扫码结果时递增
         #endregion
 
         #region <---Authority--->
@@ -819,6 +820,7 @@ namespace AutoScale
                                                      {  v2.IO_Address,new Common.Function().Convert10To16(i,4) }  };
                 string[,] tuples2 = new string[2, 2] { {  v3.IO_Address,"1"},
                                                      {  v4.IO_Address,new Common.Function().Convert10To16(i,4) }  };
+                Interlocked.Increment(ref ScanSeq);
                 // Codes 1 to 4 and the alarm codes 91 and above are both written to the SWS2 PLC,
                 // but only values up to 4 go to the SWS1 PLC. So the SWS1 side never sees bucket
                 // numbers 5 to 8 or any alarm code.
@@ -845,13 +847,14 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 // This blocks the calling thread for up to four seconds (four 1000 ms sleeps),
                 // ending early once WaitingScan turns false. Only if no new scan arrived in that
                 // window are the points cleared.
                 using (Task task = new Task(() =>
                 {
                     int i = 0;
-                    while (i < 4 && WaitingScan)
+                    while (i < 4 && WaitingScan && seq == ScanSeq)
                     {
                         Thread.Sleep(1000);
                         i++;
@@ -862,7 +865,7 @@ namespace AutoScale
                 // This resets the scan-complete flag to "0" and the bucket number to "0000" on
                 // SWS1. It uses the separate fpBarcodeWrite12 instance, which has no completion
                 // handler, so the reset does not trigger this handler again.
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     var v1 = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     var v2 = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
@@ -883,10 +886,11 @@ namespace AutoScale
             if (pointValue[pointValue.Keys.First()] == "0")
             {
                 WaitingScan = true;
+                int seq = ScanSeq;
                 using (Task task = new Task(() =>
                 {
                     int i = 0;
-                    while (i < 4 && WaitingScan)
+                    while (i < 4 && WaitingScan && seq == ScanSeq)
                     {
                         Thread.Sleep(1000);
                         i++;
@@ -894,7 +898,7 @@ namespace AutoScale
                 }))
                 { task.Start(); task.Wait(); }
 
-                if (WaitingScan)
+                if (WaitingScan && seq == ScanSeq)
                 {
                     var v1 = gg2.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                     var v2 = gg2.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
