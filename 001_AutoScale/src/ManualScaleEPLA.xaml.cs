@@ -806,8 +806,8 @@ namespace AutoScale
             try
             {
                 // FirstOrDefault yields null if the device XML lacks one of these titles. The
-                // following IO_Address read then throws, and the catch below only logs it, so the
-                // PLC never gets the signal.
+                // following IO_Address read then throws, and the catch below logs it and passes it
+                // on, so the PLC never gets the signal and QueryBarcode stores nothing after it.
                 var v1 = gg1.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
                 var v2 = gg1.listDevices.Where(p => p.Title == "BucketOpenNo").FirstOrDefault();
                 var v3 = gg2.listDevices.Where(p => p.Title == "BarcodeScanComplete").FirstOrDefault();
@@ -837,6 +837,7 @@ namespace AutoScale
             catch (Exception ex)
             {
                 Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.WPF_UI);
+                throw;
             }
         }
 
