@@ -400,6 +400,15 @@ namespace AutoScale
                             }
                             sss.bindData();
                         }
+                        else
+                        {
+                            var sss = (ucWorkingOrder)QueueGrid.Children[i];
+                            sss.R0Text = string.Empty;
+                            sss.R1Text = string.Empty;
+                            sss.R2Text = string.Empty;
+                            sss.R3Text = string.Empty;
+                            sss.bindData();
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -585,7 +594,7 @@ namespace AutoScale
 
                         try
                         {
-                            if (woSechduleTable.Rows[i]["WorkOrderNo"].ToString() == Business.Common.SystemClass.RealTimeValue.CurrentWorkOrderNo
+                            if (woSechduleTable.Rows[i]["WorkOrderNo"].ToString() == Business.Common.SystemClass.RealTimeValue_2412MS.CurrentWorkOrderNo
                                 && objs != null && Convert.ToBoolean(objs))
                             {
                                 Business.Common.SystemClass.RealTimeValue_2412MS.UpdateWorkOrderBatch(woSechduleTable.Rows[i]["WorkOrderNo"].ToString(),

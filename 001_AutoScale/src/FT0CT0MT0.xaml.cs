@@ -457,10 +457,18 @@ namespace AutoScale
                     for (int i = 0; i < QueueGrid.Children.Count; i++)
                     {
                         // Queue column i shows the i-th schedule counted from the end of the
-                        // queue. Columns beyond the queue length are skipped and keep their old
-                        // text.
+                        // queue. Columns beyond the queue length are cleared.
                         int ii = MicroScale.qScaleSchedulingModels.Count - 1 - i;
-                        if (ii < 0) continue;
+                        if (ii < 0)
+                        {
+                            var uEmpty = (ucWorkingOrder)QueueGrid.Children[i];
+                            uEmpty.R0Text = string.Empty;
+                            uEmpty.R1Text = string.Empty;
+                            uEmpty.R2Text = string.Empty;
+                            uEmpty.R3Text = string.Empty;
+                            uEmpty.bindData();
+                            continue;
+                        }
                         var ud = (ucWorkingOrder)QueueGrid.Children[i];
                         ud.R0Text = MicroScale.qScaleSchedulingModels.ElementAt(ii).WorkOrderNo;
                         ud.R1Text = MicroScale.qScaleSchedulingModels.ElementAt(ii).CurrentBatch.ToString();
@@ -855,10 +863,10 @@ namespace AutoScale
                                         }
 
                                         // isLowLevel is shared by both loops and is never reset
-                                        // inside them. After the first low bucket, every later
-                                        // LowLevel_ property is also set true.
+                                        // inside them. Each LowLevel_ property follows the color
+                                        // of its own bucket.
                                         PropertyInfo Model = bucketsType.GetProperties().Where(w => w.Name == string.Format("LowLevel_{0}", ub.Bucket_No)).FirstOrDefault();
-                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, isLowLevel);
+                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, ub.BucketStatusColor == BucketsColor.Red);
 
 
                                     }
@@ -891,7 +899,7 @@ namespace AutoScale
                                         }
 
                                         PropertyInfo Model = bucketsType.GetProperties().Where(w => w.Name == string.Format("LowLevel_{0}", ub.Bucket_No)).FirstOrDefault();
-                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, isLowLevel);
+                                        if (Model != null) Model.SetValue(RealTimeValue.RealTimeWeighing, ub.BucketStatusColor == BucketsColor.Red);
                                     }
 
                                     // The PLC alarm is switched only on a change of state, on and

@@ -251,11 +251,12 @@ namespace MIMETIA.Modbus
                                         // second test is written as a negation, so it holds for
                                         // any ReadTimeSpan that is not older than the window.
                                         List<Node> RSItems = StationNodes.Where(item => (item.ReadTimeline >= (CurrentTimes - DeviceItem.Timeout)) || !(item.ReadTimeSpan < (CurrentTimes - DeviceItem.Timeout))).Cast<Node>().ToList();
-                                        // A holding register qualifies when Read is set or when
-                                        // its ReadFlag still equals the current RFlag. A
-                                        // successful parse sets ReadFlag to !RFlag, which drops
-                                        // the node until RFlag flips at the end of the round.
-                                        List<Node> Items_ReadHoldingRegsiter = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && (item.Read == true || item.ReadFlag == RFlag)).ToList();
+                                        // A holding register qualifies when its ReadFlag still
+                                        // equals the current RFlag, also when Read is set. A
+                                        // successful parse or a timeout sets ReadFlag to !RFlag,
+                                        // which drops the node until RFlag flips at the end of
+                                        // the round.
+                                        List<Node> Items_ReadHoldingRegsiter = RSItems.Where(item => item.SoftElement == SoftElementEnum.HoldingRegister && item.ReadFlag == RFlag).ToList();
                                         if ((Items_ReadHoldingRegsiter != null) && Items_ReadHoldingRegsiter.Count() > 0)
                                         {
                                             Node FristNode = Items_ReadHoldingRegsiter.FirstOrDefault();
@@ -381,8 +382,10 @@ namespace MIMETIA.Modbus
                     foreach (var item in Nodes.OrderBy(ma => ma.AddressNumber))
                     {
                         // These flags are cleared before the node is checked for batching. They
-                        // change even for a node that is skipped as a duplicate or that ends the
-                        // batch.
+                        // change even for a node that is skipped as a duplicate; a node that ends
+                        // the batch gets its earlier state back below.
+                        var oldValue = item.Value;
+                        var oldPriority = item.WritePriority;
                         item.Value = item.WriteValue;
                         item.WriteFlag = !WFlag;
                         item.WritePriority = 0;
@@ -783,7 +786,13 @@ namespace MIMETIA.Modbus
                             }
                         }
                         if (writeInEnd)
+                        {
+                            item.Value = oldValue;
+                            item.WriteFlag = WFlag;
+                            item.WritePriority = oldPriority;
+                            item.Write = true;
                             break;
+                        }
                     }
                     if (netCallback.ItemValues.Count > 0)
                     {

@@ -144,6 +144,41 @@ namespace MIMETIA.Modbus.Tests
         }
     }
 
+    public class ModbusInd131Tests
+    {
+        [Fact]
+        public void WritesTwoRegistersApart_TheSlaveHoldsBoth()
+        {
+            using (new Slave(15022))
+            using (var modbus = new ModbusDevice(4, 23, "Ind131"))
+            {
+                modbus.Write(1, (short)11);
+                modbus.Write(2, (short)22);
+                Assert.True(modbus.Until(() => !modbus[1].Write && !modbus[2].Write));
+                modbus.Read(3, 4);
+                Assert.True(modbus.Until(() => !modbus[3].Read && !modbus[4].Read));
+                Assert.Equal((short)11, modbus[3].Value);
+                Assert.Equal((short)22, modbus[4].Value);
+            }
+        }
+    }
+
+    public class ModbusD700Tests
+    {
+        [Fact]
+        public void AStationThatNeverAnswersHoldsUpNoOther()
+        {
+            using (new Slave(15023))
+            using (var modbus = new ModbusDevice(5, 24, "D700"))
+            {
+                modbus.Read(1, 2);
+                Assert.True(modbus.Until(() => !modbus[1].Read));
+                Assert.Equal((short)-2, modbus[1].Value);
+                Assert.True(modbus[2].Read);   // no answer: the read stays asked for
+            }
+        }
+    }
+
     /// <summary>Mono cannot open a serial port (pty: "Inappropriate ioctl for device"), so the
     /// RTU device runs without its port and the slave's replies are handed to its receive handler.</summary>
     public class ModbusRtuTests

@@ -51,7 +51,7 @@ namespace MIMETIA.Interface.NetWork
             try
             {
                 // Cleared before the lock is taken; it is set back by SendFinishedCallback, or at
-                // once when the link is not connected. If Receive is false, or Send throws,
+                // once when the link is not connected or Receive is false. If Send throws,
                 // nothing sets it back.
                 Enabled = false;
                 lock (lockTCPClient)
@@ -90,6 +90,10 @@ namespace MIMETIA.Interface.NetWork
                             // SendFinishedCallback.
                             IAsyncResult ar = ao.BeginInvoke(netCallback, netServer.ReceiveTimeout, data, ScanRate, null, SendFinishedCallback, null);
                         }
+                        else
+                        {
+                            Enabled = true;
+                        }
                     }
                     else
                     {
@@ -102,9 +106,6 @@ namespace MIMETIA.Interface.NetWork
                 if (tcpClient != null)
                 {
                     tcpClient.Dispose();
-                    // A socket that failed (reset, refused) reports Connected false and is not
-                    // closed by Dispose; dropped here so the next Send connects a new one.
-                    tcpClient.TcpClient?.Close(); tcpClient.TcpClient = null;
                 }
                 MIMETIA.Interface.Log.Log.GetIns().WriteErrorLog(ex, MIMETIA.Interface.Log.Log.LogType.Error);
             }

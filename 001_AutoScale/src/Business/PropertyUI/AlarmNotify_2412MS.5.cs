@@ -498,8 +498,9 @@ namespace AutoScale.Business.PropertyUI
                         Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
                     }
 
-                    // Only this flag writes Alarm_NO_1, so the live view follows it alone.
-                    Common.SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value;
+                    // MotorOverload_NO_1 also writes Alarm_NO_1. Clearing this fault leaves the flag
+                    // set while MotorOverload_NO_1 is still active.
+                    Common.SystemClass.RealTimeValue_2412MS.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
                     _Abnormal_NO_1 = value;
                     OnPropertyChanged("Abnormal_NO_1");
                 }
@@ -668,9 +669,10 @@ namespace AutoScale.Business.PropertyUI
                             Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantAlarm.Remove("Abnormal_NO_5");
                         }
 
-                        // When this flag clears, only ErrorMassage is touched, by turning null
-                        // into an empty string. ImportantMassage keeps its current text.
+                        // When this flag clears, ErrorMassage turns null into an empty string
+                        // and ImportantMassage is emptied as for every other flag.
                         Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ErrorMassage = Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ErrorMassage ?? "";
+                        Common.SystemClass.RealTimeValue_2412MS.MachineAlarm.ImportantMassage = "";
 
 
                     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using AutoScale.Business.Common;
 using AutoScale.Business.Common.SystemClass;
@@ -926,8 +927,9 @@ namespace AutoScale.Business.PropertyUI
                         if (ErrorMassageList.Contains(Application.Current.FindResource("AG101").ToString())) ErrorMassageList.Remove(Application.Current.FindResource("AG101").ToString());
                     }
                     Refresh_ShowErrorMassage();
-                    // Drives the same flag as scale No.1's own alarms.
-                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    // Drives the same flag as scale No.1's own alarms, and keeps it set while the
+                    // check-weight alarm or the motor overload of scale No.1 is still active.
+                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _WeightCheckingOverproof_NO_1 || _MotorOverload_NO_1;
                     _FailureBarrel = value;
                     OnPropertyChanged("FailureBarrel");
                 }
@@ -1731,7 +1733,7 @@ namespace AutoScale.Business.PropertyUI
                         if (ImportantMassageList.Contains(Application.Current.FindResource("AE001").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AE001").ToString());
                     }
                     Refresh_ShowErrorMassage();
-                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value;
+                    SRealTimeValue.RealTimeWeighing.Alarm_NO_1 = value || _MotorOverload_NO_1;
                     _Abnormal_NO_1 = value;
                     OnPropertyChanged("Abnormal_NO_1");
                 }
@@ -2301,15 +2303,13 @@ namespace AutoScale.Business.PropertyUI
                 {
                     if (value)
                     {
-                        // Uses the same message key as DeliveryLocation, so clearing either one
-                        // removes the shared text while the other may still be raised.
-                        if (!ImportantMassageList.Contains(Application.Current.FindResource("AG108").ToString()))
-                            ImportantMassageList.Add(Application.Current.FindResource("AG108").ToString());
-                        AlarmMassage(0, "AG108", 0, "", 1);
+                        if (!ImportantMassageList.Contains(Application.Current.FindResource("AG109").ToString()))
+                            ImportantMassageList.Add(Application.Current.FindResource("AG109").ToString());
+                        AlarmMassage(0, "AG109", 0, "", 1);
                     }
                     else
                     {
-                        if (ImportantMassageList.Contains(Application.Current.FindResource("AG108").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AG108").ToString());
+                        if (ImportantMassageList.Contains(Application.Current.FindResource("AG109").ToString())) ImportantMassageList.Remove(Application.Current.FindResource("AG109").ToString());
                     }
                     Refresh_ShowErrorMassage();
                     _ManualIllegal = value;
@@ -3404,6 +3404,9 @@ namespace AutoScale.Business.PropertyUI
             }
         }
 
+        // Alarm codes already written for each scheduling entry's alarm list.
+        private readonly ConditionalWeakTable<object, HashSet<string>> alarmCodesByList = new ConditionalWeakTable<object, HashSet<string>>();
+
         /// <summary>
         /// 写入普通报警到数据库
         /// </summary>
@@ -3422,15 +3425,17 @@ namespace AutoScale.Business.PropertyUI
                     }
                     // At most one entry per channel and alarm type is kept per scale, so a
                     // repeated alarm of the same kind is not stored or written to the database
-                    // again while that entry stays.
+                    // again while that entry stays; a new alarm code is still written once.
                     AlarmInformationModel model = SMicroScale.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels.Where(w => w.ChannelNo == strChannelNo && w.AlarmType == AlarmType).FirstOrDefault();
+                    bool isNewCode = alarmCodesByList.GetOrCreateValue(SMicroScale.qScaleSchedulingModels.ElementAt(indexScale).listAlarmInformationModels).Add(AlarmCode);
 
                     // A new database row is written only for the first alarm of a given channel
-                    // and type; later raises of the same pair are dropped here.
-                    if (model == null)
+                    // and type, or of a new alarm code; later raises of the same pair are dropped
+                    // here.
+                    if (model == null || isNewCode)
                     {
                         //添加排除滤桶超重重复记录
-                        if (AlarmType == 3 && strChannelNo == "NO.01")
+                        if ((AlarmType == 3 && strChannelNo == "NO.01") || model != null)
                         {
 
                         }

@@ -62,7 +62,7 @@ namespace AutoScale.Business.PropertyUI
             deviceService = AutoScale.Business.Common.SystemClass.LoadDeviceXml.listDeviceServices.Where(N =>
                 N.Name == StationName).FirstOrDefault();
             // Without a matching device service, no reader is created and no handler is attached.
-            // Clearing any metering flag later would then throw at the deviceService lookup.
+            // Clearing a metering flag then sends no read.
             if (deviceService == null)
                 return;
             FpWeighing_1 = new FatekProtocol();
@@ -331,10 +331,9 @@ namespace AutoScale.Business.PropertyUI
                     else
                     {
                         // Register addresses come from the device service's "GetWeighing" group,
-                        // matched by the two-digit device Title "01". A missing group throws here,
-                        // and the exception leaves this setter with the backing field already
-                        // changed and no change notification raised.
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "01").FirstOrDefault();
+                        // matched by the two-digit device Title "01". Without the service or the
+                        // group no read is sent.
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "01").FirstOrDefault();
                         if (device != null)
                         {
                             // Starts an asynchronous read of one D register. The result arrives
@@ -370,7 +369,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "02".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 0)
+                        if (SMicroScale.ScaleIndex.Count() > 1)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count())
                             {
@@ -391,7 +390,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "02").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "02").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_2.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -420,7 +419,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "03".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 1)
+                        if (SMicroScale.ScaleIndex.Count() > 2)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 1)
                             {
@@ -441,7 +440,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "03").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "03").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_3.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -471,7 +470,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "04".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 1)
+                        if (SMicroScale.ScaleIndex.Count() > 3)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 1)
                             {
@@ -492,7 +491,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "04").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "04").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_4.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -522,7 +521,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "05".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 2)
+                        if (SMicroScale.ScaleIndex.Count() > 4)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 2)
                             {
@@ -543,7 +542,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "05").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "05").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_5.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -573,7 +572,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "06".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 2)
+                        if (SMicroScale.ScaleIndex.Count() > 5)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 2)
                             {
@@ -594,7 +593,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "06").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "06").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_6.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -624,7 +623,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "07".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 3)
+                        if (SMicroScale.ScaleIndex.Count() > 6)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 3)
                             {
@@ -645,7 +644,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "07").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "07").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_7.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -675,7 +674,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "08".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 3)
+                        if (SMicroScale.ScaleIndex.Count() > 7)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count()- 3)
                             {
@@ -696,7 +695,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "08").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "08").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_8.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -726,7 +725,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "09".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 4)
+                        if (SMicroScale.ScaleIndex.Count() > 8)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 4)
                             {
@@ -747,7 +746,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "09").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "09").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_9.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -777,7 +776,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "10".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 4)
+                        if (SMicroScale.ScaleIndex.Count() > 9)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 4)
                             {
@@ -798,7 +797,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "10").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "10").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_10.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -828,7 +827,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "11".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 5)
+                        if (SMicroScale.ScaleIndex.Count() > 10)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 5)
                             {
@@ -849,7 +848,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "11").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "11").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_11.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
@@ -879,7 +878,7 @@ namespace AutoScale.Business.PropertyUI
                     // device Title "12".
                     if (value)
                     {
-                        if (SMicroScale.ScaleIndex.Count() > 5)
+                        if (SMicroScale.ScaleIndex.Count() > 11)
                         {
                             if (SMicroScale.qScaleSchedulingModels.Count >= SMicroScale.ScaleIndex.Count() - 5)
                             {
@@ -900,7 +899,7 @@ namespace AutoScale.Business.PropertyUI
                     }
                     else
                     {
-                        Device device = deviceService.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "12").FirstOrDefault();
+                        Device device = deviceService?.listGroups.Where(g => g.Name == "GetWeighing").ToList().FirstOrDefault()?.listDevices.Where(t => t.Title == "12").FirstOrDefault();
                         if (device != null)
                         {
                             FpWeighing_12.ReadSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,

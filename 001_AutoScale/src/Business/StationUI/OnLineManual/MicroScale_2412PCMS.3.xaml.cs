@@ -79,7 +79,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 else
                 {
                     // With an empty queue a blank schedule is enqueued. It has zero formula
-                    // models, so count is 0 and every Datas index below is out of range.
+                    // models, so no model matches any channel below.
                     ssModels = new ScaleSchedulingNotify();
                     ssModels.listFormulaModels = new List<FormulaModel>();
                     ssModels.listOutsideFormulaModels = new List<FormulaModel>();
@@ -88,14 +88,16 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // listFormulas tracks one entry per group and must be emptied on every attempt.
                 // Otherwise entries left from an earlier attempt, already marked, would remain in
                 // the list alongside the new ones.
+                lock (listFormulas)
+                {
                 listFormulas.Clear();
                 int count = ssModels.listFormulaModels.Count;
-                // One row per formula model, holding the address and the value. A device Title
-                // must be a number from 1 to count. Any other title throws, and the outer catch
+                // One row per device of the group, holding the address and the value. A device Title
+                // must be a number from 1 to the group's device count. Any other title throws, and the outer catch
                 // logs it and ends this attempt without retrying.
-                var Datas = new string[count, 2];
                 //配方设定值
                 Group grSetValue = deviceService.listGroups.Where(n => n.Name == "Formula_SetValue").FirstOrDefault();
+                var Datas = new string[grSetValue.listDevices.Count, 2];
                 // Only the first device of each group is tracked, so a group counts as confirmed
                 // by the callback whose first key contains that device's address.
                 int Index = 0;
@@ -118,11 +120,11 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 (FpDownLoadSetValue as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
                 //下载二段速
-                Datas = new string[count, 2];
                 // Each group below repeats the same pattern with its own writer, and each writer's
                 // callback marks its own tracking entry. A group missing from the device
-                // configuration makes FirstOrDefault return null, and the loop then throws.
+                // configuration makes FirstOrDefault return null, and the next line then throws.
                 Group grSpeedFirst = deviceService.listGroups.Where(n => n.Name == "Formula_Speed2").FirstOrDefault();
+                Datas = new string[grSpeedFirst.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grSpeedFirst.listDevices)
                 {
@@ -143,8 +145,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
                 //下载三段速
-                Datas = new string[count, 2];
                 Group grSpeedSecond = deviceService.listGroups.Where(n => n.Name == "Formula_Speed3").FirstOrDefault();
+                Datas = new string[grSpeedSecond.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grSpeedSecond.listDevices)
                 {
@@ -165,8 +167,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                 //寸动
 
-                Datas = new string[count, 2];
                 Group grInch = deviceService.listGroups.Where(n => n.Name == "Formula_Inch").FirstOrDefault();
+                Datas = new string[grInch.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grInch.listDevices)
                 {
@@ -187,8 +189,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
 
-                Datas = new string[count, 2];
                 Group grDrop = deviceService.listGroups.Where(n => n.Name == "Formula_Drop").FirstOrDefault();
+                Datas = new string[grDrop.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grDrop.listDevices)
                 {
@@ -208,8 +210,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 (FpDownLoadDrop as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
 
-                Datas = new string[count, 2];
                 Group grOver = deviceService.listGroups.Where(n => n.Name == "Formula_Overproof").FirstOrDefault();
+                Datas = new string[grOver.listDevices.Count, 2];
                 Index = 0;
                 foreach (Device item in grOver.listDevices)
                 {
@@ -227,6 +229,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 }
                 (FpDownLoadOverproof as DeviceService.FatekProtocolYH).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo,
                     DeviceService.CommandCode.WriteMixedData, Datas);
+                }
 
 
                 // Polls every 100 ms, 30 times, for about 3 s in total, and returns early once the
@@ -291,15 +294,20 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.FatekProtocolYHData);
                 // Only the first key of the reply is used to find the group. A reply whose address
                 // matches no tracked entry is logged but does not count toward completion.
-                var Weighing = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
-                if (Weighing != null)
+                bool allConfirmed;
+                lock (listFormulas)
                 {
-                    Weighing.ISWeighing = true;
+                    var Weighing = listFormulas.Where(ia => pointValue.Keys.First().Contains(ia.IO_Address)).FirstOrDefault();
+                    if (Weighing != null)
+                    {
+                        Weighing.ISWeighing = true;
+                    }
+                    allConfirmed = listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0;
                 }
 
                 // Completion requires every tracked entry to be marked. An empty listFormulas also
                 // passes this check.
-                if (listFormulas.Where(iw => iw.ISWeighing == false).Count() == 0)
+                if (allConfirmed)
                 {
                     // Set before the work-order update, so the waiting loop stops even if the
                     // database call below fails.
