@@ -611,7 +611,7 @@ namespace AutoScale.Business.PropertyUI
                             // AlarmCode receives the numeric type and AlarmMsg receives the
                             // resource key, such as "AG138". The empty-tank case on channel
                             // "NO.01" skips the list entry above, but it still reaches this write.
-                            bool success = new BLL.Forms.B_Alarm().AddAlarm(new AlarmModel()
+                            new BLL.Forms.B_Alarm().AddAlarm(new AlarmModel()
                             {
                                 AlarmCode = AlarmType.ToString(),
                                 AlarmMsg = AlarmCode,

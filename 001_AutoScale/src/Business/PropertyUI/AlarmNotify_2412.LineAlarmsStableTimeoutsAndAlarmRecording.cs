@@ -942,7 +942,7 @@ namespace AutoScale.Business.PropertyUI
                             // numeric AlarmType goes into AlarmCode and the resource key goes into
                             // AlarmMsg. Work order and batch are read from the same queue entry
                             // the record was attached to.
-                            bool result = new B_Alarm().AddAlarm(new AlarmModel
+                            new B_Alarm().AddAlarm(new AlarmModel
                             {
                                 AlarmCode = AlarmType.ToString(),
                                 AlarmMsg = AlarmCode,

@@ -950,10 +950,9 @@ namespace AutoScale.Business.PropertyUI
                         //上报工单报警记录
                         try
                         {
-                            B_Alarm ba = new B_Alarm();
                             // The AddAlarm result is not checked; a false return is treated like
                             // success.
-                            bool b = ba.AddAlarm(new Model.AlarmModel
+                            new B_Alarm().AddAlarm(new Model.AlarmModel
                             {
                                 AlarmCode = AlarmType.ToString(),
                                 AlarmMsg = AlarmCode,
