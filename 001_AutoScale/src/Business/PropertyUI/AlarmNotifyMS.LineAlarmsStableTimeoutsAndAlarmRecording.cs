@@ -656,7 +656,7 @@ namespace AutoScale.Business.PropertyUI
                     if (StationUI.OnLineManual.MicroScalePCMS.listWorkCommandModels.Count > 0)
                     {
                         // The work command's batch is stepped back and flagged as failed only when
-                        // the barrel is not already marked empty. Line 593 then marks it empty, so
+                        // the barrel is not already marked empty. The code below then marks it empty, so
                         // a second call cannot step the batch back twice.
                         if (StationUI.OnLineManual.MicroScalePCMS.qScaleSchedulingModels.ElementAt(StationUI.OnLineManual.MicroScalePCMS.qScaleSchedulingModels.Count - 1).isEmptyBarrel == false)
                         {
