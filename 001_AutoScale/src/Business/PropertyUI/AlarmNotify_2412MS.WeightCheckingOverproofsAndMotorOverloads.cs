@@ -11,7 +11,7 @@ namespace AutoScale.Business.PropertyUI
 {
     public partial class AlarmNotify_2412MS : INotifyPropertyChanged
     {
-        #region 屬性變更事件定義
+        #region 报警属性
 
         /// <summary>
         /// Raised and cleared by the same setter. The setter's side effects run only when the value
