@@ -12,7 +12,7 @@ using SystemClass = AutoScale.Business.Common.SystemClass;
 namespace AutoScale.Business.StationUI
 {
     /// <summary>
-    /// The state, queue and delegates of MicroScale.6 and the members of MicroScale that this
+    /// The state, queue and delegates of MicroScale.AbnormalRepairAndModels.cs and the members of MicroScale that this
     /// station's slices use, in their form.
     /// </summary>
     public partial class MicroScale_2412 : UserControl
