@@ -399,7 +399,7 @@ namespace AutoScale.Business.StationUI
         {
             try
             {
-                bool blUpt = this.b_WorkOrder.UpdateWorkOrderState("", 1);
+                this.b_WorkOrder.UpdateWorkOrderState("", 1);
             }
             catch (Exception ex)
             {
@@ -1189,7 +1189,7 @@ namespace AutoScale.Business.StationUI
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {
@@ -1799,7 +1799,7 @@ namespace AutoScale.Business.StationUI
                                     else
                                     {
                                         //缓冲区进行是其他工单
-                                        bool isUpdate = UpdateEndQueue();
+                                        UpdateEndQueue();
                                         meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                                     }
                                 }
@@ -1808,7 +1808,7 @@ namespace AutoScale.Business.StationUI
                             else
                             {
                                 //如果无批量配方进入完整桶计量和空桶计量
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                         }
@@ -1868,7 +1868,7 @@ namespace AutoScale.Business.StationUI
 
                             if (isprofession)
                             {
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
@@ -1885,13 +1885,13 @@ namespace AutoScale.Business.StationUI
                             if (listWorkCommandModels[0].ISFailureBarrel && meteringControl == MeteringControl.DifferentMeasurementInBarrel)
                             {
                                 arrLog.Add("进桶失败重新进桶");
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
                             {
 
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.SameMeasurementInBarrel;
                             }
                         }

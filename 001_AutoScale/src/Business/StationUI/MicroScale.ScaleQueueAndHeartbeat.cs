@@ -530,7 +530,7 @@ namespace AutoScale.Business.StationUI
                     // This runs after the queue is rebuilt, so it fills the tail of the fresh
                     // queue rather than an entry from a previous run. Its result does not affect
                     // the return value.
-                    bool EndQueue = UpdateEndQueue();
+                    UpdateEndQueue();
                     if (scale_ChannelNo)
                     {
                         #region PC运行

@@ -52,7 +52,7 @@ namespace AutoScale.Business.StationUI
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {

@@ -203,7 +203,7 @@ namespace AutoScale.Business.StationUI
                     // UpdateEndQueue fills its last entry. Only the queue initialisation decides
                     // success. A false result from UpdateEndQueue does not stop the start.
                     bool ScaleQueue = InitScaleQueue_ChannelNO();
-                    bool endUpdateQueue = UpdateEndQueue();
+                    UpdateEndQueue();
                     if (ScaleQueue)
                     {
                         StartupRun();

@@ -749,7 +749,7 @@ namespace AutoScale.Business.StationUI
                                     else
                                     {
                                         //缓冲区进行是其他工单
-                                        bool isUpdate = UpdateEndQueue();
+                                        UpdateEndQueue();
                                         meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                                     }
                                 }
@@ -758,7 +758,7 @@ namespace AutoScale.Business.StationUI
                             else
                             {
                                 //如果无批量配方进入完整桶计量和空桶计量
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                         }
@@ -818,7 +818,7 @@ namespace AutoScale.Business.StationUI
 
                             if (isprofession)
                             {
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
@@ -835,13 +835,13 @@ namespace AutoScale.Business.StationUI
                             if (listWorkCommandModels[0].ISFailureBarrel && meteringControl == MeteringControl.DifferentMeasurementInBarrel)
                             {
                                 arrLog.Add("进桶失败重新进桶");
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
                             {
 
-                                bool isUpdate = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.SameMeasurementInBarrel;
                             }
                         }

@@ -917,7 +917,7 @@ namespace AutoScale.Business.StationUI
         {
             try
             {
-                bool blUpt = this.b_WorkOrder.UpdateWorkOrderState("", 1);
+                this.b_WorkOrder.UpdateWorkOrderState("", 1);
             }
             catch (Exception ex)
             {
@@ -1599,7 +1599,7 @@ namespace AutoScale.Business.StationUI
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {
@@ -1955,7 +1955,7 @@ namespace AutoScale.Business.StationUI
                     // This runs after the queue is rebuilt, so it fills the tail of the fresh
                     // queue rather than an entry from a previous run. Its result does not affect
                     // the return value.
-                    bool EndQueue = UpdateEndQueue();
+                    UpdateEndQueue();
                     if (scale_ChannelNo)
                     {
                         //指示PC已启动运行

@@ -583,14 +583,14 @@ namespace AutoScale.Business.StationUI
                                     }
                                     else
                                     {
-                                        bool bResult = UpdateEndQueue();
+                                        UpdateEndQueue();
                                         meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                                     }
                                 }
                             }
                             else
                             {
-                                bool bResult = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                         }
@@ -638,7 +638,7 @@ namespace AutoScale.Business.StationUI
                             if (bresult)
                             {
                                 listWorkCommandModels[0].UpdateFormula = false;
-                                bool bResult = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
@@ -655,12 +655,12 @@ namespace AutoScale.Business.StationUI
                             if (listWorkCommandModels[0].ISFailureBarrel && meteringControl == MeteringControl.DifferentMeasurementInBarrel)
                             {
                                 arrLog.Add("进桶失败重新进桶");
-                                bool bResult = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             }
                             else
                             {
-                                bool bResult = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.SameMeasurementInBarrel;
                             }
                         }
