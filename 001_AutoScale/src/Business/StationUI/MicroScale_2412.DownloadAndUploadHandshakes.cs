@@ -367,7 +367,7 @@ namespace AutoScale.Business.StationUI
                             // 配方排程
                             if (qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo != "")
                             {
-                                var ifcheck = b_WorkOrder.UpdateWorkOrderState(
+                                b_WorkOrder.UpdateWorkOrderState(
                                     qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo, 2);//更新状态为2
                                 // Bucket stock is deducted only for batch 1, so later batches of
                                 // the same order do not deduct again.
