@@ -149,9 +149,9 @@ namespace AutoScale.Business.StationUI
 				if (printService != null && deviceService != null)
 			 {
 				 FpSystemReady = new FatekProtocol();
-				((FatekProtocol)FpSystemReady).WriteSeriesDataComplete += this.FpSystemReady_WriteSeriesDataComplete;
+				FpSystemReady.WriteSeriesDataComplete += this.FpSystemReady_WriteSeriesDataComplete;
 				FpFoolProofing = new FatekProtocol();
-				((FatekProtocol)FpFoolProofing).WriteSeriesDataComplete += this.FpFoolProofing_WriteSeriesDataComplete;
+				FpFoolProofing.WriteSeriesDataComplete += this.FpFoolProofing_WriteSeriesDataComplete;
 				DownLoadReceiveGroup = new DeviceService.Device.Group();
 				DownLoadReceiveGroup.Name = "DownLoadReceive";
 				DownLoadReceiveGroup.listDevices = new List<DeviceService.Device.Device>();
@@ -180,58 +180,58 @@ namespace AutoScale.Business.StationUI
 				H_DownLoad.ReceiveActionStart += this.H_DownLoad_ReceiveActionStart;
 				H_DownLoad.ReceiveActionComplete += this.H_DownLoad_ReceiveActionComplete;
 				FpDownLoad = new FatekProtocol();
-				((FatekProtocol)FpDownLoad).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoad.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadSetValue = new FatekProtocol();
-				((FatekProtocol)FpDownLoadSetValue).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadSetValue.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadSpeed2 = new FatekProtocol();
-				((FatekProtocol)FpDownLoadSpeed2).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadSpeed2.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadSpeed3 = new FatekProtocol();
-				((FatekProtocol)FpDownLoadSpeed3).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadSpeed3.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadInch = new FatekProtocol();
-				((FatekProtocol)FpDownLoadInch).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadInch.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadDrop = new FatekProtocol();
-				((FatekProtocol)FpDownLoadDrop).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadDrop.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadOverproof = new FatekProtocol();
-				((FatekProtocol)FpDownLoadOverproof).WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
+				FpDownLoadOverproof.WriteSeriesDataComplete += this.FpDownLoad_WriteSeriesDataComplete;
 				FpDownLoadON = new FatekProtocol();
-				((FatekProtocol)FpDownLoadON).WriteMixedDataComplete += this.FpDownLoadON_WriteMixedDataComplete;
+				FpDownLoadON.WriteMixedDataComplete += this.FpDownLoadON_WriteMixedDataComplete;
 				FpDownLoadOFF = new FatekProtocol();
-				((FatekProtocol)FpDownLoadOFF).WriteMixedDataComplete += this.FpDownLoadOFF_WriteMixedDataComplete;
+				FpDownLoadOFF.WriteMixedDataComplete += this.FpDownLoadOFF_WriteMixedDataComplete;
 				FpUpLoad = new FatekProtocol();
-				((FatekProtocol)FpUpLoad).ReadMixedDataComplete += this.FpUpLoad_ReadMixedDataComplete;
+				FpUpLoad.ReadMixedDataComplete += this.FpUpLoad_ReadMixedDataComplete;
 				FpUpLoadON = new FatekProtocol();
-				((FatekProtocol)FpUpLoadON).WriteMixedDataComplete += this.FpUpLoadON_WriteMixedDataComplete;
+				FpUpLoadON.WriteMixedDataComplete += this.FpUpLoadON_WriteMixedDataComplete;
 				FpUpLoadOFF = new FatekProtocol();
-				((FatekProtocol)FpUpLoadOFF).WriteMixedDataComplete += this.FpUpLoadOFF_WriteMixedDataComplete;
+				FpUpLoadOFF.WriteMixedDataComplete += this.FpUpLoadOFF_WriteMixedDataComplete;
 				 // The upload handshake device is looked up by the title "UploadHandshake" in the
 				 // "Interaction" group; a missing group throws here.
 				 UploadDevice = deviceService.listGroups.Where((AutoScale.Business.Common.SystemClass.Group g) => g.Name == "Interaction").FirstOrDefault().listDevices.Where((AutoScale.Business.Common.SystemClass.Device d) => d.Title == "UploadHandshake").FirstOrDefault();
 				RNUploadDevice = new ReceiveNotify(UploadDevice, deviceService.IP, deviceService.Port, deviceService.StationNo, "0");
 				RNUploadDevice.DeviceActionComplete += this.RNUploadDevice_DeviceActionComplete;
 				FpNextFlag = new FatekProtocol();
-				((FatekProtocol)FpNextFlag).WriteSeriesDataComplete += this.FpNextFlag_WriteSeriesDataComplete;
+				FpNextFlag.WriteSeriesDataComplete += this.FpNextFlag_WriteSeriesDataComplete;
 				RMMDownloadSignal_Handshake = new ReadMoreMonitor(StationName, new string[2] { "DownloadSignal", "DownloadHandshake" });
 				RMMDownloadSignal_Handshake.DeviceChange += this.RMMDownloadSignal_Handshake_DeviceChange;
 				RMMUploadSignal_Handshake = new ReadMoreMonitor(StationName, new string[2] { "UploadSignal", "UploadHandshake" });
 				RMMUploadSignal_Handshake.DeviceChange += this.RMMUploadSignal_Handshake_DeviceChange;
 				FpPCRest = new FatekProtocol();
-				((FatekProtocol)FpPCRest).WriteSeriesDataComplete += this.FpPCRest_WriteSeriesDataComplete;
+				FpPCRest.WriteSeriesDataComplete += this.FpPCRest_WriteSeriesDataComplete;
 				FpPCUnRest = new FatekProtocol();
-				((FatekProtocol)FpPCUnRest).WriteSeriesDataComplete += this.FpPCUnRest_WriteSeriesDataComplete;
+				FpPCUnRest.WriteSeriesDataComplete += this.FpPCUnRest_WriteSeriesDataComplete;
 				FpRealTimeWeighing = new FatekProtocol();
-				((FatekProtocol)FpRealTimeWeighing).ReadSeriesDataComplete += this.FpRealTimeWeighing_ReadSeriesDataComplete;
+				FpRealTimeWeighing.ReadSeriesDataComplete += this.FpRealTimeWeighing_ReadSeriesDataComplete;
 				FpRealTimeMeasurement = new FatekProtocol();
-			 ((FatekProtocol)FpRealTimeMeasurement).ReadSeriesDataComplete += this.FpRealTimeMeasurement_ReadSeriesDataComplete;
+			 FpRealTimeMeasurement.ReadSeriesDataComplete += this.FpRealTimeMeasurement_ReadSeriesDataComplete;
 				FpConnectionStatus = new FatekProtocol();
-				((FatekProtocol)FpConnectionStatus).LoopBackComplete += this.FpConnectionStatus_LoopBackComplete;
+				FpConnectionStatus.LoopBackComplete += this.FpConnectionStatus_LoopBackComplete;
 				FpAlarm = new FatekProtocol();
-				((FatekProtocol)FpAlarm).ReadSeriesDataComplete += this.FpAlarm_ReadSeriesDataComplete;
+				FpAlarm.ReadSeriesDataComplete += this.FpAlarm_ReadSeriesDataComplete;
 				FpAutoManual = new FatekProtocol();
-				((FatekProtocol)FpAutoManual).WriteSeriesDataComplete += this.FpAutoManual_WriteSeriesDataComplete;
+				FpAutoManual.WriteSeriesDataComplete += this.FpAutoManual_WriteSeriesDataComplete;
 				FpPCAlarmON = new FatekProtocol();
-				((FatekProtocol)FpPCAlarmON).WriteSeriesDataComplete += this.FpPCAlarmON_WriteSeriesDataComplete;
+				FpPCAlarmON.WriteSeriesDataComplete += this.FpPCAlarmON_WriteSeriesDataComplete;
 				FpPCAlarmOFF = new FatekProtocol();
-				((FatekProtocol)FpPCAlarmOFF).WriteSeriesDataComplete += this.FpPCAlarmOFF_WriteSeriesDataComplete;
+				FpPCAlarmOFF.WriteSeriesDataComplete += this.FpPCAlarmOFF_WriteSeriesDataComplete;
 				StartupGroup = deviceService.listGroups.Where((AutoScale.Business.Common.SystemClass.Group g) => g.Name == "DeviceStartup").FirstOrDefault();
 				MNStartup = new MasterNotify(StartupGroup, deviceService.IP, deviceService.Port, deviceService.StationNo);
 				MNStartup.DeviceActionComplete += this.MNStartup_DeviceActionComplete;
@@ -239,26 +239,26 @@ namespace AutoScale.Business.StationUI
 				MNReset = new MasterNotify(ResetGroup, deviceService.IP, deviceService.Port, deviceService.StationNo);
 				MNReset.DeviceActionComplete += this.MNReset_DeviceActionComplete;
 				FpSystemReset = new FatekProtocol();
-				((FatekProtocol)FpSystemReset).WriteMixedDataComplete += this.FpSystemReset_WriteMixedDataComplete;
+				FpSystemReset.WriteMixedDataComplete += this.FpSystemReset_WriteMixedDataComplete;
 				FormulaUptGroup = deviceService.listGroups.Where((AutoScale.Business.Common.SystemClass.Group g) => g.Name == "FormulaUpt").FirstOrDefault();
 				MNFormulaUpt = new MasterNotify(FormulaUptGroup, deviceService.IP, deviceService.Port, deviceService.StationNo);
 				MNFormulaUpt.DeviceActionComplete += this.MNFormulaUpt_DeviceActionComplete;
 				FpFormulaUptSpeed2 = new FatekProtocol();
-				((FatekProtocol)FpFormulaUptSpeed2).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaUptSpeed2.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpFormulaUptSpeed3 = new FatekProtocol();
-				((FatekProtocol)FpFormulaUptSpeed3).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaUptSpeed3.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpFormulaUptInch = new FatekProtocol();
-				((FatekProtocol)FpFormulaUptInch).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaUptInch.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpFormulaUptDrop = new FatekProtocol();
-				((FatekProtocol)FpFormulaUptDrop).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaUptDrop.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpFormulaUptOverproof = new FatekProtocol();
-				((FatekProtocol)FpFormulaUptOverproof).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaUptOverproof.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpFormulaScaleFlag = new FatekProtocol();
-				((FatekProtocol)FpFormulaScaleFlag).WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
+				FpFormulaScaleFlag.WriteSeriesDataComplete += this.FpFormulaUpt_WriteSeriesDataComplete;
 				FpPauseON = new FatekProtocol();
-				((FatekProtocol)FpPauseON).WriteSeriesDataComplete += this.FpPauseON_WriteSeriesDataComplete;
+				FpPauseON.WriteSeriesDataComplete += this.FpPauseON_WriteSeriesDataComplete;
 				FpPauseOFF = new FatekProtocol();
-				((FatekProtocol)FpPauseOFF).WriteSeriesDataComplete += this.FpPauseOFF_WriteSeriesDataComplete;
+				FpPauseOFF.WriteSeriesDataComplete += this.FpPauseOFF_WriteSeriesDataComplete;
 				// Starts the background readers for connection state, live weights, measurements
 				// and alarms, in that call order, on one task.
 				Task task = new Task(delegate
@@ -432,7 +432,7 @@ namespace AutoScale.Business.StationUI
 					array[i, 0] = group.listDevices[i].IO_Address;
 					array[i, 1] = "0";
 				}
-				((FatekProtocol)FpSystemReset).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WRITE_CONTACT, array);
+				FpSystemReset.WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WRITE_CONTACT, array);
 				using (Task task = new Task(delegate
 					{
 						int num = 0;
