@@ -123,8 +123,7 @@ namespace AutoScale.Business.StationUI
 				// Each barrel has its own scale position, so the two counts stay equal.
 				ScaleNum = BarrelNum;
 				arrLog = new ArrayList();
-				ArrayList arrayList = arrLog;
-				arrayList.Add("程序启动");
+				arrLog.Add("程序启动");
 				arrLog.Add("磅秤料桶数量：" + BarrelNum.ToString());
 				arrLog.Add("磅秤秤位数量：" + ScaleNum.ToString());
 				Log.GetIns().WriteReadmeLog(arrLog);
@@ -368,8 +367,7 @@ namespace AutoScale.Business.StationUI
 				if (MNStartup != null)
 				{
 					arrLog = new ArrayList();
-					ArrayList arrayList = arrLog;
-					arrayList.Add("设备启动讯号");
+					arrLog.Add("设备启动讯号");
 					Log.GetIns().WriteReadmeLog(arrLog);
 					MNStartup.DeviceAction();
 				}
@@ -385,8 +383,7 @@ namespace AutoScale.Business.StationUI
 			try
 			{
 				arrLog = new ArrayList();
-				ArrayList arrayList = arrLog;
-				arrayList.Add("设备启动Complete");
+				arrLog.Add("设备启动Complete");
 				Log.GetIns().WriteReadmeLog(arrLog);
 				btnStart.Dispatcher.Invoke(new Action(delegate
 				{
@@ -407,8 +404,7 @@ namespace AutoScale.Business.StationUI
 			if (RunningState != StateMachine.Error)
 			{
 				arrLog = new ArrayList();
-				ArrayList arrayList = arrLog;
-				arrayList.Add("PC 点击 复归信号");
+				arrLog.Add("PC 点击 复归信号");
 				Log.GetIns().WriteReadmeLog(arrLog);
 				SystemReset();
 			}
@@ -519,8 +515,7 @@ namespace AutoScale.Business.StationUI
 				if (MNReset != null)
 				{
 					arrLog = new ArrayList();
-					ArrayList arrayList = arrLog;
-					arrayList.Add("设备重启讯号");
+					arrLog.Add("设备重启讯号");
 					Log.GetIns().WriteReadmeLog(arrLog);
 					MNReset.DeviceAction();
 				}
