@@ -168,10 +168,10 @@ namespace AutoScale.Business.StationUI
                 // "DownLoadComplete" devices. If any of them is missing, FirstOrDefault gives null
                 // and the dereference throws. The catch below then logs the error and no retry is
                 // scheduled.
-                Device DownLoad10010 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
+                Device downLoadDevice = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
                 Device DownLoadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
                 ((FatekProtocolYH)FpDownLoadOFF).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WriteMixedData, new string[,]{
-                    {DownLoad10010.IO_Address, "0"},//把10010 复归
+                    {downLoadDevice.IO_Address, "0"},//把10010 复归
                     {DownLoadComplete.IO_Address, "0"},//下载复归
                 });
 

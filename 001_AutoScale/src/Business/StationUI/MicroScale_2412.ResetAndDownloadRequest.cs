@@ -630,11 +630,11 @@ namespace AutoScale.Business.StationUI
             {
                 isDownLoadON = false;
                 var group = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault();
-                var rvDown = group.listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
-                var rvDownComplete = group.listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
+                var downLoadDevice = group.listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
+                var downLoadCompleteDevice = group.listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
                 // INDownLoad and DownLoadComplete are both set to "1" in a single mixed write. A
                 // missing device gives a null and throws here.
-                FpDownLoadON.WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.MixedWrite, new string[,] { { rvDown.IO_Address, "1" }, { rvDownComplete.IO_Address, "1" } });
+                FpDownLoadON.WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.MixedWrite, new string[,] { { downLoadDevice.IO_Address, "1" }, { downLoadCompleteDevice.IO_Address, "1" } });
 
                 Task t1 = new Task(() =>
                 {

@@ -32,13 +32,13 @@ namespace AutoScale.Business.StationUI
                 // access then throws; the catch logs it and no retry is started.
                 Device controlPoint = deviceService.listGroups.Where(g => g.Name == "OtherParametersSetting")
                                                     .FirstOrDefault().listDevices.Where(t => t.Title == "NextMeasurementFlag").FirstOrDefault();
-                Device OUTUpLoadJudge = deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "INUpLoad").FirstOrDefault();
-                Device INUpLoadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "UpLoadComplete").FirstOrDefault();
+                Device uploadFlag = deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "INUpLoad").FirstOrDefault();
+                Device uploadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "UpLoadComplete").FirstOrDefault();
                 ((FatekProtocolYH)FpUpLoadOFF).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.WR, new string[,] 
                 {
                    {controlPoint.IO_Address,Function.GetIns().Convert10To16(Convert.ToInt32(meteringControl), 4)},
-                   {OUTUpLoadJudge.IO_Address,"0"},
-                   {INUpLoadComplete.IO_Address,"0"}
+                   {uploadFlag.IO_Address,"0"},
+                   {uploadComplete.IO_Address,"0"}
                 });
 
                 //验证是否写入成功
