@@ -83,7 +83,7 @@ namespace AutoScale.Business.StationUI
                 {
                     if (printService.printWords != null)
                     {
-                        WeighingRecordModel frmMixMaterialEffectPackage = null;
+                        WeighingRecordModel weighingRecordModel = null;
                         if (workOrderCompletionBarcodeModel != null)
                         {
                             if (workOrderCompletionBarcodeModel.listWeighingRecordModels != null && workOrderCompletionBarcodeModel.listWeighingRecordModels.Count > 0)
@@ -91,7 +91,7 @@ namespace AutoScale.Business.StationUI
                                 // The material fields come from the first record with a set value
                                 // above zero. If there is no such record, the material words keep
                                 // their previous content.
-                                frmMixMaterialEffectPackage = workOrderCompletionBarcodeModel.listWeighingRecordModels.Where(m => m.SetValue > 0).FirstOrDefault();
+                                weighingRecordModel = workOrderCompletionBarcodeModel.listWeighingRecordModels.Where(m => m.SetValue > 0).FirstOrDefault();
                             }
                         }
 
@@ -142,15 +142,15 @@ namespace AutoScale.Business.StationUI
                                     key.Content = oldname + DateTime.Now.AddDays(7).ToString();
                                     break;
                                 case "MaterialNo":
-                                    if (frmMixMaterialEffectPackage != null)
+                                    if (weighingRecordModel != null)
                                     {
-                                        key.Content = oldname + frmMixMaterialEffectPackage.MaterialNo;
+                                        key.Content = oldname + weighingRecordModel.MaterialNo;
                                     }
                                     break;
                                 case "MaterialName":
-                                    if (frmMixMaterialEffectPackage != null)
+                                    if (weighingRecordModel != null)
                                     {
-                                        key.Content = oldname + frmMixMaterialEffectPackage.MaterialName;
+                                        key.Content = oldname + weighingRecordModel.MaterialName;
                                     }
                                     break;
                             }
@@ -331,7 +331,7 @@ namespace AutoScale.Business.StationUI
             {
                 // When the meter has 3 digits, the raw register value is used as is. Otherwise it
                 // is divided by 10. For example, a raw value of 1234 becomes 123.4.
-                int da = Mtd.MeterDigits == 3 ? 1 : 10;
+                int weightResolution = Mtd.MeterDigits == 3 ? 1 : 10;
 
                 foreach (var key in pointValue.Keys)
                 {
@@ -340,40 +340,40 @@ namespace AutoScale.Business.StationUI
                         case "DD02400":
                             // Each scale value sits two register addresses apart, from DD02400 for
                             // scale 1 to DD02422 for scale 12. Keys outside this set are ignored.
-                            RealTimeValue_2412.RealTimeWeighing.NO_1 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_1 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02402":
-                            RealTimeValue_2412.RealTimeWeighing.NO_2 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_2 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02404":
-                            RealTimeValue_2412.RealTimeWeighing.NO_3 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_3 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02406":
-                            RealTimeValue_2412.RealTimeWeighing.NO_4 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_4 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02408":
-                            RealTimeValue_2412.RealTimeWeighing.NO_5 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_5 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02410":
-                            RealTimeValue_2412.RealTimeWeighing.NO_6 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_6 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02412":
-                            RealTimeValue_2412.RealTimeWeighing.NO_7 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_7 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02414":
-                            RealTimeValue_2412.RealTimeWeighing.NO_8 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_8 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02416":
-                            RealTimeValue_2412.RealTimeWeighing.NO_9 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_9 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02418":
-                            RealTimeValue_2412.RealTimeWeighing.NO_10 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_10 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02420":
-                            RealTimeValue_2412.RealTimeWeighing.NO_11 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_11 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                         case "DD02422":
-                            RealTimeValue_2412.RealTimeWeighing.NO_12 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / da;
+                            RealTimeValue_2412.RealTimeWeighing.NO_12 = decimal.Parse(Function.GetIns().Convert16To10(pointValue[key]).ToString()) / weightResolution;
                             break;
                     }
                 }

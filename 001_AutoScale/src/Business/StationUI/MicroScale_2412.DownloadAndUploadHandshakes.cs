@@ -336,9 +336,9 @@ namespace AutoScale.Business.StationUI
                 arrLog = new ArrayList();
                 // Every point returned by the PLC is logged, whether or not it belongs to a
                 // pending group.
-                foreach (string var in pointValue.Keys)
+                foreach (string key in pointValue.Keys)
                 {
-                    arrLog.Add(StationName + "  " + var + " " + pointValue[var]);// 远程IO写入返回值
+                    arrLog.Add(StationName + "  " + key + " " + pointValue[key]);// 远程IO写入返回值
                 }
                 global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.配方上下发消息);
                 // Only the first returned key is matched, by substring, against the pending
@@ -512,9 +512,9 @@ namespace AutoScale.Business.StationUI
                 // arrives, whatever values are returned.
                 isDownLoadOFF = true;
                 arrLog = new ArrayList();
-                foreach (string var in pointValue.Keys)
+                foreach (string key in pointValue.Keys)
                 {
-                    arrLog.Add(StationName + "  " + var + " OFF 返回值 " + Function.GetIns().Convert16To10(pointValue[var]));// 远程IO写入返回值
+                    arrLog.Add(StationName + "  " + key + " OFF 返回值 " + Function.GetIns().Convert16To10(pointValue[key]));// 远程IO写入返回值
                 }
                 global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.配方上下发消息);
 
@@ -543,9 +543,9 @@ namespace AutoScale.Business.StationUI
             {
                 arrLog = new ArrayList();
                 arrLog.Add("PLC上传资料有改变");
-                foreach (string var in DeviceValue.Keys)
+                foreach (string key in DeviceValue.Keys)
                 {
-                    arrLog.Add(StationName + "  " + var + " " + DeviceValue[var]);// 远程IO写入返回值
+                    arrLog.Add(StationName + "  " + key + " " + DeviceValue[key]);// 远程IO写入返回值
                 }
 
                 //地址上 ON值=1
@@ -638,9 +638,9 @@ namespace AutoScale.Business.StationUI
                 //更新称量状态
                 GetWeighingData();
                 arrLog = new ArrayList();
-                foreach (string var in pointValue.Keys)
+                foreach (string key in pointValue.Keys)
                 {
-                    arrLog.Add(StationName + "  " + var + "  ON 返回值   " + Function.GetIns().Convert16To10(pointValue[var]));// 远程IO写入返回值
+                    arrLog.Add(StationName + "  " + key + "  ON 返回值   " + Function.GetIns().Convert16To10(pointValue[key]));// 远程IO写入返回值
                 }
                 global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.配方上下发消息);
 

@@ -68,89 +68,89 @@ namespace AutoScale.Business.StationUI
                 listFormulas.Clear();
                 // If no group named "Formula" exists, the loop throws, the catch below logs it,
                 // nothing is written and no retry is scheduled.
-                var list = deviceService.listGroups.Where(n => n.Name == "Formula").FirstOrDefault();
-                foreach (Device ds in list.listDevices)
+                var group = deviceService.listGroups.Where(n => n.Name == "Formula").FirstOrDefault();
+                foreach (Device device in group.listDevices)
                 {
-                    switch (ds.Title)
+                    switch (device.Title)
                     {
                         case "SetValue":
                             // Each recipe row gives one value for this field. Each value is sent
                             // as an 8-digit hex word in one block write starting at the field's
                             // address.
-                            string[] uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.SetValue * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadSetValue).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            string[] values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.SetValue * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadSetValue).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
                         case "Speed2":
-                            uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Speed2 * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadSpeed2).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Speed2 * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadSpeed2).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
                         case "Speed3":
-                            uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Speed3 * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadSpeed3).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Speed3 * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadSpeed3).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
                         case "Inch":
-                            uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Inch * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadInch).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Inch * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadInch).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
                         case "Drop":
-                            uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Drop * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadDrop).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Drop * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadDrop).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
                         case "Overproof":
-                            uints = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Overproof * nScale).ToString()).ToArray();
-                            ((FatekProtocolYH)FpDownLoadOverproof).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, ds.IO_Address,
-                              uints.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
+                            values = notify.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Overproof * nScale).ToString()).ToArray();
+                            ((FatekProtocolYH)FpDownLoadOverproof).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.BWR, device.IO_Address,
+                              values.Select(v => Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             arrLog = new ArrayList();
-                            arrLog.Add(StationName + "  " + ds.IO_Address + " 长度" + ds.Length + "    " + uints.Length + "  值" + string.Join(",", uints) + "   Send");
+                            arrLog.Add(StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Device);
                             listFormulas.Add(new WeighingModel
                             {
-                                IO_Address = ds.IO_Address,
+                                IO_Address = device.IO_Address,
                                 ISWeighing = false
                             });
                             break;
