@@ -68,7 +68,7 @@ namespace AutoScale.Business.StationUI
                             if (qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo != "")
                             {
                                 //改变任务单状态为是开始
-                                bool result = b_WorkOrder.UpdateWorkOrderState(qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo, (int)WorkOrderState.生产);
+                                b_WorkOrder.UpdateWorkOrderState(qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo, (int)WorkOrderState.生产);
 
                                 // Reserved stock is released only when CurrentBatch is 1, so later
                                 // batches of the same order do not release it again.

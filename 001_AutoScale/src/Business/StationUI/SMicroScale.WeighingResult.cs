@@ -515,7 +515,7 @@ namespace AutoScale.Business.StationUI
                             // otherwise 1. Bucket stock is booked only for a complete order.
                             if (scaleSchedulingModel.Batch == scaleSchedulingModel.CurrentBatch)
                             {
-                                bool result = b_WorkOrder.UpdateWorkOrderState(scaleSchedulingModel.WorkOrderNo, scaleSchedulingModel.isComplete ? 3 : 1);
+                                b_WorkOrder.UpdateWorkOrderState(scaleSchedulingModel.WorkOrderNo, scaleSchedulingModel.isComplete ? 3 : 1);
                                 if (scaleSchedulingModel.isComplete)
                                 {
                                     b_WorkOrder.BucketStockWorkOrder(scaleSchedulingModel.WorkOrderNo, 1);
