@@ -368,7 +368,7 @@ namespace AutoScale.Business.StationUI
                             if (qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo != "")
                             {
                                 b_WorkOrder.UpdateWorkOrderState(
-                                    qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo, 2);//更新状态为2
+                                    qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).WorkOrderNo, (int)Model.WorkOrderState.生产);//更新状态为2
                                 // Bucket stock is deducted only for batch 1, so later batches of
                                 // the same order do not deduct again.
                                 if (qScaleSchedulingModels.ElementAt(qScaleSchedulingModels.Count - 1).CurrentBatch == 1)//第一次下单的时候备库扣料

@@ -246,7 +246,7 @@ namespace AutoScale.Business.StationUI
                                 // Marks the order as state 2. The bucket-stock call is made only
                                 // for the first batch, so later batches of the same order do not
                                 // repeat it.
-                                b_WorkOrder.UpdateWorkOrderState(notify.WorkOrderNo, 2);
+                                b_WorkOrder.UpdateWorkOrderState(notify.WorkOrderNo, (int)Model.WorkOrderState.生产);
                                 if (notify.CurrentBatch == 1)
                                 {
                                     b_WorkOrder.BucketStockWorkOrder(notify.WorkOrderNo, 0);

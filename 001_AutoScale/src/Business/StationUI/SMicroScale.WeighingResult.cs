@@ -518,7 +518,7 @@ namespace AutoScale.Business.StationUI
                                 b_WorkOrder.UpdateWorkOrderState(scaleSchedulingModel.WorkOrderNo, scaleSchedulingModel.isComplete ? 3 : 1);
                                 if (scaleSchedulingModel.isComplete)
                                 {
-                                    b_WorkOrder.BucketStockWorkOrder(scaleSchedulingModel.WorkOrderNo, 1);
+                                    b_WorkOrder.BucketStockWorkOrder(scaleSchedulingModel.WorkOrderNo, (int)WorkOrderBucketStockType.解除库存);
                                 }
                             }
                         }
