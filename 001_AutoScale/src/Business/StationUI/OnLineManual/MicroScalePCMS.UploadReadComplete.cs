@@ -295,7 +295,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 								}
 								catch (Exception ex)
 								{
-									global::Common.Log.GetIns().WriteErrorLog(ex, (global::Common.Log.LogType)20);
+									global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.ControlBusiness);
 								}
 							}
 							else
@@ -687,7 +687,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 						}
 						catch (Exception ex2)
 						{
-							global::Common.Log.GetIns().WriteErrorLog(ex2, (global::Common.Log.LogType)20);
+							global::Common.Log.GetIns().WriteErrorLog(ex2, global::Common.Log.LogType.ControlBusiness);
 						}
 					}
 					else
@@ -840,19 +840,19 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				this.arrLog.Add("配方个数" + listWorkCommandModels.Count);
 				this.arrLog.Add(StationName + "刷新");
 				UpdateQueue();
-				// The batch log is flushed under type 30 before the short completion note is
-				// written under type 50.
-				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, (global::Common.Log.LogType)30);
+				// The batch log is flushed under Debug before the short completion note is
+				// written under FatekProtocolYHData.
+				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, global::Common.Log.LogType.Debug);
 				this.arrLog = new ArrayList();
 				this.arrLog.Add("获取上传资料完成");
-				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, (global::Common.Log.LogType)50);
+				global::Common.Log.GetIns().WriteReadmeLog(this.arrLog, global::Common.Log.LogType.FatekProtocolYHData);
 				// The device is restarted only after the queue and the next metering state are
 				// set.
 				this.UploadDeviceRun();
 			}
 			catch (Exception ex3)
 			{
-				global::Common.Log.GetIns().WriteErrorLog(ex3, (global::Common.Log.LogType)10);
+				global::Common.Log.GetIns().WriteErrorLog(ex3, global::Common.Log.LogType.AutoScaleLog);
 			}
 		}
 	}
