@@ -48,52 +48,51 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				foreach (string key in pointValue.Keys)
 				{
 					decimal ks_value = default(decimal);
-					string text;
-					if ((text = key) != null)
+					if (key != null)
 					{
 						// Each pair of points maps to one scale. DD02300 and DD02302 are both read
 						// from ScaleIndex[0], DD02304 and DD02306 from ScaleIndex[1], and so on up
 						// to DD02336 and DD02338 on ScaleIndex[9]. The first number passed is the
 						// position from 1 to 20.
-						if (!(text == "DD02300"))
+						if (!(key == "DD02300"))
 						{
-							if (!(text == "DD02302"))
+							if (!(key == "DD02302"))
 							{
-								if (!(text == "DD02304"))
+								if (!(key == "DD02304"))
 								{
-									if (!(text == "DD02306"))
+									if (!(key == "DD02306"))
 									{
-										if (!(text == "DD02308"))
+										if (!(key == "DD02308"))
 										{
-											if (!(text == "DD02310"))
+											if (!(key == "DD02310"))
 											{
-												if (!(text == "DD02312"))
+												if (!(key == "DD02312"))
 												{
-													if (!(text == "DD02314"))
+													if (!(key == "DD02314"))
 													{
-														if (!(text == "DD02316"))
+														if (!(key == "DD02316"))
 														{
-															if (!(text == "DD02318"))
+															if (!(key == "DD02318"))
 															{
-																if (!(text == "DD02320"))
+																if (!(key == "DD02320"))
 																{
-																	if (!(text == "DD02322"))
+																	if (!(key == "DD02322"))
 																	{
-																		if (!(text == "DD02324"))
+																		if (!(key == "DD02324"))
 																		{
-																			if (!(text == "DD02326"))
+																			if (!(key == "DD02326"))
 																			{
-																				if (!(text == "DD02328"))
+																				if (!(key == "DD02328"))
 																				{
-																					if (!(text == "DD02330"))
+																					if (!(key == "DD02330"))
 																					{
-																						if (!(text == "DD02332"))
+																						if (!(key == "DD02332"))
 																						{
-																							if (!(text == "DD02334"))
+																							if (!(key == "DD02334"))
 																							{
-																								if (!(text == "DD02336"))
+																								if (!(key == "DD02336"))
 																								{
-																									if (text == "DD02338")
+																									if (key == "DD02338")
 																									{
 																										// The count guard skips a point when fewer scales
 																										// are configured than its pair needs, so ScaleIndex
@@ -104,7 +103,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 																											// The point value arrives as a hex string and is
 																											// turned into a decimal integer before scaling.
 																											int value2 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																											ks_value = decimal.Parse(value2.ToString()) / (decimal)((double)num);
+																											ks_value = decimal.Parse(value2.ToString()) / num;
 																											this.GetWeighingValue(20, ScaleIndex[9], "NO.20", ks_value);
 																										}
 																									}
@@ -112,133 +111,133 @@ namespace AutoScale.Business.StationUI.OnLineManual
 																								else if (Enumerable.Count<int>(ScaleIndex) > 9)
 																								{
 																									int value = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																									ks_value = decimal.Parse(value.ToString()) / (decimal)((double)num);
+																									ks_value = decimal.Parse(value.ToString()) / num;
 																									this.GetWeighingValue(19, ScaleIndex[9], "NO.19", ks_value);
 																								}
 																							}
 																							else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																							{
 																								int value3 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																								ks_value = decimal.Parse(value3.ToString()) / (decimal)((double)num);
+																								ks_value = decimal.Parse(value3.ToString()) / num;
 																								this.GetWeighingValue(18, ScaleIndex[8], "NO.18", ks_value);
 																							}
 																						}
 																						else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																						{
 																							int value4 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																							ks_value = decimal.Parse(value4.ToString()) / (decimal)((double)num);
+																							ks_value = decimal.Parse(value4.ToString()) / num;
 																							this.GetWeighingValue(17, ScaleIndex[8], "NO.17", ks_value);
 																						}
 																					}
 																					else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																					{
 																						int value5 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																						ks_value = decimal.Parse(value5.ToString()) / (decimal)((double)num);
+																						ks_value = decimal.Parse(value5.ToString()) / num;
 																						this.GetWeighingValue(16, ScaleIndex[7], "NO.16", ks_value);
 																					}
 																				}
 																				else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																				{
 																					int value6 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																					ks_value = decimal.Parse(value6.ToString()) / (decimal)((double)num);
+																					ks_value = decimal.Parse(value6.ToString()) / num;
 																					this.GetWeighingValue(15, ScaleIndex[7], "NO.15", ks_value);
 																				}
 																			}
 																			else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																			{
 																				int value7 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																				ks_value = decimal.Parse(value7.ToString()) / (decimal)((double)num);
+																				ks_value = decimal.Parse(value7.ToString()) / num;
 																				this.GetWeighingValue(14, ScaleIndex[6], "NO.14", ks_value);
 																			}
 																		}
 																		else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																		{
 																			int value8 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																			ks_value = decimal.Parse(value8.ToString()) / (decimal)((double)num);
+																			ks_value = decimal.Parse(value8.ToString()) / num;
 																			this.GetWeighingValue(13, ScaleIndex[6], "NO.13", ks_value);
 																		}
 																	}
 																	else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																	{
 																		int value9 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																		ks_value = decimal.Parse(value9.ToString()) / (decimal)((double)num);
+																		ks_value = decimal.Parse(value9.ToString()) / num;
 																		this.GetWeighingValue(12, ScaleIndex[5], "NO.12", ks_value);
 																	}
 																}
 																else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																{
 																	int value10 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																	ks_value = decimal.Parse(value10.ToString()) / (decimal)((double)num);
+																	ks_value = decimal.Parse(value10.ToString()) / num;
 																	this.GetWeighingValue(11, ScaleIndex[5], "NO.11", ks_value);
 																}
 															}
 															else if (Enumerable.Count<int>(ScaleIndex) > 4)
 															{
 																int value11 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																ks_value = decimal.Parse(value11.ToString()) / (decimal)((double)num);
+																ks_value = decimal.Parse(value11.ToString()) / num;
 																this.GetWeighingValue(10, ScaleIndex[4], "NO.10", ks_value);
 															}
 														}
 														else if (Enumerable.Count<int>(ScaleIndex) > 4)
 														{
 															int value12 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-															ks_value = decimal.Parse(value12.ToString()) / (decimal)((double)num);
+															ks_value = decimal.Parse(value12.ToString()) / num;
 															this.GetWeighingValue(9, ScaleIndex[4], "NO.09", ks_value);
 														}
 													}
 													else if (Enumerable.Count<int>(ScaleIndex) > 3)
 													{
 														int value13 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-														ks_value = decimal.Parse(value13.ToString()) / (decimal)((double)num);
+														ks_value = decimal.Parse(value13.ToString()) / num;
 														this.GetWeighingValue(8, ScaleIndex[3], "NO.08", ks_value);
 													}
 												}
 												else if (Enumerable.Count<int>(ScaleIndex) > 3)
 												{
 													int value14 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-													ks_value = decimal.Parse(value14.ToString()) / (decimal)((double)num);
+													ks_value = decimal.Parse(value14.ToString()) / num;
 													this.GetWeighingValue(7, ScaleIndex[3], "NO.07", ks_value);
 												}
 											}
 											else if (Enumerable.Count<int>(ScaleIndex) > 2)
 											{
 												int value15 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-												ks_value = decimal.Parse(value15.ToString()) / (decimal)((double)num);
+												ks_value = decimal.Parse(value15.ToString()) / num;
 												this.GetWeighingValue(6, ScaleIndex[2], "NO.06", ks_value);
 											}
 										}
 										else if (Enumerable.Count<int>(ScaleIndex) > 2)
 										{
 											int value16 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-											ks_value = decimal.Parse(value16.ToString()) / (decimal)((double)num);
+											ks_value = decimal.Parse(value16.ToString()) / num;
 											this.GetWeighingValue(5, ScaleIndex[2], "NO.05", ks_value);
 										}
 									}
 									else if (Enumerable.Count<int>(ScaleIndex) > 1)
 									{
 										int value17 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-										ks_value = decimal.Parse(value17.ToString()) / (decimal)((double)num);
+										ks_value = decimal.Parse(value17.ToString()) / num;
 										this.GetWeighingValue(4, ScaleIndex[1], "NO.04", ks_value);
 									}
 								}
 								else if (Enumerable.Count<int>(ScaleIndex) > 1)
 								{
 									int value18 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-									ks_value = decimal.Parse(value18.ToString()) / (decimal)((double)num);
+									ks_value = decimal.Parse(value18.ToString()) / num;
 									this.GetWeighingValue(3, ScaleIndex[1], "NO.03", ks_value);
 								}
 							}
 							else if (Enumerable.Count<int>(ScaleIndex) > 0)
 							{
 								int value19 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-								ks_value = decimal.Parse(value19.ToString()) / (decimal)((double)num);
+								ks_value = decimal.Parse(value19.ToString()) / num;
 								this.GetWeighingValue(2, ScaleIndex[0], "NO.02", ks_value);
 							}
 						}
 						else if (Enumerable.Count<int>(ScaleIndex) > 0)
 						{
 							int value20 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-							ks_value = decimal.Parse(value20.ToString()) / (decimal)((double)num);
+							ks_value = decimal.Parse(value20.ToString()) / num;
 							this.GetWeighingValue(1, ScaleIndex[0], "NO.01", ks_value);
 						}
 					}
