@@ -40,7 +40,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				// Raw readings are integers scaled by the meter precision. With MeterDigits of 3 a
 				// reading is used as is, otherwise it is divided by 10, so a raw 1234 becomes
 				// 123.4.
-				int num = ((global::Common.Mtd.MeterDigits == 3) ? 1 : 10);
+				int meterDivisor = ((global::Common.Mtd.MeterDigits == 3) ? 1 : 10);
 				this.isWeighingData = true;
 				// The log buffer is rebuilt on every call, so each upload writes its own block to
 				// the log.
@@ -102,142 +102,142 @@ namespace AutoScale.Business.StationUI.OnLineManual
 																										{
 																											// The point value arrives as a hex string and is
 																											// turned into a decimal integer before scaling.
-																											int value2 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																											ks_value = decimal.Parse(value2.ToString()) / num;
+																											int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																											ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																											this.GetWeighingValue(20, ScaleIndex[9], "NO.20", ks_value);
 																										}
 																									}
 																								}
 																								else if (Enumerable.Count<int>(ScaleIndex) > 9)
 																								{
-																									int value = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																									ks_value = decimal.Parse(value.ToString()) / num;
+																									int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																									ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																									this.GetWeighingValue(19, ScaleIndex[9], "NO.19", ks_value);
 																								}
 																							}
 																							else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																							{
-																								int value3 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																								ks_value = decimal.Parse(value3.ToString()) / num;
+																								int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																								ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																								this.GetWeighingValue(18, ScaleIndex[8], "NO.18", ks_value);
 																							}
 																						}
 																						else if (Enumerable.Count<int>(ScaleIndex) > 8)
 																						{
-																							int value4 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																							ks_value = decimal.Parse(value4.ToString()) / num;
+																							int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																							ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																							this.GetWeighingValue(17, ScaleIndex[8], "NO.17", ks_value);
 																						}
 																					}
 																					else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																					{
-																						int value5 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																						ks_value = decimal.Parse(value5.ToString()) / num;
+																						int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																						ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																						this.GetWeighingValue(16, ScaleIndex[7], "NO.16", ks_value);
 																					}
 																				}
 																				else if (Enumerable.Count<int>(ScaleIndex) > 7)
 																				{
-																					int value6 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																					ks_value = decimal.Parse(value6.ToString()) / num;
+																					int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																					ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																					this.GetWeighingValue(15, ScaleIndex[7], "NO.15", ks_value);
 																				}
 																			}
 																			else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																			{
-																				int value7 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																				ks_value = decimal.Parse(value7.ToString()) / num;
+																				int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																				ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																				this.GetWeighingValue(14, ScaleIndex[6], "NO.14", ks_value);
 																			}
 																		}
 																		else if (Enumerable.Count<int>(ScaleIndex) > 6)
 																		{
-																			int value8 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																			ks_value = decimal.Parse(value8.ToString()) / num;
+																			int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																			ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																			this.GetWeighingValue(13, ScaleIndex[6], "NO.13", ks_value);
 																		}
 																	}
 																	else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																	{
-																		int value9 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																		ks_value = decimal.Parse(value9.ToString()) / num;
+																		int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																		ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																		this.GetWeighingValue(12, ScaleIndex[5], "NO.12", ks_value);
 																	}
 																}
 																else if (Enumerable.Count<int>(ScaleIndex) > 5)
 																{
-																	int value10 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																	ks_value = decimal.Parse(value10.ToString()) / num;
+																	int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																	ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																	this.GetWeighingValue(11, ScaleIndex[5], "NO.11", ks_value);
 																}
 															}
 															else if (Enumerable.Count<int>(ScaleIndex) > 4)
 															{
-																int value11 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-																ks_value = decimal.Parse(value11.ToString()) / num;
+																int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+																ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 																this.GetWeighingValue(10, ScaleIndex[4], "NO.10", ks_value);
 															}
 														}
 														else if (Enumerable.Count<int>(ScaleIndex) > 4)
 														{
-															int value12 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-															ks_value = decimal.Parse(value12.ToString()) / num;
+															int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+															ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 															this.GetWeighingValue(9, ScaleIndex[4], "NO.09", ks_value);
 														}
 													}
 													else if (Enumerable.Count<int>(ScaleIndex) > 3)
 													{
-														int value13 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-														ks_value = decimal.Parse(value13.ToString()) / num;
+														int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+														ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 														this.GetWeighingValue(8, ScaleIndex[3], "NO.08", ks_value);
 													}
 												}
 												else if (Enumerable.Count<int>(ScaleIndex) > 3)
 												{
-													int value14 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-													ks_value = decimal.Parse(value14.ToString()) / num;
+													int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+													ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 													this.GetWeighingValue(7, ScaleIndex[3], "NO.07", ks_value);
 												}
 											}
 											else if (Enumerable.Count<int>(ScaleIndex) > 2)
 											{
-												int value15 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-												ks_value = decimal.Parse(value15.ToString()) / num;
+												int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+												ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 												this.GetWeighingValue(6, ScaleIndex[2], "NO.06", ks_value);
 											}
 										}
 										else if (Enumerable.Count<int>(ScaleIndex) > 2)
 										{
-											int value16 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-											ks_value = decimal.Parse(value16.ToString()) / num;
+											int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+											ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 											this.GetWeighingValue(5, ScaleIndex[2], "NO.05", ks_value);
 										}
 									}
 									else if (Enumerable.Count<int>(ScaleIndex) > 1)
 									{
-										int value17 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-										ks_value = decimal.Parse(value17.ToString()) / num;
+										int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+										ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 										this.GetWeighingValue(4, ScaleIndex[1], "NO.04", ks_value);
 									}
 								}
 								else if (Enumerable.Count<int>(ScaleIndex) > 1)
 								{
-									int value18 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-									ks_value = decimal.Parse(value18.ToString()) / num;
+									int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+									ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 									this.GetWeighingValue(3, ScaleIndex[1], "NO.03", ks_value);
 								}
 							}
 							else if (Enumerable.Count<int>(ScaleIndex) > 0)
 							{
-								int value19 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-								ks_value = decimal.Parse(value19.ToString()) / num;
+								int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+								ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 								this.GetWeighingValue(2, ScaleIndex[0], "NO.02", ks_value);
 							}
 						}
 						else if (Enumerable.Count<int>(ScaleIndex) > 0)
 						{
-							int value20 = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
-							ks_value = decimal.Parse(value20.ToString()) / num;
+							int rawValue = global::Common.Function.GetIns().Convert16To10(pointValue[key]);
+							ks_value = decimal.Parse(rawValue.ToString()) / meterDivisor;
 							this.GetWeighingValue(1, ScaleIndex[0], "NO.01", ks_value);
 						}
 					}
@@ -309,22 +309,22 @@ namespace AutoScale.Business.StationUI.OnLineManual
 								if (scaleSchedulingNotify.listOutsideFormulaModels != null && scaleSchedulingNotify.listOutsideFormulaModels.Count > 0)
 								{
 									WeighingRecordModel item = new WeighingRecordModel();
-									foreach (FormulaModel item2 in scaleSchedulingNotify.listOutsideFormulaModels)
+									foreach (FormulaModel formulaModel in scaleSchedulingNotify.listOutsideFormulaModels)
 									{
 										item = new WeighingRecordModel();
 										item.Batch = scaleSchedulingNotify.CurrentBatch;
-										item.MaterialNo = item2.MaterialNo;
-										item.MaterialName = item2.MaterialName;
-										item.ChannelNo = item2.ChannelNo;
-										item.SetValue = item2.SetValue;
-										item.WeighingValue = item2.SetValue;
+										item.MaterialNo = formulaModel.MaterialNo;
+										item.MaterialName = formulaModel.MaterialName;
+										item.ChannelNo = formulaModel.ChannelNo;
+										item.SetValue = formulaModel.SetValue;
+										item.WeighingValue = formulaModel.SetValue;
 										item.IsError = 0;
-										item.ChannelNo_Sort = item2.ChannelNo_Sort;
+										item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
 										workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Add(item);
 									}
 								}
 							}
-							double num2 = 0d;
+							double labelWeight = 0d;
 							if (scaleSchedulingNotify.listFormulaModels != null)
 							{
 								WeighingRecordModel item = new WeighingRecordModel();
@@ -334,19 +334,19 @@ namespace AutoScale.Business.StationUI.OnLineManual
 								if (scaleSchedulingNotify.listAlarmInformationModels == null || scaleSchedulingNotify.listAlarmInformationModels.Count == 0)
 								{
 									workOrderCompletionBarcodeModel.AlarmType = 0;
-									foreach (FormulaModel item3 in scaleSchedulingNotify.listFormulaModels)
+									foreach (FormulaModel formulaModel in scaleSchedulingNotify.listFormulaModels)
 									{
-										if (item3.WeighingValue > 0m)
+										if (formulaModel.WeighingValue > 0m)
 										{
 											item = new WeighingRecordModel();
 											item.Batch = scaleSchedulingNotify.CurrentBatch;
-											item.MaterialNo = item3.MaterialNo;
-											item.MaterialName = item3.MaterialName;
-											item.ChannelNo = item3.ChannelNo;
-											item.SetValue = item3.SetValue;
-											item.WeighingValue = item3.WeighingValue / 1000m;
+											item.MaterialNo = formulaModel.MaterialNo;
+											item.MaterialName = formulaModel.MaterialName;
+											item.ChannelNo = formulaModel.ChannelNo;
+											item.SetValue = formulaModel.SetValue;
+											item.WeighingValue = formulaModel.WeighingValue / 1000m;
 											item.IsError = 0;
-											item.ChannelNo_Sort = item3.ChannelNo_Sort;
+											item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
 											workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
 										}
 									}
@@ -354,57 +354,57 @@ namespace AutoScale.Business.StationUI.OnLineManual
 									// The label weight is in grams. It adds the measured kilograms
 									// times 1000 and the outside set values times 1000. For
 									// example, 2.5 kg measured plus 0.3 outside gives 2800.
-									num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+									labelWeight = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
 									// During outside weighing the plain barcode is not printed
 									// here.
 									if (!this.isOutsideWeighing && this.barcodePrinter != null)
 									{
-										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, labelWeight, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
 									}
 								}
 								else if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2 || at.AlarmType == 3 || at.AlarmType == 5).Count() > 0)
 								{
-									int num3 = 0;
+									int alarmChannelSort = 0;
 									if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2).Count() > 0)
 									{
 										workOrderCompletionBarcodeModel.AlarmType = 1;
 										// FirstOrDefault cannot return null here, because the
 										// enclosing test already found a type 2 alarm.
-										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2).FirstOrDefault()
+										alarmChannelSort = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 2).FirstOrDefault()
 											.ChannelNo_Sort;
 										if (scaleSchedulingNotify.listFormulaModels != null)
 										{
-											foreach (FormulaModel item4 in scaleSchedulingNotify.listFormulaModels)
+											foreach (FormulaModel formulaModel in scaleSchedulingNotify.listFormulaModels)
 											{
-												if (item4.SetValue > 0m)
+												if (formulaModel.SetValue > 0m)
 												{
 													item = new WeighingRecordModel();
 													item.Batch = scaleSchedulingNotify.CurrentBatch;
-													item.MaterialNo = item4.MaterialNo;
-													item.MaterialName = item4.MaterialName;
-													item.ChannelNo = item4.ChannelNo;
-													item.ChannelNo_Sort = item4.ChannelNo_Sort;
-													item.SetValue = item4.SetValue;
+													item.MaterialNo = formulaModel.MaterialNo;
+													item.MaterialName = formulaModel.MaterialName;
+													item.ChannelNo = formulaModel.ChannelNo;
+													item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+													item.SetValue = formulaModel.SetValue;
 													// For a type 2 alarm, the position is compared
 													// directly with the alarm channel. Channels after it
 													// were not weighed and take the set value with error
 													// 2. The alarm channel itself is marked 1. Earlier
 													// channels are fine and marked 0.
-													if (item4.ChannelNo_Sort > num3)
+													if (formulaModel.ChannelNo_Sort > alarmChannelSort)
 													{
-														item.WeighingValue = item4.SetValue;
+														item.WeighingValue = formulaModel.SetValue;
 														item.IsError = 2;
 														item.PrintError = 2;
 													}
-													else if (item4.ChannelNo_Sort == num3)
+													else if (formulaModel.ChannelNo_Sort == alarmChannelSort)
 													{
-														item.WeighingValue = item4.WeighingValue / 1000m;
+														item.WeighingValue = formulaModel.WeighingValue / 1000m;
 														item.IsError = 1;
 														item.PrintError = 1;
 													}
 													else
 													{
-														item.WeighingValue = item4.WeighingValue / 1000m;
+														item.WeighingValue = formulaModel.WeighingValue / 1000m;
 														item.IsError = 0;
 														item.PrintError = 0;
 													}
@@ -414,18 +414,18 @@ namespace AutoScale.Business.StationUI.OnLineManual
 										}
 										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
 										{
-											foreach (FormulaModel item5 in scaleSchedulingNotify.listOutsideFormulaModels)
+											foreach (FormulaModel formulaModel in scaleSchedulingNotify.listOutsideFormulaModels)
 											{
-												if (item5.SetValue > 0m)
+												if (formulaModel.SetValue > 0m)
 												{
 													item = new WeighingRecordModel();
 													item.Batch = scaleSchedulingNotify.CurrentBatch;
-													item.MaterialNo = item5.MaterialNo;
-													item.MaterialName = item5.MaterialName;
-													item.ChannelNo = item5.ChannelNo;
-													item.ChannelNo_Sort = item5.ChannelNo_Sort;
-													item.SetValue = item5.SetValue;
-													item.WeighingValue = item5.SetValue;
+													item.MaterialNo = formulaModel.MaterialNo;
+													item.MaterialName = formulaModel.MaterialName;
+													item.ChannelNo = formulaModel.ChannelNo;
+													item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+													item.SetValue = formulaModel.SetValue;
+													item.WeighingValue = formulaModel.SetValue;
 													item.IsError = 2;
 													item.PrintError = 2;
 													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
@@ -446,36 +446,36 @@ namespace AutoScale.Business.StationUI.OnLineManual
 										// Error batches label the total of set values, not the
 										// measured total. Measured values on the good channels are
 										// ignored for the label weight.
-										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
+										labelWeight = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										// AlarmStation starts as the alarm position in brackets.
 										// For example, a position of 4 gives [4].
-										workOrderCompletionBarcodeModel.AlarmStation = $"[{num3}]";
+										workOrderCompletionBarcodeModel.AlarmStation = $"[{alarmChannelSort}]";
 										if (this.barcodePrinter != null)
 										{
-											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, labelWeight, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
 											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
 										}
 									}
 									else if (scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 3).Count() > 0)
 									{
 										workOrderCompletionBarcodeModel.AlarmType = 2;
-										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 3).FirstOrDefault()
+										alarmChannelSort = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 3).FirstOrDefault()
 											.ChannelNo_Sort;
 										// For a type 3 alarm, channels are walked from the highest
 										// position down. This order matters, because the check on
 										// records already marked 1 depends on the higher channels
 										// being processed first.
-										foreach (FormulaModel item6 in scaleSchedulingNotify.listFormulaModels.OrderByDescending((FormulaModel cns) => cns.ChannelNo_Sort))
+										foreach (FormulaModel formulaModel in scaleSchedulingNotify.listFormulaModels.OrderByDescending((FormulaModel cns) => cns.ChannelNo_Sort))
 										{
-											if (item6.SetValue > 0m)
+											if (formulaModel.SetValue > 0m)
 											{
 												item = new WeighingRecordModel();
 												item.Batch = scaleSchedulingNotify.CurrentBatch;
-												item.MaterialNo = item6.MaterialNo;
-												item.MaterialName = item6.MaterialName;
-												item.ChannelNo = item6.ChannelNo;
-												item.ChannelNo_Sort = item6.ChannelNo_Sort;
-												item.SetValue = item6.SetValue;
+												item.MaterialNo = formulaModel.MaterialNo;
+												item.MaterialName = formulaModel.MaterialName;
+												item.ChannelNo = formulaModel.ChannelNo;
+												item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+												item.SetValue = formulaModel.SetValue;
 												// Type 3 positions are compared against 2*n, where n
 												// is the alarm's ChannelNo_Sort, as if each alarm
 												// position covered two channels. For example, with n
@@ -483,58 +483,58 @@ namespace AutoScale.Business.StationUI.OnLineManual
 												// error 2, and positions 2 and below are fine.
 												// Position 4 is marked 1. Position 3 is marked 1
 												// only if no channel was already marked 1.
-												if (item6.ChannelNo_Sort > 2 * num3 - 2)
+												if (formulaModel.ChannelNo_Sort > 2 * alarmChannelSort - 2)
 												{
-													item.WeighingValue = item6.SetValue;
+													item.WeighingValue = formulaModel.SetValue;
 													item.IsError = 2;
 													item.PrintError = 2;
 												}
-												else if (item6.ChannelNo_Sort <= 2 * num3 - 4)
+												else if (formulaModel.ChannelNo_Sort <= 2 * alarmChannelSort - 4)
 												{
-													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.WeighingValue = formulaModel.WeighingValue / 1000m;
 													item.IsError = 0;
 													item.PrintError = 0;
 												}
-												else if (item6.ChannelNo_Sort == 2 * num3 - 2)
+												else if (formulaModel.ChannelNo_Sort == 2 * alarmChannelSort - 2)
 												{
-													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.WeighingValue = formulaModel.WeighingValue / 1000m;
 													item.IsError = 1;
 													item.PrintError = 1;
 													// This appends the bracketed pair of positions that
 													// the error covers. For example, position 4 adds
 													// [3][4].
-													workOrderCompletionBarcodeModel.AlarmStation += $"[{item6.ChannelNo_Sort - 1}][{item6.ChannelNo_Sort}]";
+													workOrderCompletionBarcodeModel.AlarmStation += $"[{formulaModel.ChannelNo_Sort - 1}][{formulaModel.ChannelNo_Sort}]";
 												}
 												else if (workOrderCompletionBarcodeModel.listWeighingRecordModels.Where((WeighingRecordModel pe) => pe.PrintError == 1).Count() > 0)
 												{
-													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.WeighingValue = formulaModel.WeighingValue / 1000m;
 													item.IsError = 0;
 													item.PrintError = 0;
 												}
 												else
 												{
-													item.WeighingValue = item6.WeighingValue / 1000m;
+													item.WeighingValue = formulaModel.WeighingValue / 1000m;
 													item.IsError = 1;
 													item.PrintError = 1;
-													workOrderCompletionBarcodeModel.AlarmStation += $"[{item6.ChannelNo_Sort}][{item6.ChannelNo_Sort + 1}]";
+													workOrderCompletionBarcodeModel.AlarmStation += $"[{formulaModel.ChannelNo_Sort}][{formulaModel.ChannelNo_Sort + 1}]";
 												}
 												workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
 											}
 										}
 										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
 										{
-											foreach (FormulaModel item7 in scaleSchedulingNotify.listOutsideFormulaModels)
+											foreach (FormulaModel formulaModel in scaleSchedulingNotify.listOutsideFormulaModels)
 											{
-												if (item7.SetValue > 0m)
+												if (formulaModel.SetValue > 0m)
 												{
 													item = new WeighingRecordModel();
 													item.Batch = scaleSchedulingNotify.CurrentBatch;
-													item.MaterialNo = item7.MaterialNo;
-													item.MaterialName = item7.MaterialName;
-													item.ChannelNo = item7.ChannelNo;
-													item.ChannelNo_Sort = item7.ChannelNo_Sort;
-													item.SetValue = item7.SetValue;
-													item.WeighingValue = item7.SetValue;
+													item.MaterialNo = formulaModel.MaterialNo;
+													item.MaterialName = formulaModel.MaterialName;
+													item.ChannelNo = formulaModel.ChannelNo;
+													item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+													item.SetValue = formulaModel.SetValue;
+													item.WeighingValue = formulaModel.SetValue;
 													item.IsError = 2;
 													item.PrintError = 2;
 													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
@@ -550,41 +550,41 @@ namespace AutoScale.Business.StationUI.OnLineManual
 											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
 											Batch = workOrderCompletionBarcodeModel.Batch
 										});
-										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
+										labelWeight = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										if (this.barcodePrinter != null)
 										{
-											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, labelWeight, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
 											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
 										}
 									}
 									else
 									{
 										workOrderCompletionBarcodeModel.AlarmType = 0;
-										num3 = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 5).FirstOrDefault()
+										alarmChannelSort = scaleSchedulingNotify.listAlarmInformationModels.Where((AlarmInformationModel at) => at.AlarmType == 5).FirstOrDefault()
 											.ChannelNo_Sort;
-										foreach (FormulaModel item8 in scaleSchedulingNotify.listFormulaModels)
+										foreach (FormulaModel formulaModel in scaleSchedulingNotify.listFormulaModels)
 										{
-											if (item8.SetValue > 0m)
+											if (formulaModel.SetValue > 0m)
 											{
 												item = new WeighingRecordModel();
 												item.Batch = scaleSchedulingNotify.CurrentBatch;
-												item.MaterialNo = item8.MaterialNo;
-												item.MaterialName = item8.MaterialName;
-												item.ChannelNo = item8.ChannelNo;
-												item.ChannelNo_Sort = item8.ChannelNo_Sort;
-												item.SetValue = item8.SetValue;
+												item.MaterialNo = formulaModel.MaterialNo;
+												item.MaterialName = formulaModel.MaterialName;
+												item.ChannelNo = formulaModel.ChannelNo;
+												item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+												item.SetValue = formulaModel.SetValue;
 												// For a type 5 alarm, positions at 2*n-1 and above
 												// are treated as not weighed, and everything below
 												// keeps its measured value. AlarmType stays 0.
-												if (item8.ChannelNo_Sort >= 2 * num3 - 1)
+												if (formulaModel.ChannelNo_Sort >= 2 * alarmChannelSort - 1)
 												{
-													item.WeighingValue = item8.SetValue;
+													item.WeighingValue = formulaModel.SetValue;
 													item.IsError = 2;
 													item.PrintError = 2;
 												}
 												else
 												{
-													item.WeighingValue = item8.WeighingValue / 1000m;
+													item.WeighingValue = formulaModel.WeighingValue / 1000m;
 													item.IsError = 0;
 													item.PrintError = 0;
 												}
@@ -593,18 +593,18 @@ namespace AutoScale.Business.StationUI.OnLineManual
 										}
 										if (scaleSchedulingNotify.listOutsideFormulaModels != null)
 										{
-											foreach (FormulaModel item9 in scaleSchedulingNotify.listOutsideFormulaModels)
+											foreach (FormulaModel formulaModel in scaleSchedulingNotify.listOutsideFormulaModels)
 											{
-												if (item9.SetValue > 0m)
+												if (formulaModel.SetValue > 0m)
 												{
 													item = new WeighingRecordModel();
 													item.Batch = scaleSchedulingNotify.CurrentBatch;
-													item.MaterialNo = item9.MaterialNo;
-													item.MaterialName = item9.MaterialName;
-													item.ChannelNo = item9.ChannelNo;
-													item.ChannelNo_Sort = item9.ChannelNo_Sort;
-													item.SetValue = item9.SetValue;
-													item.WeighingValue = item9.SetValue;
+													item.MaterialNo = formulaModel.MaterialNo;
+													item.MaterialName = formulaModel.MaterialName;
+													item.ChannelNo = formulaModel.ChannelNo;
+													item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
+													item.SetValue = formulaModel.SetValue;
+													item.WeighingValue = formulaModel.SetValue;
 													item.IsError = 2;
 													item.PrintError = 2;
 													workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
@@ -620,10 +620,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
 											ErrorBarcode = workOrderCompletionBarcodeModel.Barcode,
 											Batch = workOrderCompletionBarcodeModel.Batch
 										});
-										num2 = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
+										labelWeight = (double)(workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.SetValue) * new decimal(1000) ?? decimal.Zero);
 										if (this.barcodePrinter != null)
 										{
-											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+											this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, labelWeight, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
 											this.barcodePrinter.PrintErrorBarcode(workOrderCompletionBarcodeModel);
 										}
 									}
@@ -636,27 +636,27 @@ namespace AutoScale.Business.StationUI.OnLineManual
 									// This branch covers alarms of types other than 2, 3 and 5.
 									// They are recorded like a normal batch.
 									workOrderCompletionBarcodeModel.AlarmType = 0;
-									foreach (FormulaModel item10 in scaleSchedulingNotify.listFormulaModels)
+									foreach (FormulaModel formulaModel in scaleSchedulingNotify.listFormulaModels)
 									{
-										if (item10.WeighingValue > 0m)
+										if (formulaModel.WeighingValue > 0m)
 										{
 											item = new WeighingRecordModel();
 											item.Batch = scaleSchedulingNotify.CurrentBatch;
-											item.MaterialNo = item10.MaterialNo;
-											item.MaterialName = item10.MaterialName;
-											item.ChannelNo = item10.ChannelNo;
-											item.SetValue = item10.SetValue;
-											item.WeighingValue = item10.WeighingValue / 1000m;
+											item.MaterialNo = formulaModel.MaterialNo;
+											item.MaterialName = formulaModel.MaterialName;
+											item.ChannelNo = formulaModel.ChannelNo;
+											item.SetValue = formulaModel.SetValue;
+											item.WeighingValue = formulaModel.WeighingValue / 1000m;
 											item.IsError = 0;
-											item.ChannelNo_Sort = item10.ChannelNo_Sort;
+											item.ChannelNo_Sort = formulaModel.ChannelNo_Sort;
 											workOrderCompletionBarcodeModel.listWeighingRecordModels.Add(item);
 										}
 									}
 									RealTimeValueMS.RealTimeWeighing.CorrectBarcode = workOrderCompletionBarcodeModel.Barcode;
-									num2 = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
+									labelWeight = (double)((workOrderCompletionBarcodeModel.listWeighingRecordModels?.Sum((WeighingRecordModel w) => w.WeighingValue) * new decimal(1000) ?? decimal.Zero) + ((workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Count <= 0) ? decimal.Zero : (workOrderCompletionBarcodeModel.listOutsideWeighingRecordModels.Sum((WeighingRecordModel st) => st.SetValue) * new decimal(1000))));
 									if (!this.isOutsideWeighing && this.barcodePrinter != null)
 									{
-										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, num2, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
+										this.barcodePrinter.PrintBarcode(workOrderCompletionBarcodeModel.WorkOrderNo, scaleSchedulingNotify.CurrentBatch.ToString(), workOrderCompletionBarcodeModel.ProductNo, labelWeight, workOrderCompletionBarcodeModel.Barcode, workOrderCompletionBarcodeModel);
 									}
 								}
 							}
@@ -684,9 +684,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
 								this.AddWeighingRecord(workOrderCompletionBarcodeModel);
 							}
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							global::Common.Log.GetIns().WriteErrorLog(ex2, global::Common.Log.LogType.ControlBusiness);
+							global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.ControlBusiness);
 						}
 					}
 					else
@@ -759,12 +759,12 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				}
 				else if (meteringControl == MeteringControl.EmptyBarrel || meteringControl == MeteringControl.SameMeasurement)
 				{
-					bool flag = false;
+					bool formulaLoaded = false;
 					if (SysteSetting.ContinuousProduction)
 					{
-						flag = this.GetFormulaDetail();
+						formulaLoaded = this.GetFormulaDetail();
 					}
-					if (flag)
+					if (formulaLoaded)
 					{
 						// For a jump order that is already queued, or that was just finished, it
 						// is dropped to avoid loading the same order twice.
@@ -813,29 +813,29 @@ namespace AutoScale.Business.StationUI.OnLineManual
 					meteringControl = MeteringControl.EmptyBarrel;
 					this.ScaleModel.isEmptyBarrel = true;
 				}
-				string text2 = "下次称量状态:";
+				string nextStateLog = "下次称量状态:";
 				switch (meteringControl)
 				{
 				case MeteringControl.MeteringDefault:
-					text2 += "初始状态";
+					nextStateLog += "初始状态";
 					break;
 				case MeteringControl.SameMeasurementInBarrel:
-					text2 += "相同配方进桶";
+					nextStateLog += "相同配方进桶";
 					break;
 				case MeteringControl.DifferentMeasurementInBarrel:
-					text2 += "不同配方进桶";
+					nextStateLog += "不同配方进桶";
 					break;
 				case MeteringControl.EmptyBarrel:
-					text2 += "进空桶";
+					nextStateLog += "进空桶";
 					break;
 				case MeteringControl.SameMeasurement:
-					text2 += "相同配方不进桶";
+					nextStateLog += "相同配方不进桶";
 					break;
 				case MeteringControl.MeasurementEnd:
-					text2 += "计量结束";
+					nextStateLog += "计量结束";
 					break;
 				}
-				this.arrLog.Add(text2);
+				this.arrLog.Add(nextStateLog);
 				this.arrLog.Add("配方个数" + listWorkCommandModels.Count);
 				this.arrLog.Add(StationName + "刷新");
 				UpdateQueue();
@@ -849,9 +849,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				// set.
 				this.UploadDeviceRun();
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				global::Common.Log.GetIns().WriteErrorLog(ex3, global::Common.Log.LogType.AutoScaleLog);
+				global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.AutoScaleLog);
 			}
 		}
 	}
