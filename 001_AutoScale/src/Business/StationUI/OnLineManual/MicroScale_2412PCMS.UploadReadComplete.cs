@@ -41,7 +41,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // Divisor applied to every raw reading. When MeterDigits is 3 the raw value is
                 // used as is. Otherwise one implied decimal place is removed, so a raw 12345
                 // becomes 1234.5.
-                int jj = global::Common.Mtd.MeterDigits == 3 ? 1 : 10;
+                int meterDivisor = global::Common.Mtd.MeterDigits == 3 ? 1 : 10;
                 isWeighingData = true;
                 arrLog = new ArrayList();
 
@@ -61,7 +61,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                     // The controller sends the value as a hex string. It is
                                     // converted to an int before the digit scaling is applied.
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(1, ScaleIndex[0], "NO.01", val);
                                 }
                                 break;
@@ -71,7 +71,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 0)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(2, ScaleIndex[0], "NO.02", val);
                                 }
                                 break;
@@ -81,7 +81,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 1)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(3, ScaleIndex[1], "NO.03", val);
                                 }
                                 break;
@@ -91,7 +91,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 1)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(4, ScaleIndex[1], "NO.04", val);
                                 }
                                 break;
@@ -101,7 +101,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 2)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(5, ScaleIndex[2], "NO.05", val);
                                 }
                                 break;
@@ -111,7 +111,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 2)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(6, ScaleIndex[2], "NO.06", val);
                                 }
                                 break;
@@ -121,7 +121,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 3)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(7, ScaleIndex[3], "NO.07", val);
                                 }
                                 break;
@@ -131,7 +131,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 3)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(8, ScaleIndex[3], "NO.08", val);
                                 }
                                 break;
@@ -141,7 +141,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 4)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(9, ScaleIndex[4], "NO.09", val);
                                 }
                                 break;
@@ -151,7 +151,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 4)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(10, ScaleIndex[4], "NO.10", val);
                                 }
                                 break;
@@ -161,7 +161,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 5)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(11, ScaleIndex[5], "NO.11", val);
                                 }
                                 break;
@@ -171,7 +171,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 5)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(12, ScaleIndex[5], "NO.12", val);
                                 }
                                 break;
@@ -181,7 +181,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 6)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(13, ScaleIndex[6], "NO.13", val);
                                 }
                                 break;
@@ -191,7 +191,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 6)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(14, ScaleIndex[6], "NO.14", val);
                                 }
                                 break;
@@ -201,7 +201,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 7)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(15, ScaleIndex[7], "NO.15", val);
                                 }
                                 break;
@@ -211,7 +211,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 7)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(16, ScaleIndex[7], "NO.16", val);
                                 }
                                 break;
@@ -221,7 +221,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 8)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(17, ScaleIndex[8], "NO.17", val);
                                 }
                                 break;
@@ -231,7 +231,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 8)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(18, ScaleIndex[8], "NO.18", val);
                                 }
                                 break;
@@ -241,7 +241,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 9)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(19, ScaleIndex[9], "NO.19", val);
                                 }
                                 break;
@@ -251,7 +251,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 9)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(20, ScaleIndex[9], "NO.20", val);
                                 }
                                 break;
@@ -261,7 +261,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 10)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(21, ScaleIndex[10], "NO.21", val);
                                 }
                                 break;
@@ -271,7 +271,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 10)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(22, ScaleIndex[10], "NO.22", val);
                                 }
                                 break;
@@ -281,7 +281,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 11)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(23, ScaleIndex[11], "NO.23", val);
                                 }
                                 break;
@@ -291,7 +291,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 if (ScaleIndex.Count() > 11)
                                 {
                                     int rawValue = Function.GetIns().Convert16To10(pointValue[key]);
-                                    val = decimal.Parse(rawValue.ToString()) / jj;
+                                    val = decimal.Parse(rawValue.ToString()) / meterDivisor;
                                     GetWeighingValue(24, ScaleIndex[11], "NO.24", val);
                                 }
                                 break;
@@ -414,7 +414,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             }
 
                             //当前生产的斤量
-                            double val = 0d;
+                            double labelWeight = 0d;
 
                             if (sm.listFormulaModels != null)
                             {
@@ -440,7 +440,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             srm.SetValue = item.SetValue;
                                             // The hopper value is divided by 1000 for storage. The
                                             // label total multiplies it back, so 2500 is stored as
-                                            // 2.5 and contributes 2500 to val.
+                                            // 2.5 and contributes 2500 to labelWeight.
                                             srm.WeighingValue = item.WeighingValue / 1000M;
                                             srm.IsError = 0;
                                             srm.ChannelNo_Sort = item.ChannelNo_Sort;
@@ -454,7 +454,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                     SystemClass.RealTimeValue_2412MS.RealTimeWeighing.CorrectBarcode = model.Barcode;
 
                                     //无报警，正常出条码 称量值等于当前接口总称量值+外部配方
-                                    val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.WeighingValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
+                                    labelWeight = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.WeighingValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                     // Outside weighing prints nothing here. That path is completed
                                     // by AutoSacleBatchComplete instead.
@@ -463,7 +463,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                         //参数：工单号，批次，产品编码，称量值，当前条码
                                         if (barcodePrinter != null)
                                         {
-                                            barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, val, model.Barcode, model);
+                                            barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, labelWeight, model.Barcode, model);
                                         }
                                     }
 
@@ -472,7 +472,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 else
                                 {
                                     //原料报警序号
-                                    int aroutsideNo = 0;
+                                    int alarmChannelSort = 0;
 
                                     // Alarm types are checked in a fixed priority, 2 first, then
                                     // 3, then 5. Only the first matching type shapes the record,
@@ -489,7 +489,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             // the alarm position is error 1, and later positions
                                             // are error 2, recorded at set value because they were
                                             // never dosed.
-                                            aroutsideNo = sm.listAlarmInformationModels.Where(at => at.AlarmType == 2).FirstOrDefault().ChannelNo_Sort;
+                                            alarmChannelSort = sm.listAlarmInformationModels.Where(at => at.AlarmType == 2).FirstOrDefault().ChannelNo_Sort;
                                             foreach (FormulaModel item in sm.listFormulaModels)
                                             {
                                                 // The alarm branches select lines by set value
@@ -505,13 +505,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                                     srm.ChannelNo_Sort = item.ChannelNo_Sort;
                                                     srm.SetValue = item.SetValue;
 
-                                                    if (item.ChannelNo_Sort > aroutsideNo)
+                                                    if (item.ChannelNo_Sort > alarmChannelSort)
                                                     {
                                                         srm.WeighingValue = item.SetValue;
                                                         srm.IsError = 2;
                                                         srm.PrintError = 2;
                                                     }
-                                                    else if (item.ChannelNo_Sort == aroutsideNo)
+                                                    else if (item.ChannelNo_Sort == alarmChannelSort)
                                                     {
                                                         srm.WeighingValue = item.WeighingValue / 1000M;
                                                         srm.IsError = 1;
@@ -542,16 +542,16 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             // In the alarm branches the label total uses set
                                             // values, not weighed ones. Recorded set values and
                                             // outside set values are both scaled by 1000.
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
+                                            labelWeight = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             // The alarm station is shown as the bracketed sort
                                             // position, for example "[3]".
-                                            model.AlarmStation = string.Format("[{0}]", aroutsideNo);
+                                            model.AlarmStation = string.Format("[{0}]", alarmChannelSort);
                                             if (!isOutsideWeighing)
                                             {
                                                 if (barcodePrinter != null)
                                                 {
-                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, val, model.Barcode, model);
+                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, labelWeight, model.Barcode, model);
                                                     // An alarm batch prints the normal label followed by
                                                     // an error label for the same model.
                                                     barcodePrinter.PrintErrorBarcode(model);
@@ -569,7 +569,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             // With alarm position 3 the pivot is 4: positions
                                             // above 4 are error 2 at set value, 2 and below are
                                             // normal, and 4 is error 1 with station "[3][4]".
-                                            aroutsideNo = sm.listAlarmInformationModels.Where(at => at.AlarmType == 3).FirstOrDefault().ChannelNo_Sort;
+                                            alarmChannelSort = sm.listAlarmInformationModels.Where(at => at.AlarmType == 3).FirstOrDefault().ChannelNo_Sort;
                                             // Lines must be processed from the highest sort
                                             // position down. The branch for the position just
                                             // below the pivot checks whether an error-1 line was
@@ -589,19 +589,19 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                                     // A zero alarm position makes the pivot -2, so every
                                                     // line with a positive sort position becomes error
                                                     // 2.
-                                                    if (item.ChannelNo_Sort > aroutsideNo * 2 - 2)
+                                                    if (item.ChannelNo_Sort > alarmChannelSort * 2 - 2)
                                                     {
                                                         srm.WeighingValue = item.SetValue;
                                                         srm.IsError = 2;
                                                         srm.PrintError = 2;
                                                     }
-                                                    else if (item.ChannelNo_Sort <= aroutsideNo * 2 - 4)
+                                                    else if (item.ChannelNo_Sort <= alarmChannelSort * 2 - 4)
                                                     {
                                                         srm.WeighingValue = item.WeighingValue / 1000M;
                                                         srm.IsError = 0;
                                                         srm.PrintError = 0;
                                                     }
-                                                    else if (item.ChannelNo_Sort == aroutsideNo * 2 - 2)
+                                                    else if (item.ChannelNo_Sort == alarmChannelSort * 2 - 2)
                                                     {
                                                         srm.WeighingValue = item.WeighingValue / 1000M;
                                                         srm.IsError = 1;
@@ -632,13 +632,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             SystemClass.RealTimeValue_2412MS.listWeighingErrorNotifys.Add(
                                                 new WeighingErrorNotify() { ErrorBarcode = model.Barcode });
 
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
+                                            labelWeight = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             if (!isOutsideWeighing)
                                             {
                                                 if (barcodePrinter != null)
                                                 {
-                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, val, model.Barcode, model);
+                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, labelWeight, model.Barcode, model);
                                                     barcodePrinter.PrintErrorBarcode(model);
                                                 }
                                             }
@@ -654,7 +654,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             // and earlier lines are normal. With alarm position 3
                                             // that means positions 5 and up. This branch keeps
                                             // alarm type 0 and adds no station text.
-                                            aroutsideNo = sm.listAlarmInformationModels.Where(at => at.AlarmType == 5).FirstOrDefault().ChannelNo_Sort;
+                                            alarmChannelSort = sm.listAlarmInformationModels.Where(at => at.AlarmType == 5).FirstOrDefault().ChannelNo_Sort;
                                             foreach (FormulaModel item in sm.listFormulaModels)
                                             {
                                                 if (item.SetValue > 0)
@@ -666,7 +666,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                                     srm.ChannelNo = item.ChannelNo;
                                                     srm.ChannelNo_Sort = item.ChannelNo_Sort;
                                                     srm.SetValue = item.SetValue;
-                                                    if (item.ChannelNo_Sort >= aroutsideNo * 2 - 1)
+                                                    if (item.ChannelNo_Sort >= alarmChannelSort * 2 - 1)
                                                     {
                                                         srm.WeighingValue = item.SetValue;
                                                         srm.IsError = 2;
@@ -688,13 +688,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                             SystemClass.RealTimeValue_2412MS.listWeighingErrorNotifys.Add(
                                                 new WeighingErrorNotify() { ErrorBarcode = model.Barcode });
 
-                                            val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
+                                            labelWeight = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.SetValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                             if (!isOutsideWeighing)
                                             {
                                                 if (barcodePrinter != null)
                                                 {
-                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, val, model.Barcode, model);
+                                                    barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, labelWeight, model.Barcode, model);
                                                     barcodePrinter.PrintErrorBarcode(model);
                                                 }
                                             }
@@ -731,13 +731,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                                         SystemClass.RealTimeValue_2412MS.RealTimeWeighing.CorrectBarcode = model.Barcode;
 
-                                        val = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.WeighingValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
+                                        labelWeight = (double)((model.listWeighingRecordModels == null ? 0 : model.listWeighingRecordModels.Sum(w => w.WeighingValue)) * 1000) + (double)(model.listOutsideWeighingRecordModels.Count > 0 ? model.listOutsideWeighingRecordModels.Sum(st => st.SetValue) * 1000 : 0);
 
                                         if (!isOutsideWeighing)
                                         {
                                             if (barcodePrinter != null)
                                             {
-                                                barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, val, model.Barcode, model);
+                                                barcodePrinter.PrintBarcode(model.WorkOrderNo, sm.CurrentBatch.ToString(), model.ProductNo, labelWeight, model.Barcode, model);
                                             }
                                         }
                                     }
