@@ -368,12 +368,12 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // that ends the retries is FpAutoManual_WriteSeriesDataComplete setting
                 // isAutoManual.
                 isAutoManual = false;
-                // Throws if the "Interaction" group is missing. FoFa is null if there is no "Auto"
+                // Throws if the "Interaction" group is missing. dAuto is null if there is no "Auto"
                 // device, and then the write call throws. Either exception is caught and logged
                 // without a retry.
-                var FoFa = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "Auto").FirstOrDefault();
+                var dAuto = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "Auto").FirstOrDefault();
                 ((FatekProtocolYH)FpAutoManual).WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), 
-                    deviceService.StationNo, CommandCode.RandomWrite_SinglePort, FoFa.IO_Address, strValue);
+                    deviceService.StationNo, CommandCode.RandomWrite_SinglePort, dAuto.IO_Address, strValue);
 
                 using (Task task = new Task(() =>
                 {
@@ -543,8 +543,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // This sets the PCRest bit to "1". It uses the write, poll and retry scheme,
                 // ending when FpPCRest_WriteSeriesDataComplete sets RestON.
                 RestON = false;
-                var FoFa = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
-                ((FatekProtocolYH)FpPCRest).WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RandomWrite_SinglePort, FoFa.IO_Address, new string[] { "1" });
+                var dPCRest = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
+                ((FatekProtocolYH)FpPCRest).WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RandomWrite_SinglePort, dPCRest.IO_Address, new string[] { "1" });
 
                 using (Task task = new Task(() =>
                 {
@@ -642,9 +642,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 // RestOFF is cleared before the write so only a new completion can end the wait.
                 RestOFF = false;
-                var FoFa = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
+                var dPCRest = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
                 ((FatekProtocolYH)FpPCUnRest).WriteSeriesData(deviceService.IP, Int32.Parse(deviceService.Port), 
-                    deviceService.StationNo, CommandCode.RandomWrite_SinglePort, FoFa.IO_Address, new string[] { "0" });
+                    deviceService.StationNo, CommandCode.RandomWrite_SinglePort, dPCRest.IO_Address, new string[] { "0" });
 
                 using (Task task = new Task(() =>
                 {
@@ -759,12 +759,12 @@ namespace AutoScale.Business.StationUI.OnLineManual
             try
             {
                 isDownLoadON = false;
-                var FoFa = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
-                var FoFb = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
+                var dINDownLoad = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
+                var dDownLoadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
 
                 // INDownLoad and DownLoadComplete are both set to "1" in a single multi-port
                 // write.
-                string[,] arrValue = new string[,] { { FoFa.IO_Address, "1" }, { FoFb.IO_Address, "1" } };
+                string[,] arrValue = new string[,] { { dINDownLoad.IO_Address, "1" }, { dDownLoadComplete.IO_Address, "1" } };
                 ((FatekProtocolYH)FpDownLoadON).WriteMixedData(deviceService.IP, Int32.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RandomWrite_MultiPort, arrValue);
 
                 using (Task task = new Task(() =>

@@ -36,15 +36,15 @@ namespace AutoScale.Business.StationUI.OnLineManual
 
                 // If a group or device is not found, the exception is logged below and no retry is
                 // started.
-                SystemClass.Device device = this.deviceService.listGroups.Where(g => g.Name == "OtherParametersSetting").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "NextMeasurementFlag").FirstOrDefault();
-                SystemClass.Device device1 = this.deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "INUpLoad").FirstOrDefault();
-                SystemClass.Device device3 = this.deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "UpLoadComplete").FirstOrDefault();
+                SystemClass.Device dNextMeasurementFlag = this.deviceService.listGroups.Where(g => g.Name == "OtherParametersSetting").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "NextMeasurementFlag").FirstOrDefault();
+                SystemClass.Device dINUpLoad = this.deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "INUpLoad").FirstOrDefault();
+                SystemClass.Device dUpLoadComplete = this.deviceService.listGroups.Where(g => g.Name == "Interaction").FirstOrDefault().listDevices.Where(t => t.Title == "UpLoadComplete").FirstOrDefault();
 
                 ((FatekProtocolYH)this.FpUpLoadOFF).WriteMixedData(this.deviceService.IP, int.Parse(this.deviceService.Port), this.deviceService.StationNo, CommandCode.W_MIX_DATA, new string[,]
                         {
-                            { device.IO_Address, Function.GetIns().Convert10To16(Convert.ToInt32(meteringControl),4) },
-                            { device1.IO_Address, "0" },
-                            { device3.IO_Address, "0" }
+                            { dNextMeasurementFlag.IO_Address, Function.GetIns().Convert10To16(Convert.ToInt32(meteringControl),4) },
+                            { dINUpLoad.IO_Address, "0" },
+                            { dUpLoadComplete.IO_Address, "0" }
                         });
 
                 using (Task task = new Task(() =>

@@ -290,8 +290,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 isAutoManual = false;
                 // The auto/manual values are written as a series starting at the "Auto" address of
                 // the "Interaction" group. A missing group or device throws and is logged.
-                Device DV = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "Auto").FirstOrDefault();
-                ((FatekProtocolYH)FpAutoManual).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, DV.IO_Address, strValue);
+                Device dAuto = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "Auto").FirstOrDefault();
+                ((FatekProtocolYH)FpAutoManual).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, dAuto.IO_Address, strValue);
 
                 #region -- 异常机制
 
@@ -460,8 +460,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 RestON = false;
                 // The reset point is the "PCRest" device of the "Interaction" group. It is set to
                 // 1 here and back to 0 in PCUnRest.
-                Device DV = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
-                ((FatekProtocolYH)FpPCRest).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, DV.IO_Address, new string[] { "1" });
+                Device dPCRest = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
+                ((FatekProtocolYH)FpPCRest).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, dPCRest.IO_Address, new string[] { "1" });
 
                 #region -- 异常机制
 
@@ -545,8 +545,8 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // The same 3 s acknowledgement wait and unlimited retry apply as for turning the
                 // point on.
                 RestOFF = false;
-                Device DV = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
-                ((FatekProtocolYH)FpPCUnRest).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, DV.IO_Address, new string[] { "0" });
+                Device dPCRest = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "PCRest").FirstOrDefault();
+                ((FatekProtocolYH)FpPCUnRest).WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RdM, dPCRest.IO_Address, new string[] { "0" });
 
                 #region -- 异常机制
 
@@ -659,9 +659,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 isDownLoadON = false;
                 // "INDownLoad" and "DownLoadComplete" are both set to 1 in one mixed write. Either
                 // device missing throws and is logged.
-                Device DV = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
-                Device DV2 = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
-                ((FatekProtocolYH)FpDownLoadON).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.OutIn, new string[,] { { DV.IO_Address, "1" }, { DV2.IO_Address, "1" } });
+                Device dINDownLoad = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "INDownLoad").FirstOrDefault();
+                Device dDownLoadComplete = deviceService.listGroups.Where(g => g.Name == "Interaction").ToList().FirstOrDefault().listDevices.Where(t => t.Title == "DownLoadComplete").FirstOrDefault();
+                ((FatekProtocolYH)FpDownLoadON).WriteMixedData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.OutIn, new string[,] { { dINDownLoad.IO_Address, "1" }, { dDownLoadComplete.IO_Address, "1" } });
 
 
                 #region -- 异常机制
