@@ -20,7 +20,7 @@ using SystemClass = AutoScale.Business.Common.SystemClass;
 namespace AutoScale.Business.StationUI.OnLineManual
 {
     /// <summary>
-    /// The state, queue and delegates of MicroScale.6 and the members this station's slices and
+    /// The state, queue and delegates of MicroScale and the members this station's slices and
     /// its host (AotoManualScale) use, in the form of MicroScale, MicroScale_2412PCMS and
     /// MicroScaleHMI.
     /// </summary>

@@ -16,7 +16,7 @@ using static Common.Log;
 namespace AutoScale.Business.StationUI.OnLineManual
 {
     /// <summary>
-    /// The state, queue and delegates of MicroScale.6 and the members this station's slices and
+    /// The state, queue and delegates of MicroScale and the members this station's slices and
     /// its host (AotoManualScale2412) use, in the form of MicroScale and MicroScaleHMI.
     /// </summary>
     public partial class MicroScale_2412PCMS : UserControl
