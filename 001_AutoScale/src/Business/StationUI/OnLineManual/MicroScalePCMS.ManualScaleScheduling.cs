@@ -190,7 +190,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         if (scaleStart.Batch == scaleStart.CurrentBatch)
                         {
                             //更新工單排程
-                            var ret = b_WorkOrder.UpdateWorkOrderState(scaleStart.WorkOrderNo, scaleStart.isComplete ? 3 : 1);
+                            b_WorkOrder.UpdateWorkOrderState(scaleStart.WorkOrderNo, scaleStart.isComplete ? 3 : 1);
                         }
                         arrLog.Clear();
                         arrLog.Add($"工单【{workOrderCompletionBarcodeModel.WorkOrderNo} - {workOrderCompletionBarcodeModel.Batch}】出桶，有手工料，微磅计量完成后，更新工单排程");

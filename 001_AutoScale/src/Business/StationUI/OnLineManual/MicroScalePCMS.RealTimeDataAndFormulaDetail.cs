@@ -115,7 +115,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                 //更新工单状态
                                 if (msScaleStart.Batch == msScaleStart.CurrentBatch)
                                 {
-                                    bool result = this.b_WorkOrder.UpdateWorkOrderState(msScaleStart.WorkOrderNo, msScaleStart.isComplete ? 3 : 1);
+                                    this.b_WorkOrder.UpdateWorkOrderState(msScaleStart.WorkOrderNo, msScaleStart.isComplete ? 3 : 1);
                                     if (msScaleStart.isComplete)
                                     {
                                     }

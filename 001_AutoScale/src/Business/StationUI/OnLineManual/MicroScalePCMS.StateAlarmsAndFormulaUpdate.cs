@@ -566,7 +566,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, false);
                     }
                     catch (Exception ex)
                     {
@@ -753,7 +753,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 // This passes an empty work order number with state 1. Its result is not used, and
                 // any failure is only logged.
-                bool isUpt = this.b_WorkOrder.UpdateWorkOrderState("", 1);
+                this.b_WorkOrder.UpdateWorkOrderState("", 1);
             }
             catch (Exception ex)
             {
@@ -1052,7 +1052,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, ExistAuto);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, ExistAuto);
                     }
                     catch (Exception ex)
                     {
@@ -1066,7 +1066,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     // otherwise 1.
                     if (!ExistAuto && workOrderCompletionBarcodeModel.FinishBatch <= workOrderCompletionBarcodeModel.Batch)
                     {
-                        bool updateWorkOrder = b_WorkOrder.UpdateWorkOrderState(workOrderCompletionBarcodeModel.WorkOrderNo, workOrderCompletionBarcodeModel.isComplete ? 3 : 1);
+                        b_WorkOrder.UpdateWorkOrderState(workOrderCompletionBarcodeModel.WorkOrderNo, workOrderCompletionBarcodeModel.isComplete ? 3 : 1);
                         UpdateQueue();
                     }
                     // The manual scale shows which work order's barcodes are printed.

@@ -203,7 +203,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         #region 更新工单状态
                         if (scaleStart.Batch == scaleStart.CurrentBatch)
                         {
-                            var state = b_WorkOrder.UpdateWorkOrderState(scaleStart.WorkOrderNo, scaleStart.isComplete == true ? 3 : 1);
+                            b_WorkOrder.UpdateWorkOrderState(scaleStart.WorkOrderNo, scaleStart.isComplete == true ? 3 : 1);
                         }
                         arrLog.Clear();
                         arrLog.Add(string.Format("工单【{0} - {1}】出桶，有手工料，微磅计量完成后，更新工单排程", workOrderCompletionBarcodeModel.WorkOrderNo, workOrderCompletionBarcodeModel.Batch));
@@ -519,7 +519,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             // 1 rule as on the bucket-out path.
                             if (msScaleStart.Batch == msScaleStart.CurrentBatch)
                             {
-                                var state = b_WorkOrder.UpdateWorkOrderState(msScaleStart.WorkOrderNo, msScaleStart.isComplete == true ? 3 : 1);
+                                b_WorkOrder.UpdateWorkOrderState(msScaleStart.WorkOrderNo, msScaleStart.isComplete == true ? 3 : 1);
                             }
                             arrLog.Clear();
                             arrLog.Add(string.Format("工单【{0}】,批次【{1}】手工磅计量完成，更新工单状态", model.WorkOrderNo, model.Batch));

@@ -188,7 +188,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 // This passes an empty work order number with state 1. Its result is not used, and
                 // any failure is only logged.
-                bool isUpt = this.b_WorkOrder.UpdateWorkOrderState("", 1);
+                this.b_WorkOrder.UpdateWorkOrderState("", 1);
             }
             catch (Exception ex)
             {

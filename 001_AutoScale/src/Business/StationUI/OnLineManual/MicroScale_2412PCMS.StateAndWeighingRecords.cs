@@ -139,7 +139,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     try
                     {
-                        bool addRecord = b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, ExistAuto);
+                        b_WeighingRecord.AddWeighingRecordMS(workOrderCompletionBarcodeModel, ExistAuto);
                     }
                     catch (Exception ex)
                     {
@@ -153,7 +153,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     // otherwise 1.
                     if (!ExistAuto && workOrderCompletionBarcodeModel.FinishBatch <= workOrderCompletionBarcodeModel.Batch)
                     {
-                        bool updateWorkOrder = b_WorkOrder.UpdateWorkOrderState(workOrderCompletionBarcodeModel.WorkOrderNo, workOrderCompletionBarcodeModel.isComplete ? 3 : 1);
+                        b_WorkOrder.UpdateWorkOrderState(workOrderCompletionBarcodeModel.WorkOrderNo, workOrderCompletionBarcodeModel.isComplete ? 3 : 1);
                         UpdateQueue();
                     }
                     // The manual scale shows which work order's barcodes are printed.

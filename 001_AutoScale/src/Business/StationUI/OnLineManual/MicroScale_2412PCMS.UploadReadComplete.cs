@@ -826,7 +826,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                                     {
                                         // A different formula needs a barrel. The queue end is
                                         // updated before the new scheduling entries are added.
-                                        bool isnewr = UpdateEndQueue();
+                                        UpdateEndQueue();
                                         meteringControl = MeteringControl.DifferentMeasurementInBarrel;
 
                                         AddMSScaleSchedulingModelsIn();
@@ -838,7 +838,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             }
                             else
                             {
-                                bool isnewr = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                                 AddMSScaleSchedulingModelsIn();
 
@@ -888,7 +888,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             bool isNewFormula = UpdateFormulaDetail(listWorkCommandModels[0].WorkOrderNo);
                             if (isNewFormula)
                             {
-                                bool isnewr = UpdateEndQueue();
+                                UpdateEndQueue();
                                 meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                                 AddMSScaleSchedulingModelsIn();
                             }
@@ -901,13 +901,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                         else if (listWorkCommandModels[0].ISFailureBarrel && meteringControl == MeteringControl.DifferentMeasurementInBarrel)
                         {
                             arrLog.Add("进桶失败重新进桶");
-                            bool isnewr = UpdateEndQueue();
+                            UpdateEndQueue();
                             meteringControl = MeteringControl.DifferentMeasurementInBarrel;
                             AddMSScaleSchedulingModelsIn();
                         }
                         else
                         {
-                            bool isnewr = UpdateEndQueue();
+                            UpdateEndQueue();
                             meteringControl = MeteringControl.SameMeasurementInBarrel;
                             AddMSScaleSchedulingModelsIn();
                         }
