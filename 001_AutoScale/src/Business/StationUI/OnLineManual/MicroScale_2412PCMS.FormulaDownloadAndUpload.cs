@@ -35,7 +35,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
         /// </summary>
         private string GetOverproof(List<FormulaModel> pListFormulaMdl, string pChannelNo)
         {
-            int Xs = global::Common.Mtd.MeterDigits == 3 ? 1000 : 10000; 
+            int iAccuracyInforFactor = global::Common.Mtd.MeterDigits == 3 ? 1000 : 10000; 
             if (pListFormulaMdl == null) return "0";
 
             foreach (FormulaModel item in pListFormulaMdl)
@@ -45,7 +45,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // catch handles it. The first match wins.
                 if (item.ChannelNo_Sort.ToString() == pChannelNo || item.ChannelNo == ("NO." + int.Parse(pChannelNo).ToString("00")))
                 {
-                    string Value = Math.Floor(item.Overproof * Xs).ToString();
+                    string Value = Math.Floor(item.Overproof * iAccuracyInforFactor).ToString();
                     return global::Common.Function.GetIns().Convert10To16(int.Parse(Value), 8).ToString();
                 }
             }
