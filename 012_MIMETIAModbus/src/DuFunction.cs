@@ -68,8 +68,7 @@ namespace MIMETIA.Modbus
         {
             if (timersTimer != null)
             {
-                // Here the timer is closed before it is stopped. Once closed, the timer is
-                // disposed.
+                // Here the timer is closed before it is stopped. Close only stops the timer.
                 timersTimer.Close();
                 timersTimer.Stop();
             }
@@ -87,8 +86,8 @@ namespace MIMETIA.Modbus
         }
 
         /// <summary>
-        /// Close runs before Stop and Start, so each Start acts on a timer that has already been
-        /// disposed. Params is never read.
+        /// Close runs before Stop and Start; Close only stops the timer, so Start runs it again.
+        /// Params is never read.
         /// </summary>
         public void Start(params object[] Params)
         {

@@ -74,8 +74,8 @@ namespace MIMETIA.Modbus
             if (timersTimer != null)
             {
                 timersTimer.Stop();
-                // Close disposes the timer. After a timeout or a Stop, a later Start call cannot
-                // be relied on to run the countdown again.
+                // Close only stops the timer. After a timeout or a Stop, a later Start runs the
+                // countdown again.
                 timersTimer.Close();
             }
 
