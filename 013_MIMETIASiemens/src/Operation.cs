@@ -1304,8 +1304,8 @@ namespace MIMETIA.Siemens
                                 bool isbool = false;
                                 // Bit values must parse as "True" or "False". Any other text,
                                 // including a null value written as "0", writes false.
-                                bool iisb = Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isbool);
-                                dataitem.Value = iisb ? isbool : false;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isbool);
+                                dataitem.Value = isbool;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1315,8 +1315,8 @@ namespace MIMETIA.Siemens
                                 dataitem.DB = 0;
                                 dataitem.VarType = S7.Net.VarType.Bit;
                                 bool osbool = false;
-                                bool isiisb = Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out osbool);
-                                dataitem.Value = isiisb ? osbool : false;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out osbool);
+                                dataitem.Value = osbool;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1326,8 +1326,8 @@ namespace MIMETIA.Siemens
                                 dataitem.DB = 0;
                                 dataitem.VarType = S7.Net.VarType.Bit;
                                 bool mbool = false;
-                                bool imb = Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out mbool);
-                                dataitem.Value = imb ? mbool : false;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out mbool);
+                                dataitem.Value = mbool;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1341,8 +1341,8 @@ namespace MIMETIA.Siemens
                                     case TypeCode.Boolean:
                                         dataitem.VarType = S7.Net.VarType.Bit;
                                         bool isDB = false;
-                                        bool iisdb = Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isDB);
-                                        dataitem.Value = iisdb ? isDB : false;
+                                        Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isDB);
+                                        dataitem.Value = isDB;
                                         pNode.Value = dataitem.Value;
                                         datas.Add(dataitem);
                                         netCallBack.ItemValues.Add(pNode);
@@ -1354,8 +1354,8 @@ namespace MIMETIA.Siemens
                                         // A failed parse leaves the default 0, so an unparsable
                                         // value writes 0 rather than skipping the item. The same
                                         // holds for the other numeric types below.
-                                        bool iisidb = short.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out iDB);
-                                        dataitem.Value = iisidb ? iDB : iDB;
+                                        short.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out iDB);
+                                        dataitem.Value = iDB;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 2;
                                         datas.Add(dataitem);
@@ -1365,9 +1365,9 @@ namespace MIMETIA.Siemens
                                     case TypeCode.UInt16:
                                         dataitem.VarType = S7.Net.VarType.Word;
                                         ushort idiDB = 0;
-                                        bool iidisidb = ushort.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDB);
+                                        ushort.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDB);
                                         // UInt16 is sent as an S7 Word.
-                                        dataitem.Value = iidisidb ? idiDB : (ushort)idiDB;
+                                        dataitem.Value = idiDB;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 2;
                                         datas.Add(dataitem);
@@ -1376,9 +1376,9 @@ namespace MIMETIA.Siemens
                                     case TypeCode.Int32:
                                         dataitem.VarType = S7.Net.VarType.DInt;
                                         int idiDI = 0;
-                                        bool iidisidbi = int.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDI);
+                                        int.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDI);
                                         // Int32 is sent as an S7 DInt.
-                                        dataitem.Value = iidisidbi ? idiDI : (int)idiDI;
+                                        dataitem.Value = idiDI;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
@@ -1387,9 +1387,9 @@ namespace MIMETIA.Siemens
                                     case TypeCode.UInt32:
                                         dataitem.VarType = S7.Net.VarType.DWord;
                                         uint idiDU = 0;
-                                        bool iidisidbu = uint.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDU);
+                                        uint.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDU);
                                         // UInt32 is sent as an S7 DWord.
-                                        dataitem.Value = iidisidbu ? idiDU : (uint)idiDU;
+                                        dataitem.Value = idiDU;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
@@ -1401,8 +1401,8 @@ namespace MIMETIA.Siemens
                                         // Single is sent as an S7 Real.
                                         dataitem.VarType = S7.Net.VarType.Real;
                                         float ifDi = 0;
-                                        bool iifidi = float.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out ifDi);
-                                        dataitem.Value = iifidi ? ifDi : (float)ifDi;
+                                        float.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out ifDi);
+                                        dataitem.Value = ifDi;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
