@@ -1301,11 +1301,11 @@ namespace MIMETIA.Siemens
                                 dataitem.DataType = S7.Net.DataType.Input;
                                 dataitem.DB = 0;
                                 dataitem.VarType = S7.Net.VarType.Bit;
-                                bool isbool = false;
+                                bool inputBit = false;
                                 // Bit values must parse as "True" or "False". Any other text,
                                 // including a null value written as "0", writes false.
-                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isbool);
-                                dataitem.Value = isbool;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out inputBit);
+                                dataitem.Value = inputBit;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1314,9 +1314,9 @@ namespace MIMETIA.Siemens
                                 dataitem.DataType = S7.Net.DataType.Output;
                                 dataitem.DB = 0;
                                 dataitem.VarType = S7.Net.VarType.Bit;
-                                bool osbool = false;
-                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out osbool);
-                                dataitem.Value = osbool;
+                                bool outputBit = false;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out outputBit);
+                                dataitem.Value = outputBit;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1325,9 +1325,9 @@ namespace MIMETIA.Siemens
                                 dataitem.DataType = S7.Net.DataType.Memory;
                                 dataitem.DB = 0;
                                 dataitem.VarType = S7.Net.VarType.Bit;
-                                bool mbool = false;
-                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out mbool);
-                                dataitem.Value = mbool;
+                                bool memoryBit = false;
+                                Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out memoryBit);
+                                dataitem.Value = memoryBit;
                                 pNode.Value = dataitem.Value;
                                 datas.Add(dataitem);
                                 netCallBack.ItemValues.Add(pNode);
@@ -1340,9 +1340,9 @@ namespace MIMETIA.Siemens
                                 {
                                     case TypeCode.Boolean:
                                         dataitem.VarType = S7.Net.VarType.Bit;
-                                        bool isDB = false;
-                                        Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out isDB);
-                                        dataitem.Value = isDB;
+                                        bool dbBit = false;
+                                        Boolean.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbBit);
+                                        dataitem.Value = dbBit;
                                         pNode.Value = dataitem.Value;
                                         datas.Add(dataitem);
                                         netCallBack.ItemValues.Add(pNode);
@@ -1350,12 +1350,12 @@ namespace MIMETIA.Siemens
 
                                     case TypeCode.Int16:
                                         dataitem.VarType = S7.Net.VarType.Int;
-                                        short iDB = 0;
+                                        short dbInt16 = 0;
                                         // A failed parse leaves the default 0, so an unparsable
                                         // value writes 0 rather than skipping the item. The same
                                         // holds for the other numeric types below.
-                                        short.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out iDB);
-                                        dataitem.Value = iDB;
+                                        short.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbInt16);
+                                        dataitem.Value = dbInt16;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 2;
                                         datas.Add(dataitem);
@@ -1364,10 +1364,10 @@ namespace MIMETIA.Siemens
                                         break;
                                     case TypeCode.UInt16:
                                         dataitem.VarType = S7.Net.VarType.Word;
-                                        ushort idiDB = 0;
-                                        ushort.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDB);
+                                        ushort dbUInt16 = 0;
+                                        ushort.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbUInt16);
                                         // UInt16 is sent as an S7 Word.
-                                        dataitem.Value = idiDB;
+                                        dataitem.Value = dbUInt16;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 2;
                                         datas.Add(dataitem);
@@ -1375,10 +1375,10 @@ namespace MIMETIA.Siemens
                                         break;
                                     case TypeCode.Int32:
                                         dataitem.VarType = S7.Net.VarType.DInt;
-                                        int idiDI = 0;
-                                        int.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDI);
+                                        int dbInt32 = 0;
+                                        int.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbInt32);
                                         // Int32 is sent as an S7 DInt.
-                                        dataitem.Value = idiDI;
+                                        dataitem.Value = dbInt32;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
@@ -1386,10 +1386,10 @@ namespace MIMETIA.Siemens
                                         break;
                                     case TypeCode.UInt32:
                                         dataitem.VarType = S7.Net.VarType.DWord;
-                                        uint idiDU = 0;
-                                        uint.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out idiDU);
+                                        uint dbUInt32 = 0;
+                                        uint.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbUInt32);
                                         // UInt32 is sent as an S7 DWord.
-                                        dataitem.Value = idiDU;
+                                        dataitem.Value = dbUInt32;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
@@ -1400,9 +1400,9 @@ namespace MIMETIA.Siemens
                                     case TypeCode.Single:
                                         // Single is sent as an S7 Real.
                                         dataitem.VarType = S7.Net.VarType.Real;
-                                        float ifDi = 0;
-                                        float.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out ifDi);
-                                        dataitem.Value = ifDi;
+                                        float dbSingle = 0;
+                                        float.TryParse(item.WriteValue == null ? "0" : item.WriteValue.ToString(), out dbSingle);
+                                        dataitem.Value = dbSingle;
                                         pNode.Value = dataitem.Value;
                                         pNode.OperationLength = 4;
                                         datas.Add(dataitem);
