@@ -59,7 +59,7 @@ namespace Opc.Ua.Reference.Client
                 
                 var ReadNodes = new List<KeyValuePair<ISubNode, Device.NodeValue>>();
 
-                ISubDevice ZJDecice = ZJsession.ZJConfig.subDevices.Where(d => d.DeviceNo == ZJsession.server.DeviceNo).FirstOrDefault() as ISubDevice;
+                ISubDevice ZJDecice = ZJsession.ZJConfig.subDevices.Where(d => d.DeviceNo == ZJsession.server.DeviceNo).FirstOrDefault();
 
               
                 // This is milliseconds since 1970-01-01, measured from the local clock
@@ -317,7 +317,7 @@ namespace Opc.Ua.Reference.Client
 
                 var WriteNodes = new List<KeyValuePair<ISubNode, Device.NodeValue>>();
 
-                ISubDevice ZJDecice = ZJsession.ZJConfig.subDevices.Where(d => d.DeviceNo == ZJsession.server.DeviceNo).FirstOrDefault() as ISubDevice;
+                ISubDevice ZJDecice = ZJsession.ZJConfig.subDevices.Where(d => d.DeviceNo == ZJsession.server.DeviceNo).FirstOrDefault();
 
              
 

@@ -587,7 +587,7 @@ namespace MIMETIA.Fatek
                                     SoftElement = item.SoftElement,
                                     NodeId = item.NodeId,
                                     DataType = item.DataType,
-                                    Value = (string)FValue,
+                                    Value = FValue,
                                     WriteValue = item.WriteValue
                                 });
                             }

@@ -52,7 +52,7 @@ namespace MIMETIA.Interface
                         // KeepAlive(1, 3000, 1000) turns keep-alive on, sends the first probe
                         // after 3000 ms idle and repeats every 1000 ms, so a dead peer is noticed
                         // without any traffic of our own.
-                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive((int)1, (int)3000, (int)1000), null);
+                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive(1, 3000, 1000), null);
                         tcpClient.ipLocalEndPoint = (IPEndPoint)tcpClient.TcpClient.Client.LocalEndPoint;
                         tcpClient.Name = tcpClient.ipLocalEndPoint.Port + "->" + tcpClient.TcpClient.Client.RemoteEndPoint.ToString();
                         this.networkStream = tcpClient.TcpClient.GetStream();

@@ -372,7 +372,7 @@ namespace MIMETIA.Modbus
                             {
                                 // Register offset from the request's first item. Its data starts
                                 // at byte i*2+3, so offset 2 reads from byte 7.
-                                int i = RItem.AddressNumber - (netCallback.StartItem as Node).AddressNumber;
+                                int i = RItem.AddressNumber - netCallback.StartItem.AddressNumber;
                                 // Every sub item sharing the NodeId gets the decoded value, not
                                 // only the one in the request.
                                 List<Node> Nodes = DeviceItem.SubItems.Where(item => item.NodeId == RItem.NodeId).Cast<Node>().ToList();
@@ -381,7 +381,7 @@ namespace MIMETIA.Modbus
                                 {
                                     if (RItem.DataType == TypeCode.Int16)  // 16 位带符号整数
                                     {
-                                        int FDatai = (int)(i * 2 + 3);
+                                        int FDatai = i * 2 + 3;
                                         if (data.Length >= FDatai + 2)
                                         {
                                             byte[] ValueBytes = new byte[2];
@@ -406,7 +406,7 @@ namespace MIMETIA.Modbus
                                     }
                                     else if (RItem.DataType == TypeCode.UInt16)  // 16 位无符号整数
                                     {
-                                        int FDatai = (int)(i * 2 + 3);
+                                        int FDatai = i * 2 + 3;
                                         if (data.Length >= FDatai + 2)
                                         {
                                             byte[] ValueBytes = new byte[2];
@@ -423,7 +423,7 @@ namespace MIMETIA.Modbus
                                     }
                                     else if (RItem.DataType == TypeCode.Int32) //32位带符号整数
                                     {
-                                        int FDatai = (int)(i * 2 + 3);
+                                        int FDatai = i * 2 + 3;
                                         if (data.Length >= FDatai + 4)
                                         {
                                             byte[] ValueBytes = new byte[4];
@@ -479,7 +479,7 @@ namespace MIMETIA.Modbus
                                     }
                                     else if (RItem.DataType == TypeCode.UInt32)
                                     {
-                                        int FDatai = (int)(i * 2 + 3);
+                                        int FDatai = i * 2 + 3;
                                         if (data.Length >= FDatai + 4)
                                         {
                                             byte[] ValueBytes = new byte[4];
@@ -532,7 +532,7 @@ namespace MIMETIA.Modbus
                                     }
                                     else if (RItem.DataType == TypeCode.Single)
                                     {
-                                        int FDatai = (int)(i * 2 + 3);
+                                        int FDatai = i * 2 + 3;
                                         if (data.Length >= FDatai + 4)
                                         {
                                             byte[] ValueBytes = new byte[4];
@@ -621,7 +621,7 @@ namespace MIMETIA.Modbus
                             ushort dlengthi = BitConverter.ToUInt16(dlength, 0);
                             // The reply address is zero-based and item addresses are one-based. An
                             // item at 101 is confirmed by a reply starting at 100.
-                            if (startAddrI + 1 == (netCallback.StartItem as Node).AddressNumber)
+                            if (startAddrI + 1 == netCallback.StartItem.AddressNumber)
                             {
                                 // The echoed register count must equal the count sent, or nothing
                                 // is confirmed and the writes stay pending.

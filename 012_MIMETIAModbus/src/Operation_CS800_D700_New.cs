@@ -319,7 +319,7 @@ namespace MIMETIA.Modbus
                 // The per-station system node is found by NodeId 65535 - 35 + Station, so station
                 // 1 matches NodeId 65501. Its Timestamp is refreshed on every reply, whatever the
                 // function code or the frame length.
-                var ErrorNodes = DeviceItem.SystemItems.Where(item => (UInt32)item.NodeId == (UInt16.MaxValue - 35) + Station)
+                var ErrorNodes = DeviceItem.SystemItems.Where(item => item.NodeId == (UInt16.MaxValue - 35) + Station)
                                                 .Cast<Node>()
                                                 .FirstOrDefault();
                 if (ErrorNodes != null)

@@ -366,7 +366,7 @@ namespace MIMETIA.Modbus
 
                 // The system node with NodeId 65500 + Station holds the last time that station
                 // answered. For example, station 3 maps to node 65503.
-                Node ErrorNode = DeviceItem.SystemItems.Where(item => (long)item.NodeId == 65500 + Station).Cast<Node>().FirstOrDefault();
+                Node ErrorNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65500 + Station).Cast<Node>().FirstOrDefault();
                 if (ErrorNode != null)
                 {
                     ErrorNode.Timestamp = CurrentTimes;

@@ -155,7 +155,7 @@ namespace MIMETIA.Modbus
                                     // LiFlag is cast to a byte before being used as the
                                     // transaction number, so it wraps 255 → 0. Replies are matched
                                     // on its low eight bits only.
-                                    SendWriteHoldingRegsiter(WItemsHoldingRegsiters, (byte)duROW.LiFlag++, (byte)WItemsFristHoldingRegsiter.StationNo);
+                                    SendWriteHoldingRegsiter(WItemsHoldingRegsiters, duROW.LiFlag++, WItemsFristHoldingRegsiter.StationNo);
                                 }
                                 else
                                 {
@@ -166,7 +166,7 @@ namespace MIMETIA.Modbus
                                         var WItemsFristHoldingRegsiter = SSWItems.FirstOrDefault();
                                         var WItemsHoldingRegsiters = SSWItems.Where(item => item.StationNo == WItemsFristHoldingRegsiter.StationNo).ToList();
                                         duROW.OperationFlag = new int[] { 1, WItemsFristHoldingRegsiter.StationNo };
-                                        SendWriteHoldingRegsiter(WItemsHoldingRegsiters, (byte)duROW.LiFlag++, (byte)WItemsFristHoldingRegsiter.StationNo);
+                                        SendWriteHoldingRegsiter(WItemsHoldingRegsiters, duROW.LiFlag++, WItemsFristHoldingRegsiter.StationNo);
                                     }
                                 }
                             }
@@ -202,7 +202,7 @@ namespace MIMETIA.Modbus
                                             // Recorded so that a timeout can retire this station's
                                             // read nodes.
                                             duROW.OperationFlag = new int[] { 2, FristNode.StationNo };
-                                            SendReadHoldingRegsiter(ReadHoldingRegsiters, (byte)duROW.LiFlag++, (byte)FristNode.StationNo);
+                                            SendReadHoldingRegsiter(ReadHoldingRegsiters, duROW.LiFlag++, FristNode.StationNo);
                                         }
                                         else
                                         {
@@ -240,7 +240,7 @@ namespace MIMETIA.Modbus
                                                 Log.GetIns().WriteReadmeLog(list, LogType.ComConnectionLog, DeviceItem.Name + DeviceItem.DeviceNo + "Send");
                                             }
                                             duROW.OperationFlag = new int[] { 1, FristNode.StationNo };
-                                            SendWriteHoldingRegsiter(WriteHoldingRegsiters, (byte)duROW.LiFlag++, (byte)FristNode.StationNo);
+                                            SendWriteHoldingRegsiter(WriteHoldingRegsiters, duROW.LiFlag++, FristNode.StationNo);
                                         }
                                         else
                                         {
@@ -343,7 +343,7 @@ namespace MIMETIA.Modbus
                         {
                             Int16 IValue = Int16.Parse(item.WriteValue.ToString());
                             IItem.Value = IValue;
-                            byte[] values = BitConverter.GetBytes((Int16)IValue);
+                            byte[] values = BitConverter.GetBytes(IValue);
                             int IndexByteA = DeviceItem.Format.ToList().IndexOf(0);
                             int IndexByteB = DeviceItem.Format.ToList().IndexOf(1);
                             if (IndexByteA < IndexByteB)
@@ -371,7 +371,7 @@ namespace MIMETIA.Modbus
                         {
                             Int32 IValue = Int32.Parse(item.WriteValue.ToString());
                             IItem.Value = IValue;
-                            byte[] BValue = BitConverter.GetBytes((Int32)IValue);
+                            byte[] BValue = BitConverter.GetBytes(IValue);
                             byte[] BAValue = BValue.Take(2).ToArray();
                             byte[] BBValue = BValue.Skip(2).ToArray();
                             int IndexByteA = DeviceItem.Format.ToList().IndexOf(0);
@@ -540,7 +540,7 @@ namespace MIMETIA.Modbus
                                 {
                                     Int16 IValue = Int16.Parse(item.WriteValue.ToString());
                                     IItem.Value = IValue;
-                                    byte[] values = BitConverter.GetBytes((Int16)IValue);
+                                    byte[] values = BitConverter.GetBytes(IValue);
                                     int IndexByteA = DeviceItem.Format.ToList().IndexOf(0);
                                     int IndexByteB = DeviceItem.Format.ToList().IndexOf(1);
                                     if (IndexByteA < IndexByteB)
@@ -568,7 +568,7 @@ namespace MIMETIA.Modbus
                                 {
                                     Int32 IValue = Int32.Parse(item.WriteValue.ToString());
                                     IItem.Value = IValue;
-                                    byte[] BValue = BitConverter.GetBytes((Int32)IValue);
+                                    byte[] BValue = BitConverter.GetBytes(IValue);
                                     byte[] BAValue = BValue.Take(2).ToArray();
                                     byte[] BBValue = BValue.Skip(2).ToArray();
                                     int IndexByteA = DeviceItem.Format.ToList().IndexOf(0);
@@ -791,7 +791,7 @@ namespace MIMETIA.Modbus
                 long CurrentTimes = (long)ts.TotalMilliseconds;
                 // The heartbeat node of each station sits in SystemItems under NodeId 65500 plus
                 // the station number. For example, station 3 uses 65503.
-                Node Node = DeviceItem.SystemItems.Where(item => (long)item.NodeId == (65500 + Station)).Cast<Node>().FirstOrDefault();
+                Node Node = DeviceItem.SystemItems.Where(item => item.NodeId == (65500 + Station)).Cast<Node>().FirstOrDefault();
                 if (Node != null)
                 {
                     Node.Timestamp = CurrentTimes;

@@ -143,7 +143,7 @@ namespace MIMETIA.Modbus
                                     duROW.OperationFlag = new int[] { 1, WItemsFristHoldingRegsiter.StationNo };
                                     // LiFlag is incremented after each use and truncated to a
                                     // byte, so the transaction id wraps from 255 to 0.
-                                    SendWriteHoldingRegsiter(NodesHoldingRegsiter, (byte)duROW.LiFlag++, (byte)WItemsFristHoldingRegsiter.StationNo);
+                                    SendWriteHoldingRegsiter(NodesHoldingRegsiter, duROW.LiFlag++, WItemsFristHoldingRegsiter.StationNo);
                                 }
                                 else
                                 {
@@ -157,7 +157,7 @@ namespace MIMETIA.Modbus
                                         MIMETIA.Modbus.Node WItemsFristHoldingRegsiter = WItemsHoldingRegsiterOld.FirstOrDefault();
                                         List<Node> NodesHoldingRegsiter = WItemsHoldingRegsiterOld.Where(item => item.StationNo == WItemsFristHoldingRegsiter.StationNo).ToList();
                                         duROW.OperationFlag = new int[] { 1, WItemsFristHoldingRegsiter.StationNo };
-                                        SendWriteHoldingRegsiter(NodesHoldingRegsiter, (byte)duROW.LiFlag++, (byte)WItemsFristHoldingRegsiter.StationNo);
+                                        SendWriteHoldingRegsiter(NodesHoldingRegsiter, duROW.LiFlag++, WItemsFristHoldingRegsiter.StationNo);
                                     }
                                 }
                             }
@@ -189,7 +189,7 @@ namespace MIMETIA.Modbus
                                             List<MIMETIA.Modbus.Node> NodesHoldingRegsiter = RItemsHoldingRegsiter.Where(item => item.StationNo == FristNode.StationNo).ToList();
 
                                             duROW.OperationFlag = new int[] { 2, FristNode.StationNo };
-                                            SendReadHoldingRegsiter(NodesHoldingRegsiter, (byte)duROW.LiFlag++, (byte)FristNode.StationNo);
+                                            SendReadHoldingRegsiter(NodesHoldingRegsiter, duROW.LiFlag++, FristNode.StationNo);
                                         }
                                         else
                                         {
@@ -224,7 +224,7 @@ namespace MIMETIA.Modbus
                                                 Log.GetIns().WriteReadmeLog(logs, Log.LogType.日常, DeviceItem.Name + DeviceItem.DeviceNo + "Send");
                                             }
                                             duROW.OperationFlag = new int[] { 1, FristNode.StationNo };
-                                            SendWriteHoldingRegsiter(NodesHoldingRegsiter, (byte)duROW.LiFlag++, (byte)FristNode.StationNo);
+                                            SendWriteHoldingRegsiter(NodesHoldingRegsiter, duROW.LiFlag++, FristNode.StationNo);
                                         }
                                         else
                                         {

@@ -1290,7 +1290,7 @@ namespace MIMETIA.Siemens
                         dataitem = new S7.Net.Types.DataItem();
                         // Each entry writes a single value at the item's byte and bit address.
                         dataitem.Count = 1;
-                        dataitem.StartByteAdr = (int)item.ByteAddress;
+                        dataitem.StartByteAdr = item.ByteAddress;
                         dataitem.BitAdr = (byte)item.BitAddress;
 
 

@@ -51,7 +51,7 @@ namespace MIMETIA.Interface.NetWork
                     if (!tcpClient.TcpClient.Connected && !IsOnline(tcpClient.TcpClient))
                     {
                         tcpClient.TcpClient.Connect(netServer.RemoteIP, netServer.RemotePort);
-                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive((int)1, (int)3000, (int)1000), null);
+                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive(1, 3000, 1000), null);
                         tcpClient.ipLocalEndPoint = (IPEndPoint)tcpClient.TcpClient.Client.LocalEndPoint;
                         tcpClient.Name = tcpClient.ipLocalEndPoint.Port + "->" + tcpClient.TcpClient.Client.RemoteEndPoint.ToString();
                         this.networkStream = tcpClient.TcpClient.GetStream();

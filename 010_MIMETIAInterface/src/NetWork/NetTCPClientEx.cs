@@ -69,7 +69,7 @@ namespace MIMETIA.Interface.NetWork
                     if (!tcpClient.TcpClient.Connected)
                     {
                         tcpClient.TcpClient.Connect(netServer.RemoteIP, netServer.RemotePort);
-                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive((int)1, (int)3000, (int)1000), null);
+                        tcpClient.TcpClient.Client.IOControl(IOControlCode.KeepAliveValues, this.KeepAlive(1, 3000, 1000), null);
                         tcpClient.ipLocalEndPoint = (IPEndPoint)tcpClient.TcpClient.Client.LocalEndPoint;
                         tcpClient.Name = tcpClient.ipLocalEndPoint.Port + "->" + tcpClient.TcpClient.Client.RemoteEndPoint.ToString();
                         tcpClient.LinkEndPoint = tcpClient.TcpClient.Client.RemoteEndPoint.ToString().Replace(".", "_").Replace(":", "_");
