@@ -102,7 +102,7 @@ namespace DBDataClear
             bool isCom = true;
             try
             {
-                DB dbdocc = NewDB();
+                DB db = NewDB();
                 ArrayList list = new ArrayList();
                 StringBuilder deleteSql = new StringBuilder();
 
@@ -117,7 +117,7 @@ namespace DBDataClear
                 {
                     // Each database gets its own connection catalog, so the unqualified SysObjects
                     // checks below look inside the database being cleared, not master.
-                    dbdocc.DBName = dbName;
+                    db.DBName = dbName;
                     list.Clear();
 
                     if (dbName == "AWS_V5")
@@ -134,7 +134,7 @@ namespace DBDataClear
                         list.Add(deleteSql.ToString());
                         // Once one step returns false or throws, isCom stays false and every later
                         // step in every database is skipped.
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         // Child tables keyed by WorkOrderNo are deleted before t_MFG_WorkOrder,
@@ -143,65 +143,65 @@ namespace DBDataClear
                         deleteSql.AppendLine(" delete from AWS_V5.dbo.t_BAS_BucketStockAdjustment");
                         deleteSql.AppendLine(string.Format(" where AdjustTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AWS_V5.dbo.t_BAS_BucketStockWorkOrder t1,AWS_V5.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AWS_V5.dbo.t_MFG_WeighingRecord t1,AWS_V5.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AWS_V5.dbo.t_MFG_WeighingRecordBarcode t1,AWS_V5.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AWS_V5.dbo.t_MFG_WorkOrderCompletionBarcode t1,AWS_V5.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AWS_V5.dbo.t_MFG_WorkOrderFormula t1,AWS_V5.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AWS_V5.dbo.t_MFG_WorkOrder");
                         deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AWS_V5.dbo.t_SYS_AlarmLog ");
                         deleteSql.AppendLine(string.Format(" where AlarmTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         // Interface logs are removed with truncate rather than a date filter, so
                         // every row goes regardless of age, and only if the table exists in this
                         // database.
-                        bool IsExistInterfaceLog = int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
+                        bool IsExistInterfaceLog = int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
                         if (IsExistInterfaceLog)
                         {
                             // The truncate runs outside the transaction list.
                             deleteSql.Clear();
                             deleteSql.AppendLine(" truncate table AWS_V5.dbo.t_SYS_InterfaceLog ");
-                            dbdocc.ExecuteNonQuery(deleteSql.ToString());
+                            db.ExecuteNonQuery(deleteSql.ToString());
 
                         }
 
@@ -213,21 +213,21 @@ namespace DBDataClear
                         deleteSql.AppendLine(" where Validflag=0");
                         deleteSql.AppendLine(string.Format(" and CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from LineInventory.dbo.t_BAS_BucketStockAdjustment");
                         deleteSql.AppendLine(string.Format(" where AdjustTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from [LineInventory].[dbo].[t_BAS_MaterialBarcode] ");
                         deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                     }
 
@@ -237,59 +237,59 @@ namespace DBDataClear
                         // Each AMMWS history table is checked for existence first, because not
                         // every installation has these tables, and a delete on a missing table
                         // would fail the whole transaction list.
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_ProcessDataCollection]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_ProcessDataCollection]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_ProcessDataCollection ");
                             deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         }
 
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_ProcessTypeRecord]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_ProcessTypeRecord]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_ProcessTypeRecord ");
                             deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         }
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkingTimeRecord]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkingTimeRecord]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WorkingTimeRecord ");
                             deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
                         }
 
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WeighingRecheckRecord]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WeighingRecheckRecord]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WeighingRecheckRecord ");
                             deleteSql.AppendLine(string.Format(" where RecheckingTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
                         }
 
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkingDataCollection]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkingDataCollection]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WorkingDataCollection");
                             deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
                         }
 
-                        if (int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkOrderPackingList]')").ToString()) > 0)
+                        if (int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_MFG_WorkOrderPackingList]')").ToString()) > 0)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WorkOrderPackingList");
                             deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                             list.Add(deleteSql.ToString());
-                            if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                            if (isCom) isCom = db.ExecuteSqlTran_1(list);
                         }
 
 
@@ -299,19 +299,19 @@ namespace DBDataClear
                         deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WeighingRecord ");
                         deleteSql.AppendLine(string.Format(" where WeighTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WeighingRecordBarcode");
                         deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WorkOrderCompletionBarcode ");
                         deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         // Routing rows are deleted only for work orders created before the cutoff.
@@ -319,41 +319,41 @@ namespace DBDataClear
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AMMWS.dbo.t_MFG_WorkOrderProcess t1,AMMWS.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete t1 from AMMWS.dbo.t_MFG_WorkOrderFormula t1,AMMWS.dbo.t_MFG_WorkOrder t2 ");
                         deleteSql.AppendLine(" where  t1.WorkOrderNo=t2.WorkOrderNo  ");
                         deleteSql.AppendLine(string.Format(" and t2.CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AMMWS.dbo.t_MFG_WorkOrder");
                         deleteSql.AppendLine(string.Format(" where CreateTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         deleteSql.Clear();
                         deleteSql.AppendLine(" delete from AMMWS.dbo.t_SYS_AlarmLog ");
                         deleteSql.AppendLine(string.Format(" where AlarmTime<'{0}'", FileName));
                         list.Add(deleteSql.ToString());
-                        if (isCom) isCom = dbdocc.ExecuteSqlTran_1(list);
+                        if (isCom) isCom = db.ExecuteSqlTran_1(list);
 
                         // This is the same truncate as in AWS_V5.
-                        bool IsExistInterfaceLog = int.Parse(dbdocc.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
+                        bool IsExistInterfaceLog = int.Parse(db.ExecuteScalar("SELECT COUNT(*) FROM dbo.SysObjects WHERE ID = object_id(N'[t_SYS_InterfaceLog]')").ToString()) > 0;
                         if (IsExistInterfaceLog)
                         {
                             deleteSql.Clear();
                             deleteSql.AppendLine(" truncate table AMMWS.dbo.t_SYS_InterfaceLog ");
-                            dbdocc.ExecuteNonQuery(deleteSql.ToString());
+                            db.ExecuteNonQuery(deleteSql.ToString());
 
                         }
 

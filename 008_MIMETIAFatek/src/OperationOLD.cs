@@ -940,11 +940,11 @@ namespace MIMETIA.Fatek
                 string theValue = "";
                 theLength = (ushort)netCallBack.ItemValues.Count;
                 string[] strSplits = new string[netCallBack.ItemValues.Count];
-                for (int asd = 0; asd < strSplits.Count(); asd++)
+                for (int i = 0; i < strSplits.Count(); i++)
                 {
                     // The cast requires Value to be a bool, which SendWriteBit guarantees by
                     // checking WriteValue's type.
-                    strSplits[asd] = string.Format("{0}{1}", netCallBack.ItemValues[asd].FatekAddress, (bool)netCallBack.ItemValues[asd].Value ? 1 : 0);
+                    strSplits[i] = string.Format("{0}{1}", netCallBack.ItemValues[i].FatekAddress, (bool)netCallBack.ItemValues[i].Value ? 1 : 0);
                 }
                 theValue = DeviceItem.StationNo.ToString("X2") + "49" + theLength.ToString("X2") + string.Join("", strSplits);
                 ValueBytes = CheckSumLRC(theValue);
@@ -979,10 +979,10 @@ namespace MIMETIA.Fatek
                 // 1 here.
                 theLength = (ushort)netCallBack.ItemValues.Count;
                 string[] strSplits = new string[netCallBack.ItemValues.Count];
-                for (int asd = 0; asd < strSplits.Count(); asd++)
+                for (int i = 0; i < strSplits.Count(); i++)
                 {
                     // Value is already hex text, 4 or 8 digits in low-word-first order.
-                    strSplits[asd] = string.Format("{0}{1}{2}", netCallBack.ItemValues[asd].DataType == TypeCode.Int32 || netCallBack.ItemValues[asd].DataType == TypeCode.UInt32 || netCallBack.ItemValues[asd].DataType == TypeCode.Single ? "D" : "", netCallBack.ItemValues[asd].FatekAddress, netCallBack.ItemValues[asd].Value);
+                    strSplits[i] = string.Format("{0}{1}{2}", netCallBack.ItemValues[i].DataType == TypeCode.Int32 || netCallBack.ItemValues[i].DataType == TypeCode.UInt32 || netCallBack.ItemValues[i].DataType == TypeCode.Single ? "D" : "", netCallBack.ItemValues[i].FatekAddress, netCallBack.ItemValues[i].Value);
                 }
                 theValue = DeviceItem.StationNo.ToString("X2") + "49" + theLength.ToString("X2") + string.Join("", strSplits);
                 ValueBytes = CheckSumLRC(theValue);

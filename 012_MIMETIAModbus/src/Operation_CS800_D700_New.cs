@@ -131,25 +131,25 @@ namespace MIMETIA.Modbus
                                                             item.WriteTimeSpan >= CurrentTimes - DeviceItem.Timeout)
                                                     .Cast<Node>()
                                                     .ToList();
-                        var WMises = SubItemTimeSpans
+                        var WPriorityItems = SubItemTimeSpans
                                         .Where(item => item.SoftElement == SoftElementEnum.HoldingRegister
                                                         && item.Write
                                                         && item.WritePriority > 0
                                                         ).ToList();
-                        if (WMises != null && WMises.Count() > 0)
+                        if (WPriorityItems != null && WPriorityItems.Count() > 0)
                         {
                             if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])
                             {
                                 ArrayList arr = new ArrayList();
                                 arr.Add("duROW.timersTimer.Enabled:" + duROW.timersTimer.Enabled);
                                 arr.Add("FunctionCode:" + duROW.FunctionCode.ToString());
-                                arr.Add("WritePriority:" + WMises.Count());
+                                arr.Add("WritePriority:" + WPriorityItems.Count());
                                 Log.GetIns().WriteReadmeLog(arr, Log.LogType.Commun, DeviceItem.Name + DeviceItem.DeviceNo + "Send");
                             }
                             // The batch uses WFlag to match only nodes not yet handled in this
                             // round. If none match, WFlag is flipped once and the other half is
                             // tried. That starts a new round without losing queued writes.
-                            var WItems = WMises
+                            var WItems = WPriorityItems
                                                 .Where(item => item.WriteFlag == duROW.WFlag
                                                         ).ToList();
                             if (WItems.Count > 0)
@@ -167,7 +167,7 @@ namespace MIMETIA.Modbus
                             else
                             {
                                 duROW.WFlag = !duROW.WFlag;
-                                var WItems1 = WMises.Where(item => item.WriteFlag == duROW.WFlag).ToList();
+                                var WItems1 = WPriorityItems.Where(item => item.WriteFlag == duROW.WFlag).ToList();
                                 if (WItems1.Count > 0)
                                 {
                                     Node WItemsFristHoldingRegsiter = WItems1.FirstOrDefault();
@@ -678,11 +678,11 @@ namespace MIMETIA.Modbus
                                 //起始地址    
                                 byte[] startaddress = data.Skip(2).Take(2).ToArray();
                                 // 写入数量   
-                                byte[] voltage = data.Skip(4).Take(2).ToArray();
+                                byte[] quantity = data.Skip(4).Take(2).ToArray();
                                 Array.Reverse(startaddress);
-                                Array.Reverse(voltage);
+                                Array.Reverse(quantity);
                                 UInt16 Staddress = BitConverter.ToUInt16(startaddress, 0);
-                                UInt16 Length = BitConverter.ToUInt16(voltage, 0);
+                                UInt16 Length = BitConverter.ToUInt16(quantity, 0);
 
                                 // The echoed address is zero-based, while AddressNumber is
                                 // one-based, hence the +1. For example, a reply address of 99
