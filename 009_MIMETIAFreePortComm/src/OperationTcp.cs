@@ -109,7 +109,7 @@ namespace MIMETIA.FreePortComm
                 byte[] sendBytes = MBAP(FCodeEnum.ReadCoil, datas, Sort);
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x01 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.ReadCoil },
                     Length = length,
                     buffer = new byte[bufferLen],
                     StartItem = new Node()
@@ -204,7 +204,7 @@ namespace MIMETIA.FreePortComm
                 byte[] sendBytes = MBAP(FCodeEnum.ReadInputCoil, datas, Sort);
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x02 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.ReadInputCoil },
                     Length = length,
                     buffer = new byte[bufferLen],
                     StartItem = new Node()
@@ -285,7 +285,7 @@ namespace MIMETIA.FreePortComm
                 byte[] sendBytes = MBAP(FCodeEnum.ReadHoldingRegsiter, datas, Sort);
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x03 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.ReadHoldingRegsiter },
                     Length = length,
                     buffer = new byte[bufferLen],
                     StartItem = new Node()
@@ -368,7 +368,7 @@ namespace MIMETIA.FreePortComm
                 byte[] sendBytes = MBAP(FCodeEnum.ReadInputRegsiter, datas, Sort);
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x04 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.ReadInputRegsiter },
                     Length = length,
                     buffer = new byte[bufferLen],
                     StartItem = new Node()
@@ -449,7 +449,7 @@ namespace MIMETIA.FreePortComm
                 int step = 1;
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x0f },
+                    ComCodes = new byte[] { (byte)FCodeEnum.WriteCoil },
                     StartItem = new Node(),
                     ItemValues = new List<Node>()
                 };
@@ -593,7 +593,7 @@ namespace MIMETIA.FreePortComm
                 int step = 1;
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x10 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter },
                     StartItem = new Node(),
                     ItemValues = new List<Node>()
                 };

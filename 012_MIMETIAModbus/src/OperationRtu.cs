@@ -340,7 +340,7 @@ namespace MIMETIA.Modbus
 
                 #region 请求数据包
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x01 };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.ReadCoil };//tcp方式的错误码
                 netCallBack.Length = Length;//要返回的报文长度
                 netCallBack.buffer = new byte[Coil];
                 netCallBack.StartItem = new Node() { SoftElement = SoftElementEnum.CoilStatus, AddressNumber = StartAdress };
@@ -404,7 +404,7 @@ namespace MIMETIA.Modbus
 
                 #region 请求数据包
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x02 };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.ReadInputCoil };//tcp方式的错误码
                 netCallBack.Length = Length;//要返回的报文长度
                 netCallBack.buffer = new byte[Coil];
                 netCallBack.StartItem = new Node() { SoftElement = SoftElementEnum.InputStatus, AddressNumber = StartAdress };
@@ -468,7 +468,7 @@ namespace MIMETIA.Modbus
 
                 #region 请求数据包
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x03 };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.ReadHoldingRegsiter };//tcp方式的错误码
                 netCallBack.Length = Length;//要返回的报文长度
                 netCallBack.buffer = new byte[Register];
                 netCallBack.StartItem = new Node() { SoftElement = SoftElementEnum.HoldingRegister, AddressNumber = StartAdress };
@@ -533,7 +533,7 @@ namespace MIMETIA.Modbus
 
                 #region 请求数据包
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x04 };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.ReadInputRegsiter };//tcp方式的错误码
                 netCallBack.Length = Length;//要返回的报文长度
                 netCallBack.buffer = new byte[Register];
                 netCallBack.StartItem = new Node() { SoftElement = SoftElementEnum.InputRegister, AddressNumber = StartAdress };
@@ -594,7 +594,7 @@ namespace MIMETIA.Modbus
                 int ItemAddress = 0, WriteAdd = 1;
                 int StartAdress, ValueLength;
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x0F };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.WriteCoil };//tcp方式的错误码
                 netCallBack.StartItem = new Node();
                 netCallBack.ItemValues = new List<Node>();
                 // Nodes are sorted by address so that one request can carry one contiguous run.
@@ -711,7 +711,7 @@ namespace MIMETIA.Modbus
                 int ItemAddress = 0, WriteAdd = 1;
                 int StartAdress, ValueLength;
                 NetCallback<Node> netCallBack = new NetCallback<Node>();
-                netCallBack.ComCodes = new byte[] { 0x10 };//tcp方式的错误码
+                netCallBack.ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter };//tcp方式的错误码
                 netCallBack.StartItem = new Node();
                 netCallBack.ItemValues = new List<Node>();
                 // Registers are packed in address order so the run is contiguous. WriteAdd holds

@@ -306,7 +306,7 @@ namespace MIMETIA.Modbus
                 int AddNumber = 1;
                 NetCallback<Node> netCallback = new NetCallback<Node>()
                 {
-                    ComCodes = new byte[] { 0x10 },
+                    ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter },
                     StartItem = new Node() { },
                     ItemValues = new List<Node>()
                 };

@@ -288,7 +288,7 @@ namespace MIMETIA.Modbus
                 // expected register count, so the acknowledgement can be matched in
                 // IndParsingCode.
                 NetCallback<Node> temp = new NetCallback<Node>()
-                { ComCodes = new byte[] { 0x10 }, StartItem = new Node(), ItemValues = new List<Node>() };
+                { ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter }, StartItem = new Node(), ItemValues = new List<Node>() };
                 // Sorting by address lets consecutive registers be packed into one multi-register
                 // write, with 0x10 as the function code.
                 foreach (Node node in Nodes.OrderBy(ma => ma.AddressNumber))

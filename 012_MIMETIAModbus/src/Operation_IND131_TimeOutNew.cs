@@ -374,7 +374,7 @@ namespace MIMETIA.Modbus
                     int currentAddress = 0;
                     int quantity = 1;
                     var netCallback = new NetCallback<Node>();
-                    netCallback.ComCodes = new byte[] { 16 };
+                    netCallback.ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter };
                     netCallback.StartItem = new Node();
                     netCallback.ItemValues = new List<Node>();
                     // Nodes are taken in address order so that contiguous registers can be packed
