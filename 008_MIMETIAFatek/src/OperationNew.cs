@@ -8,6 +8,7 @@ using MIMETIA.Interface.NetWork;
 using System.Collections.Generic;
 using static MIMETIA.Interface.Log.Log;
 using MIMETIA.Interface;
+using MIMETIA.Interface.SubEnum;
 using System.Collections;
 
 namespace MIMETIA.Fatek
@@ -976,7 +977,7 @@ namespace MIMETIA.Fatek
                                     // Node 65501 in SystemItems gets a timestamp on every matching
                                     // reply of any command. It acts as a last-heard time for the
                                     // controller.
-                                    var firstH = DeviceItem.SystemItems.Where(item => item.NodeId == 65501u).Cast<Node>().FirstOrDefault();
+                                    var firstH = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                     if (firstH != null)
                                     {
                                         firstH.Timestamp = CurrentTimes;
@@ -1020,7 +1021,7 @@ namespace MIMETIA.Fatek
                                 }
                                 else if (ccb == "46")
                                 {
-                                    var firstL = DeviceItem.SystemItems.Where(item => item.NodeId == 65501u).Cast<Node>().FirstOrDefault();
+                                    var firstL = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                     if (firstL != null)
                                     {
                                         firstL.Timestamp = CurrentTimes;
@@ -1172,7 +1173,7 @@ namespace MIMETIA.Fatek
                                 }
                                 else if (ccb == "49")
                                 {
-                                    var secondW = DeviceItem.SystemItems.Where(item => item.NodeId == 65501u).Cast<Node>().FirstOrDefault();
+                                    var secondW = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                     if (secondW != null)
                                     {
                                         secondW.Timestamp = CurrentTimes;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Threading;
 using MIMETIA.Interface.Log;
 using MIMETIA.Interface;
+using MIMETIA.Interface.SubEnum;
 
 namespace MIMETIA.Fatek
 {
@@ -1129,7 +1130,7 @@ namespace MIMETIA.Fatek
                                 TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                 long CurrentTimes = (long)ts.TotalMilliseconds;
                                 //修改设备的状态
-                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                 if (theDeviceConnectedNode != null)
                                 {
                                     theDeviceConnectedNode.Timestamp = CurrentTimes;
@@ -1219,7 +1220,7 @@ namespace MIMETIA.Fatek
                                 TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                 long CurrentTimes = (long)ts.TotalMilliseconds;
                                 //修改设备的状态
-                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                 if (theDeviceConnectedNode != null)
                                 {
                                     theDeviceConnectedNode.Timestamp = CurrentTimes;
@@ -1300,7 +1301,7 @@ namespace MIMETIA.Fatek
                                 TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                 long CurrentTimes = (long)ts.TotalMilliseconds;
                                 //修改设备的状态
-                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                 if (theDeviceConnectedNode != null)
                                 {
                                     theDeviceConnectedNode.Timestamp = CurrentTimes;
@@ -1482,7 +1483,7 @@ namespace MIMETIA.Fatek
                                 TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                 long CurrentTimes = (long)ts.TotalMilliseconds;
                                 //修改设备的状态
-                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                                Node theDeviceConnectedNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                                 if (theDeviceConnectedNode!=null)
                                 {
                                     theDeviceConnectedNode.Timestamp = CurrentTimes;

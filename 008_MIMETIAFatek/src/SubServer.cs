@@ -6,6 +6,7 @@ using System.Xml;
 using MIMETIA.Interface;
 using MIMETIA.Interface.Helper;
 using MIMETIA.Interface.Log;
+using MIMETIA.Interface.SubEnum;
 
 namespace MIMETIA.Fatek
 {
@@ -216,7 +217,7 @@ namespace MIMETIA.Fatek
                 DeviceItem.SystemItems.Add(new Node
                 {
                     DataType = TypeCode.Boolean,
-                    NodeId = 0xFFDD
+                    NodeId = (uint)DevNodeIDEnum.Timestamp
                 });
             }
             catch (Exception ex)

@@ -6,6 +6,7 @@ using System.Xml;
 using MIMETIA.Interface;
 using MIMETIA.Interface.Helper;
 using MIMETIA.Interface.Log;
+using MIMETIA.Interface.SubEnum;
 using MIMETIA.Mitsubishi.SLMP;
 
 namespace MIMETIA.Mitsubishi
@@ -223,7 +224,7 @@ namespace MIMETIA.Mitsubishi
                 DeviceItem.SystemItems.Add(new Node()
                 {
                     DataType = TypeCode.Boolean,
-                    NodeId = 65501
+                    NodeId = (uint)DevNodeIDEnum.Timestamp
                 });
             }
             catch (Exception ex)

@@ -6,6 +6,7 @@ using System.Linq.Expressions;
 using MIMETIA.Interface;
 using MIMETIA.Interface.Log;
 using MIMETIA.Interface.NetWork;
+using MIMETIA.Interface.SubEnum;
 
 namespace MIMETIA.Modbus
 {
@@ -365,7 +366,7 @@ namespace MIMETIA.Modbus
                 long CurrentTimes = (long)timeSpan.TotalMilliseconds;
                 // The system item with NodeId 65501 gets its Timestamp refreshed on every reply,
                 // whatever the function code and whether or not decoding succeeds.
-                Node node = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                Node node = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                 if (node != null)
                 {
                     node.Timestamp = CurrentTimes;

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using MIMETIA.Interface;
 using MIMETIA.Interface.NetWork;
 using MIMETIA.Interface.Log;
+using MIMETIA.Interface.SubEnum;
 
 #region CS800 自定义协议
 namespace MIMETIA.Modbus
@@ -345,7 +346,7 @@ namespace MIMETIA.Modbus
                 #region 更改系统时间
                 // Item 65501 gets the reply time on every parsed reply, whether or not it is
                 // valid, so its Timestamp shows when the device last answered.
-                Node dataNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                Node dataNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                 if (dataNode != null)
                 {
                     dataNode.Timestamp = CurrentTimes;

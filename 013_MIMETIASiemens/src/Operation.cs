@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using MIMETIA.Interface;
 using MIMETIA.Interface.NetWork;
 using MIMETIA.Interface.Log;
+using MIMETIA.Interface.SubEnum;
  
 namespace MIMETIA.Siemens
 {
@@ -581,7 +582,7 @@ namespace MIMETIA.Siemens
                         var CurrentTimes = (long)timeSpan1.TotalMilliseconds;
                         // The system node with NodeId 65501 gets the time of every successful
                         // exchange, whether read or write.
-                        var dx_node = DeviceItem.SystemItems.Where(item=>item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var dx_node = DeviceItem.SystemItems.Where(item=>item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (dx_node != null)
                         {
                             dx_node.Timestamp = CurrentTimes;
@@ -1046,7 +1047,7 @@ namespace MIMETIA.Siemens
                         var timeSpan1 = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                         var CurrentTimes = (long)timeSpan1.TotalMilliseconds;
                         // This is the same system timestamp node as in the data block decoder.
-                        var dx_node = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var dx_node = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (dx_node != null)
                         {
                             dx_node.Timestamp = CurrentTimes;
@@ -1498,7 +1499,7 @@ namespace MIMETIA.Siemens
                 var timeSpan = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
                 var CurrentTimes = (long)timeSpan.TotalMilliseconds;
                 // The same system timestamp node that is updated by successful reads.
-                var dx_node = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                var dx_node = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                 if (dx_node != null)
                 {
                     dx_node.Timestamp = CurrentTimes;

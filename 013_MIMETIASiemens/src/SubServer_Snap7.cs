@@ -8,6 +8,7 @@ using MIMETIA.Interface.Log;
 using Log = MIMETIA.Interface.Log.Log;
 using System.Xml;
 using MIMETIA.Interface.Helper;
+using MIMETIA.Interface.SubEnum;
 using System.Net.NetworkInformation;
 
 namespace MIMETIA.Siemens
@@ -195,7 +196,7 @@ namespace MIMETIA.Siemens
 
                 // This node is added even when no matching Device element is found, so SystemItems
                 // holds one entry after a load completes.
-                DeviceItem.SystemItems.Add(new Node() { DataType = TypeCode.Boolean, NodeId = 65501 });
+                DeviceItem.SystemItems.Add(new Node() { DataType = TypeCode.Boolean, NodeId = (uint)DevNodeIDEnum.Timestamp });
             }
             catch (Exception e)
             {

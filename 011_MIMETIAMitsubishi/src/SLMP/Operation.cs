@@ -507,7 +507,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                         // The system node with NodeId 65501 gets its timestamp set on every
                         // successful exchange. It marks the time of the last good reply from the
                         // device.
-                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)SubEnum.DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (tNode != null)
                         {
                             tNode.Timestamp = CurrentTimes;
@@ -786,7 +786,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                         }
                         TimeSpan ts = (DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0));
                         Int64 CurrentTimes = (Int64)ts.TotalMilliseconds;
-                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)SubEnum.DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (tNode != null)
                         {
                             tNode.Timestamp = CurrentTimes;
@@ -1052,7 +1052,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                     {
                         TimeSpan ts = (DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0));
                         Int64 CurrentTimes = (Int64)ts.TotalMilliseconds;
-                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)SubEnum.DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (tNode != null)
                         {
                             tNode.Timestamp = CurrentTimes;
@@ -1284,7 +1284,7 @@ namespace MIMETIA.Mitsubishi.SLMP
                     {
                         TimeSpan ts = (DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0));
                         Int64 CurrentTimes = (Int64)ts.TotalMilliseconds;
-                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                        var tNode = DeviceItem.SystemItems.Where(item => item.NodeId == (uint)SubEnum.DevNodeIDEnum.Timestamp).Cast<Node>().FirstOrDefault();
                         if (tNode != null)
                         {
                             tNode.Timestamp = CurrentTimes;
