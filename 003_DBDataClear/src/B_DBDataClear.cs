@@ -54,7 +54,6 @@ namespace DBDataClear
         /// <returns></returns>
         public bool DBBackup(ArrayList DataBaseNameList, string BackupPath)
         {
-            bool isSucc = false;
             try
             {
                 StringBuilder sqlBak = new StringBuilder();
@@ -87,7 +86,7 @@ namespace DBDataClear
                 list.Add("数据库备份失败");
                 Log.GetIns().WriteReadmeLog(list, Log.LogType.System);
                 Log.GetIns().WriteErrorLog(ER, Log.LogType.System);
-                return isSucc = false;
+                return false;
             }
         }
 
@@ -382,7 +381,6 @@ namespace DBDataClear
         /// <returns></returns>
         public bool DBFileClear(ArrayList DataBaseNameList)
         {
-            bool isSucc = false;
             try
             {
                 StringBuilder sql = new StringBuilder();
@@ -404,7 +402,7 @@ namespace DBDataClear
                 list.Add("数据库瘦身失败");
                 Log.GetIns().WriteReadmeLog(list, Log.LogType.System);
                 Log.GetIns().WriteErrorLog(ER, Log.LogType.System);
-                return isSucc = false;
+                return false;
             }
         }
 
