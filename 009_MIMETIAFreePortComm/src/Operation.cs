@@ -290,10 +290,10 @@ namespace MIMETIA.FreePortComm
                             MaxAddr = intaddr + intlength;
                         }
                         //double转换，进入下一个地址编号（最后一个读取的地址是32位时多读一个）
-                        var naddre = Nodes.Where(addr => addr.AddressNumber == intlength + intaddr - 1).OrderBy(cas => cas.AddressNumber).LastOrDefault();
-                        if (naddre != null)
+                        var lastNode = Nodes.Where(addr => addr.AddressNumber == intlength + intaddr - 1).OrderBy(cas => cas.AddressNumber).LastOrDefault();
+                        if (lastNode != null)
                         {
-                            if (naddre.DataType == TypeCode.Single || naddre.DataType == TypeCode.Int32 || naddre.DataType == TypeCode.UInt32)
+                            if (lastNode.DataType == TypeCode.Single || lastNode.DataType == TypeCode.Int32 || lastNode.DataType == TypeCode.UInt32)
                             {
                                 intlength += 1;
                                 MaxAddr = intaddr + intlength;

@@ -398,10 +398,10 @@ namespace MIMETIA.Modbus
                         // request. A 32-bit type (Single, Int32 or UInt32) there spans two
                         // registers, so one more register is read to avoid cutting that value in
                         // half.
-                        Node maxname = Nodes.Where(addr => addr.AddressNumber == (intlength + intaddr)).OrderBy(cas => cas.AddressNumber).LastOrDefault();
-                        if(maxname!=null)
+                        Node lastNode = Nodes.Where(addr => addr.AddressNumber == (intlength + intaddr)).OrderBy(cas => cas.AddressNumber).LastOrDefault();
+                        if(lastNode!=null)
                         {
-                            if (maxname.DataType == System.TypeCode.Single || maxname.DataType == System.TypeCode.Int32 || maxname.DataType == System.TypeCode.UInt32)
+                            if (lastNode.DataType == System.TypeCode.Single || lastNode.DataType == System.TypeCode.Int32 || lastNode.DataType == System.TypeCode.UInt32)
                             {
                                 // This extra register can push the count to MaxLength + 1.
                                 intlength = (ushort)(intlength + 1);

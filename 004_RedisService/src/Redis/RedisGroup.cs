@@ -362,14 +362,14 @@ namespace RedisService.Redis
             using (MemoryStream ms = new MemoryStream())
             {
                 //序列化成流
-                XmlSerializer bft = new XmlSerializer(typeof(T));
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
                 // XmlSerializer copies only public read/write members, and it requires the type to
                 // have a public parameterless constructor.
-                bft.Serialize(ms, obj);
+                serializer.Serialize(ms, obj);
                 ms.Seek(0, SeekOrigin.Begin);
                 //反序列化成对象
 
-                retval = (T)bft.Deserialize(ms);
+                retval = (T)serializer.Deserialize(ms);
 
                 ms.Close();
             }
