@@ -117,8 +117,8 @@ namespace MIMETIA.Modbus
                         // Milliseconds since 1970, counted from local time. It is compared with
                         // node timestamps that are set by the same calculation in IndParsingCode,
                         // so both sides use the same clock.
-                        var spantest = DateTime.Now - new DateTime(1970, 1, 1);
-                        long CurrentTimes = (long)spantest.TotalMilliseconds;
+                        var timeSpan = DateTime.Now - new DateTime(1970, 1, 1);
+                        long CurrentTimes = (long)timeSpan.TotalMilliseconds;
                         // Only nodes with a station number above zero are polled.
                         List<Node> Nodes = DeviceItem.SubItems.Where(s => s.StationNo > 0).Cast<Node>().ToList();
                         if (Nodes.Count() > 0)
@@ -1261,8 +1261,8 @@ namespace MIMETIA.Modbus
                 #region 计时器
                 // Timestamps use the same millisecond clock as the selection in OperationRW, so
                 // ReadInterval comparisons stay consistent.
-                var spantest = DateTime.Now - new DateTime(1970, 1, 1);
-                long CurrentTimes = (long)spantest.TotalMilliseconds;
+                var timeSpan = DateTime.Now - new DateTime(1970, 1, 1);
+                long CurrentTimes = (long)timeSpan.TotalMilliseconds;
                 // Node 65501 is the system node of station 1 (65500 + 1). Its timestamp is
                 // refreshed on every decoded reply, whichever station sent it.
                 Node Status = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
