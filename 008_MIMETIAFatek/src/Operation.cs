@@ -1184,9 +1184,8 @@ namespace MIMETIA.Fatek
                 {
                     if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])
                     {
-                        string vss = BitConverter.ToString(data);
                         ArrayList strSendHexData = new ArrayList();
-                        strSendHexData.Add("Return:" + vss);
+                        strSendHexData.Add("Return:" + BitConverter.ToString(data));
                         strSendHexData.Add("Return:" + Encoding.UTF8.GetString(data));
                         Log.GetIns().WriteReadmeLog(strSendHexData, Log.LogType.Local, DeviceItem.Name + DeviceItem.DeviceNo + "Send_Write_BitRegsiter");
                         Log.GetIns().WriteReadmeLog(strSendHexData, Log.LogType.Local, DeviceItem.Name + DeviceItem.DeviceNo + "Send_Read");
@@ -1304,9 +1303,8 @@ namespace MIMETIA.Fatek
 
                     if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])
                     {
-                        string vss = BitConverter.ToString(data);
                         ArrayList strSendHexData = new ArrayList();
-                        strSendHexData.Add("Return:" + vss);
+                        strSendHexData.Add("Return:" + BitConverter.ToString(data));
                         strSendHexData.Add("Return:" + Encoding.UTF8.GetString(data));
                         Log.GetIns().WriteReadmeLog(strSendHexData, Log.LogType.Local, DeviceItem.Name + DeviceItem.DeviceNo + "Send_Read_BitRegsiter");
                         Log.GetIns().WriteReadmeLog(strSendHexData, Log.LogType.Local, DeviceItem.Name + DeviceItem.DeviceNo + "Send_Read");

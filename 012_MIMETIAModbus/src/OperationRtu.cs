@@ -1153,9 +1153,8 @@ namespace MIMETIA.Modbus
                     #region 显示数据
                     if (DeviceItem.OperationFlag.Count() > 1 && DeviceItem.OperationFlag[1])
                     {
-                        string sss = BitConverter.ToString(data);
                         ArrayList Exs = new ArrayList();
-                        Exs.Add("Return:" + sss);
+                        Exs.Add("Return:" + BitConverter.ToString(data));
                         Log.GetIns().WriteReadmeLog(Exs, LogType.操作通信, DeviceItem.Name + DeviceItem.DeviceNo + "Send");
                     }
                     #endregion
