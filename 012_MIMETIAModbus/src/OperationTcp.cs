@@ -436,7 +436,7 @@ namespace MIMETIA.Modbus
                 List<char> boolValue = new List<char>();
                 bool AddressNumberBreak = false;
                 int oldAN = 0;
-                int lastNodeLength = 1;
+                int step = 1;
                 int startAddress, adderNumber;
                 NetCallback<Node> netCallbackUser = new NetCallback<Node>();
                 netCallbackUser.ComCodes = new byte[] { (byte)FCodeEnum.WriteCoil };
@@ -463,7 +463,7 @@ namespace MIMETIA.Modbus
                     {
                         if (boolValue.Count < 1968)
                         {
-                            if (oldAN + lastNodeLength == n.AddressNumber)
+                            if (oldAN + step == n.AddressNumber)
                             {
                                 oldAN = n.AddressNumber;
                                 netCallbackUser.ItemValues.Add(new Node() { Address = n.Address, DataType = n.DataType, AddressNumber = n.AddressNumber, SoftElement = n.SoftElement, NodeId = n.NodeId, Value = ((bool)n.WriteValue) ? 1 : 0, WriteValue = n.WriteValue });
@@ -551,7 +551,7 @@ namespace MIMETIA.Modbus
                 List<byte> boolValue = new List<byte>();
                 bool AddressNumberBreak = false;
                 int oldAN = 0;
-                int lastNodeLength = 1;
+                int step = 1;
                 int startAddress, adderNumber;
                 NetCallback<Node> netCallbackUser = new NetCallback<Node>();
                 netCallbackUser.ComCodes = new byte[] { (byte)FCodeEnum.WriteHoldingRegsiter };
@@ -584,9 +584,9 @@ namespace MIMETIA.Modbus
                             if (formata < formatb)
                                 Array.Reverse(bs);
                             boolValue.AddRange(bs);
-                            // lastNodeLength is the number of registers the last node used. The next
+                            // step is the number of registers the last node used. The next
                             // node must start exactly at oldAN plus that count.
-                            lastNodeLength = 1;
+                            step = 1;
                         }
                         else if (n.DataType == TypeCode.UInt16)
                         {
@@ -598,7 +598,7 @@ namespace MIMETIA.Modbus
                             if (formata < formatb)
                                 Array.Reverse(bs);
                             boolValue.AddRange(bs);
-                            lastNodeLength = 1;
+                            step = 1;
                         }
                         else if (n.DataType == TypeCode.Int32)
                         {
@@ -648,7 +648,7 @@ namespace MIMETIA.Modbus
                                     boolValue.AddRange(a);
                                 }
                             }
-                            lastNodeLength = 2;
+                            step = 2;
                         }
                         else if (n.DataType == TypeCode.UInt32)
                         {
@@ -691,7 +691,7 @@ namespace MIMETIA.Modbus
                                     boolValue.AddRange(a);
                                 }
                             }
-                            lastNodeLength = 2;
+                            step = 2;
                         }
                         else if (n.DataType == TypeCode.Single)
                         {
@@ -737,7 +737,7 @@ namespace MIMETIA.Modbus
                                     boolValue.AddRange(a);
                                 }
                             }
-                            lastNodeLength = 2;
+                            step = 2;
                         }
                     }
                     else
@@ -746,7 +746,7 @@ namespace MIMETIA.Modbus
                         // node added at 118 bytes can therefore bring the block to 122 bytes.
                         if (boolValue.Count < 120)
                         {
-                            if (oldAN + lastNodeLength == n.AddressNumber)
+                            if (oldAN + step == n.AddressNumber)
                             {
                                 oldAN = n.AddressNumber;
 
@@ -764,7 +764,7 @@ namespace MIMETIA.Modbus
                                     if (formata < formatb)
                                         Array.Reverse(bs);
                                     boolValue.AddRange(bs);
-                                    lastNodeLength = 1;
+                                    step = 1;
                                 }
                                 else if (n.DataType == TypeCode.UInt16)
                                 {
@@ -776,7 +776,7 @@ namespace MIMETIA.Modbus
                                     if (formata < formatb)
                                         Array.Reverse(bs);
                                     boolValue.AddRange(bs);
-                                    lastNodeLength = 1;
+                                    step = 1;
                                 }
                                 else if (n.DataType == TypeCode.Int32)
                                 {
@@ -819,7 +819,7 @@ namespace MIMETIA.Modbus
                                             boolValue.AddRange(a);
                                         }
                                     }
-                                    lastNodeLength = 2;
+                                    step = 2;
                                 }
                                 else if (n.DataType == TypeCode.UInt32)
                                 {
@@ -862,7 +862,7 @@ namespace MIMETIA.Modbus
                                             boolValue.AddRange(a);
                                         }
                                     }
-                                    lastNodeLength = 2;
+                                    step = 2;
                                 }
                                 else if (n.DataType == TypeCode.Single)
                                 {
@@ -905,7 +905,7 @@ namespace MIMETIA.Modbus
                                             boolValue.AddRange(a);
                                         }
                                     }
-                                    lastNodeLength = 2;
+                                    step = 2;
                                 }
                             }
                             else
