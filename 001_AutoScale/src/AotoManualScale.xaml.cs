@@ -433,14 +433,14 @@ namespace AutoScale
                         pstd = new ArrayList();
                         pstd.Add("bucketNo：" + bucketNo);
                         Log.GetIns().WriteReadmeLog(pstd, Log.LogType.BarcodeScan, "ScanBarcode");
-                        if ((object)bs != null) bs.QueryBarcode(data);
+                        if (bs != null) bs.QueryBarcode(data);
                     }
 
 
                 }
                 else
                 {
-                    if ((object)bs != null) bs.QueryBarcode(data);
+                    if (bs != null) bs.QueryBarcode(data);
                 }
 
 
@@ -932,7 +932,7 @@ namespace AutoScale
                                         //只有微量称PC没有报警才发送给PLC
                                         if (RealTimeValueMS.MachineAlarm.PCAlarm == false)
                                         {
-                                            if ((object)microScalePCMS != null)
+                                            if (microScalePCMS != null)
                                             {
                                                 BackgroundWorker backgroundWorker1 = new BackgroundWorker();
                                                 backgroundWorker1.DoWork += new DoWorkEventHandler((send1, args1) =>
@@ -948,7 +948,7 @@ namespace AutoScale
                                         if (RealTimeValueMS.MachineAlarm.PCAlarm == true)
                                         {
 
-                                            if ((object)microScalePCMS != null)
+                                            if (microScalePCMS != null)
                                             {
                                                 BackgroundWorker backgroundWorker2 = new BackgroundWorker();
                                                 backgroundWorker2.DoWork += new DoWorkEventHandler((send1, args1) =>
@@ -1055,7 +1055,7 @@ namespace AutoScale
                 switch ((ucFuncButton2.FunctionType)obj)
                 {
                     case ucFuncButton2.FunctionType.AM:
-                        if ((object)microScalePCMS != null)
+                        if (microScalePCMS != null)
                         {
                             microScalePCMS.AutoManualMode();
                         }
@@ -1064,7 +1064,7 @@ namespace AutoScale
                     case ucFuncButton2.FunctionType.RESET:
                         if (MessageBox.Show(Application.Current.FindResource("A0048").ToString() + "?", Application.Current.FindResource("A0049").ToString(), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
-                            if ((object)microScalePCMS != null)
+                            if (microScalePCMS != null)
                             {
                                 microScalePCMS.PCRest();
                             }
@@ -1168,7 +1168,7 @@ namespace AutoScale
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if ((object)microScalePCMS != null)
+            if (microScalePCMS != null)
             {
                 // Closing is refused while the micro scale is not idle. A confirmed close ends the
                 // process with Environment.Exit right after the scale control unloads.
@@ -1206,7 +1206,7 @@ namespace AutoScale
                 case "F8":
                     // F8 manual barcode entry works only when the general scan control was
                     // created.
-                    if ((object)bs != null)
+                    if (bs != null)
                     {
                         ManualBarcode mb = new ManualBarcode();
                         mb.manualBarcodeComplete += new ManualBarcode.ManualBarcodeComplete(bs.QueryBarcode);
