@@ -182,7 +182,7 @@ namespace AutoScale
                 LineNo.Text = "#" + Mtd.MachineID;
                 // This clock loop runs for the life of the process with no exit condition. It
                 // marshals each update onto the UI thread once a second.
-                var tSecond = new Task((Action)(() =>
+                var tSecond = new Task(() =>
                 {
                     while (true)
                     {
@@ -194,7 +194,7 @@ namespace AutoScale
                         }));
                         Thread.Sleep(1000);
                     }
-                }));
+                });
                 tSecond.Start();
 
                 #region 工单排程 绑定数据
@@ -205,18 +205,18 @@ namespace AutoScale
                     WorkOrderSechdule_Refresh();
                 };
                 //Window加载更新初始排程
-                Task t = new Task((Action)(() =>
+                Task t = new Task(() =>
                 {
                     if (Mtd.DatabaseConnectionOK == false)
                     {
-                        Application.Current.Dispatcher.Invoke(new Action((Action)(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             new WMsgBox("ERROR", "Database connection failure").ShowDialog();
-                        })));
+                        }));
                     }
                     else
                         WorkOrderSechdule_Refresh();
-                }));
+                });
                 t.Start();
                 #endregion
 
@@ -276,14 +276,14 @@ namespace AutoScale
 
                     // When a MES is present, the schedule is also reloaded every 15 seconds on top
                     // of the event-driven refreshes.
-                    Task tMES = new Task((Action)(() =>
+                    Task tMES = new Task(() =>
                     {
                         while (true)
                         {
                             Thread.Sleep(15000);
                             WorkOrderSechdule_Refresh();
                         }
-                    }));
+                    });
                     tMES.Start();
                 }
 
@@ -911,7 +911,7 @@ namespace AutoScale
                                             if (ms != null)
                                             {
                                                 BackgroundWorker bw1 = new BackgroundWorker();
-                                                bw1.DoWork += ((DoWorkEventHandler)((send1, args1) => { ms.PCAlarmON(); }));
+                                                bw1.DoWork += (send1, args1) => { ms.PCAlarmON(); };
                                                 bw1.RunWorkerAsync();
                                             }
                                         }
@@ -923,7 +923,7 @@ namespace AutoScale
                                             if (ms != null)
                                             {
                                                 BackgroundWorker bw1 = new BackgroundWorker();
-                                                bw1.DoWork += ((DoWorkEventHandler)((send1, args1) => { ms.PCAlarmOFF(); }));
+                                                bw1.DoWork += (send1, args1) => { ms.PCAlarmOFF(); };
                                                 bw1.RunWorkerAsync();
                                             }
                                         }
@@ -1543,7 +1543,7 @@ namespace AutoScale
                 mal.Top = l.Y;
                 mal.Height = Convert.ToInt32(Grid1.ActualHeight) + Convert.ToInt32(Grid2.ActualHeight) + 10;
                 mal.Width = Convert.ToInt32(Grid1.ActualWidth);
-                Task t = new Task((Action)(() =>
+                Task t = new Task(() =>
                 {
 
                     // While the alarm window is open, the important alarms are pushed to it every
@@ -1560,7 +1560,7 @@ namespace AutoScale
                             Log.GetIns().WriteErrorLog(ex, Log.LogType.未知类型日志);
                         }
                     }
-                }));
+                });
                 t.Start();
                 mal.ShowDialog();
             }
