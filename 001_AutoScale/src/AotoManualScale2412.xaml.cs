@@ -81,7 +81,7 @@ namespace AutoScale
                     ucBucket2 ucb = new ucBucket2();
                     int num = (i + 1) * 2 - 1;
                     ucb.Bucket_No = num.ToString();
-                    ucb.TbStyle = (UserControlStyles)((num + 1 == Common.Mtd.MachineType) ? 2 : 7);
+                    ucb.TbStyle = num + 1 == Common.Mtd.MachineType ? UserControlStyles.RightUpCorner : UserControlStyles.UpSide;
                     ucb.SetBinding(ucBucket2.xBucketLockStatus, new Binding(string.Format("BucketLocking_NO{0}", num)));
                     ucb.SetBinding(ucBucket2.xMeteringValue, new Binding(string.Format("NO_Metering_{0}", num)));
                     ucb.SetBinding(ucBucket2.xBucketQtyValue, new Binding(string.Format("NO_BucketQty_{0}", num)));
@@ -94,7 +94,7 @@ namespace AutoScale
                     ucBucket2 ucb = new ucBucket2();
                     int num = (j + 1) * 2;
                     ucb.Bucket_No = num.ToString();
-                    ucb.TbStyle = (UserControlStyles)(num == Common.Mtd.MachineType ? 1 : 8);
+                    ucb.TbStyle = num == Common.Mtd.MachineType ? UserControlStyles.RightDownCorner : UserControlStyles.DownSide;
                     ucb.SetBinding(ucBucket2.xBucketLockStatus, new Binding(string.Format("BucketLocking_NO{0}", num)));
                     ucb.SetBinding(ucBucket2.xMeteringValue, new Binding(string.Format("NO_Metering_{0}", num)));
                     ucb.SetBinding(ucBucket2.xBucketQtyValue, new Binding(string.Format("NO_BucketQty_{0}", num)));
@@ -117,7 +117,7 @@ namespace AutoScale
                 {
                     ucRealTimeWeighing ucrtw = new ucRealTimeWeighing();
                     int num = k + 1;
-                    ucrtw.TbStyle = (UserControlStyles)((num == RealTimeGrid.ColumnDefinitions.Count) ? 6 : 0);
+                    ucrtw.TbStyle = num == RealTimeGrid.ColumnDefinitions.Count ? UserControlStyles.RightSide : UserControlStyles.NoCorner;
                     ucrtw.SetBinding(ucRealTimeWeighing.xRealTimeValue, new Binding(string.Format("NO_{0}", num)));
                     ucrtw.SetBinding(ucRealTimeWeighing.xTargetValue, new Binding(string.Format("NO_SetWeight_{0}", num)));
                     ucrtw.SetBinding(ucRealTimeWeighing.xAlarmValue, new Binding(string.Format("Alarm_NO_{0}", num)));
@@ -128,7 +128,7 @@ namespace AutoScale
                 {
                     ucWorkingOrder ucwo = new ucWorkingOrder();
                     int num = l + 1;
-                    ucwo.TbStyle = (UserControlStyles)((num == QueueGrid.ColumnDefinitions.Count) ? 6 : 0);
+                    ucwo.TbStyle = num == QueueGrid.ColumnDefinitions.Count ? UserControlStyles.RightSide : UserControlStyles.NoCorner;
                     QueueGrid.Children.Add(ucwo);
                     Grid.SetColumn(ucwo, l);
                 }
