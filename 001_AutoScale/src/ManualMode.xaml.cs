@@ -964,9 +964,9 @@ namespace AutoScale
                             });
                         }
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 手动模式 下载配方【设定值】 " + di.IO_Address + "  值" + value48 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 手动模式 下载配方【设定值】 " + di.IO_Address + "  值" + value48 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadSetValue.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -989,9 +989,9 @@ namespace AutoScale
                         }
 
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 下载配方【二段速】 " + di.IO_Address + "  值" + value50 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 下载配方【二段速】 " + di.IO_Address + "  值" + value50 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadSpeed2.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -1014,9 +1014,9 @@ namespace AutoScale
                             });
                         }
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 下载配方【三段速】 " + di.IO_Address + "  值" + value54 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 下载配方【三段速】 " + di.IO_Address + "  值" + value54 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadSpeed3.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -1038,9 +1038,9 @@ namespace AutoScale
                             });
                         }
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 下载配方【寸动】 " + di.IO_Address + "  值" + value60 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 下载配方【寸动】 " + di.IO_Address + "  值" + value60 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadInch.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -1062,9 +1062,9 @@ namespace AutoScale
                             });
                         }
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 下载配方【落差】 " + di.IO_Address + "  值" + value62 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 下载配方【落差】 " + di.IO_Address + "  值" + value62 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadDrop.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -1086,9 +1086,9 @@ namespace AutoScale
                             });
                         }
                         ik++;
-                        ArrayList lllll = new ArrayList();
-                        lllll.Add(StationName + " 下载配方【超差】 " + di.IO_Address + "  值" + value66 + "   Send");
-                        Common.Log.GetIns().WriteReadmeLog(lllll);
+                        ArrayList arrLog = new ArrayList();
+                        arrLog.Add(StationName + " 下载配方【超差】 " + di.IO_Address + "  值" + value66 + "   Send");
+                        Common.Log.GetIns().WriteReadmeLog(arrLog);
                     }
                     FpDownLoadOverproof.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, sI48);
 
@@ -1366,8 +1366,8 @@ namespace AutoScale
                 // four-digit hex word.
                 string[] Value = { int.Parse(sTankNo).ToString() };
                 #region
-                Device ddd = gg.listDevices.Where(t => t.Title == "BucketNo").FirstOrDefault();
-                FpDownLoadBucketNo.WriteSeriesData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteSeries, ddd.IO_Address, Value.Select(v => Common.Function.GetIns().Convert10To16(int.Parse(v), 4)).ToArray());
+                Device bucketNoDevice = gg.listDevices.Where(t => t.Title == "BucketNo").FirstOrDefault();
+                FpDownLoadBucketNo.WriteSeriesData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteSeries, bucketNoDevice.IO_Address, Value.Select(v => Common.Function.GetIns().Convert10To16(int.Parse(v), 4)).ToArray());
                 #endregion
 
                 Task task1 = new Task(() =>
@@ -2780,8 +2780,8 @@ namespace AutoScale
             {
                 isScaleCheckON = false;
 
-                Device ddddd = gg.listDevices.Where(t => t.Title == "ScaleCheckRun").FirstOrDefault();
-                FpScaleCheckON.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, new string[,] { { ddddd.IO_Address, "1" } });
+                Device scaleCheckRun = gg.listDevices.Where(t => t.Title == "ScaleCheckRun").FirstOrDefault();
+                FpScaleCheckON.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, new string[,] { { scaleCheckRun.IO_Address, "1" } });
 
                 Task task1 = new Task(() =>
                 {
@@ -2856,8 +2856,8 @@ namespace AutoScale
             {
                 isScaleCheckOFF = false;
 
-                Device ddddd = gg.listDevices.Where(t => t.Title == "ScaleCheckRun").FirstOrDefault();
-                FpScaleCheckOFF.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, new string[,] { { ddddd.IO_Address, "0" } });
+                Device scaleCheckRun = gg.listDevices.Where(t => t.Title == "ScaleCheckRun").FirstOrDefault();
+                FpScaleCheckOFF.WriteMixedData(ds.IP, int.Parse(ds.Port), ds.StationNo, DeviceService.CommandCode.WriteMixData, new string[,] { { scaleCheckRun.IO_Address, "0" } });
 
                 Task task1 = new Task(() =>
                 {
