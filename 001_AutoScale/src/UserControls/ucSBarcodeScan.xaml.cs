@@ -216,8 +216,8 @@ namespace AutoScale.UserControls
             try
             {
                 B_MainForm bll = new B_MainForm();
-                int iii = bll.IsValidBarcode(data);
-                WriteScanData(iii);
+                int bucketNo = bll.IsValidBarcode(data);
+                WriteScanData(bucketNo);
                 MaterialBarcodeModel barcodeModel = new MaterialBarcodeModel();
                 barcodeModel.Barcode = data;//设定物料对应条码
                 barcodeModel.op1 = UserAuthority.Common.Mtd.UserName;
@@ -254,11 +254,11 @@ namespace AutoScale.UserControls
             try
             {
                 B_MainForm bll = new B_MainForm();
-                int iii = bll.IsValidBarcode(data);
-                switch (iii)
+                int bucketNo = bll.IsValidBarcode(data);
+                switch (bucketNo)
                 {
                     case 91:
-                        WriteScanData(iii);
+                        WriteScanData(bucketNo);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             new WMsgBox("ALARM", "91: " + Application.Current.FindResource("A0011").ToString(), true).ShowDialog();
@@ -268,7 +268,7 @@ namespace AutoScale.UserControls
                         am.AlarmMsg = "A0011";
                         break;
                     case 92:
-                        WriteScanData(iii);
+                        WriteScanData(bucketNo);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             new WMsgBox("ALARM", "92: " + Application.Current.FindResource("A0012").ToString(), true).ShowDialog();
@@ -277,7 +277,7 @@ namespace AutoScale.UserControls
                         am.AlarmMsg = "A0012";
                         break;
                     case 93:
-                        WriteScanData(iii);
+                        WriteScanData(bucketNo);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             new WMsgBox("ALARM", "93: " + Application.Current.FindResource("A0013").ToString(), true).ShowDialog();
@@ -286,7 +286,7 @@ namespace AutoScale.UserControls
                         am.AlarmMsg = "A0013";
                         break;
                     case 94:
-                        WriteScanData(iii);
+                        WriteScanData(bucketNo);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             new WMsgBox("ALARM", "94: " + Application.Current.FindResource("A0014").ToString(), true).ShowDialog();
@@ -307,7 +307,7 @@ namespace AutoScale.UserControls
                         }
                         else if (OpenedBucketQty == 1)
                         {
-                            if (iii != OpenedBucketNo)
+                            if (bucketNo != OpenedBucketNo)
                             {
                                 WriteScanData((int)95);
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -322,7 +322,7 @@ namespace AutoScale.UserControls
                             {
                                 // Accepted only when exactly one bin is open and it matches the
                                 // bin returned for the barcode.
-                                WriteScanData(iii);
+                                WriteScanData(bucketNo);
                                 MaterialBarcodeModel barcodeModel = new MaterialBarcodeModel();
                                 barcodeModel.Barcode = data;//设定物料对应条码
                                 barcodeModel.op1 = UserAuthority.Common.Mtd.UserName;
@@ -342,7 +342,7 @@ namespace AutoScale.UserControls
                         {
                             // With no bin open, the bin number is signalled to the controller
                             // without recording the barcode.
-                            WriteScanData(iii);
+                            WriteScanData(bucketNo);
                         }
                         break;
                 }
