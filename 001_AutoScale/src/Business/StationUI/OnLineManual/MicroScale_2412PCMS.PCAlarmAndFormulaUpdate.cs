@@ -110,7 +110,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             this.isPCAlarmON = true;
             this.arrLog = new ArrayList();
             this.arrLog.Add("PCAlarm ON");
-            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE, new string[0]);
+            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE);
         }
         public void PCAlarmOFF()
         {
@@ -180,7 +180,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             this.isPCAlarmOFF = true;
             this.arrLog = new ArrayList();
             this.arrLog.Add("PCAlarm OFF");
-            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE, new string[0]);
+            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE);
         }
         private void UpdateRestWorkOrderNo()
         {
@@ -247,7 +247,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     }
                     catch (Exception ex)
                     {
-                        Log.GetIns().WriteErrorLog(ex, Log.LogType.FATAL, new string[0]);
+                        Log.GetIns().WriteErrorLog(ex, Log.LogType.FATAL);
                     }
                 }
             }
@@ -270,7 +270,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     // rather than hex.
                     this.arrLog.Add(this.StationName + " 防呆 " + item + " " + global::Common.Function.GetIns().Convert16To10(pointValue[item]));
                 }
-                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
             }
             catch (Exception ex)
             {
@@ -370,7 +370,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             this.FpFormulaUptSpeed2.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -382,7 +382,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             this.FpFormulaUptSpeed3.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -391,10 +391,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             break;
                         case "Inch":
                             values = scaleEnd.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Inch * multiple).ToString()).ToArray();
-                            this.FpFormulaUptInch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, ((IEnumerable<string>)values).Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray<string>());
+                            this.FpFormulaUptInch.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -403,10 +403,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             break;
                         case "Drop":
                             values = scaleEnd.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Drop * multiple).ToString()).ToArray();
-                            this.FpFormulaUptDrop.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, ((IEnumerable<string>)values).Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray<string>());
+                            this.FpFormulaUptDrop.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -415,10 +415,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             break;
                         case "Overproof":
                             values = scaleEnd.listFormulaModels.Select(scaleEndFM => Math.Floor(scaleEndFM.Overproof * multiple).ToString()).ToArray();
-                            this.FpFormulaUptOverproof.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, ((IEnumerable<string>)values).Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray<string>());
+                            this.FpFormulaUptOverproof.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 8)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -448,7 +448,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                             this.FpFormulaScaleFlag.WriteSeriesData(deviceService.IP, int.Parse(deviceService.Port), deviceService.StationNo, CommandCode.RW, device.IO_Address, values.Select(v => global::Common.Function.GetIns().Convert10To16(int.Parse(v), 4)).ToArray());
                             this.arrLog = new ArrayList();
                             this.arrLog.Add(this.StationName + "  " + device.IO_Address + " 长度" + device.Length + "    " + values.Length + "  值" + string.Join(",", values) + "   Send");
-                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                            Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                             this.listUptFormulas.Add(new WeighingModel
                             {
                                 IO_Address = device.IO_Address,
@@ -509,7 +509,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     this.arrLog.Add(this.StationName + "  " + item + " " + pointValue[item]);
                 }
-                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC, new string[0]);
+                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.PLC);
                 // The completed write is matched to its pending entry by checking whether the
                 // first returned key contains the entry's IO_Address. If one address is a
                 // substring of another, the wrong entry can be marked. If nothing matches, no
@@ -531,7 +531,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     this.isFormulaUpt = true;
                     this.arrLog.Add("配方更新点位写入完成 ");
-                    Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE, new string[0]);
+                    Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE);
                     // The handshake is started from the write-complete callback, so it runs on
                     // whatever thread raised that event.
                     this.FormulaUptRun();
@@ -552,7 +552,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 {
                     this.arrLog = new ArrayList();
                     this.arrLog.Add("配方修改交握发起");
-                    Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE, new string[0]);
+                    Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE);
                     this.MNFormulaUpt.DeviceAction();
                 }
             }
@@ -567,7 +567,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 this.arrLog = new ArrayList();
                 this.arrLog.Add("配方修改交握完成");
-                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE, new string[0]);
+                Log.GetIns().WriteReadmeLog(this.arrLog, Log.LogType.IECHANGE);
                 // Pending flags are cleared on every schedule entry, not only the work order just
                 // updated. ToList copies the entries, so the queue is not iterated while this
                 // runs.
