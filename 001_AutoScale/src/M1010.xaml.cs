@@ -1018,7 +1018,7 @@ namespace AutoScale
             if (ms != null)
             {
                 // Any machine state other than 0, meaning stopped, blocks closing the window.
-                if ((int)ms.MState != 0)//非停止状态
+                if (ms.MState != StateMachine.IDLE)//非停止状态
                 {
                     MessageBox.Show(Application.Current.FindResource("A0050").ToString());
                     e.Cancel = true;
