@@ -498,7 +498,7 @@ namespace AutoScale
                         dv.RowFilter = "BucketNo='" + ucBucket.Bucket_No.ToString() + "'";
                         if (dv.Count > 0)
                         {
-                            ucBucket.Bucket_PN = Common.Mtd.ShowPartName ? (dv[0]["PartName"] as object != DBNull.Value ? dv[0]["PartName"].ToString() : "") : dv[0]["PartNo"].ToString();
+                            ucBucket.Bucket_PN = Common.Mtd.ShowPartName ? (dv[0]["PartName"] != DBNull.Value ? dv[0]["PartName"].ToString() : "") : dv[0]["PartNo"].ToString();
                             ucBucket.Bucket_Img = dv[0]["IOValue"].ToString();
                             ucBucket.BindData();
                         }
@@ -509,7 +509,7 @@ namespace AutoScale
                         dv.RowFilter = "BucketNo='" + ucBucket.Bucket_No.ToString() + "'";
                         if (dv.Count > 0)
                         {
-                            ucBucket.Bucket_PN = Common.Mtd.ShowPartName ? (dv[0]["PartName"] as object != DBNull.Value ? dv[0]["PartName"].ToString() : "") : dv[0]["PartNo"].ToString();
+                            ucBucket.Bucket_PN = Common.Mtd.ShowPartName ? (dv[0]["PartName"] != DBNull.Value ? dv[0]["PartName"].ToString() : "") : dv[0]["PartNo"].ToString();
                             ucBucket.Bucket_Img = dv[0]["IOValue"].ToString();
                             ucBucket.BindData();
                         }
@@ -569,7 +569,7 @@ namespace AutoScale
 
                         if (Common.Mtd.ShowFormulaName)
                         {
-                            _ucWoSchedule.C3Text = woSechduleTable.Rows[i]["FormulaName"] as object != DBNull.Value ? woSechduleTable.Rows[i]["FormulaName"].ToString() : string.Empty;
+                            _ucWoSchedule.C3Text = woSechduleTable.Rows[i]["FormulaName"] != DBNull.Value ? woSechduleTable.Rows[i]["FormulaName"].ToString() : string.Empty;
                         }
                         else
                         {

@@ -299,7 +299,7 @@ namespace AutoScale.UserControls
                         // written to the alarm log.
                         if (OpenedBucketQty > 1)
                         {
-                            WriteScanData((int)96);
+                            WriteScanData(96);
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 new WMsgBox("ALARM", "96:" + Application.Current.FindResource("A0016").ToString(), true).ShowDialog();
@@ -309,7 +309,7 @@ namespace AutoScale.UserControls
                         {
                             if (bucketNo != OpenedBucketNo)
                             {
-                                WriteScanData((int)95);
+                                WriteScanData(95);
                                 Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
                                     new WMsgBox("ALARM", "95: " + Application.Current.FindResource("A0015").ToString(), true).ShowDialog();
