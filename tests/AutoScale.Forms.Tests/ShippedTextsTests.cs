@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AutoScale.Forms.Tests
 {
-    // The texts and rows a new AWS_V5 (001_AutoScale/Database/AWS_V5.sql) and the build ship, read as the forms read them.
+    // The texts and rows a new AWS_V5 (AutoScale/Database/AWS_V5.sql) and the build ship, read as the forms read them.
     public class ShippedTextsTests
     {
         [Fact]

@@ -15,7 +15,7 @@ namespace AutoScale.UI.Tests
     /// </summary>
     public class LanguageFilesTests
     {
-        static readonly string App = Path.Combine(Root(), "001_AutoScale");
+        static readonly string App = Path.Combine(Root(), "AutoScale");
 
         static string Root()
         {

@@ -9,7 +9,7 @@ using Xunit;
 namespace DBDataClear.Tests
 {
     // Needs the SQL Server stand-in on 127.0.0.1:1433 with AWS_V5 and LineInventory made from
-    // 001_AutoScale/Database/*.sql (.ci/run starts it).
+    // AutoScale/Database/*.sql (.ci/run starts it).
     public class DBDataClearServerTests
     {
         const string Server = "127.0.0.1";
