@@ -245,7 +245,9 @@ namespace MIMETIA.Interface.NetWork
                             _AutoResetEvent.Reset();
                             tcpClient.resultData = null;
                             tcpClient.data = null;
-                            networkStream.Write(data, 0, data.Length);
+                            // The socket reports Connected before the connect callback has set
+                            // networkStream, so the stream is taken from the client itself.
+                            tcpClient.TcpClient.GetStream().Write(data, 0, data.Length);
                             if (netServer.IsLog)
                             {
                                 ArrayList ArrayList_RecMessage = new ArrayList();
