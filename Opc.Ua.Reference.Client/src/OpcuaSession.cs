@@ -401,8 +401,11 @@ namespace Opc.Ua.Reference.Client
             InternalDisconnect();
 
             EndpointDescription endpointDescription = Opc.Ua.Client.CoreClientUtils.SelectEndpoint(serverUrl, useSecurity, DiscoverTimeout);
-            endpointDescription.SecurityMode = Opc.Ua.MessageSecurityMode.None;
-            endpointDescription.SecurityPolicyUri = "http://opcfoundation.org/UA/SecurityPolicy#None";
+            if (!useSecurity)
+            {
+                endpointDescription.SecurityMode = Opc.Ua.MessageSecurityMode.None;
+                endpointDescription.SecurityPolicyUri = "http://opcfoundation.org/UA/SecurityPolicy#None";
+            }
 
             EndpointConfiguration endpointConfiguration = EndpointConfiguration.Create(opcuaConfig.config);
             ConfiguredEndpoint endpoint = new ConfiguredEndpoint(null, endpointDescription, endpointConfiguration);
