@@ -60,6 +60,34 @@ namespace MIMETIA.Interface.Tests
         }
 
         [Fact]
+        public void ReconnectingClientConnectsToTheServersPortAndReturnsTheReply()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task.Run(() =>
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    var buf = new byte[16];
+                    int n = s.Read(buf, 0, buf.Length);
+                    s.Write(new byte[] { 0xAA, (byte)n, buf[0] }, 0, 3);
+                    Thread.Sleep(500);
+                }
+            });
+            var client = new SynNetTCPClientSEx<int>(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
+            client.ConnectServer();
+            for (int i = 0; i < 100 && !(client.tcpClient?.TcpClient?.Connected ?? false); i++) Thread.Sleep(20);
+            Thread.Sleep(100);
+            var reply = client.Send(new byte[] { 0x05, 0x06 });
+            Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
+            Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
+            client.Dispose();
+            listener.Stop();
+        }
+
+        [Fact]
         public void SendWithNothingListeningReportsError()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);

@@ -22,8 +22,7 @@ namespace MIMETIA.Interface.NetWork
         #endregion
         private byte[] EndReceives { get; set; }
         /// <summary>
-        /// This value is used as the remote port in ConnectServer, and ReConnect adds 1 to it on
-        /// every retry. Once it reaches 60000 it wraps back to 10000.
+        /// ReConnect adds 1 to it on every retry. Once it reaches 60000 it wraps back to 10000.
         /// </summary>
         protected int ExecuteCount
         {
@@ -87,7 +86,7 @@ namespace MIMETIA.Interface.NetWork
                 if (!tcpClient.TcpClient.Connected)
                 {
                     IsConnect = true;
-                    tcpClient.TcpClient.BeginConnect(netServer.RemoteIP, ExecuteCount, new AsyncCallback(Lianjie), tcpClient);
+                    tcpClient.TcpClient.BeginConnect(netServer.RemoteIP, netServer.RemotePort, new AsyncCallback(Lianjie), tcpClient);
                 }
             }
             catch (Exception ex)
