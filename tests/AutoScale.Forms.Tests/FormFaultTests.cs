@@ -113,6 +113,27 @@ namespace AutoScale.Forms.Tests
         }
 
         [Fact]
+        public void M004_A_formula_listed_first_shows_its_entries_when_a_B_formula_is_added_or_relinked()
+        {
+            // "0A" sorts before the other A formulas, so the first one listed (selected on open) has one entry.
+            string code = "0A" + Ui.Tag(), guid = Guid.NewGuid().ToString();
+            Ui.Exec("INSERT INTO t_BAS_Formula (GUID, FormulaCode, FormulaName, FormulaGroupNo, FormulaVersion, Authority, IsVerify) VALUES (@p0, @p1, @p1, 'G', '1', 'A', 1)", guid, code);
+            Ui.Exec("INSERT INTO t_BAS_FormulaEntry (GUID, ChannelNo, BucketNo, MaterialNo, MaterialWeight, MachineCode, Speed2, Speed3, Inching, DropDiff, Tolerance) " +
+                "VALUES (@p0, 1, 'NO.01', @p1, 100, 1, 0.2, 0.1, 0.01, 0.005, 0.002)", guid, "P" + code);
+            Ui.Run(() =>
+            {
+                foreach (var pair in new[] { Tuple.Create<Form, string>(new frm_FormulaAChange(new FormulaModel { FormulaCode = "B" + code }), "cmbNFormulaCodeA"), Tuple.Create<Form, string>(new frm_FormulaAdd_B(""), "cbFormulaA") })
+                {
+                    var frm = Ui.Open(pair.Item1);
+                    string first = Convert.ToString(Ui.Find<ComboBox>(frm, pair.Item2).SelectedValue);
+                    Assert.StartsWith("0A", first);
+                    Assert.Equal(new[] { "P" + first }, Ui.Find<DataGridView>(frm, "dgvFormulaEntry").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells["MaterialNo"].Value)));
+                    frm.Close();
+                }
+            });
+        }
+
+        [Fact]
         public void M008_quantity_typed_then_saved_is_booked_and_a_negative_one_refused()
         {
             string bucket = "B" + Ui.Tag();

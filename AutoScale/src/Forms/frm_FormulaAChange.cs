@@ -23,9 +23,9 @@ namespace AutoScale.Forms
                 this.txtFormulaCodeA.Text = _fm.FormulaCodeA;
 
                 BLL.Forms.B_Formula _bf = new BLL.Forms.B_Formula();
-                this.cmbNFormulaCodeA.DataSource = _bf.GetFormulaCodeA();
                 this.cmbNFormulaCodeA.ValueMember = "FormulaCode";
                 this.cmbNFormulaCodeA.DisplayMember = "FormulaCode";
+                this.cmbNFormulaCodeA.DataSource = _bf.GetFormulaCodeA();
             }
             catch (Exception ex)
             {

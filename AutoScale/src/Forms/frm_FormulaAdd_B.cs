@@ -52,9 +52,9 @@ namespace AutoScale.Forms
 
         public void BindFormulaA()
         {
-            cbFormulaA.DataSource = bf.GetFormulaCodeA();
             cbFormulaA.ValueMember = "FormulaCode";
             cbFormulaA.DisplayMember = "FormulaName";
+            cbFormulaA.DataSource = bf.GetFormulaCodeA();
         }
 
         private void cbFormulaA_SelectedIndexChanged(object sender, EventArgs e)
