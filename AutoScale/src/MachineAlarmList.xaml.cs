@@ -108,9 +108,9 @@ namespace AutoScale
                     SystemClass.RealTimeValue.AlarmLists.Clear();
                     foreach (var item in ct.Alarm.ImportantAlarm.Keys)
                     {
-                        // Unlike OpcBindAlarmList, no space is added after FixedText, so the fixed
-                        // and translated texts are joined directly.
-                        string alarmText = ct.Alarm.ImportantAlarm[item].FixedText == null ? "" : ct.Alarm.ImportantAlarm[item].FixedText ?? "";
+                        // As in OpcBindAlarmList, a space separates FixedText from the translated
+                        // text.
+                        string alarmText = ct.Alarm.ImportantAlarm[item].FixedText == null ? "" : ct.Alarm.ImportantAlarm[item].FixedText + " ";
                         alarmText += ct.Alarm.ImportantAlarm[item].LanguageCode == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarm[item].LanguageCode) == null ? "" : Application.Current.TryFindResource(ct.Alarm.ImportantAlarm[item].LanguageCode).ToString();
                         ErrorListNotify error = new ErrorListNotify();
                         error.NO = new B_WordBank().GetWordCodeByLanguageText(alarmText.Trim());
