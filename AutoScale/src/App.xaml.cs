@@ -242,8 +242,8 @@ namespace AutoScale
                         if (serviceController1.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                         {
                             serviceController1.Start();
-                            // The loop has no timeout; if the service never reaches Running,
-                            // startup blocks here on the UI thread because of Wait.
+                            // The wait is bounded at 30 s, as in B_AppConfig.SQLServerStart; a
+                            // service that has not reached Running by then stops startup.
                             System.Threading.Tasks.Task task = new System.Threading.Tasks.Task(() =>
                             {
                                 while (serviceController1.Status != System.ServiceProcess.ServiceControllerStatus.Running)
@@ -253,7 +253,12 @@ namespace AutoScale
                                 }
                             });
                             task.Start();
-                            task.Wait();
+                            if (!task.Wait(TimeSpan.FromSeconds(30)))
+                            {
+                                MessageBox.Show("Database service did not start. Please contact your system administrator.");
+                                Environment.Exit(0);
+                                return;
+                            }
                             task.Dispose();
                         }
                         
