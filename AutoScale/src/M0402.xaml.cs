@@ -696,14 +696,14 @@ namespace AutoScale
     {
         switch ((e.Command as System.Windows.Input.RoutedUICommand).Text)
         {
-            // F8 opens the manual barcode window only when bs is set; the scanned barcode is
-            // passed to bs.QueryBarcode.
+            // F8 opens the manual barcode window only when bs2 is set; the typed barcode is
+            // passed to bs2.QueryBarcode.
             case "F8":
                 //掃碼視窗
-                if (bs != null)
+                if (bs2 != null)
                 {
                     ManualBarcode ubs = new ManualBarcode();
-                    ubs.manualBarcodeComplete += bs.QueryBarcode;
+                    ubs.manualBarcodeComplete += bs2.QueryBarcode;
                     ubs.ShowDialog();
                 }
                 break;

@@ -96,7 +96,7 @@ namespace AutoScale.UserControls
             }
         }
 
-        private void QueryBarcode(string data)
+        public void QueryBarcode(string data)
         {
             AlarmModel alarmModel = new AlarmModel();
             alarmModel.AlarmNote = data;
