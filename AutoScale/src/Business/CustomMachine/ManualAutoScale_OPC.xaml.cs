@@ -377,8 +377,7 @@ namespace AutoScale.Business.CustomMachine
             try
             {
                 // Once confirmed, the template is paused, metering is stopped, the current order
-                // is disposed, and an empty work order number is written with state 1 before the
-                // list is refreshed.
+                // is written back with state 1 and then disposed, and the list is refreshed.
                 if (MessageBox.Show(Application.Current.FindResource("A0048").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     CustomTemplate tm = (CustomTemplate)PLCStateGrid.Children[0];
@@ -386,8 +385,8 @@ namespace AutoScale.Business.CustomMachine
                     {
                         tm.MState = SystemEnum.RunningState.暂停;
                         tm.CurrentWorkOrder.Metering = false;
+                        UpdateWorkOrderState(tm.CurrentWorkOrder.WorkOrderNo, 1);
                         tm.CurrentWorkOrder.Dispose();
-                        UpdateWorkOrderState("", 1);
                     }
                 }
             }
