@@ -29,17 +29,15 @@ namespace AutoScale.Business.StationUI
     public partial class MicroScale : UserControl
     {
         /// <summary>
-        /// Logs the click, then resets first; the operation log below is written whether or not the
-        /// PLC has confirmed the reset.
+        /// Logs the click and the work orders in hand, then resets. The confirmation clears the
+        /// current work order and rebuilds the queue, so the operation log is built before the reset
+        /// is sent; it is written whether or not the PLC confirms the reset.
         /// </summary>
         public void PCRest()
         {
             arrLog = new ArrayList();
             arrLog.Add("PC 点击 复归信号");
             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Action);
-            // SystemReset blocks for up to 15 s waiting for confirmation, so the log entries are
-            // written only after that wait.
-            SystemReset();//执行复归
             try
             {
                 // Work orders and batches are recorded only while the software has a current work
@@ -109,6 +107,8 @@ namespace AutoScale.Business.StationUI
             {
                 Log.GetIns().WriteErrorLog(err, Log.LogType.GUI);
             }
+            // SystemReset blocks for up to 15 s waiting for confirmation.
+            SystemReset();//执行复归
         }
         /// <summary>
         /// 初始化过程

@@ -39,8 +39,9 @@ namespace AutoScale.Business.StationUI
             arrLog = new ArrayList();
             arrLog.Add("PC 点击 复归信号");
             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.数值工号回路动作);
-            SystemReset();
 
+            // The work orders are logged before the reset is sent: its confirmation rebuilds the
+            // queue.
             try
             {
                 // ElementAt(Count-1) throws when the queue is empty. The catch logs it and no
@@ -105,6 +106,7 @@ namespace AutoScale.Business.StationUI
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.错误日志);
             }
+            SystemReset();
         }
 
         /// <summary>

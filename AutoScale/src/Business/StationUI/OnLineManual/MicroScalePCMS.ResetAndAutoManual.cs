@@ -68,15 +68,13 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 arrLog.Add("PC 点击 复归信号");
                 Log.GetIns().WriteReadmeLog(arrLog, LogType.NoticeSCADA_RunOrStop);
 
-                // SystemReset blocks until the controller confirms, or for 3 s before it hands off
-                // a retry. The log below is written only after that.
-                SystemReset();
-
+                // The work orders are logged before the reset is sent: its confirmation clears the
+                // current work order and rebuilds the queue.
                 #region 记录日志
                 try
                 {
-                    // Without a current work order, nothing goes to the operation log, even though
-                    // the reset has already been sent.
+                    // Without a current work order, nothing goes to the operation log; the reset is
+                    // still sent.
                     if (!string.IsNullOrEmpty(RealTimeValue.CurrentWorkOrderNo))
                     {
                         List<OperationLog> listOperationLogs = new List<OperationLog>();
@@ -146,6 +144,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     Log.GetIns().WriteErrorLog(ex, LogType.EXCEPTION);
                 }
                 #endregion
+
+                // SystemReset blocks until the controller confirms, or for 3 s before it hands off
+                // a retry.
+                SystemReset();
             }
         }
         /// <summary>

@@ -41,8 +41,9 @@ namespace AutoScale.Business.StationUI.OnLineManual
             arrLog = new ArrayList();
             arrLog.Add($"PC 点击 复归信号");
             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Manual);  //记录LOG 
-            SystemReset();
 
+            // The work orders are logged before the reset is sent: its confirmation rebuilds the
+            // queue.
             try
             {
                 // Only the last queued entry decides whether work-order logging runs. On an empty
@@ -112,6 +113,7 @@ namespace AutoScale.Business.StationUI.OnLineManual
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
             }
+            SystemReset();
         }
 
         private void SystemReset()
