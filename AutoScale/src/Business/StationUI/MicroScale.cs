@@ -154,6 +154,10 @@ namespace AutoScale.Business.StationUI
                 // 1234.5 otherwise.
                 int PointValue = Mtd.MeterDigits == 3 ? 1 : 10;//暂时使用3位小数
 
+                // A failed read (no values) does not end the wait in GetWeighingData, so the read
+                // is retried. Once one reply has been handled, a late reply to the same upload (the
+                // wait timed out and read again) is dropped, so the batch is not closed twice.
+                if (isWeighingData || pointValue.Count == 0) return;
                 // This is set before parsing starts, so a parse failure further down still counts
                 // as a reply and does not trigger a retry.
                 isWeighingData = true;//读取到数据

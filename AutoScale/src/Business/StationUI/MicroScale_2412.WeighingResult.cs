@@ -36,6 +36,10 @@ namespace AutoScale.Business.StationUI
                 // are; otherwise they are divided by 10, so a raw 12345 becomes 1234.5.
                 int WeighingFullGRAM = Mtd.MeterDigits == 3 ? 1 : 10;//获取参数
                 #endregion
+                // A failed read (no values) does not end the wait in GetWeighingData, so the read
+                // is retried. Once one reply has been handled, a late reply to the same upload (the
+                // wait timed out and read again) is dropped, so the batch is not closed twice.
+                if (isWeighingData || pointValue.Count == 0) return;
                 isWeighingData = true;
                 arrLog = new ArrayList();
                 #region 称量数据

@@ -38,6 +38,10 @@ namespace AutoScale.Business.StationUI
                 // becomes 12345 with 3 digits and 1234.5 otherwise.
                 int weightResolution = global::Common.Mtd.MeterDigits == 3 ? 1 : 10;
 
+                // A failed read (no values) does not end the wait in GetWeighingData, so the read
+                // is retried. Once one reply has been handled, a late reply to the same upload (the
+                // wait timed out and read again) is dropped, so the batch is not closed twice.
+                if (isWeighingData || pointValue.Count == 0) return;
                 isWeighingData = true;
                 arrLog = new ArrayList();
                 string MeteringStatus;

@@ -754,6 +754,11 @@ namespace AutoScale.Business.StationUI.HMI
             try
             {
                 double k = global::Common.Mtd.MeterDigits == 3 ? 1 : 10;
+                // A failed read (no values) does not end the wait in GetWeighingData_M, so the read
+                // is retried. Once one reply has been handled, a late reply to the same upload (the
+                // wait timed out and read again) is dropped, so the manual record is not saved and
+                // printed twice.
+                if (isWeighingData_M || pointValue.Count == 0) return;
                 // Set first so the waiting loop in GetWeighingData_M stops even if the parsing
                 // below throws.
                 isWeighingData_M = true;

@@ -41,6 +41,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
 				// reading is used as is, otherwise it is divided by 10, so a raw 1234 becomes
 				// 123.4.
 				int meterDivisor = ((global::Common.Mtd.MeterDigits == 3) ? 1 : 10);
+				// A failed read (no values) does not end the wait in GetWeighingData, so the read
+				// is retried. Once one reply has been handled, a late reply to the same upload (the
+				// wait timed out and read again) is dropped, so the batch is not closed twice.
+				if (this.isWeighingData || pointValue.Count == 0) return;
 				this.isWeighingData = true;
 				// The log buffer is rebuilt on every call, so each upload writes its own block to
 				// the log.

@@ -42,6 +42,10 @@ namespace AutoScale.Business.StationUI.OnLineManual
                 // used as is. Otherwise one implied decimal place is removed, so a raw 12345
                 // becomes 1234.5.
                 int meterDivisor = global::Common.Mtd.MeterDigits == 3 ? 1 : 10;
+                // A failed read (no values) does not end the wait in GetWeighingData, so the read
+                // is retried. Once one reply has been handled, a late reply to the same upload (the
+                // wait timed out and read again) is dropped, so the batch is not closed twice.
+                if (isWeighingData || pointValue.Count == 0) return;
                 isWeighingData = true;
                 arrLog = new ArrayList();
 
