@@ -196,6 +196,12 @@ namespace AutoScale.Business.StationUI.OnLineManual
                     IDeviceChannel = OPC.MicroScale.Business.Common.SystemManage.SystemClass.OPCSystemSetting.IDeviceService.ListItems
                         .Where(line => line.LineNo == Mtd.MachineID.ToString()).FirstOrDefault();
                 }
+                else if (Mtd.CommType == 2)
+                {
+                    ISubServer = CustomScale.Business.Common.SystemManage.SystemClass.SubsystemSetting.ISubServer;
+                    ISubDeviceChannel = CustomScale.Business.Common.SystemManage.SystemClass.SubsystemSetting.IDeviceService?.ListItems
+                        .Where(line => line.LineNo == Mtd.MachineID.ToString()).FirstOrDefault();
+                }
                 // All monitoring loops start on one background task so the constructor returns
                 // without waiting on devices. SystemReset and ReadWeightData run only after the
                 // transport-specific setup calls have returned.
