@@ -174,7 +174,9 @@ namespace MIMETIA.Interface.NetWork
                             _AutoResetEvent.Reset();
                             tcpClient.resultData = null;//设置初始参数
                             tcpClient.data = null;
-                            networkStream.Write(data, 0, data.Length);//一定要传入命令给设备
+                            // The socket reports Connected before the connect callback has set
+                            // networkStream, so the stream is taken from the client itself.
+                            tcpClient.TcpClient.GetStream().Write(data, 0, data.Length);//一定要传入命令给设备
                             if (_AutoResetEvent.WaitOne(netServer.ReceiveTimeout))
                             {
                                 netCallback.RetrunCode = SubEnum.RetrunCode.Receive;
