@@ -88,7 +88,7 @@ namespace AutoScale.Tests
             Assert.All(details, d => Assert.Equal((short)2, d.OrderState));
             Assert.All(details, d => Assert.Equal(4, d.Batch));
             Assert.Equal(new[] { "NO.01", "NO.02" }, details.Select(d => d.BucketNO));
-            Assert.Equal(new[] { 1L, 2L }, details.Select(d => d.Sort));
+            Assert.Equal(new[] { 1L, 1L }, details.Select(d => d.Sort));
             Assert.Equal(0.04m, details[1].SetValue);
             Assert.False(details[0].IsJump);
         }

@@ -28,7 +28,7 @@ namespace AutoScale.BLL.Forms
         private const string WorkOrderFormulaSql =
             "SELECT w.id AS WorkOrderid, wf.id AS Materialid, w.WorkOrderNo, w.FormulaCode AS FormulaNo, f.FormulaName, w.ProductNo, " +
             "w.TargetBatchNum AS Batch, w.FinishBatchNum + 1 AS CurrentBatch, w.OrderState, w.IsJump, " +
-            "ROW_NUMBER() OVER (ORDER BY w.id, wf.ChannelNo_Sort) AS Sort, DENSE_RANK() OVER (ORDER BY w.id) AS DenseRank, " +
+            "DENSE_RANK() OVER (ORDER BY w.SortID, w.id) AS Sort, DENSE_RANK() OVER (ORDER BY w.id) AS DenseRank, " +
             "wf.ChannelNo, wf.ChannelNo_Sort, wf.MaterialNo, wf.MaterialName, wf.SetValue, wf.Speed2, wf.Speed3, wf.Inching AS Inch, wf.DropDiff AS [Drop], " +
             "wf.Tolerance, wf.Tolerance AS Overproof " +
             "FROM t_MFG_WorkOrder w JOIN t_MFG_WorkOrderFormula wf ON wf.WorkOrderNo = w.WorkOrderNo AND wf.Authority = 'B' " +

@@ -17,7 +17,7 @@ namespace AutoScale.BLL.ManualPC
         public DataSet GetWorkOrder(string MachineCode)
         {
             return DbHelperSQL.Query("SELECT w.WorkOrderNo, w.FormulaCode AS FormulaNo, f.FormulaName, w.ProductNo, w.TargetBatchNum AS Batch, w.FinishBatchNum + 1 AS CurrentBatch, " +
-                "w.OrderState, w.IsJump, ROW_NUMBER() OVER (ORDER BY wf.ChannelNo_Sort) AS Sort, DENSE_RANK() OVER (ORDER BY w.id) AS DenseRank, " +
+                "w.OrderState, w.IsJump, DENSE_RANK() OVER (ORDER BY w.SortID, w.id) AS Sort, DENSE_RANK() OVER (ORDER BY w.id) AS DenseRank, " +
                 "wf.MaterialNo AS MaterialNO, wf.MaterialName, wf.ChannelNo AS BucketNO, wf.SetValue, wf.Tolerance " +
                 "FROM t_MFG_WorkOrder w JOIN t_MFG_WorkOrderFormula wf ON wf.WorkOrderNo = w.WorkOrderNo AND wf.Authority = 'B' LEFT JOIN t_BAS_Formula f ON f.GUID = w.FormulaGUID " +
                 "WHERE w.id = (SELECT TOP 1 id FROM t_MFG_WorkOrder WHERE OrderState IN (1, 2) AND (@MachineCode = 0 OR MachineCode = @MachineCode) ORDER BY OrderState DESC, IsJump DESC, SortID, id) ORDER BY wf.ChannelNo_Sort",
