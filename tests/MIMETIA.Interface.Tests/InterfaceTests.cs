@@ -34,33 +34,17 @@ namespace MIMETIA.Interface.Tests
         [Fact]
         public void SendReturnsTheListenersReply()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Task.Run(() =>
-            {
-                using (var peer = listener.AcceptTcpClient())
-                {
-                    var s = peer.GetStream();
-                    var buf = new byte[16];
-                    int n = s.Read(buf, 0, buf.Length);
-                    s.Write(new byte[] { 0xAA, (byte)n, buf[0] }, 0, 3);
-                    Thread.Sleep(500);
-                }
-            });
-            var client = new SynNetTCPClient<int>(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
-            client.ConnectServer();
-            for (int i = 0; i < 100 && !(client.tcpClient?.TcpClient?.Connected ?? false); i++) Thread.Sleep(20);
-            Thread.Sleep(100);
-            var reply = client.Send(new byte[] { 0x05, 0x06 });
-            Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
-            Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
-            client.Dispose();
-            listener.Stop();
+            SendGetsThePeersReply(server => new SynNetTCPClient<int>(server), c => c.ConnectServer(), c => c.tcpClient?.TcpClient?.Connected ?? false, (c, data) => c.Send(data));
         }
 
         [Fact]
         public void ReconnectingClientConnectsToTheServersPortAndReturnsTheReply()
+        {
+            SendGetsThePeersReply(server => new SynNetTCPClientSEx<int>(server), c => c.ConnectServer(), c => c.tcpClient?.TcpClient?.Connected ?? false, (c, data) => c.Send(data));
+        }
+
+        private static void SendGetsThePeersReply<TClient>(Func<NetServer, TClient> create, Action<TClient> connect, Func<TClient, bool> connected, Func<TClient, byte[], NetCallback<int>> send)
+            where TClient : IDisposable
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -76,11 +60,11 @@ namespace MIMETIA.Interface.Tests
                     Thread.Sleep(500);
                 }
             });
-            var client = new SynNetTCPClientSEx<int>(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
-            client.ConnectServer();
-            for (int i = 0; i < 100 && !(client.tcpClient?.TcpClient?.Connected ?? false); i++) Thread.Sleep(20);
+            TClient client = create(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
+            connect(client);
+            for (int i = 0; i < 100 && !connected(client); i++) Thread.Sleep(20);
             Thread.Sleep(100);
-            var reply = client.Send(new byte[] { 0x05, 0x06 });
+            var reply = send(client, new byte[] { 0x05, 0x06 });
             Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
             Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
             client.Dispose();
