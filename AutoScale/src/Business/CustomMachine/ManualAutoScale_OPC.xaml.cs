@@ -377,7 +377,9 @@ namespace AutoScale.Business.CustomMachine
             try
             {
                 // Once confirmed, the template is paused, metering is stopped, the current order
-                // is written back with state 1 and then disposed, and the list is refreshed.
+                // is written back with state 1 and then disposed, and the list is refreshed. With
+                // no current order nothing is written: an empty number stands for every producing
+                // order.
                 if (MessageBox.Show(Application.Current.FindResource("A0048").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     CustomTemplate tm = (CustomTemplate)PLCStateGrid.Children[0];
@@ -385,7 +387,7 @@ namespace AutoScale.Business.CustomMachine
                     {
                         tm.MState = SystemEnum.RunningState.暂停;
                         tm.CurrentWorkOrder.Metering = false;
-                        UpdateWorkOrderState(tm.CurrentWorkOrder.WorkOrderNo, 1);
+                        if (tm.CurrentWorkOrder.WorkOrderNo != null) UpdateWorkOrderState(tm.CurrentWorkOrder.WorkOrderNo, 1);
                         tm.CurrentWorkOrder.Dispose();
                     }
                 }
@@ -538,7 +540,7 @@ namespace AutoScale.Business.CustomMachine
                         }
                         else
                         {
-                            UpdateWorkOrderState(tm.CurrentWorkOrder.WorkOrderNo, 1);
+                            if (tm.CurrentWorkOrder.WorkOrderNo != null) UpdateWorkOrderState(tm.CurrentWorkOrder.WorkOrderNo, 1);
                             tm.CurrentWorkOrder.Dispose();
                             tm.NextMeteringJudge();
                         }
