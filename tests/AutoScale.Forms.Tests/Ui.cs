@@ -76,7 +76,8 @@ namespace AutoScale.Forms.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (known.Contains(f) || !f.Visible || !f.IsHandleCreated) continue;
+                    // A waiting box runs on its own thread and closes itself: it is no dialog to answer.
+                    if (known.Contains(f) || f is Common.frmWaitingBox || !f.Visible || !f.IsHandleCreated) continue;
                     known.Add(f);
                     opened.Add(f);
                     timer.Stop();
