@@ -376,7 +376,10 @@ namespace Opc.Ua.Reference.Client
             Uri uri = new Uri(server.url);
             DiscoveryClient client = DiscoveryClient.Create(uri);
             EndpointDescriptionCollection endpoints = client.GetEndpoints(null);
-            EndpointDescription endpointDescription = endpoints.Where(s => useSecurity == (s.SecurityMode != Opc.Ua.MessageSecurityMode.None)).OrderByDescending(s => s.SecurityMode).FirstOrDefault() ?? endpoints.Where(s => s.SecurityMode == Opc.Ua.MessageSecurityMode.None).FirstOrDefault();
+            EndpointDescription endpointDescription = endpoints.Where(s => s.SecurityMode == Opc.Ua.MessageSecurityMode.None).FirstOrDefault();
+            // With security asked for, the most secure endpoint is taken; a server with no secure endpoint keeps the unsecured one above.
+            if (useSecurity)
+                endpointDescription = endpoints.Where(s => s.SecurityMode != Opc.Ua.MessageSecurityMode.None).OrderByDescending(s => s.SecurityMode).FirstOrDefault() ?? endpointDescription;
 
             EndpointConfiguration endpointConfiguration = EndpointConfiguration.Create(opcuaConfig.config);
             ConfiguredEndpoint endpoint = new ConfiguredEndpoint(null, endpointDescription, endpointConfiguration);
