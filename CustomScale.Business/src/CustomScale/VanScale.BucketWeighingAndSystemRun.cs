@@ -872,6 +872,10 @@ namespace CustomScale.Business.CustomScale
                             //暂停
                             ISubGroupPause = ISubServer.CreateGroup(IDeviceChannel, @"PCControlPause");
                             ISubGroupPause.AsyncWriteComplete += new AsyncWriteCompleteEventHandler(ISubGroupPause_AsyncWriteComplete);
+
+                            //暂停 超时监控
+                            DountdownPause = new Dountdown(90);
+                            DountdownPause.TimeElapsedComplete += new DountdownEventArgs(DountdownPause_TimeElapsedComplete);
                         }
                         catch (Exception ex)
                         {
@@ -924,6 +928,8 @@ namespace CustomScale.Business.CustomScale
                         // The gate closes inside the task, not before Start, so two calls arriving
                         // together can both pass the check above before either clears the flag.
                         isPause = false;
+                        //开启超时
+                        DountdownPause.Start(new object[0]);
 
                         //点位赋值
                         ISubGroupPause.DeviceGroup.ListItems.ForEach(v => v.Value = (value ? "1" : "0"));
@@ -969,7 +975,8 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-
+                //关闭计时器
+                DountdownPause.Stop();
                 //释放读取进程
                 isPause = true;
                 // The handle is read through ToString and TryParse rather than a cast, so any
@@ -1000,6 +1007,29 @@ namespace CustomScale.Business.CustomScale
                 else
                 {
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.实时);
+            }
+        }
+
+        /// <summary>
+        /// PC 写入暂停值 超时
+        /// </summary>
+        /// <param name="ActionEventArgs"></param>
+        private void DountdownPause_TimeElapsedComplete(object[] ActionEventArgs)
+        {
+            // Timeout of the pause write: no completion came, so the gate is reopened for the
+            // next pause request. The value is not written again.
+            try
+            {
+                //释放读取进程
+                isPause = true;
+                //日志
+                arrLog = new ArrayList();
+                arrLog.Add(@"PC 写入暂停值 失败,超时");
+                Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.OPC, IDeviceChannel.Name + IDeviceChannel.LineNo);
             }
             catch (Exception ex)
             {

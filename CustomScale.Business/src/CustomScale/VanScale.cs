@@ -31,6 +31,8 @@ namespace CustomScale.Business.CustomScale
         ISubGroup ISubGroupPCControlReset;
         //人工配置 暂停01 等CFormula1定量机器 时将暂停
         ISubGroup ISubGroupPause;
+        //暂停写入 超时
+        Dountdown DountdownPause;
         ISubGroup ISubGroupRepair;
         #endregion
 
