@@ -1059,6 +1059,9 @@ namespace CustomScale.Business.CustomScale
                             //切换
                             ISubGroupAuto_Manual = ISubServer.CreateGroup(IDeviceChannel, @"PCControlAuto_Manual");
                             ISubGroupAuto_Manual.AsyncWriteComplete += new AsyncWriteCompleteEventHandler(ISubGroupAuto_Manual_AsyncWriteComplete);
+                            //切换 超时监控
+                            DountdownAuto_Manual = new Dountdown(90);
+                            DountdownAuto_Manual.TimeElapsedComplete += new DountdownEventArgs(DountdownAuto_Manual_TimeElapsedComplete);
                         }
                         catch (Exception ex)
                         {

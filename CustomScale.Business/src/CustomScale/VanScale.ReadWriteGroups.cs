@@ -170,6 +170,7 @@ namespace CustomScale.Business.CustomScale
                     return;
                 }
                 isAuto_Manual = false;
+                DountdownAuto_Manual.Start(new object[0]);
                 ISubGroupAuto_Manual.DeviceGroup.ListItems.ForEach(v => v.Value = (value ? "1" : "0"));
                 ISubGroupAuto_Manual.AsyncWrite(ISubGroupAuto_Manual.DeviceGroup.ListItems.ToArray(), (value ? ISubGroupAuto_Manual.DeviceGroup.TransactionID : ISubGroupAuto_Manual.DeviceGroup.TransactionID + 1));
             }
@@ -187,6 +188,7 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
+                DountdownAuto_Manual.Stop();
                 isAuto_Manual = true;
                 if (ItemValues != null && ItemValues.All(v => v.ResultID))
                 {
@@ -194,6 +196,24 @@ namespace CustomScale.Business.CustomScale
                     arrLog.Add(string.Format("PC 切换 {0} 成功", requestHandle.ToString() == ISubGroupAuto_Manual.DeviceGroup.TransactionID.ToString()));
                     Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.OPC, IDeviceChannel.Name + IDeviceChannel.LineNo);
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.实时);
+            }
+        }
+
+        /// <summary>
+        /// 切换写入超时: 未等到写入完成, 放开下次切换, 不重写
+        /// </summary>
+        private void DountdownAuto_Manual_TimeElapsedComplete(object[] ActionEventArgs)
+        {
+            try
+            {
+                isAuto_Manual = true;
+                arrLog = new ArrayList();
+                arrLog.Add(@"PC 写入切换值 失败,超时");
+                Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.OPC, IDeviceChannel.Name + IDeviceChannel.LineNo);
             }
             catch (Exception ex)
             {

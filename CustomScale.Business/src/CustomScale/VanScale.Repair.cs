@@ -45,6 +45,9 @@ namespace CustomScale.Business.CustomScale
                             // logged as WARN.
                             ISubGroupRepair = ISubServer.CreateGroup(IDeviceChannel, "Repair");
                             ISubGroupRepair.AsyncWriteComplete += new DriverServiceEx.ReceiveEvent.AsyncWriteCompleteEventHandler(ISubGroupRepair_AsyncWriteComplete);
+                            //恢复信号 超时监控
+                            DountdownRepair = new Dountdown(90);
+                            DountdownRepair.TimeElapsedComplete += new DriverServiceEx.ReceiveEvent.DountdownEventArgs(DountdownRepair_TimeElapsedComplete);
                         }
                         catch (Exception ex)
                         {
@@ -75,7 +78,7 @@ namespace CustomScale.Business.CustomScale
         public void RepairSignal(bool value)
         {
             // isRepairSignal acts as a gate. It is cleared when a write is issued and set again by
-            // the write-complete event or by a failed write. A call made while a write is in
+            // the write-complete event, its 90 s timeout or a failed write. A call made while a write is in
             // flight is only logged and never queued, so that value is lost.
             try
             {
@@ -100,6 +103,8 @@ namespace CustomScale.Business.CustomScale
                             // The gate is cleared before AsyncWrite, so a second caller is refused
                             // from this point on.
                             isRepairSignal = false;
+                            //开启超时
+                            DountdownRepair.Start(new object[0]);
                             // Every item in the group gets the same value, "1" for true and "0"
                             // for false.
                             ISubGroupRepair.DeviceGroup.ListItems.ForEach(v => v.Value = (value ? "1" : "0"));
@@ -148,6 +153,7 @@ namespace CustomScale.Business.CustomScale
             try
             {
                 // The gate is reopened on every completion, whether the write succeeded or not.
+                DountdownRepair.Stop();
                 isRepairSignal = true;
                 int aNumber = 0;
                 // If the handle does not parse, aNumber stays 0, and the write is logged as
@@ -177,6 +183,25 @@ namespace CustomScale.Business.CustomScale
             }
         }
         #endregion 【ISubGroupRepair 异步写事件】
+
+        /// <summary>
+        /// 写入恢复信号 超时: no completion came, so the gate is reopened for the next call. The
+        /// value is not written again.
+        /// </summary>
+        private void DountdownRepair_TimeElapsedComplete(object[] ActionEventArgs)
+        {
+            try
+            {
+                isRepairSignal = true;
+                arrLog = new ArrayList();
+                arrLog.Add("PC 写入恢复信号值 失败,超时");
+                Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.READ, IDeviceChannel.Name + IDeviceChannel.LineNo);
+            }
+            catch (Exception ex)
+            {
+                global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.WARN);
+            }
+        }
         #endregion 【异常修复】
 
         #region 【修复维护处理】

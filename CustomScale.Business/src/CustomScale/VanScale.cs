@@ -34,6 +34,8 @@ namespace CustomScale.Business.CustomScale
         //暂停写入 超时
         Dountdown DountdownPause;
         ISubGroup ISubGroupRepair;
+        //恢复信号写入 超时
+        Dountdown DountdownRepair;
         #endregion
 
         #region Abnormal 系统异常命令信号CRepaire01
@@ -44,6 +46,8 @@ namespace CustomScale.Business.CustomScale
         public DriverServiceEx.Handshake.IPLCRepuestHandshake IPLCRepuestHandshakeAbnormal;
         //CRepaire01 计量异常修复BOOL ADD
         ISubGroup ISubGroupAuto_Manual;
+        //切换写入 超时
+        Dountdown DountdownAuto_Manual;
         #endregion
 
         #region FormulaDownLoad 配方下载,CFormula8机器
