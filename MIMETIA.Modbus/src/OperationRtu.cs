@@ -1159,10 +1159,11 @@ namespace MIMETIA.Modbus
                     }
                     #endregion
 
-                    // Reply handling needs more than 7 bytes. Anything shorter is only logged, the
+                    // Reply handling needs at least 5 bytes, the length of an exception reply (a
+                    // single-register read reply is 7). Anything shorter is only logged, the
                     // pending-request timer stays running, and the poll loop sends nothing new
                     // until that timer is stopped.
-                    if (data.Length > 7)
+                    if (data.Length > 4)
                     {
                         #region 校验返回数据
                         // The CRC is computed over every byte except the last two, which hold the
@@ -1262,9 +1263,9 @@ namespace MIMETIA.Modbus
                 // ReadInterval comparisons stay consistent.
                 var timeSpan = DateTime.Now - new DateTime(1970, 1, 1);
                 long CurrentTimes = (long)timeSpan.TotalMilliseconds;
-                // Node 65501 is the system node of station 1 (65500 + 1). Its timestamp is
-                // refreshed on every decoded reply, whichever station sent it.
-                Node Status = DeviceItem.SystemItems.Where(item => item.NodeId == 65501).Cast<Node>().FirstOrDefault();
+                // Node 65500 + Station is the system node of the station that sent the reply
+                // (65501 for station 1). Its timestamp is refreshed on every decoded reply.
+                Node Status = DeviceItem.SystemItems.Where(item => item.NodeId == 65500 + Station).Cast<Node>().FirstOrDefault();
                 if (Status != null)
                 {
                     Status.Timestamp = CurrentTimes;

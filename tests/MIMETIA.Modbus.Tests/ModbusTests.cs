@@ -211,6 +211,19 @@ namespace MIMETIA.Modbus.Tests
                 Reply(operation, "01 10 00 00 00 01 01 C9");
                 Assert.False(modbus[1].Write);
                 Assert.Equal((short)-5, modbus[1].Value);
+
+                // one register: a 7-byte reply; station 2's reply stamps station 2's node, not station 1's
+                modbus.Read(1);
+                Assert.True(modbus.Until(() => modbus.LogText("Send").Contains("Send_BR:01-03-00-00-00-01-84-0A")));
+                Reply(operation, "01 03 02 00 07 F9 86");
+                Assert.Equal((short)7, modbus[1].Value);
+                long seen = modbus.Timestamp;
+                modbus.Read(3);
+                Assert.True(modbus.Until(() => modbus.LogText("Send").Contains("Send_BR:02-03-00-00-00-01-84-39")));
+                Reply(operation, "02 03 02 00 09 3C 42");
+                Assert.Equal((short)9, modbus[3].Value);
+                Assert.Equal(seen, modbus.Timestamp);
+                Assert.True(modbus.Device.SystemItems.First(n => n.NodeId == 65502).Timestamp > 0);
             }
         }
     }
