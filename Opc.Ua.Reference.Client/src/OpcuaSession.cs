@@ -72,6 +72,7 @@ namespace Opc.Ua.Reference.Client
         public Session m_session;
         private NodeId[] m_referenceTypeIds;
         private NodeId m_rootId;
+        private uint m_sessionTimeout = DefaultSessionTimeout;
 
         /// <summary>
         /// OpcuaSession构造
@@ -107,6 +108,7 @@ namespace Opc.Ua.Reference.Client
             {
                 m_rootId = Opc.Ua.ObjectIds.ObjectsFolder;
                 m_referenceTypeIds = new NodeId[] { ReferenceTypeIds.HierarchicalReferences };
+                m_sessionTimeout = sessionTimeout == 0 ? DefaultSessionTimeout : sessionTimeout;
                 this.opcuaConfig = opcuaConfig;
                 this.server = server;
             }
@@ -373,10 +375,10 @@ namespace Opc.Ua.Reference.Client
             // disconnect any existing session.
             InternalDisconnect();
 
-            Uri uri = new Uri(server.url);
+            Uri uri = new Uri(serverUrl ?? server.url);
             DiscoveryClient client = DiscoveryClient.Create(uri);
             EndpointDescriptionCollection endpoints = client.GetEndpoints(null);
-            EndpointDescription endpointDescription = endpoints.Where(s => s.SecurityMode == Opc.Ua.MessageSecurityMode.None).FirstOrDefault();
+            EndpointDescription endpointDescription = endpoints.Where(s => s.SecurityMode == Opc.Ua.MessageSecurityMode.None).FirstOrDefault() ?? endpoints.FirstOrDefault();
             // With security asked for, the most secure endpoint is taken; a server with no secure endpoint keeps the unsecured one above.
             if (useSecurity)
                 endpointDescription = endpoints.Where(s => s.SecurityMode != Opc.Ua.MessageSecurityMode.None).OrderByDescending(s => s.SecurityMode).FirstOrDefault() ?? endpointDescription;
@@ -389,7 +391,7 @@ namespace Opc.Ua.Reference.Client
                 false,
                 !DisableDomainCheck,
                 string.IsNullOrEmpty(SessionName) ? opcuaConfig.config.ApplicationName : SessionName,
-                sessionTimeout == 0 ? DefaultSessionTimeout : sessionTimeout,
+                sessionTimeout == 0 ? m_sessionTimeout : sessionTimeout,
                 this.UserIdentity,
                 PreferredLocales);
             m_session.KeepAlive += Session_KeepAlive;
@@ -418,7 +420,7 @@ namespace Opc.Ua.Reference.Client
                 false,
                 !DisableDomainCheck,
                 string.IsNullOrEmpty(SessionName) ? opcuaConfig.config.ApplicationName : SessionName,
-                sessionTimeout == 0 ? DefaultSessionTimeout : sessionTimeout,
+                sessionTimeout == 0 ? m_sessionTimeout : sessionTimeout,
                 this.UserIdentity,
                 PreferredLocales);
             m_session.KeepAlive += Session_KeepAlive;

@@ -42,5 +42,20 @@ namespace Opc.Ua.Reference.Client.Tests
             Assert.False(session.GetConnected());
             plc.Stop();
         }
+
+        [Fact]
+        public void ConnectAsyncTakesTheUrlGivenAnEndpointItOffersAndTheSessionTimeout()
+        {
+            var plc = InMemoryServer.Start("opc.tcp://127.0.0.1:15151");
+            plc.SecurityMode = MessageSecurityMode.SignAndEncrypt;
+            plc.AddFolder(ObjectIds.ObjectsFolder, "ns=2;s=Line", "Line");
+            var other = new Server { url = "opc.tcp://127.0.0.1:15152" };
+            var session = new OpcuaSession(new OpcuaConfig(other), other, 60000u);
+            session.ConnectAsync(plc.Url).Wait();
+            Assert.Equal(60000, session.Session.SessionTimeout);
+            Assert.Equal("Line", session.BrowseNode().OpcuaNodes.Single().DisplayNameEx);
+            session.Dispose();
+            plc.Stop();
+        }
     }
 }

@@ -40,11 +40,12 @@ namespace Opc.Ua
         readonly Uri uri;
         DiscoveryClient(Uri uri) { this.uri = uri; }
         public static DiscoveryClient Create(Uri discoveryUrl) { return new DiscoveryClient(discoveryUrl); }
-        /// <summary>The server's endpoints: the stand-in offers one, without security.</summary>
+        /// <summary>The server's endpoints: the stand-in offers one, with the server's SecurityMode.</summary>
         public EndpointDescriptionCollection GetEndpoints(IList<string> profileUris)
         {
             InMemoryServer server = InMemoryServer.Find(uri.ToString());
-            return new EndpointDescriptionCollection { new EndpointDescription { EndpointUrl = server.Url, SecurityMode = MessageSecurityMode.None, SecurityPolicyUri = "http://opcfoundation.org/UA/SecurityPolicy#None" } };
+            return new EndpointDescriptionCollection { new EndpointDescription { EndpointUrl = server.Url, SecurityMode = server.SecurityMode,
+                SecurityPolicyUri = "http://opcfoundation.org/UA/SecurityPolicy#" + (server.SecurityMode == MessageSecurityMode.None ? "None" : "Basic256Sha256") } };
         }
     }
 
@@ -86,6 +87,7 @@ namespace Opc.Ua.Client
 
         public ConfiguredEndpoint Endpoint { get; }
         public string SessionName { get; }
+        public double SessionTimeout { get; }
         public NodeCache NodeCache { get; }
         public bool Connected { get { return !closed && server.Running; } }
         /// <summary>The keep-alive period in ms; each period KeepAlive reports Good or BadNotConnected.</summary>
@@ -94,10 +96,11 @@ namespace Opc.Ua.Client
         public event KeepAliveEventHandler KeepAlive;
         public IEnumerable<Subscription> Subscriptions { get { lock (subscriptions) { return subscriptions.ToArray(); } } }
 
-        Session(ConfiguredEndpoint endpoint, string sessionName)
+        Session(ConfiguredEndpoint endpoint, string sessionName, uint sessionTimeout)
         {
             Endpoint = endpoint;
             SessionName = sessionName;
+            SessionTimeout = sessionTimeout;
             server = InMemoryServer.Find(endpoint.Description.EndpointUrl);
             NodeCache = new NodeCache(this);
             keepAliveTimer = new Timer(_ =>
@@ -110,7 +113,7 @@ namespace Opc.Ua.Client
             string sessionName, uint sessionTimeout, IUserIdentity identity, IList<string> preferredLocales)
         {
             if (configuration == null) throw new ArgumentNullException(nameof(configuration));
-            return Task.Run(() => new Session(endpoint, sessionName));
+            return Task.Run(() => new Session(endpoint, sessionName, sessionTimeout));
         }
 
         internal InMemoryServer Server()

@@ -23,6 +23,8 @@ namespace Opc.Ua
         static readonly Dictionary<string, InMemoryServer> running = new Dictionary<string, InMemoryServer>();
         readonly Dictionary<NodeId, Node> nodes = new Dictionary<NodeId, Node>();
         public string Url { get; }
+        /// <summary>The security of the one endpoint the server offers; none unless set.</summary>
+        public MessageSecurityMode SecurityMode { get; set; } = MessageSecurityMode.None;
 
         InMemoryServer(string url)
         {
