@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -43,7 +44,15 @@ namespace MIMETIA.Interface.Tests
             SendGetsThePeersReply(server => new SynNetTCPClientSEx<int>(server), c => c.ConnectServer(), c => c.tcpClient?.TcpClient?.Connected ?? false, (c, data) => c.Send(data));
         }
 
-        private static void SendGetsThePeersReply<TClient>(Func<NetServer, TClient> create, Action<TClient> connect, Func<TClient, bool> connected, Func<TClient, byte[], NetCallback<int>> send)
+        [Fact]
+        public void AReplyThatComesAfterItsRequestTimedOutIsNotTakenAsTheNextRequestsReply()
+        {
+            SendGetsThePeersReply(server => new SynNetTCPClient<int>(server), c => c.ConnectServer(), c => c.tcpClient?.TcpClient?.Connected ?? false, (c, data) => c.Send(data), true);
+            SendGetsThePeersReply(server => new SynNetTCPClientSEx<int>(server), c => c.ConnectServer(), c => c.tcpClient?.TcpClient?.Connected ?? false, (c, data) => c.Send(data), true);
+        }
+
+        // With late, the peer holds its reply to a first request until the second has come.
+        private static void SendGetsThePeersReply<TClient>(Func<NetServer, TClient> create, Action<TClient> connect, Func<TClient, bool> connected, Func<TClient, byte[], NetCallback<int>> send, bool late = false)
             where TClient : IDisposable
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -56,17 +65,31 @@ namespace MIMETIA.Interface.Tests
                     var s = peer.GetStream();
                     var buf = new byte[16];
                     int n = s.Read(buf, 0, buf.Length);
+                    if (late)
+                    {
+                        var held = new byte[] { 0xAA, (byte)n, buf[0] };
+                        n = s.Read(buf, 0, buf.Length);
+                        s.Write(held, 0, 3);
+                        Thread.Sleep(100);
+                    }
                     s.Write(new byte[] { 0xAA, (byte)n, buf[0] }, 0, 3);
                     Thread.Sleep(500);
                 }
             });
-            TClient client = create(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = 2000 });
+            TClient client = create(new NetServer { RemoteIP = "127.0.0.1", RemotePort = port, ReceiveTimeout = late ? 300 : 2000 });
             connect(client);
             for (int i = 0; i < 100 && !connected(client); i++) Thread.Sleep(20);
             Thread.Sleep(100);
+            if (late)
+                Assert.Equal(RetrunCode.TimeOut, send(client, new byte[] { 0x01 }).RetrunCode);
             var reply = send(client, new byte[] { 0x05, 0x06 });
-            Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
-            Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
+            if (late)
+                Assert.NotEqual(new byte[] { 0xAA, 1, 0x01 }, reply.data);
+            else
+            {
+                Assert.Equal(RetrunCode.Receive, reply.RetrunCode);
+                Assert.Equal(new byte[] { 0xAA, 2, 0x05 }, reply.data);
+            }
             client.Dispose();
             listener.Stop();
         }
@@ -82,6 +105,64 @@ namespace MIMETIA.Interface.Tests
             client.ConnectServer();
             Thread.Sleep(300);
             Assert.Equal(RetrunCode.Error, client.Send(new byte[] { 1 }).RetrunCode);
+            client.Dispose();
+        }
+    }
+
+    public class NetTCPClientBakTests
+    {
+        // The peer answers, in one write, every one-byte request that came within 50 ms.
+        private static NetServer Peer(int receiveTimeout)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() =>
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    var buf = new byte[16];
+                    for (int n; (n = s.Read(buf, 0, buf.Length)) > 0;)
+                    {
+                        Thread.Sleep(50);
+                        if (s.DataAvailable) n += s.Read(buf, n, buf.Length - n);
+                        var reply = new byte[2 * n];
+                        for (int i = 0; i < n; i++) { reply[2 * i] = 0xAA; reply[2 * i + 1] = buf[i]; }
+                        s.Write(reply, 0, reply.Length);
+                    }
+                }
+                listener.Stop();
+            });
+            return new NetServer { RemoteIP = "127.0.0.1", RemotePort = ((IPEndPoint)listener.LocalEndpoint).Port, ReceiveTimeout = receiveTimeout };
+        }
+
+        [Fact]
+        public void WaitingSendWithReceiveTimeoutZeroGetsTheReply()
+        {
+            var server = Peer(0);
+            var client = new NetTCPClientBak<int>();
+            var replies = new BlockingCollection<byte[]>();
+            client.NetComplete += (sender, netCallback, data) => replies.Add(data);
+            client.Send(server, new NetCallback<int>(), new byte[] { 1 });
+            Assert.True(replies.TryTake(out var reply, 1000));
+            Assert.Equal(new byte[] { 0xAA, 1 }, reply);
+            client.Dispose();
+        }
+
+        [Fact]
+        public void TwoSendsThatDoNotWaitEachGetTheirOwnReply()
+        {
+            var server = Peer(2000);
+            var client = new NetTCPClientBak<int>();
+            var replies = new ConcurrentDictionary<NetCallback<int>, byte[]>();
+            var done = new CountdownEvent(2);
+            client.NetComplete += (sender, netCallback, data) => { replies[netCallback] = data; done.Signal(); };
+            NetCallback<int> first = new NetCallback<int>(), second = new NetCallback<int>();
+            client.Send(server, first, new byte[] { 1 }, false);
+            client.Send(server, second, new byte[] { 2 }, false);
+            Assert.True(done.Wait(2000));
+            Assert.Equal(new byte[] { 0xAA, 1 }, replies[first]);
+            Assert.Equal(new byte[] { 0xAA, 2 }, replies[second]);
             client.Dispose();
         }
     }

@@ -16,6 +16,7 @@ namespace MIMETIA.Interface.NetWork
         private TCPClient tcpClient;
         private NetworkStream networkStream;
         private object lockTCPClient = new object();
+        private IAsyncResult readResult;//最近一次读取
         public bool Enabled { get; set; } = false;
         #endregion
         #region 事件委托
@@ -60,9 +61,14 @@ namespace MIMETIA.Interface.NetWork
                     }
                     bool nline = this.IsOnline(tcpClient.TcpClient);
                     bool IsSuccess = false;
-                    if (tcpClient.TcpClient.Connected & nline)
+                    // A ReceiveTimeout of 0 waits the 200 ms the synchronous clients give their read.
+                    int wait = netServer.ReceiveTimeout > 0 ? netServer.ReceiveTimeout : 200;
+                    // A read still pending from a Send that did not wait is waited for first, so only
+                    // one read is outstanding on the stream and each reply reaches its own callback.
+                    bool idle = readResult == null || readResult.AsyncWaitHandle.WaitOne(wait, false);
+                    if (tcpClient.TcpClient.Connected & nline & idle)
                     {
-                        IAsyncResult iAsyncResult = this.networkStream.BeginRead(netCallback.buffer, 0, netCallback.buffer.Length, new AsyncCallback(this.ReceiveCallback), netCallback);
+                        IAsyncResult iAsyncResult = readResult = this.networkStream.BeginRead(netCallback.buffer, 0, netCallback.buffer.Length, new AsyncCallback(this.ReceiveCallback), netCallback);
                         tcpClient.resultData = null;//设置初始参数
                         tcpClient.data = null;
                         networkStream.Write(data, 0, data.Length);
@@ -71,12 +77,12 @@ namespace MIMETIA.Interface.NetWork
                             // Waits only for the read started above to complete. If it times out,
                             // the link is disposed below and the pending read fails into
                             // ReceiveCallback.
-                            IsSuccess = iAsyncResult.AsyncWaitHandle.WaitOne(netServer.ReceiveTimeout, false);//表示等待返回数据时间，在未超时前：没收完数据会在Receivecallback中收，收完数据会返回true，在超时前返回数据有误
+                            IsSuccess = iAsyncResult.AsyncWaitHandle.WaitOne(wait, false);//表示等待返回数据时间，在未超时前：没收完数据会在Receivecallback中收，收完数据会返回true，在超时前返回数据有误
                         }
                     }
                     // A dead link, or a wait that ran out, drops the connection. With requestWait
-                    // false, only a dead link does.
-                    if (!nline || (requestWait && !IsSuccess))
+                    // false, only a dead link or an earlier reply that did not come does.
+                    if (!nline || !idle || (requestWait && !IsSuccess))
                     {
                         if (tcpClient != null)
                         {

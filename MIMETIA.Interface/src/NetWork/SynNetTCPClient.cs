@@ -240,8 +240,8 @@ namespace MIMETIA.Interface.NetWork
                         bool IsOnlineTest = IsOnline(tcpClient.TcpClient);
                         if (IsOnlineTest)
                         {
-                            // Reset clears any signal left over from a reply that came after an
-                            // earlier timeout, so WaitOne waits for the response to this request.
+                            // Reset clears any signal left by data that came unasked, so WaitOne
+                            // waits for the response to this request.
                             _AutoResetEvent.Reset();
                             tcpClient.resultData = null;
                             tcpClient.data = null;
@@ -255,8 +255,8 @@ namespace MIMETIA.Interface.NetWork
                                 Log.Log.GetIns().WriteReadmeLog(ArrayList_RecMessage, Log.Log.LogType.System, netServer.RemoteIP + "_" + netServer.RemotePort);
                             }
 
-                            //等待读取完成
-                            if (_AutoResetEvent.WaitOne(netServer.ReceiveTimeout))
+                            //等待读取完成，ReceiveTimeout为0时与读取一样等200ms
+                            if (_AutoResetEvent.WaitOne(netServer.ReceiveTimeout > 0 ? netServer.ReceiveTimeout : 200))
                             {
                                 netCallback.RetrunCode = MIMETIA.Interface.SubEnum.RetrunCode.Receive;
                                 // This is the bytes of one BeginRead completion, up to buffer
@@ -274,6 +274,10 @@ namespace MIMETIA.Interface.NetWork
                                 }
                                 netCallback.RetrunCode = MIMETIA.Interface.SubEnum.RetrunCode.TimeOut;
                                 netCallback.data = new byte[0];
+                                // The reply may still come after the next request is written, where
+                                // it would be taken as that request's reply; dropping the link
+                                // stops it, and the next Send reconnects.
+                                Close();
                             }
                         }
                         else

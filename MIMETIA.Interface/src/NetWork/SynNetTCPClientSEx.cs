@@ -177,7 +177,8 @@ namespace MIMETIA.Interface.NetWork
                             // The socket reports Connected before the connect callback has set
                             // networkStream, so the stream is taken from the client itself.
                             tcpClient.TcpClient.GetStream().Write(data, 0, data.Length);//一定要传入命令给设备
-                            if (_AutoResetEvent.WaitOne(netServer.ReceiveTimeout))
+                            // A ReceiveTimeout of 0 waits the 200 ms the read is given.
+                            if (_AutoResetEvent.WaitOne(netServer.ReceiveTimeout > 0 ? netServer.ReceiveTimeout : 200))
                             {
                                 netCallback.RetrunCode = SubEnum.RetrunCode.Receive;
                                 // Returns the last chunk the read loop stored. A reply split over
@@ -189,6 +190,10 @@ namespace MIMETIA.Interface.NetWork
                                 netCallback.RetrunCode = SubEnum.RetrunCode.TimeOut;
                                 // On timeout the caller gets an empty array, not null.
                                 netCallback.data = new byte[] { };
+                                // The reply may still come after the next request is written, where
+                                // it would be taken as that request's reply; dropping the link
+                                // stops it, and the next Send reconnects.
+                                Close();
                             }
                         }
                         else
