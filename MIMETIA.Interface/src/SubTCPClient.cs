@@ -17,6 +17,7 @@ namespace MIMETIA.Interface
         private NetWork.TCPClient tcpClient;
         private NetworkStream networkStream;
         private object lockTCPClient = new object();
+        private IAsyncResult pendingRead;
 
         #endregion
         #region 事件委托
@@ -36,6 +37,14 @@ namespace MIMETIA.Interface
             {
                 lock (lockTCPClient)
                 {
+                    // A read still pending from the previous Send gets up to ReceiveTimeout for
+                    // its reply; if none comes, the link is dropped and this command is not sent,
+                    // so that read cannot take this Send's reply. The next Send connects again.
+                    if (pendingRead != null && !pendingRead.AsyncWaitHandle.WaitOne(netServer.ReceiveTimeout, false))
+                    {
+                        tcpClient.Dispose();
+                        return;
+                    }
                     if (tcpClient == null)
                     {
                         tcpClient = new NetWork.TCPClient();
@@ -66,13 +75,10 @@ namespace MIMETIA.Interface
                     {
                         // The read is started before the command is written, so a reply that
                         // arrives at once already has a pending read and buffer to land in.
-                        IAsyncResult iAsyncResult = this.networkStream.BeginRead(netCallback.buffer, 0, netCallback.buffer.Length, new AsyncCallback(this.ReceiveCallback), netCallback);                        
+                        pendingRead = this.networkStream.BeginRead(netCallback.buffer, 0, netCallback.buffer.Length, new AsyncCallback(this.ReceiveCallback), netCallback);                        
                         tcpClient.resultData = null;//设置初始参数
                         tcpClient.data = null;
-                        // The command goes out here by synchronous Write and again by the
-                        // BeginWrite below, so the device receives the same bytes twice per call.
                         this.networkStream.Write(data, 0, data.Length);//一定要传入命令给设备
-                        this.networkStream.BeginWrite(data, 0, data.Length, ar => { this.networkStream.EndWrite(ar); }, null);
 
                     }
                     // The poll found the link dead, so the wrapper is disposed and the next Send

@@ -126,5 +126,95 @@ namespace MIMETIA.Interface.Tests
             client.Dispose();
             listener.Stop();
         }
+
+        [Fact]
+        public void ExClientIsEnabledAgainAfterAFailedConnectAndDropsALateReply()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var server = new NetServer { RemoteIP = "127.0.0.1", RemotePort = ((IPEndPoint)probe.LocalEndpoint).Port, ReceiveTimeout = 200 };
+            probe.Stop();
+            var client = new NetTCPClientEx<int>();
+            client.Send(server, new NetCallback<int>(), new byte[] { 1 });
+            Assert.True(client.Enabled);
+            var listener = new TcpListener(IPAddress.Loopback, server.RemotePort);
+            listener.Start();
+            Task.Run(() =>
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    var buf = new byte[16];
+                    s.Read(buf, 0, buf.Length);
+                    Thread.Sleep(400);
+                    s.Write(new byte[] { 0xA1 }, 0, 1);
+                    s.Read(buf, 0, buf.Length);
+                    s.Write(new byte[] { 0xA2 }, 0, 1);
+                    Thread.Sleep(500);
+                }
+            });
+            bool error = false;
+            byte[] reply = null;
+            var done = new AutoResetEvent(false);
+            client.NetComplete += (sender, netCallback, data, sent, Error) => { error = Error; reply = data; done.Set(); };
+            client.Send(server, new NetCallback<int>(), new byte[] { 2 });
+            Assert.True(done.WaitOne(2000));
+            Assert.True(error);
+            Thread.Sleep(400);
+            client.Send(server, new NetCallback<int>(), new byte[] { 3 });
+            Assert.True(done.WaitOne(2000));
+            Assert.Equal(new byte[] { 0xA2 }, reply);
+            client.Dispose();
+            listener.Stop();
+        }
+    }
+
+    public class SubTCPClientTests
+    {
+        [Fact]
+        public void EachSendWritesOnceAndAnUnansweredSendCannotTakeTheNextReply()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = new NetServer { RemoteIP = "127.0.0.1", RemotePort = ((IPEndPoint)listener.LocalEndpoint).Port, ReceiveTimeout = 300 };
+            Task.Run(() =>
+            {
+                var buf = new byte[16];
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    Thread.Sleep(200);
+                    s.Write(new byte[] { 0xAA, (byte)s.Read(buf, 0, buf.Length) }, 0, 2);
+                    s.Read(buf, 0, buf.Length);
+                    if (s.Read(buf, 0, buf.Length) > 0) s.Write(new byte[] { 0xCC, buf[0] }, 0, 2);
+                    Thread.Sleep(300);
+                }
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var s = peer.GetStream();
+                    s.Read(buf, 0, buf.Length);
+                    s.Write(new byte[] { 0xDD, buf[0] }, 0, 2);
+                    Thread.Sleep(500);
+                }
+            });
+            var client = new SubTCPClient<int>();
+            var replies = new System.Collections.Concurrent.ConcurrentDictionary<NetCallback<int>, byte[]>();
+            var done = new AutoResetEvent(false);
+            client.NetComplete += (sender, netCallback, data) => { replies[netCallback] = data; done.Set(); };
+            NetCallback<int> a = new NetCallback<int>(), b = new NetCallback<int>(), c = new NetCallback<int>(), d = new NetCallback<int>();
+            client.Send(server, a, new byte[] { 1, 2 });
+            Assert.True(done.WaitOne(2000));
+            Assert.Equal(new byte[] { 0xAA, 2 }, replies[a]);
+            client.Send(server, b, new byte[] { 3 });
+            client.Send(server, c, new byte[] { 4 });
+            Thread.Sleep(300);
+            client.Send(server, d, new byte[] { 5 });
+            Assert.True(done.WaitOne(2000));
+            Thread.Sleep(100);
+            Assert.Equal(new byte[] { 0xDD, 5 }, replies[d]);
+            Assert.Single(replies.Keys, k => k != a);
+            client.Dispose();
+            listener.Stop();
+        }
     }
 }

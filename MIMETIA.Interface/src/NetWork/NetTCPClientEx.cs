@@ -51,8 +51,7 @@ namespace MIMETIA.Interface.NetWork
             try
             {
                 // Cleared before the lock is taken; it is set back by SendFinishedCallback, or at
-                // once when the link is not connected or Receive is false. If Send throws,
-                // nothing sets it back.
+                // once when the link is not connected, Receive is false or Send throws.
                 Enabled = false;
                 lock (lockTCPClient)
                 {
@@ -81,6 +80,12 @@ namespace MIMETIA.Interface.NetWork
                     {
                         tcpClient.resultData = null;//设置初始参数
                         tcpClient.data = null;
+                        // Bytes of a reply that came after its timeout are read off first, so
+                        // they are not taken as the answer to this command.
+                        if (networkStream.DataAvailable)
+                        {
+                            networkStream.Read(new byte[8192], 0, 8192);
+                        }
                         networkStream.Write(data, 0, data.Length);
                         if (Receive)
                         {
@@ -103,6 +108,7 @@ namespace MIMETIA.Interface.NetWork
             }
             catch (Exception ex)
             {
+                Enabled = true;
                 if (tcpClient != null)
                 {
                     tcpClient.Dispose();
