@@ -177,6 +177,7 @@ namespace AutoScale.Forms
                 LoadPLCValue_Other(ltIO);
 
                 // The XML backups are refreshed again only when the line is in the Error state.
+                // The replies have not arrived yet, so only rows holding a value are written.
                 if (RealTimeValue.runningState == global::AutoScale.Business.StationUI.StateMachine.Error)
                 {
                     SaveXml();
@@ -403,8 +404,9 @@ namespace AutoScale.Forms
                             dgvInchOn.DataSource = dtInchOn;
                         }));
                         // The freshly read values are written straight to the XML copy. Every
-                        // successful read overwrites the stored backup for this group.
-                        BLL.SaveToXmL("INCH_ON_T", tabPage1.Text, dtInchOn);
+                        // successful read overwrites the stored backup for this group; a failed
+                        // read (an empty reply) leaves it.
+                        if (IOValues.Count > 0) BLL.SaveToXmL("INCH_ON_T", tabPage1.Text, dtInchOn);
                         break;
                     case "InchOff":
                         foreach (DataRow dr in dtInchOff.Rows)
@@ -423,7 +425,7 @@ namespace AutoScale.Forms
                             dgvInchOff.AutoGenerateColumns = false;
                             dgvInchOff.DataSource = dtInchOff;
                         }));
-                        BLL.SaveToXmL("INCH_OFF_T", tabPage2.Text, dtInchOff);
+                        if (IOValues.Count > 0) BLL.SaveToXmL("INCH_OFF_T", tabPage2.Text, dtInchOff);
                         break;
                     case "SOT":
                         foreach (DataRow dr in dtSOT.Rows)
@@ -442,7 +444,7 @@ namespace AutoScale.Forms
                             dgvSOT.AutoGenerateColumns = false;
                             dgvSOT.DataSource = dtSOT;
                         }));
-                        BLL.SaveToXmL("S_OV_T", tabPage3.Text, dtSOT);
+                        if (IOValues.Count > 0) BLL.SaveToXmL("S_OV_T", tabPage3.Text, dtSOT);
                         break;
                     case "CL":
                         foreach (DataRow dr in dtCL.Rows)
@@ -507,7 +509,7 @@ namespace AutoScale.Forms
                             dgvOther.DataSource = dtOther;
                         }));
 
-                        BLL.SaveToXmL("OTHER", tabPage4.Text, dtOther);
+                        if (IOValues.Count > 0) BLL.SaveToXmL("OTHER", tabPage4.Text, dtOther);
 
                         #endregion
                         break;

@@ -119,13 +119,14 @@ namespace AutoScale.BLL.Forms
         }
 
         /// <summary>
-        /// IO 表的值 (IOAddress, IOValue) 备份到 XML; Caption 为该组在画面上的名称
+        /// IO 表的值 (IOAddress, IOValue) 备份到 XML; 还没读到值 (空) 的行保留原备份; Caption 为该组在画面上的名称
         /// </summary>
         public void SaveToXmL(string NodeName, string Caption, DataTable dt)
         {
             Dictionary<string, string> dic = new Dictionary<string, string>();
             foreach (DataRow row in dt.Rows)
-                dic[XmlConvert.EncodeName(row["IOAddress"].ToString())] = row["IOValue"].ToString();
+                if (row["IOValue"] != DBNull.Value)
+                    dic[XmlConvert.EncodeName(row["IOAddress"].ToString())] = row["IOValue"].ToString();
             XMLHelper.SaveXMLNodesValue(NodeName, dic);
         }
 
