@@ -566,10 +566,12 @@ namespace AutoScale
             {
                 object objMsg = this.TryFindResource("A0023");
                 string strMsg = objMsg == null ? "确定插单?" : objMsg.ToString();
-                // Only an explicit No cancels. The list is then reloaded.
+                // Only an explicit No cancels. The running order is switched, then the list is
+                // reloaded.
                 if (MessageBox.Show(strMsg, "Message", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                     return;
 
+                CheckSwitchWO(ms.CurrentWorkOrder.CurrentState.WorkOrderNo, 0);
                 WorkOrderSechdule_Refresh();
             }
             catch (Exception ex)
