@@ -90,6 +90,7 @@ namespace AutoScale.Business.StationUI.HMI
                 icmqttRealTime.Connected += icmqttSystem_Connected;
 
                 threadControl = new Thread(ControlThread);
+                threadControl.IsBackground = true;
                 threadControl.Start();
                 #endregion
             }
@@ -2056,7 +2057,9 @@ namespace AutoScale.Business.StationUI.HMI
                                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Database);
                             }
                         }
-                        else
+                        // Without a stored auto record the batch gets its own barcode, as a
+                        // batch without auto materials does.
+                        if (string.IsNullOrEmpty(workOrderCompletionBarcodeModel.Barcode))
                         {
                             if (SysteSetting.MESExist)
                             {
@@ -2151,7 +2154,7 @@ namespace AutoScale.Business.StationUI.HMI
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Database);
-                // Returns null on failure; the caller then keeps the barcode it already has.
+                // Returns null on failure; the caller then gives the batch its own barcode.
                 return null;
             }
         }
