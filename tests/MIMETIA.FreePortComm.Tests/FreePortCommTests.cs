@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO.MemoryMappedFiles;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using MIMETIA.Interface.Helper;
 using MIMETIA.Interface.Log;
@@ -107,6 +109,19 @@ namespace MIMETIA.FreePortComm.Tests
                 int n = s.Read(buf, 0, buf.Length);
                 Assert.Equal(new byte[] { 0x00, 0x07, 0x00, 0x00, 0x00, 0x03, 0x01, 0x83, 0x02 }, buf.Take(n));
             }
+        }
+
+        [Fact]
+        public void SlaveDropsAMasterThatResetsBeforeTheReply()
+        {
+            var server = ((Array)typeof(TcpSlaveRun).GetField("net_TcpServers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).GetValue(0);
+            var clients = (ICollection)server.GetType().GetField("lstClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            var tcp = new TcpClient("127.0.0.1", 502) { LingerState = new LingerOption(true, 0) };
+            Thread.Sleep(100); // 等从站接受并开始读
+            tcp.GetStream().Write(new byte[] { 0x00, 0x08, 0x00, 0x00, 0x00, 0x06, 0x01, 0x03, 0x00, 0x00, 0x00, 0x01 }, 0, 12);
+            // 立即复位：从站应答写失败后不能再续读，应释放连接并移出连接表
+            tcp.Close();
+            WaitCleared(() => clients.Count > 0);
         }
     }
 }

@@ -100,6 +100,12 @@ namespace MIMETIA.FreePortComm.NetWork
             catch (Exception ex)
             {
                 LogWrite.WriteErrorLog(ex, LogEx.Log.LogType.Common);
+                // 读取出错（如对端复位）后不再续读，按断开处理
+                Dispose();
+                if (NetDisConnect != null)
+                {
+                    NetDisConnect();
+                }
             }
         }
 
@@ -806,7 +812,20 @@ namespace MIMETIA.FreePortComm.NetWork
             }
             finally
             {
-                TcpClient.GetStream().BeginRead(buffer, 0, buffer.Length, new AsyncCallback(TCPCallBack), this);
+                try
+                {
+                    TcpClient.GetStream().BeginRead(buffer, 0, buffer.Length, new AsyncCallback(TCPCallBack), this);
+                }
+                catch (Exception ex)
+                {
+                    // 处理期间连接已断开或已释放：按断开处理，异常不留给线程池
+                    LogWrite.WriteErrorLog(ex, LogEx.Log.LogType.Common);
+                    Dispose();
+                    if (NetDisConnect != null)
+                    {
+                        NetDisConnect();
+                    }
+                }
             }
         }
 
